@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AntiCheatModuleAdapter : LogicModuleBase
+{
+    public override void OnInit()
+    {
+        // The detector lives on its own GameObject created here.
+        var obj = new GameObject("[ AntiCheat ]");
+        var tsCheat = obj.AddComponent<TimeScaleCheatingDetector>();
+        // The string is passed once. Reassigning requestUrl_TimeScaleCheating after OnInit does
+        // not reach the detector.
+        tsCheat.SetRequestUrl(requestUrl_TimeScaleCheating);
+        tsCheat.OnDetectTimeScaleCheat += OnDetectTimeScaleCheat;
+    }
+    private void OnDetectTimeScaleCheat(double diffTime)
+    {
+        var EventDayaData = new Dictionary<string, string>();
+        // The difference is sent as text in the current culture's number format.
+        EventDayaData.Add("DifferenceTime", diffTime.ToString());
+        ReportController.ReportEvent(FrameworkReportEvent.AntiCheat_TimeScaleChange, EventDayaData);
+    }
+
+    public string requestUrl_TimeScaleCheating = "https://www.baidu.com";
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 功能模块
+/// </summary>
+public abstract class LibraryModuleBase : AppModuleBase
+{
+
+}

@@ -1,0 +1,8 @@
+using Cosmos;
+
+/// <summary>
+/// Header row placed above the recommended players.
+/// </summary>
+public class RecommendLineItem : UIBase
+{
+}

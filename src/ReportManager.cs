@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Keeps the report lists in memory, loads them from PlayerInfo on Init, and writes them back only
+/// on application quit.
+/// </summary>
+public class ReportManager
+{
+    private const float c_updateStep = 1f;
+
+    private List<BuildReportInfo> buildingInfos = new List<BuildReportInfo> ();
+    private List<DevelopReportInfo> developReportInfos = new List<DevelopReportInfo> ();
+    private PopulationReportInfo populationReportInfo;
+
+    private static ReportManager instance;
+    public static ReportManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new ReportManager ();
+            }
+
+            return instance;
+        }
+        set { instance = value; }
+    }
+
+    /// <summary>
+    /// ReadData reads PlayerInfoManager.Instance.PlayerInfo, so PlayerInfoManager.InitData has to
+    /// run before this.
+    /// </summary>
+    public void Init ()
+    {
+        ReadData ();
+        ApplicationManager.s_OnApplicationQuit += WriteData;
+    }
+
+    bool HaveNewReport ()
+    {
+        return false;
+    }
+
+    #region Build
+    /// <summary>
+    /// Returns null for an index past the end.
+    /// </summary>
+    public BuildReportInfo GetBuildReport (int index)
+    {
+        if (index < buildingInfos.Count)
+        {
+            return buildingInfos[index];
+        }
+        else
+        {
+            return null;
+        }
+    }
+
+    public void RemoveBuildReport (int index)
+    {
+        if (index < buildingInfos.Count)
+        {
+            buildingInfos.RemoveAt (index);
+        }
+
+    }
+
+    /// <summary>
+    /// Reports for the same Key are merged: Num adds up, while the end time, report time and worker
+    /// count take the newest values.
+    /// </summary>
+    public void AddBuildingReport (BuildReportInfo buildReportInfo)
+    {
+        bool need = false;
+        for (int i = 0; i < buildingInfos.Count; i++)
+        {
+            if (buildReportInfo.Key == buildingInfos [i].Key)
+            {
+                buildingInfos [i].Num += buildReportInfo.Num;
+                buildingInfos [i].EndTime = buildReportInfo.EndTime;
+                buildingInfos [i].ReportTime = buildReportInfo.ReportTime;
+                buildingInfos [i].Worker = new BigNumber (buildReportInfo.Worker);
+                need = true;
+                break;
+            }
+        }
+
+        if (!need)
+        {
+            buildingInfos.Add (buildReportInfo);
+        }
+    }
+    #endregion
+
+    public PopulationReportInfo GetPopuReport ()
+    {
+        return populationReportInfo;
+    }
+
+    public void ClearPopuReport ()
+    {
+        populationReportInfo = null;
+    }
+
+    public void AddPopuReportInfo (PopulationReportInfo l_populationReportInfo)
+    {
+        populationReportInfo = l_populationReportInfo;
+    }
+
+    public void AddDevelopReport (DevelopReportInfo developReportInfo)
+    {
+        if (developReportInfos == null)
+        {
+            developReportInfos = new List<DevelopReportInfo> ();
+        }
+
+        developReportInfos.Add (developReportInfo);
+    }
+
+    public DevelopReportInfo GetDevelopReport (int index)
+    {
+        if (developReportInfos != null && index < developReportInfos.Count)
+        {
+            return developReportInfos [index];
+        }
+        else
+        {
+            return null;
+        }
+    }
+
+    public void RemoveDevelopReport (int index)
+    {
+        if (index < developReportInfos.Count)
+        {
+            developReportInfos.RemoveAt (index);
+        }
+    }
+
+   
+    #region 存储
+    void WriteData ()
+    {
+        PlayerInfoManager.Instance.ChangeBuildReport (buildingInfos);
+        PlayerInfoManager.Instance.ChangePopuReport (populationReportInfo);
+        PlayerInfoManager.Instance.ChangeDevelopReport (developReportInfos);
+    }
+
+    /// <summary>
+    /// developReportInfos may stay null when none are saved; AddDevelopReport and GetDevelopReport
+    /// create or check it.
+    /// </summary>
+    void ReadData ()
+    {
+        buildingInfos = PlayerInfoManager.Instance.PlayerInfo.buildReportInfo;
+        if (buildingInfos == null)
+        {
+            buildingInfos = new List<BuildReportInfo> ();
+        }
+
+        populationReportInfo = PlayerInfoManager.Instance.PlayerInfo.populationReportInfo;
+
+        developReportInfos = PlayerInfoManager.Instance.PlayerInfo.developReportInfos;
+
+    }
+
+    #endregion
+}

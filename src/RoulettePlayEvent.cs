@@ -1,0 +1,7 @@
+public class RoulettePlayEvent
+{
+    public static void Dispatch()
+    {
+        GlobalEvent.DispatchTypeEvent(new RoulettePlayEvent());
+    }
+}

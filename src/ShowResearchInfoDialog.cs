@@ -1,0 +1,101 @@
+using Algorithms;
+using LitJson;
+using Paths;
+using SimpleTCP;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
+using UnityEngine.UI.Extensions.Tweens;
+
+public class ShowResearchInfoDialog : UIBase
+{
+	private GameObject Root_RewardDiamod;
+
+	private DevelopTreeItemLevelUpData2 developData;
+
+	public void Init(DevelopTreeItemLevelUpData2 item, bool fromDevelop)
+	{
+		// Details are hidden only for a locked item opened from outside the develop tree. Opened
+		// from the tree, a locked item still shows its full details.
+		var flag = item.IsLock && !fromDevelop;
+		developData = item;
+		SetActive("Image_Icon_Lock", flag);
+		SetActive("Image_Icon", !flag);
+		SetActive("Image_Effect", !flag);
+		
+		var recordItems = DevelopTreeManager2.GetRecordItems(item.DevelopTreeType, item.Key);
+		SetActive("Image_LevelBG", recordItems != null && !flag);
+		if (recordItems != null)
+		{
+			SetText("Text_Level", recordItems.Level.ToString());
+		}
+
+		var icon = "";
+		var effect = "";
+		var name = "";
+		var content = "";
+		var cost = 0;
+		var color = Color.white;
+		var state = 0;
+		DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out cost, out color, out state);
+		DevelopTreeManager2.GetDevelopTreeItemLevelUpData(DevelopTreeManager2.GetRecordKey(item.DevelopTreeType, item.Key), out var era);
+		SetText("Text_Era", LanguageManager.GetContentByKey("Game/EraName/" + era));
+			     
+		Root_RewardDiamod = GetGameObject("RewardDiamodRoot");
+		if (flag)
+		{
+			SetText("Text_Name", "????");
+			SetText("Text_Description", "??????");
+			Root_RewardDiamod.gameObject.SetActive(false);
+			// The locked view returns before the reward button gets its listener, so a hidden item
+			// cannot pay the reading reward.
+			return;
+		}
+
+		SetText("Text_Name", name);
+		SetText("Text_Effect", effect);
+		SetText("Text_Description", content);
+		if (!string.IsNullOrEmpty(icon) && icon != "null")
+		{
+			SetImageSprite(GetImage("Image_Icon"), icon, false);
+		}
+
+		var recordAchievementDatas = DevelopTreeManager2.GetRecordAchievementDatas(item.GetRecordKey());
+		// A saved record takes priority over the passed item. A reward already paid on the record
+		// keeps the button hidden even for a fresh item copy.
+		var flag2 = recordAchievementDatas == null ? item.IsRewardByReadDescription : recordAchievementDatas.IsRewardByReadDescription;
+		Root_RewardDiamod.gameObject.SetActive(!flag2);
+		AddOnClickListener("Button_RewardDiamod", OnButton_RewardDiamod);
+	}
+
+
+	private void OnButton_RewardDiamod(InputUIOnClickEvent inputEvent)
+	{
+		// 优先级：研究记录中是否有；研究记录中没有 看新研究的看研究中是否存在，不存在就用新的
+		var achievementDatas = DevelopTreeManager2.GetRecordAchievementDatas(developData.GetRecordKey());
+		var dataItem = developData;
+		if (achievementDatas != null)
+		{
+			dataItem = achievementDatas;
+		}
+
+		// The flag is set on the same object the dialog checks, record first. Repeat clicks
+		// therefore pay the diamond only once.
+		if (!dataItem.IsRewardByReadDescription)
+		{
+			dataItem.IsRewardByReadDescription = true;
+			EffectAddManager.AddEffect(EffectEnum.GiveDiamond, "1", "ResearchReadDescription");
+		}
+
+		// The passed item is recorded on every click, whether or not a reward was paid.
+		DevelopTreeManager2.AddToRecord(developData);
+		Root_RewardDiamod.gameObject.SetActive(false);
+	}
+
+
+	public void OnClose()
+	{
+		RemoveAllListener();
+	}
+}
