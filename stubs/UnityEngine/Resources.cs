@@ -1,0 +1,162 @@
+// Stand-in for the Unity engine API: Resources (prefab view files, text assets, blank named art placeholders) and the asset types.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        internal byte[] m_Bytes = new byte[0];
+        public TextAsset() { }
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
+        public string text { get { return Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
+        public byte[] bytes { get { return m_Bytes; } }
+        public override string ToString() { return text; }
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        internal Texture2D() { }
+    }
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; internal set; }
+        public Rect rect { get; internal set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+        }
+    }
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+    public class Material : Object
+    {
+        public Shader shader;
+        public Color color = Color.white;
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
+        internal Material() { }
+    }
+    public class AudioClip : Object
+    {
+        public float length { get; internal set; }
+    }
+    public class Font : Object { }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object m_Asset;
+        public Object asset { get { return m_Asset; } }
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (string.IsNullOrEmpty(path)) return null;
+            var type = systemTypeInstance ?? typeof(Object);
+            string key = type.FullName + "|" + path;
+            if (s_Cache.TryGetValue(key, out var cached) && cached) return cached;
+            Object found = null;
+            foreach (var root in Engine.ResourceRoots)
+            {
+                found = LoadFrom(root, path, type);
+                if (found != null) break;
+            }
+            if (found != null) s_Cache[key] = found;
+            return found;
+        }
+
+        static Object LoadFrom(string root, string path, Type type)
+        {
+            string full = Path.Combine(root, path);
+            bool wantsObject = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            if (wantsObject && File.Exists(full + ".prefab"))
+            {
+                var asset = Prefab.LoadAsset(full + ".prefab");
+                return typeof(Component).IsAssignableFrom(type) ? asset.GetComponent(type) : asset;
+            }
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return null;
+            string dir = Path.GetDirectoryName(full), name = Path.GetFileName(full);
+            if (!Directory.Exists(dir)) return null;
+            var file = Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name)
+                .Where(f => !f.EndsWith(".prefab") && !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
+            if (file == null) return null;
+            bool isText = s_TextExtensions.Contains(Path.GetExtension(file).ToLowerInvariant());
+            if (type == typeof(Object)) type = isText ? typeof(TextAsset) : typeof(Texture2D);
+            if (type == typeof(TextAsset)) return new TextAsset { name = name, m_Bytes = File.ReadAllBytes(file) };
+            if (type == typeof(Texture)) type = typeof(Texture2D);
+            if (type.IsAbstract) return null;
+            var placeholder = (Object)Activator.CreateInstance(type, true);
+            placeholder.name = name;
+            if (placeholder is Sprite sprite) sprite.texture = new Texture2D { name = name };
+            return placeholder;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            var result = new List<Object>();
+            var seen = new HashSet<string>();
+            foreach (var root in Engine.ResourceRoots)
+            {
+                string dir = Path.Combine(root, path);
+                if (!Directory.Exists(dir)) continue;
+                foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    if (f.EndsWith(".meta")) continue;
+                    string rel = Path.GetRelativePath(root, f).Replace('\\', '/');
+                    rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
+                    if (!seen.Add(rel)) continue;
+                    var o = Load(rel, systemTypeInstance);
+                    if (o != null) result.Add(o);
+                }
+            }
+            return result.ToArray();
+        }
+
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            int frame = Time.frameCount;
+            return new ResourceRequest { m_Asset = Load(path, type), m_IsDone = () => Time.frameCount > frame };
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+
+        // Path (without extension) of the first file with this base name under the resource roots.
+        internal static string FindByName(string name)
+        {
+            foreach (var root in Engine.ResourceRoots)
+            {
+                if (!Directory.Exists(root)) continue;
+                var f = Directory.GetFiles(root, name + ".*", SearchOption.AllDirectories).Where(x => !x.EndsWith(".meta")).OrderBy(x => x, StringComparer.Ordinal).FirstOrDefault();
+                if (f != null)
+                {
+                    string rel = Path.GetRelativePath(root, f).Replace('\\', '/');
+                    return rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
+                }
+            }
+            return null;
+        }
+    }
+}
