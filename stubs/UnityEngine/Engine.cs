@@ -263,11 +263,11 @@ namespace UnityEngine
         internal static void RegisterClone(MonoBehaviour mb) { s_Behaviours.Add(mb); }
 
         // Awake/OnEnable or OnDisable for every object under go whose hierarchy state changed.
-        internal static void OnActiveChanged(GameObject go, bool now)
+        internal static void OnActiveChanged(GameObject go, bool now, bool destroying = false)
         {
             foreach (var o in Subtree(go))
             {
-                if (o.activeInHierarchy != now) continue;
+                if (o.activeInHierarchy != now && !destroying) continue;
                 foreach (var c in o.m_Components.ToArray())
                 {
                     var mb = c as MonoBehaviour;
@@ -357,7 +357,7 @@ namespace UnityEngine
             if (obj.m_Destroyed) return;
             if (obj is GameObject go)
             {
-                if (go.activeInHierarchy) OnActiveChanged(go, false);
+                if (go.activeInHierarchy) OnActiveChanged(go, false, true);
                 var all = new List<GameObject>();
                 void Walk(GameObject g) { all.Add(g); foreach (var c in g.transform.m_Children.ToArray()) Walk(c.gameObject); }
                 Walk(go);

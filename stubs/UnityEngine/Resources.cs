@@ -27,6 +27,11 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         internal Texture2D() { }
     }
+    public class RenderTexture : Texture
+    {
+        public int depth { get; set; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+    }
     public class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
@@ -44,7 +49,10 @@ namespace UnityEngine
     {
         public Shader shader;
         public Color color = Color.white;
+        internal readonly System.Collections.Generic.Dictionary<string, Texture> m_Textures = new System.Collections.Generic.Dictionary<string, Texture>();
         public Material(Shader shader) { this.shader = shader; }
+        public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
+        public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out var t) ? t : null; }
         public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
         internal Material() { }
     }

@@ -144,6 +144,9 @@ namespace UnityEngine
         public void Play(string stateName) { Play(stateName, -1, 0); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
         public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; m_NormalizedTime = normalizedTime; m_Playback = true; }
+        public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateName, layer, normalizedTimeOffset); }
         public void StartPlayback() { m_Playback = true; }
         public void StopPlayback() { m_Playback = false; }
         public void SetTrigger(string name) { m_State = name; }
