@@ -94,6 +94,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "LateUpdate");
+            foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "OnGUI");
 
             // a moment for network replies to arrive
             System.Threading.Thread.Sleep(1);
