@@ -91,7 +91,8 @@ namespace UnityEngine.EventSystems
         public int pixelDragThreshold = 10;
         public GameObject currentSelectedGameObject { get { return m_Selected; } }
         public void SetSelectedGameObject(GameObject selected) { m_Selected = selected; }
-        public bool IsPointerOverGameObject() { return Input.s_TapTarget != null; }
+        // over UI: the tapped object lies under a Canvas
+        public bool IsPointerOverGameObject() { return Input.s_TapTarget != null && Input.s_TapTarget.GetComponentInParent<Canvas>() != null; }
         public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
