@@ -1,0 +1,5 @@
+public enum AppMode
+{
+    Debug,
+    Release,
+}

@@ -1,0 +1,5 @@
+public enum InputUIEventType
+{
+    OnClick,
+    LongPress,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Window events that UISystemEvent reports for every window.
+/// </summary>
+public enum UIEvent
+{
+    OnCompleteEnterAnim,
+    OnClose,
+}
