@@ -1,0 +1,7 @@
+/// <summary>
+/// A message from the server: NetClientManager fills it from the JSON and calls DispatchMessage.
+/// </summary>
+public interface MessageClassInterface
+{
+    void DispatchMessage();
+}
