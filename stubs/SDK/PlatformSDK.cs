@@ -25,7 +25,7 @@ public static class PlatformSDK
     /// <summary>A LoginErrorEnum name a test sets to make sign-in fail; null signs in.</summary>
     public static string s_signInError = null;
 
-    /// <summary>The analytics events received, "name json" each.</summary>
+    /// <summary>The analytics events received ("name json" each) and the platform screens opened.</summary>
     public static List<string> s_loggedEvents = new List<string>();
 
     static List<Dictionary<string, string>> s_queue = new List<Dictionary<string, string>>();
@@ -70,6 +70,11 @@ public static class PlatformSDK
     public static void GetAPKSize()
     {
         Send("GetAPKSize", "Size", c_apkSize.ToString());
+    }
+
+    public static void StartRealNameAttestation()
+    {
+        s_loggedEvents.Add("RealNameAttestation");
     }
 
     public static void Log(string eventName, string json)

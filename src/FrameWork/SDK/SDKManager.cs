@@ -131,6 +131,12 @@ namespace FrameWork.SDKManager
             s_otherCallBacks[functionName] = callBacks + callBack;
         }
 
+        /// <summary>Opens the platform's real-name verification.</summary>
+        public static void StartRealNameAttestation()
+        {
+            PlatformSDK.StartRealNameAttestation();
+        }
+
         public static void QuitApplication()
         {
             Application.Quit();
