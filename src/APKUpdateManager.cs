@@ -1,5 +1,4 @@
 using FrameWork.SDKManager;
-using UnityEngine;
 
 /// <summary>
 /// APK更新
@@ -38,14 +37,14 @@ public class APKUpdateManager
     /// <summary>
     /// 初始化
     /// </summary>
-    private static void Init()
+    public static void Init()
     {
         // Runs only on the first call, so later downloads reuse the listeners already registered.
         if (!isInit)
         {
             isInit = true;
-            SDKManager.AddOtherCallBackListener("DownloadAPK", DownLoadCallBackFromSDK);
-            SDKManager.AddOtherCallBackListener("GetAPKSize", GetAPKSizeFromSDK);
+            SDKManager.AddOtherCallBackListener("DownloadAPK", GetAPKSizeFromSDK);
+            SDKManager.AddOtherCallBackListener("GetAPKSize", DownLoadCallBackFromSDK);
         }
     }
 

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// One row of "AnnouncementContentData". Column names mix lower and upper camel case and must match

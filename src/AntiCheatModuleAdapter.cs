@@ -10,6 +10,7 @@ public class AntiCheatModuleAdapter : LogicModuleBase
         var tsCheat = obj.AddComponent<TimeScaleCheatingDetector>();
         // The string is passed once. Reassigning requestUrl_TimeScaleCheating after OnInit does
         // not reach the detector.
+        requestUrl_TimeScaleCheating = URLManager.GetURL("TimeScaleCheating");
         tsCheat.SetRequestUrl(requestUrl_TimeScaleCheating);
         tsCheat.OnDetectTimeScaleCheat += OnDetectTimeScaleCheat;
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 using FrameWork.SDKManager;
 using UnityEngine;
 
@@ -114,15 +113,10 @@ public class LoginStatus : IApplicationStatus
         {
             return;
         }
-        // Account frozen: the SDK text is used if present, else the localized message; the same
-        // property is appended after it, so a non-empty SDK text appears twice.
+        // Account frozen: the localized message, followed by the SDK text when one is set.
         if (codeMessageBase.code == 20004)
         {
-            string text = SDKManager.GetProperties("AccountFrozenNotification", "");
-            if (string.IsNullOrEmpty(text))
-            {
-                text = LanguageManager.GetContentByKey($"ErrorCodeMessage/{codeMessageBase.code}");
-            }
+            string text = LanguageManager.GetContentByKey($"ErrorCodeMessage/{codeMessageBase.code}");
             string value2 = SDKManager.GetProperties("AccountFrozenNotification", "");
             if (!string.IsNullOrEmpty(value2))
             {
@@ -207,6 +201,7 @@ public class LoginStatus : IApplicationStatus
     /// </summary>
     public void StartNoLoginNotification()
     {
+        NoLoginNotificationController.Init(URLManager.GetURL("NoLoginNotification"));
         NoLoginNotificationController.GetNotifications(new RequestNotificationInfo()
         {
             language = LanguageManager.CurrentLanguage
@@ -257,10 +252,11 @@ public class LoginStatus : IApplicationStatus
         // Cleared before each request; set only when the server request fails and fallback URLs
         // are used.
         networkIDFromData = false;
-        SelectNetworkController.Start();
-        // Subscribed on each entry without removal, so re-entering this stage adds another
-        // handler.
+        // Subscribed before the request and only once, so re-entering this stage keeps one handler.
+        SelectNetworkController.OnSelectServerEnd -= OnSelectServerEnd;
         SelectNetworkController.OnSelectServerEnd += OnSelectServerEnd;
+        SelectNetworkController.SetServerUrl(URLManager.GetURL("SelectServer"));
+        SelectNetworkController.Start();
     }
 
     private void OnSelectServerEnd(string error, SelectServerAllData serverData)
@@ -387,7 +383,7 @@ public class LoginStatus : IApplicationStatus
             this.OpenUI<SelectNetworkWindow>().Init((data) =>
             {
                 this.CloseUI<SelectNetworkWindow>();
-                ConnectNetwork(data.serverIP, data.port);
+                ConnectNetwork(data.ip, data.port);
             });
         }
     }

@@ -1,9 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 
 using UnityEngine;
-using FrameWork;
 using FrameWork.SDKManager;
 using UnityEngine.UI;
 using DragonBones;
@@ -42,8 +39,7 @@ public class LoginWindow : UIWindowBase
         // Buttons stay hidden and the waiting mark shown until PlayerStartLogin runs.
         this.WaitConenct();
 
-        // These static callbacks are added on every open and not removed in OnClose, so reopening
-        // adds the handlers again.
+        // These static callbacks are removed again in OnClose.
         APKUpdateManager.downLoadAPKCallBack += DownLoadCallBack;
         APKUpdateManager.getAPKSizeCallBack += GetAPKSize;
         PreloadManager.progressCallBack += ProgressCallBack;
@@ -77,6 +73,9 @@ public class LoginWindow : UIWindowBase
         }
 
         this.RemoveNetEvent();
+        APKUpdateManager.downLoadAPKCallBack -= DownLoadCallBack;
+        APKUpdateManager.getAPKSizeCallBack -= GetAPKSize;
+        PreloadManager.progressCallBack -= ProgressCallBack;
 
         this.ShowWaiting(false);
     }
@@ -350,13 +349,14 @@ public class LoginWindow : UIWindowBase
                 {
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        SDKManager.DownloadApk();
+                        APKUpdateManager.DownloadApk(LoginStatus.downLoadAPKURL);
                     }
                 }, () =>
                 {
                     Application.Quit();
                 });
             // The size request fills the dialog text later through GetAPKSize.
+            APKUpdateManager.Init();
             SDKManager.GetAPKSize();
         }
         else if (info.m_status == HotUpdateStatusEnum.NoNeedUpdateApplication || info.m_status == HotUpdateStatusEnum.UpdateSuccess)

@@ -1,4 +1,3 @@
-using UnityEngine.UI;
 
 /// <summary>
 /// One splash logo image whose name comes from a language key.

@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using FrameWork.SDKManager;
 
 using UnityEngine;
-using UnityEngine.UI;
 using DragonBones;
 
 /// <summary>

@@ -1,7 +1,6 @@
-using UnityEngine;
 using System.Collections.Generic;
 using System;
-using static BigNumber;
+using CoreGame.Info;
 
 /// <summary>
 /// Static global state for the current player.

@@ -1,8 +1,3 @@
-using UnityEngine;
-using FrameWork;
-using FrameWork.SDKManager;
-using Debugger;
-
 /// <summary>
 /// 写信息管理者
 /// </summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Reads server time from the HTTP Date header of the response.

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using UnityEngine;
+using CoreGame;
 using UnityRemoteConsole;
 
 
@@ -25,7 +26,7 @@ public class RemoteControl_Function
     [RemoteInvoking(name = "改变文明值(Effect)", methodType = MethodType)]
     static void ChangeCivilizationPointEffect(int num)
     {
-        EffectAddManager.AddEffect(EffectEnum.CivilizationPoint, num.ToString());
+        EffectAddManager.AddEffect(EffectEnum.CivilizationPoint, num.ToString(), "");
     }
 
     [RemoteInvoking(name = "添加稀有金属", methodType = MethodType)]

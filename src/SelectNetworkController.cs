@@ -1,9 +1,6 @@
-using Client.Code.CoreScripts.SDKManager;
 using FrameWork.SDKManager;
-using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 
 public class SelectNetworkController
@@ -106,7 +103,7 @@ public class SelectNetworkController
             SelectServerAllData netData = null;
             if (!string.IsNullOrEmpty(error))
             {
-                Debug.LogError(uri + "\requestTimes:" + requestTimes + "\n Error :" + error+"\n"+data);
+                Debug.LogError(uri + "\nrequestTimes:" + requestTimes + "\n Error :" + error+"\n"+data);
                 if (requestTimes > 0)
                 {
                     LoopRequest(uri);

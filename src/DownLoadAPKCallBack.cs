@@ -1,0 +1,3 @@
+public delegate void DownLoadAPKCallBack(DownLoadAPKResult result);
+
+public delegate void GetAPKSizeCallBack(GetAPKSizeResult result);

@@ -1,0 +1,5 @@
+public enum HttpRequestMethod
+{
+    Get,
+    Head,
+}

@@ -1,0 +1,5 @@
+public enum UnlockFunctionType
+{
+    Head,
+    GiantCat,
+}
