@@ -60,7 +60,7 @@ public static class LoginGameController
     {
         if (info.isSuccess && s_lastLogin != null)
         {
-            s_lastLogin.account = info.accountId;
+            s_lastLogin.account = info.accountID;
             s_lastLogin.password = info.token;
             NetClientManager.SendMessage(s_lastLogin);
         }
