@@ -71,7 +71,7 @@ public class DialogWindow : UIWindowBase
     /// The callbacks are set after OpenUI and before the text, so they are ready before the user
     /// can press anything.
     /// </summary>
-    public static DialogWindow OpenDialog(string describe, CallBack l_callBack, CallBack l_closeCallBack = null)
+    public static DialogWindow OpenDialog(string describe, CallBack l_callBack = null, CallBack l_closeCallBack = null)
     {
         DialogWindow w = ApplicationStatusManager.s_currentAppStatus.OpenUI<DialogWindow>();
         w.callBack = l_callBack;

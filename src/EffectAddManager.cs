@@ -17,7 +17,7 @@ public class EffectAddManager
     /// float.Parse or BigNumber, so malformed input throws before any state changes. Effects with
     /// no case still open the reward window and raise the event.
     /// </summary>
-    public static string AddEffect(EffectEnum effect, string effectNumber, string effectParameter)
+    public static string AddEffect(EffectEnum effect, string effectNumber = "", string effectParameter = "")
     {
         string str = effect.ToString() + "_";
         switch (effect)
@@ -433,7 +433,7 @@ public class EffectAddManager
         return LanguageManager.GetContentByKey("Game/EffectDescription/" + effect, number, parameter);
     }
 
-    public static string GetEffectIcon(EffectEnum effect, string effectNumber, string effectParameter)
+    public static string GetEffectIcon(EffectEnum effect, string effectNumber = null, string effectParameter = null)
     {
         // Returns null when an effect has no case here. Effects given a key read their icon from
         // the virtual item table, and the others get a sprite name directly.

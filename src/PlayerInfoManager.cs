@@ -119,7 +119,7 @@ public class PlayerInfoManager
     /// For example, 7265 s with a cap of 7200 gives 120 minutes, and mul 2 gives 240, which becomes
     /// the time count passed on.
     /// </summary>
-    public BigNumber GetOutLineRewardNumber(float mul){
+    public BigNumber GetOutLineRewardNumber(float mul = 1f){
         GetOutLineTimes ();
         int offlineTime = (int)GetOutLineTimes ();
         offlineTime = Mathf.Min (offlineTime, PlayerInfoManager.Instance.PlayerInfo.maxOutLineTime);

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which payment limit an anti-addiction check applied.
+/// </summary>
+public enum PayLimitType
+{
+    None,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Look of the reward pop-up.
+/// </summary>
+public enum RewardTyppe
+{
+    Normal,
+}
