@@ -1,5 +1,4 @@
 using FrameWork.SDKManager;
-using Lean.Pool;
 using System;
 using UnityEngine;
 

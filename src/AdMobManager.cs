@@ -122,7 +122,7 @@ public class AdMobManager
     public void CreatRewardAd(string adId)
     {
         // In test mode the adId passed in is ignored and the test unit is always used.
-        if (ApplicationManager.AppMode == ApplicationManager.enumAppMode.TestMode)
+        if (ApplicationManager.AppMode == AppMode.Debug)
             adId = c_testID_rewardedAd;
         rewardedAd = new RewardedAd(adId);
 

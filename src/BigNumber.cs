@@ -95,7 +95,6 @@ public class BigNumber
     /// <summary>
     /// A new number without the fractional part.
     /// </summary>
-    [NotJsonSerialized]
     public BigNumber IntegerNumber
     {
         get

@@ -2,12 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using FrameWork.NetFrameWork;
 using FrameWork;
-using FrameWork.ResourceManager;
-using UnityEngine.Monetization;
 using FrameWork.SDKManager;
-using Debugger;
 
 public class MainMenuStatus : IApplicationStatus {
     private const string c_reaordName = "ReportData";
@@ -35,8 +31,8 @@ public class MainMenuStatus : IApplicationStatus {
         CatPeopleManager.Instance.Init();
         SkillManager.Instance.Init();
         FriendIntimacyManager.Init();
-        Crisis.Singleton<CrisisController>.Instance.Init();
-        Crisis.Singleton<AllTutorialMissionController>.Instance.Init();
+        Singleton<CrisisController>.Instance.Init();
+        Singleton<AllTutorialMissionController>.Instance.Init();
         MigrateManager.Instance.Init();
 
         // The add speed is recalculated after all managers are initialised, so it sees their
@@ -62,6 +58,7 @@ public class MainMenuStatus : IApplicationStatus {
 
         AchievementManager.OnAchievementHistory += OnAchievementHistory;
 
+        RemeedCodeController.Init();
         RemeedCodeController.OnUserRemeedCode += OnUserRemeedCode;
         StorePayController.OnPayCallBack += OnPayCallBack;
 
@@ -79,8 +76,8 @@ public class MainMenuStatus : IApplicationStatus {
 
         // The real-time manager is created last, after every manager above has been initialised.
         // It is given the population growth interval and an HTTP header parser as its time source.
-        FrameWork.Player.timeManager = FrameWork.RealDateTime.RealTimeManager.Create(c_popuGrowUpTimer, new FrameWork.RealDateTime.RealTimeParseBase[] {
-            new FrameWork.RealDateTime.RealTimeHttpHeadParser("https://www.baidu.com")
+        Player.timeManager = RealTimeManager.Create(c_popuGrowUpTimer, new RealTimeParseBase[] {
+            new RealTimeHttpHeadParser("https://www.baidu.com")
         });
     }
 
@@ -252,7 +249,7 @@ public class MainMenuStatus : IApplicationStatus {
                 // below always gets a fixed 1 diamond.
                 int num = DataGenerateManager<DiamondDataGenerate>.GetData("FriendHelp").m_Num;
                 EffectAddManager.AddEffect(EffectEnum.GiveDiamond, num.ToString(), "HelpFriend");
-                FriendIntimacyManager.InteractingWithFriends(e.askPlayer.ID);
+                FriendIntimacyManager.InteractingWithFriends(e.askPlayer.ID, 1);
             }
 
         } else {
@@ -271,7 +268,7 @@ public class MainMenuStatus : IApplicationStatus {
             if (e.agreeAsk) {
                 int num = 1;
                 EffectAddManager.AddEffect(EffectEnum.GiveDiamond, num.ToString(), "FriendHelp");
-                FriendIntimacyManager.InteractingWithFriends(e.replyPlayer.ID);
+                FriendIntimacyManager.InteractingWithFriends(e.replyPlayer.ID, 1);
             }
         }
     }
@@ -596,7 +593,7 @@ public class MainMenuStatus : IApplicationStatus {
             if (!string.IsNullOrEmpty(name)) {
                 name = LanguageManager.GetContentByKey(name);
             }
-            AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.DevelopScience, name,t1.DevelopTreeType +"_"+ t1.Key);
+            AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.DevelopScience, new string[] { name },t1.DevelopTreeType +"_"+ t1.Key);
         } else {
             Dictionary<string, string> data = new Dictionary<string, string>();
             data.Add("key", t1.Key);
@@ -691,7 +688,7 @@ public class MainMenuStatus : IApplicationStatus {
         }
         if (Input.GetKeyDown(KeyCode.S)) {
             foreach (FriendInfoData info in Player.frendsData.myFriends) {
-                FriendIntimacyManager.InteractingWithFriends(info.userData.ID);
+                FriendIntimacyManager.InteractingWithFriends(info.userData.ID, 1);
             }
         }
     }

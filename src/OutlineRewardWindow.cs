@@ -306,7 +306,7 @@ public class OutlineRewardWindow : UIWindowBase
         nTime = Mathf.Min(nTime, PlayerInfoManager.Instance.PlayerInfo.maxOutLineTime);
         nTime = (int)(nTime / 60);
         string m_offLineTime = LanguageManager.GetContentByKey(@"UI/MigrateWindow/OutLineTime") +
-                   TimeManager.Instance.GetMTime(nTime) + "/" +
+                   TimeManager.Instance.GetMTime(nTime * 60) + "/" +
                    "<color=#BBBBBB>" + TimeManager.Instance.GetMTime(PlayerInfoManager.Instance.PlayerInfo.maxOutLineTime) + "</color>";
         m_OffLineReward = PlayerInfoManager.Instance.GetOutLineRewardNumber();
         string finalText = m_OffLineReward.ToScientificString();

@@ -1,9 +1,3 @@
-using common;
-using GameBrain;
-using SimpleNetCore;
-using SimpleTCP;
-using UnityEngine;
-
 public class SettingInfo
 {
     public bool is_chinese = true;

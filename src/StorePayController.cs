@@ -11,12 +11,13 @@ public static class StorePayController
 
     public static void Init(List<LocalizedGoodsInfo> goodsInfos)
     {
-        SDKManager.InitStore(goodsInfos);
+        SDKManager.InitPay(goodsInfos);
+        SDKManager.PayCallBack = OnPayResult;
     }
 
     public static void Pay(string goodsID)
     {
-        SDKManager.Pay(goodsID, OnPayResult);
+        SDKManager.Pay(goodsID);
     }
 
     private static void OnPayResult(PayResult payResult)

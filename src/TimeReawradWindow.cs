@@ -111,7 +111,7 @@ public class TimeReawradWindow : UIWindowBase
 		AnimSystem.UguiMove(GetGameObject("Btn_AD"), new Vector3(210, -316), new Vector3(210, -216), 0.3f, 0f, InterpType.OutBack);
 		AnimSystem.UguiMove(GetGameObject("Btn_Diamond"), new Vector3(-210, -316), new Vector3(-210, -216), 0.3f, 0f, InterpType.OutBack);
 		yield return new WaitForSeconds(0.5f);
-		StartCoroutine(base.EnterAnim(animComplete, callBack, objs));
+		StartCoroutine(base.ExitAnim(animComplete, callBack, objs));
 	}
 
 	void AddButtonEvent()

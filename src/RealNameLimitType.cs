@@ -1,0 +1,9 @@
+/// <summary>
+/// Which anti-addiction limit stopped play.
+/// </summary>
+public enum RealNameLimitType
+{
+    ChildNightLimit,
+    ChildTimeLimit,
+    NoRealNameMaxTimeLimit,
+}
