@@ -21,10 +21,6 @@ public class ChangeNameWindow : UIWindowBase
         GlobalEvent.RemoveTypeEvent<PlayerRename2Client>(OnPlayerRename);
     }
 
-    public override void OnRefresh()
-    {
-    }
-
     void Btn_OK(InputUIOnClickEvent inputEvent)
     {
         AudioPlayManager.PlaySFX2D("SFX_Button");

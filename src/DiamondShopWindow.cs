@@ -24,10 +24,6 @@ public class DiamondShopWindow : UIWindowBase
         ClearItems();
     }
 
-    public override void OnRefresh()
-    {
-    }
-
     void CreateItems()
     {
         ClearItems();

@@ -36,12 +36,4 @@ public class EffectNumWindow : UIWindowBase
             ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
         }
     }
-
-    public override void OnOpen()
-    {
-    }
-
-    public override void OnRefresh()
-    {
-    }
 }

@@ -28,12 +28,4 @@ public class HintWindow : UIWindowBase
             ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
         }
     }
-
-    public override void OnOpen()
-    {
-    }
-
-    public override void OnRefresh()
-    {
-    }
 }

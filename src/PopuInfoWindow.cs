@@ -29,11 +29,6 @@ public class PopuInfoWindow : UIWindowBase
         EraManager.OnUnlockEra -= OnUnlockEra;
     }
 
-    public override void OnRefresh()
-    {
-        UpdateInfo();
-    }
-
     void Update()
     {
         // The bar fills towards the next growth tick; the Eureka button shows while its offer lasts.

@@ -17,10 +17,6 @@ public class RankWindow : UIWindowBase
         GlobalEvent.RemoveTypeEvent<RankListData2Client>(OnRankListData);
     }
 
-    public override void OnRefresh()
-    {
-    }
-
     void OnRankListData(RankListData2Client e, params object[] args)
     {
         UpdateList();

@@ -29,10 +29,6 @@ public class RewardWindow : UIWindowBase
         AddOnClickListener("Btn_OK", Btn_OK);
     }
 
-    public override void OnRefresh()
-    {
-    }
-
     void Btn_OK(InputUIOnClickEvent inputEvent)
     {
         AudioPlayManager.PlaySFX2D("SFX_Button");

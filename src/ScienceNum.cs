@@ -495,6 +495,7 @@ public struct ScienceNum
             }
             Add(tempResult);
         }
+        isPositive = temp.isPositive == s2.isPositive;
     }
 
     // 运算符操作重载

@@ -28,10 +28,6 @@ public class ShopWindow : UIWindowBase
         m_items.Clear();
     }
 
-    public override void OnRefresh()
-    {
-    }
-
     void Btn_Close(InputUIOnClickEvent inputEvent)
     {
         AudioPlayManager.PlaySFX2D("SFX_Button");
