@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Row of "DiamondData": an amount and its description text, plus the lookup key.

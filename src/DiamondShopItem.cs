@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using FrameWork;
 using FrameWork.SDKManager;
 
 /// <summary>

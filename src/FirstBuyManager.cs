@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// First-purchase state from the server, dispatched to listeners registered for this type.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public static class MiaoMiaoOutPutManager
 {
     //基础产量

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class PlayerInfoItem : UIBase
 {
     PlayerInfoType playerInfoType;

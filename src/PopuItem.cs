@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 /// <summary>
 /// Roster entry; characters never seen are shown with a masked head and "???".
 /// </summary>

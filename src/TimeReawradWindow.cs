@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using FrameWork.SDKManager;
 
 public class TimeReawradWindow : UIWindowBase
