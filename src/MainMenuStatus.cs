@@ -74,7 +74,7 @@ public class MainMenuStatus : IApplicationStatus {
         // The real-time manager is created last, after every manager above has been initialised.
         // It is given the population growth interval and an HTTP header parser as its time source.
         Player.timeManager = RealTimeManager.Create(c_popuGrowUpTimer, new RealTimeParseBase[] {
-            new RealTimeHttpHeadParser("https://www.baidu.com")
+            new RealTimeHttpHeadParser(URLManager.GetURL("RealTime"))
         });
     }
 
