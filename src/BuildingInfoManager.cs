@@ -1,6 +1,3 @@
-using DataConfig;
-using ObneLin.Debugger;
-using ObneLin.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

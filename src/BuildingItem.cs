@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Text;
-using FrameWork.EcSystem;
 using FrameWork.SDKManager;
 
 public class BuildingItem : UIBase
@@ -283,6 +282,9 @@ public class BuildingItem : UIBase
         buildInfoItem.SetActive("Effect", false);
         buildInfoItem.AddOnClickListener("Image_Plate", OnShowBuildingProgress);
 
+        BuildingInfoManager.Instance.OnBuildFinished -= OnBuildFinished;
+        BuildingInfoManager.Instance.OnBuildComplete -= OnBuildComplete;
+        BuildingInfoManager.Instance.OnBuildingProgressTicks -= OnBuildingProgressTicks;
         BuildingInfoManager.Instance.OnBuildFinished += OnBuildFinished;
         BuildingInfoManager.Instance.OnBuildComplete += OnBuildComplete;
         BuildingInfoManager.Instance.OnBuildingProgressTicks += OnBuildingProgressTicks;
@@ -737,7 +739,7 @@ public class BuildingItem : UIBase
             return false;
         }
 
-        PlayerInfoManager.Instance.ChangePopulation(price);
+        PlayerInfoManager.Instance.ChangePopulation(-price);
 
         // A locked slot is unlocked instantly with no timer. An unlocked one starts a timed
         // upgrade, collecting dropped fish and clearing cats first.
@@ -789,12 +791,13 @@ public class BuildingItem : UIBase
     void Btn_Build(InputUIOnClickEvent inputEvent)
     {
         AudioPlayManager.PlaySFX2D("SFX_Button");
+        bool wasUnlock = isUnlock;
         if (CreateBuildingByPopu(buildingInfo.Key, BuildingInfoManager.Instance.GetBuidingLevel(buildingInfo.Key) + 1))
         {
             string efxKey = "EFX_Cat_ArchitectureUP";
-            // A level above 1 after the call means this was an upgrade. Level 1 means the first
+            // An item that was unlocked before the call was upgraded. Otherwise this was the first
             // unlock, which plays the model effect and grants 30 fast-create time.
-            if (PlayerInfoManager.Instance.GetBuildingLevel(buildingInfo.Key) > 1)
+            if (wasUnlock)
             {
                 Dictionary<string, string> dict = new Dictionary<string, string>();
                 dict.Add("key", buildingInfo.Key);
@@ -836,7 +839,7 @@ public class BuildingItem : UIBase
 
                 Timer.DelayCallBack(5, o =>
                 {
-                    RemoveModelShowCamera(efx);
+                    UIModelShowTool.DisposeModelShow(efx);
                     if (buildInfoItem)
                     {
                         buildInfoItem.SetActive("Raw_EFX", false);

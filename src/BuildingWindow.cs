@@ -1,4 +1,3 @@
-using DragonLi.Core;
 using DragonLi.Pool;
 using System;
 using System.Collections;
@@ -558,6 +557,7 @@ public class BuildingWindow : UIWindowBase
     private void UpdateSkill()
     {
         ClearAllSkillItems();
+        CreatAllSkillItems();
         UpdateSkillBtns(false, false);
     }
     private void OnSkillUnlock(SkillUnlockEvent e, params object[] args)
@@ -589,7 +589,7 @@ public class BuildingWindow : UIWindowBase
             SkillItem skillItem = null;
             for (int i = 0; i < m_AllSkillItems.Count; i++)
             {
-                if (m_AllSkillItems[i].skillKey == key)
+                if (m_AllSkillItems[i].skillInfo.key == key)
                 {
                     skillItem = m_AllSkillItems[i];
                 }
@@ -627,7 +627,7 @@ public class BuildingWindow : UIWindowBase
         List<SkillDataGenerate> skillDatas = DataGenerateManager<SkillDataGenerate>.GetAllDataList();
         for (int i = 0; i < skillDatas.Count; i++)
         {
-            if (SkillManager.Instance.SkillInfoIsUnlock(skillDatas[i].m_key))
+            if (SkillManager.Instance.SkillInfoIsUnlock(skillDatas[i].m_key) && skillDatas[i].m_key.EndsWith("_1"))
             {
                 SkillItem skillItem = CreateItem("SkillItem", "SkillGrids") as SkillItem;
                 m_AllSkillItems.Add(skillItem);
@@ -752,7 +752,7 @@ public class BuildingWindow : UIWindowBase
     /// Asking again for the skill that is already shown hides it, so the call acts as a toggle.
     /// When isAnim is true, only the key is updated.
     /// </summary>
-    public void ShowSkillInfo(string skillKey, bool show, bool isAnim)
+    public void ShowSkillInfo(string skillKey, bool show = true, bool isAnim = false)
     {
         if (skillKey == nowSkillInfoKey)
         {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using DragonBones;
-using FrameWork.AudioManagerModule;
-using System;
-using ConfigData;
 /// <summary>
 /// 猫咪基类
 /// </summary>

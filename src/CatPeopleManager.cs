@@ -1,12 +1,7 @@
-using Debugger;
 using FrameWork.SDKManager;
-using Main;
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Singleton for the special cats. It unlocks them from the development tree, spawns them on timers
@@ -246,7 +241,7 @@ public class CatPeopleManager
                     // path spawns each cat at most once.
                     if (gCat.buildingItem == null)
                     {
-                        if (gCat.peopleDataGenerate.m_Era == EraManager.Instance.NowEraType || gCat.peopleDataGenerate.m_Era == EraType.None)
+                        if (gCat.peopleDataGenerate.m_Era == EraManager.Instance.NowEraType || gCat.peopleDataGenerate.m_Era == Era.None)
                         {
                             // Only non-negative timers count down; a cat whose timer is already
                             // negative is left out of this path.
@@ -375,7 +370,7 @@ public class CatPeopleManager
             GreatnessCat gCat = greatnessCats[i];
             // A cat with an open request is checked whatever its era; other cats only in the
             // current era or with no era.
-            if (CheckIsHaveRequestData(gCat.key) || gCat.peopleDataGenerate.m_Era == EraManager.Instance.NowEraType || gCat.peopleDataGenerate.m_Era == EraType.None)
+            if (CheckIsHaveRequestData(gCat.key) || gCat.peopleDataGenerate.m_Era == EraManager.Instance.NowEraType || gCat.peopleDataGenerate.m_Era == Era.None)
             {
                 var result = CheckGreatnessCatHaveRequest(gCat.key, out _);
                 // Request, Reply and ReplyTimeOut states go to the queue; Normal and Unclick do
@@ -604,6 +599,7 @@ public class CatPeopleManager
 
         // CompleteRequestData is left as is, so the next check offers the same story step again.
         giantCatLogicInfo.CurrentRequestData.Remove(catKey);
+        giantCatLogicInfo.SetDirty();
 
         var args = new Dictionary<string, string>();
         args.Add("RequestID", requestKey);
@@ -630,6 +626,7 @@ public class CatPeopleManager
         {
             giantCatLogicInfo.CompleteRequestData.Add(catKey, t1.requestKey);
         }
+        giantCatLogicInfo.SetDirty();
 
         OnGiantCatCompleteRequest?.Invoke(catKey, t1);
 
@@ -696,5 +693,6 @@ public class CatPeopleManager
         var giantCatLogicInfo = Player.giantCatLogicInfo;
         if (!giantCatLogicInfo.ApearedGreatCat.ContainsKey(catKey)) { giantCatLogicInfo.ApearedGreatCat.Add(catKey, 0); }
         giantCatLogicInfo.ApearedGreatCat[catKey] += 1;
+        giantCatLogicInfo.SetDirty();
     }  
 }

@@ -1,4 +1,3 @@
-using ConfigData;
 using UnityEngine;
 
 public abstract class CrisisBase : PoolObject

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FrameWork;
 using UnityEngine;
 public class CrisisController : Singleton<CrisisController>
 {

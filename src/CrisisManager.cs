@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Main;
-using Debugger;
 /// <summary>
 /// 灾难管理
 /// </summary>

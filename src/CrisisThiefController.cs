@@ -1,6 +1,4 @@
-using FrameWork;
 using UnityEngine;
-using System;
 
 /// <summary>
 /// 老鼠Model

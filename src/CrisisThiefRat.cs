@@ -1,7 +1,6 @@
 using DragonBones;
 using UnityEngine;
 using UnityEngine.UI;
-using ConfigData;
 
 public class CrisisThiefRat : CrisisBase
 {

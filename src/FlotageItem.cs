@@ -1,10 +1,5 @@
-using ConfigData;
-using DragonBones;
-using frame8.Logic.Misc.Visual.UI;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class FlotageItem : UIBase
 {
@@ -215,7 +210,8 @@ public class FlotageItem : UIBase
     /// <param name="e"></param>
     private void OnAutoClickFlotage(AutoClickFlotageEvent e, object[] args)
     {
-        OnClick(null);
+        if (SkillManager.Instance.autoClickFlotage)
+            OnClick(null);
     }
 
     private void SetAnimTime(float time)

@@ -1,6 +1,3 @@
-using DragonLi.Core;
-using DragonLi.Pool;
-using UnityEngine;
 
 
 

@@ -1,9 +1,5 @@
 using UnityEngine;
-using ConfigData;
-using DragonBones;
 using System.Collections.Generic;
-using FrameWork;
-using FrameWork.AudioManagerModule;
 /// <summary>
 /// 伟人猫咪基类
 /// </summary>

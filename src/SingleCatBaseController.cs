@@ -240,7 +240,7 @@ public class SingleCatBaseController
             xWidth *= -1;
         }
 
-        m_Model.SetPos(xMapPercent);
+        m_Model.SetPos(m_Model.Pos.x + xWidth);
     }
 
 

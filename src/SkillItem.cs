@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 /// <summary>
 /// Skill button for one skill key: shows its cooldown fill and text, uses the skill on click, and
 /// offers a reward ad to cut the cooldown when ad uses remain.
@@ -153,7 +152,7 @@ FrameWork.SDKManager.SDKManager.PlayAD(ADType.Reward, ADTagEnum.SkillCD.ToString
         // The configured ad reduction is negated to make a negative change; for example, m_ADcd
         // 600 becomes -600 seconds of cooldown.
         float l_cd = skillDataGenerate.m_ADcd * -1;
-        SkillManager.Instance.ChangOneSkillCD(skillKey, l_cd);
+        SkillManager.Instance.ChangOneSkillCD(skillInfo.key, l_cd);
         skillInfo.adTimes -= 1;
     }
 

@@ -187,6 +187,7 @@ public class SkillManager
     public bool GetSkillInfo(string skillKey, out SkillInfo skillInfo)
     {
         skillInfo = null;
+        skillKey = GetSkillMainKey(skillKey);
         // Entries are filled lazily from PlayerInfo. A stored entry keeps pointing at the old
         // object even after skillInfos is cleared or replaced.
         if (!m_SkillInfoUserDataCache.ContainsKey(skillKey) || m_SkillInfoUserDataCache[skillKey]==null)

@@ -1,11 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
-namespace CoreGame
-{
     public class GreatnessCat
     {
 
@@ -17,7 +12,7 @@ namespace CoreGame
         public float creatTimer;
 
         public BuildingItem buildingItem;
-        public DataConfig.PeopleDataGenerate peopleDataGenerate;
+        public PeopleDataGenerate peopleDataGenerate;
 
         /// <summary>
         /// 是否触发过广告窗口
@@ -62,7 +57,7 @@ namespace CoreGame
         public GreatnessCat(string key)
         {
             this.key = key;
-            peopleDataGenerate = DataConfig.DataGenerateManager<DataConfig.PeopleDataGenerate>.GetData(key);
+            peopleDataGenerate = DataGenerateManager<PeopleDataGenerate>.GetData(key);
             buildingItem = null;
             ReRandomCreatTimer();
             ResetParams();
@@ -88,7 +83,7 @@ namespace CoreGame
         {
             // Only Follower cats get a follower count; the 1.8s start is already past the 1.2s
             // interval, so the first follower appears on the next update.
-            if (peopleDataGenerate.m_ShowEffect == DataConfig.GreatCatEffectEnum.Follower)
+            if (peopleDataGenerate.m_ShowEffect == GreatCatEffectEnum.Follower)
             {
                 this.followerCount = peopleDataGenerate.m_ShowEffectEnumNumber;
                 this.createFollowerTimer = 1.8f;
@@ -96,7 +91,7 @@ namespace CoreGame
                 // followers.
                 if (this.followerCount == 0 )
                 {
-                    UnityEngine.Debug.LogError(string.Format("[配置异常，请检查] 伟人猫key={0} type={1},但是 m_ShowEffectEnumNumber={2}", key, DataConfig.GreatCatEffectEnum.Follower, peopleDataGenerate.m_ShowEffectEnumNumber));
+                    UnityEngine.Debug.LogError(string.Format("[配置异常，请检查] 伟人猫key={0} type={1},但是 m_ShowEffectEnumNumber={2}", key, GreatCatEffectEnum.Follower, peopleDataGenerate.m_ShowEffectEnumNumber));
                 }
                 else
                 {
@@ -116,11 +111,11 @@ namespace CoreGame
 
         public void UpdateWhenNormalState(float deltaTime)
         {
-            if (peopleDataGenerate.m_ShowEffect == DataConfig.GreatCatEffectEnum.Follower)
+            if (peopleDataGenerate.m_ShowEffect == GreatCatEffectEnum.Follower)
             {
                 UpdateCreateFollowerTimer(deltaTime);
             }
-            if (peopleDataGenerate.m_ShowEffect == DataConfig.GreatCatEffectEnum.AlwayClick)
+            if (peopleDataGenerate.m_ShowEffect == GreatCatEffectEnum.AlwayClick)
             {
                 UpdateClickTimer(deltaTime);
             }
@@ -174,4 +169,3 @@ namespace CoreGame
             HasTriggerAdsWindow = true;
         }
     }
-}
