@@ -1,0 +1,10 @@
+/// <summary>
+/// The research trees.
+/// </summary>
+public enum DevelopTreeType
+{
+    None,
+    Culture,
+    Science,
+    Economy,
+}
