@@ -331,9 +331,8 @@ public class AchievementManager
         foreach (AchievementEventQueueItemData item in m_queueAchievements)
         {
             AchievementEventData _data = item.m_Data;
-            // Table-driven items have no parameters or otherKey, so two queued items of the same
-            // type count as duplicates no matter their keys.
-            if (_data.achiveType == data.achiveType && CheckArrayIsEquip(_data.describParameter, data.describParameter) && _data.otherKey == data.otherKey)
+            // Same type, parameters, otherKey and history key counts as already queued.
+            if (_data.achiveType == data.achiveType && CheckArrayIsEquip(_data.describParameter, data.describParameter) && _data.otherKey == data.otherKey && _data.achievementTableKey == data.achievementTableKey)
             {
                 return;
             }

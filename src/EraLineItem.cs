@@ -1,4 +1,3 @@
-using ConfigData;
 using UnityEngine;
 
 public class EraLineItem : UIBase
@@ -43,8 +42,8 @@ public class EraLineItem : UIBase
     }
     private System.DateTime GetNowTime()
     {
-        // Outside normal app mode the player's clock is used instead of the device time.
-        if (ApplicationManager.AppMode != EAppMode.ENormal)
+        // Outside Debug mode the player's clock is used instead of the device time.
+        if (ApplicationManager.AppMode != AppMode.Debug)
         {
             return Player.GetNowRealTime();
         }

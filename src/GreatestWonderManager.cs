@@ -101,7 +101,7 @@ public class GreatestWonderManager
         GreatestWonderDataGenerate greatestWonderDataGenerate = DataGenerateManager<GreatestWonderDataGenerate>.GetData(key);
         // The cost is subtracted without a balance check, so callers must ensure the player has
         // enough rare metals.
-        PlayerInfoManager.Instance.PlayerInfo.rareMetalsUseful =PlayerInfoManager.Instance.PlayerInfo.rareMetalsUseful - greatestWonderDataGenerate.m_UnlockUseRareMetals;
+        PlayerInfoManager.Instance.ChangeRareMetalsUseful(-greatestWonderDataGenerate.m_UnlockUseRareMetals);
 
         // The key is recorded and saved before the effect is applied, so a repeat call returns
         // false and does not grant it twice.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
+using CoreGame.Info;
 
 public class MissionWindow : UIWindowBase
 {
@@ -132,7 +133,7 @@ public class MissionWindow : UIWindowBase
     {
         AudioPlayManager.PlaySFX2D("SFX_Button_01");
         Time.timeScale = 1;
-        CatPeopleManager.Instance.SelectCatAnswer(catKey, data.m_key, 1);
+        CatPeopleManager.Instance.SelectCatAnswer(catKey, data.m_key, 2);
         ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
     }
 
@@ -140,7 +141,7 @@ public class MissionWindow : UIWindowBase
     {
         AudioPlayManager.PlaySFX2D("SFX_Button_01");
         Time.timeScale = 1;
-        CatPeopleManager.Instance.SelectCatAnswer(catKey, data.m_key, 2);
+        CatPeopleManager.Instance.SelectCatAnswer(catKey, data.m_key, 1);
         ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
     }
 

@@ -1,12 +1,6 @@
-using Algorithms;
-using LitJson;
-using Paths;
-using SimpleTCP;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
-using UnityEngine.UI.Extensions.Tweens;
 
 public class ShowResearchInfoDialog : UIBase
 {

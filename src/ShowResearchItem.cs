@@ -1,6 +1,3 @@
-using LitJson;
-using Paths;
-using SimpleTCP;
 using UnityEngine;
 
 using UnityEngine.UI;

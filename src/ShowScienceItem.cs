@@ -37,8 +37,8 @@ public class ShowScienceItem : UIBase
         this.panel = panel;
         this.item = item;
         RemoveAllListener();
-        // Subscribed on every Init but removed only in OnUIDestroy, so an Init on a live card adds
-        // one more handler each time.
+        // Removed first, so an Init on a live card keeps one handler.
+        DevelopTreeManager2.OnRewardByReadDescription -= OnRewardByReadDescription;
         DevelopTreeManager2.OnRewardByReadDescription += OnRewardByReadDescription;
 
         SetActive("Text_DevelopTreeType", LanguageManager.CurrentLanguageIsChinese());
@@ -60,9 +60,8 @@ public class ShowScienceItem : UIBase
         SetImageSprite(GetImage("Image_Name"), "DevelopTreeWindow_ItemHead_" + item.DevelopTreeType);
 
 
-        // Loaded on every Init but released once in OnUIDestroy, so repeated Init calls leave the
-        // load count higher than the releases.
-        grayMaterial = ResourceManager.Load<Material>("Mat_UIGray");
+        // Loaded once per card and released once in OnUIDestroy.
+        if (grayMaterial == null) grayMaterial = ResourceManager.Load<Material>("Mat_UIGray");
 
         string typeName = LanguageManager.GetContentByKey("UI/DevelopTreeWindow/" + item.DevelopTreeType);
         Text_DevelopTreeType.text = typeName;

@@ -1,15 +1,7 @@
-using Algorithms;
-using LitJson;
-using MapInfoDatas;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using System;
-using Debugger;
-using Paths;
-using Protocol;
-using SimpleNetCore.Tasks;
-using SimpleTCP;
 public class TimelineItem : UIBase
 {
 	/// <summary>
