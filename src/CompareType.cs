@@ -1,0 +1,6 @@
+public enum CompareType
+{
+    Less,
+    Equal,
+    More
+}

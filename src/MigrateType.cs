@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of migration offer; Explore only names the galaxy tab of MigrateWindow.
+/// </summary>
+public enum MigrateType
+{
+    Move,
+    Space,
+    Explore
+}
