@@ -123,7 +123,7 @@ public class FriendIntimacyManager
     /// 与好友互动
     /// </summary>
     /// <param name="userID"></param>
-    public static void InteractingWithFriends(string userID,int addDegreeOfIntimacy)
+    public static void InteractingWithFriends(string userID,int addDegreeOfIntimacy = 1)
     {
         if (friendIntimacyDatas.ContainsKey(userID))
         {

@@ -1,4 +1,3 @@
-using Cosmos;
 using FrameWork.SDKManager;
 using System;
 using System.Collections;
@@ -479,7 +478,7 @@ public class FriendWindow : UIWindowBase
     private void InitAddFriend()
     {
         findFriendItem = (FindFriendItem)CreateItem("FindFriendItem", "Content");
-        findFriendItem.InitItem("BKKLDS");
+        findFriendItem.InitItem(Player.userData.inviteCode);
 
         if (Player.frendsData == null || Player.frendsData.askAddFriend == null)
         {

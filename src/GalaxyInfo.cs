@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using LitJson;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Explore state for one destination, keyed by its table key; message counters, times, rewards and

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using FrameWork.SDKManager;
 using System.Collections;
 using System.Collections.Generic;
@@ -404,9 +403,8 @@ public class MigrateWindow : UIWindowBase
     float GetScrollViewToPos(int index)
     {
         // Maps a carousel index to a normalized scroll position, spreading items evenly from 0 to
-        // 1. With 5 items, index 2 gives 1/4 * 2 = 0.5. With only one item the divisor is zero, so
-        // float division yields NaN for index 0.
-        return 1f / (c_ItemNum - 1) * index;
+        // 1. With 5 items, index 2 gives 1/4 * 2 = 0.5. A single item sits at 0.
+        return c_ItemNum <= 1 ? 0 : 1f / (c_ItemNum - 1) * index;
     }
     void SelectGalaxy(int index)
     {

@@ -1,4 +1,3 @@
-using Cosmos;
 using FrameWork.SDKManager;
 using System;
 using System.Collections.Generic;

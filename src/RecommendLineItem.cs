@@ -1,5 +1,3 @@
-using Cosmos;
-
 /// <summary>
 /// Header row placed above the recommended players.
 /// </summary>

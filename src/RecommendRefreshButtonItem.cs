@@ -1,5 +1,3 @@
-using Cosmos;
-
 public class RecommendRefreshButtonItem : UIBase
 {
     public override void OnInit()

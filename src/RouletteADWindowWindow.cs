@@ -1,7 +1,6 @@
 using FrameWork.SDKManager;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.SocialPlatforms.Impl;
 
 /// <summary>
 /// Dialog shown after a spin: closing gives the plain prize, paying gems or finishing a rewarded ad

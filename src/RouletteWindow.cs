@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using FrameWork.SDKManager;
-using FrameWork.EventSystem;
 
 public class RouletteWindow : UIWindowBase
 {
@@ -150,7 +149,7 @@ public class RouletteWindow : UIWindowBase
 	{
 		UpdateADBtn();
 		UpdateAnim();
-		if (ApplicationManager.Instance.m_AppMode == EmAppMode.Test)
+		if (ApplicationManager.AppMode != AppMode.Release)
 		{
 			if (UnityEngine.Input.GetKeyUp(KeyCode.Z))
 			{
@@ -813,7 +812,7 @@ public class RouletteWindow : UIWindowBase
 
 			if (energyType == EnergyType.None)
 			{
-				PhyManager.Instance.ChangePhy(Mul);
+				PhyManager.Instance.ChangePhy(-Mul);
 				resultData = RandomResult();
 			}
 			else
@@ -1001,6 +1000,7 @@ public class RouletteWindow : UIWindowBase
 		else
 		{
 			int b = 0;
+			EnergyType spinType = energyType;
 			switch (energyType)
 			{
 				case EnergyType.Low:
@@ -1011,7 +1011,7 @@ public class RouletteWindow : UIWindowBase
 					b = 5;
 					break;
 			}
-			ChangeEnemyNum(energyType, -b);
+			ChangeEnemyNum(spinType, -b);
 		}
 		// Shrinks the multiplier to the energy left after the spin, with a minimum of 1, so the
 		// next spin is affordable when possible.

@@ -1,4 +1,3 @@
-using Client.Code.CoreScripts.NetSystem;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,5 @@
+using CoreGame.Info;
+
 public class TutorialMissionGetGreatnessCatRequestModel
 {
     public int NeedTimes { get; set; }

@@ -47,6 +47,11 @@ public class TutorialMissionSignController : TutorialMissionBaseController
 
     void OnEvent( SignInData data )
     {
+        // Only a page with today signed counts; a plain data refresh does not.
+        if( SignInManager.Instance.GetTodayItemData()?.hasRetroactive != true )
+        {
+            return;
+        }
         // Progress is set to 1 rather than added, so the mission can never exceed one sign-in; a
         // target above 1 is never reached.
         m_Model.SetPlayerProgress("1");
