@@ -20,9 +20,6 @@ public class RouletteADWindowWindow : UIWindowBase
     public override void OnInit()
     {
         base.OnInit();
-        // Subscribed once at init, so the gem spend result is caught even after the dialog has
-        // closed itself.
-        AddNetEvent();
     }
 
     public override void OnOpen()
@@ -114,6 +111,7 @@ public class RouletteADWindowWindow : UIWindowBase
         // ignored.
         if (e.reason == "RouletteCost")
         {
+            RemoveNetEvent();
             if (e.code == 0)
             {
                 // The doubled prize is granted only after a zero result code, not when the button
@@ -191,6 +189,9 @@ public class RouletteADWindowWindow : UIWindowBase
         // shop.
         if (PlayerInfoManager.Instance.GetDiamond() + doubleDiamond >= 0)
         {
+            // Subscribed only while this spend is pending, so the reply is caught even after the
+            // dialog has closed itself and pays this dialog's prize once.
+            AddNetEvent();
             DiamondChange2Server.ChangeDiamond(doubleDiamond, "RouletteCost");
             // The prize is not granted here; it waits for the server reply in OnDiamondChange.
             ApplicationStatusManager.s_currentAppStatus.CloseUI(this, true);
