@@ -1,5 +1,3 @@
-using CoreGame.Info;
-
 public class TutorialMissionGetGreatnessCatRequestModel
 {
     public int NeedTimes { get; set; }

@@ -76,7 +76,7 @@ public class TutorialMissionWindow : UIWindowBase {
             Debug.LogError($"未能正常获取 type={type} 的图标名");
             this.m_ImageAwardIcon.sprite = null;
         }else {
-            this.m_ImageAwardIcon.SetImageSprite(icon);
+            this.SetImageSprite(this.m_ImageAwardIcon, icon);
         }
 
         // The amount is displayed exactly as passed, with no formatting.
