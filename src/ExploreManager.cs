@@ -28,6 +28,7 @@ public class ExploreManager
 
     private AllGalaxyInfo allGalaxyInfo = new AllGalaxyInfo();
     private bool isInit;
+    private float saveTimer;
 
     public void Init()
     {
@@ -66,10 +67,12 @@ public class ExploreManager
         {
             running |= PassTime(allGalaxyInfo.galaxyInfoList[i], Time.deltaTime);
         }
-        // The remaining times are kept in the record without writing it every frame.
-        if (running)
+        // The remaining times are saved once a second, not every frame.
+        saveTimer += Time.deltaTime;
+        if (running && saveTimer >= 1)
         {
-            Player.recordManager.SaveRecord(c_recordName, c_recordName, allGalaxyInfo, false);
+            saveTimer = 0;
+            Player.recordManager.SaveRecord(c_recordName, c_recordName, allGalaxyInfo);
         }
     }
 
