@@ -21,14 +21,10 @@ namespace UnityEngine
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly List<KeyValuePair<float, Object>> s_TimedDestroy = new List<KeyValuePair<float, Object>>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<AsyncOperation, Action<AsyncOperation>>> s_WhenDone = new List<KeyValuePair<AsyncOperation, Action<AsyncOperation>>>();
         internal static readonly List<Action> s_FrameStart = new List<Action>();
         static string[] s_ResourceRoots;
         static bool s_Initialized, s_RanInitMethods, s_Focused = true, s_Quit, s_QuitRequested;
         static float s_FixedAccumulator;
-
-        class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
 
         // ---------------- host API ----------------
 
@@ -91,7 +87,6 @@ namespace UnityEngine
 
             RunStarts();
             foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "Update");
-            RunInvokes();
             RunCoroutines(false);
             foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "LateUpdate");
             foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "OnGUI");
@@ -102,8 +97,6 @@ namespace UnityEngine
             RunDestroys();
             RunCoroutines(true);
             RunDestroys();
-            foreach (var p in s_WhenDone.ToArray())
-                if (p.Key.isDone) { s_WhenDone.Remove(p); Guard(() => p.Value(p.Key)); }
             Input.EndFrame();
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             if (s_QuitRequested) Quit();
@@ -140,7 +133,6 @@ namespace UnityEngine
             Input.s_TapTarget = target;
             Input.SetMouse(true);
             var data = new PointerEventData(EventSystem.current) { position = Input.s_MousePosition, pointerCurrentRaycast = new RaycastResult { gameObject = target } };
-            data.pointerPressRaycast = data.pointerCurrentRaycast;
             data.pointerEnter = target;
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             data.rawPointerPress = target;
@@ -395,7 +387,7 @@ namespace UnityEngine
 
         // ---------------- coroutines and invokes ----------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!owner.gameObject.activeInHierarchy)
@@ -403,7 +395,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            var co = new Coroutine { m_Owner = owner, m_Root = routine };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Step(co);
@@ -471,34 +463,6 @@ namespace UnityEngine
         {
             co.m_Done = true;
             s_Coroutines.Remove(co);
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            s_Invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_Invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Any(e => e.owner == (object)owner && e.method == method);
-        }
-        static void RunInvokes()
-        {
-            foreach (var e in s_Invokes.ToArray())
-            {
-                if (e.owner.m_Destroyed) { s_Invokes.Remove(e); continue; }
-                if (e.at > Time.time || !e.owner.isActiveAndEnabled) continue;
-                if (e.repeat > 0) e.at += e.repeat; else s_Invokes.Remove(e);
-                Call(e.owner, e.method);
-            }
-        }
-
-        internal static void WhenDone(AsyncOperation op, Action<AsyncOperation> action)
-        {
-            s_WhenDone.Add(new KeyValuePair<AsyncOperation, Action<AsyncOperation>>(op, action));
         }
 
         // ---------------- scene queries ----------------

@@ -8,8 +8,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -24,33 +22,14 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
-    public abstract class AbstractEventData
+    public class BaseEventData
     {
-        protected bool m_Used;
-        public virtual bool used { get { return m_Used; } }
-        public virtual void Use() { m_Used = true; }
-        public virtual void Reset() { m_Used = false; }
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value); }
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public BaseRaycaster module;
-        public float distance;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public class PointerEventData : BaseEventData
@@ -59,57 +38,35 @@ namespace UnityEngine.EventSystems
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public int pointerId;
         public Vector2 position;
-        public Vector2 delta;
-        public Vector2 pressPosition;
-        public float clickTime;
-        public int clickCount = 1;
-        public bool eligibleForClick = true;
-        public bool dragging;
         public InputButton button = InputButton.Left;
         public GameObject pointerEnter;
+        public GameObject pointerPress;
         public GameObject rawPointerPress;
-        public GameObject pointerDrag;
         public RaycastResult pointerCurrentRaycast;
-        public RaycastResult pointerPressRaycast;
-        GameObject m_PointerPress;
-        public GameObject pointerPress { get { return m_PointerPress; } set { m_PointerPress = value; } }
-        public GameObject lastPress { get; internal set; }
     }
 
     public class EventSystem : UIBehaviour
     {
         static EventSystem s_Current;
-        GameObject m_Selected;
 
         public static EventSystem current
         {
             get { return s_Current != null && s_Current ? s_Current : null; }
             set { s_Current = value; }
         }
-        public int pixelDragThreshold = 10;
-        public GameObject currentSelectedGameObject { get { return m_Selected; } }
-        public void SetSelectedGameObject(GameObject selected) { m_Selected = selected; }
-        // over UI: the tapped object lies under a Canvas
-        public bool IsPointerOverGameObject() { return Input.s_TapTarget != null && Input.s_TapTarget.GetComponentInParent<Canvas>() != null; }
-        public bool IsPointerOverGameObject(int pointerId) { return IsPointerOverGameObject(); }
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
             if (Input.s_TapTarget != null && Input.s_TapTarget.activeInHierarchy)
-                raycastResults.Add(new RaycastResult { gameObject = Input.s_TapTarget, screenPosition = eventData.position });
+                raycastResults.Add(new RaycastResult { gameObject = Input.s_TapTarget });
         }
 
         protected override void OnEnable() { if (s_Current == null || !s_Current) s_Current = this; }
         protected override void OnDisable() { if (s_Current == this) s_Current = null; }
     }
 
-    public abstract class BaseRaycaster : UIBehaviour
-    {
-        public virtual Camera eventCamera { get { return GetComponent<Camera>(); } }
-        public virtual int sortOrderPriority { get { return int.MinValue; } }
-    }
+    public abstract class BaseRaycaster : UIBehaviour { }
     public class PhysicsRaycaster : BaseRaycaster
     {
         [SerializeField] protected LayerMask m_EventMask = -1;
@@ -124,11 +81,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get { return (h, d) => h.OnPointerClick((PointerEventData)d); } }
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get { return (h, d) => h.OnPointerDown((PointerEventData)d); } }
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get { return (h, d) => h.OnPointerUp((PointerEventData)d); } }
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get { return (h, d) => h.OnPointerEnter((PointerEventData)d); } }
-        public static EventFunction<IPointerExitHandler> pointerExitHandler { get { return (h, d) => h.OnPointerExit((PointerEventData)d); } }
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get { return (h, d) => h.OnBeginDrag((PointerEventData)d); } }
-        public static EventFunction<IDragHandler> dragHandler { get { return (h, d) => h.OnDrag((PointerEventData)d); } }
-        public static EventFunction<IEndDragHandler> endDragHandler { get { return (h, d) => h.OnEndDrag((PointerEventData)d); } }
 
         static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
         {

@@ -16,7 +16,6 @@ namespace UnityEngine.Networking
         public string text { get { return m_Data == null ? null : Encoding.UTF8.GetString(m_Data); } }
         public bool isDone { get; internal set; }
     }
-    public class DownloadHandlerBuffer : DownloadHandler { }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
@@ -25,52 +24,40 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
+        internal enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
 
         static readonly HttpClient s_Client = new HttpClient(new SocketsHttpHandler { UseCookies = false }) { Timeout = Timeout.InfiniteTimeSpan };
 
-        readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>();
         Dictionary<string, string> m_ResponseHeaders;
         Task m_Task;
         bool m_Done;
 
         public string url { get; set; }
-        public Uri uri { get { return new Uri(url); } set { url = value.AbsoluteUri; } }
-        public string method { get; set; } = kHttpVerbGET;
+        public string method { get; set; } = "GET";
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public long responseCode { get; private set; }
         public string error { get; private set; }
-        public Result result { get; private set; }
+        internal Result result { get; private set; }
         public bool isDone { get { return m_Done; } }
         public bool isNetworkError { get { return result == Result.ConnectionError; } }
         public bool isHttpError { get { return result == Result.ProtocolError; } }
-        public float downloadProgress { get { return m_Done ? 1 : 0; } }
-        public ulong downloadedBytes { get { return (ulong)(downloadHandler?.data?.Length ?? 0); } }
 
-        public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(Uri uri) { this.uri = uri; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET) { downloadHandler = new DownloadHandlerBuffer() }; }
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandler() }; }
         public static UnityWebRequest Get(Uri uri) { return Get(uri.AbsoluteUri); }
-        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
-        public static UnityWebRequest Head(Uri uri) { return Head(uri.AbsoluteUri); }
+        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, "HEAD"); }
 
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace('+', ' ')); }
 
-        public void SetRequestHeader(string name, string value) { m_RequestHeaders[name] = value; }
         public string GetResponseHeader(string name)
         {
             if (m_ResponseHeaders == null) return null;
             return m_ResponseHeaders.TryGetValue(name, out var v) ? v : null;
         }
-        public Dictionary<string, string> GetResponseHeaders() { return m_ResponseHeaders; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -99,7 +86,6 @@ namespace UnityEngine.Networking
                 using (var cts = new CancellationTokenSource())
                 {
                     if (timeout > 0) cts.CancelAfter(TimeSpan.FromSeconds(timeout));
-                    foreach (var h in m_RequestHeaders) msg.Headers.TryAddWithoutValidation(h.Key, h.Value);
                     using (var resp = await s_Client.SendAsync(msg, cts.Token).ConfigureAwait(false))
                     {
                         var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);

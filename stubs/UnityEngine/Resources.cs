@@ -10,13 +10,12 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         internal byte[] m_Bytes = new byte[0];
-        public TextAsset() { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
         public byte[] bytes { get { return m_Bytes; } }
         public override string ToString() { return text; }
     }
 
+    // Art: blank objects carrying the resource's name
     public class Texture : Object
     {
         public int width { get; set; }
@@ -27,46 +26,17 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         internal Texture2D() { }
     }
-    public class RenderTexture : Texture
-    {
-        public int depth { get; set; }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-    }
     public class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
-        public Rect rect { get; internal set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
-        }
-    }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
     public class Material : Object
     {
-        public Shader shader;
-        public Color color = Color.white;
-        internal readonly System.Collections.Generic.Dictionary<string, Texture> m_Textures = new System.Collections.Generic.Dictionary<string, Texture>();
-        public Material(Shader shader) { this.shader = shader; }
+        internal readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out var t) ? t : null; }
-        public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
-        internal Material() { }
     }
-    public class AudioClip : Object
-    {
-        public float length { get; internal set; }
-    }
-    public class Font : Object { }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset { get { return m_Asset; } }
-    }
+    public class AudioClip : Object { }
 
     public static class Resources
     {
@@ -117,39 +87,6 @@ namespace UnityEngine
             if (placeholder is Sprite sprite) sprite.texture = new Texture2D { name = name };
             return placeholder;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            var result = new List<Object>();
-            var seen = new HashSet<string>();
-            foreach (var root in Engine.ResourceRoots)
-            {
-                string dir = Path.Combine(root, path);
-                if (!Directory.Exists(dir)) continue;
-                foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-                {
-                    if (f.EndsWith(".meta")) continue;
-                    string rel = Path.GetRelativePath(root, f).Replace('\\', '/');
-                    rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                    if (!seen.Add(rel)) continue;
-                    var o = Load(rel, systemTypeInstance);
-                    if (o != null) result.Add(o);
-                }
-            }
-            return result.ToArray();
-        }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            int frame = Time.frameCount;
-            return new ResourceRequest { m_Asset = Load(path, type), m_IsDone = () => Time.frameCount > frame };
-        }
-
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
         // Path (without extension) of the first file with this base name under the resource roots.
         internal static string FindByName(string name)

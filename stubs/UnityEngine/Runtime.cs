@@ -18,12 +18,8 @@ namespace UnityEngine
         public static float deltaTime { get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
         public static float unscaledTime { get { return s_UnscaledTime; } }
-        public static float smoothDeltaTime { get { return s_DeltaTime; } }
         public static float realtimeSinceStartup { get { return s_RealtimeSinceStartup; } }
-        public static float timeSinceLevelLoad { get { return s_Time; } }
-        public static float fixedTime { get { return s_FixedTime; } }
         public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
         public static int frameCount { get { return s_FrameCount; } }
         public static float timeScale
         {
@@ -39,35 +35,19 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { Engine.EnsureInit(); return s_PersistentDataPath; } }
         public static string dataPath { get { Engine.EnsureInit(); return s_DataPath; } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "Cache"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static bool isPlaying { get { return !Engine.HasQuit; } }
-        public static bool isFocused { get { return Engine.IsFocused; } }
         public static string version = "1.0.0";
-        public static string identifier = "com.standin.game";
-        public static string productName = "Game";
-        public static string companyName = "";
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static bool runInBackground;
-        public static int targetFrameRate = -1;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static void Quit() { Engine.RequestQuit(); }
-        public static void Quit(int exitCode) { Engine.RequestQuit(); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-
         static void Write(LogType type, string message)
         {
             Console.Out.WriteLine("[" + type + "] " + message);
@@ -76,34 +56,18 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, Str(message)); }
         public static void Log(object message, Object context) { Write(LogType.Log, Str(message)); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, Str(message)); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, Str(message)); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, Str(message)); }
         public static void LogError(object message, Object context) { Write(LogType.Error, Str(message)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString()); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, Str(message)); }
     }
 
     public static class Screen
     {
         public static int width = 1080;
         public static int height = 1920;
-        public static float dpi = 320;
-        public static int sleepTimeout;
     }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
-
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
     public static class Input
     {
@@ -136,14 +100,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return s_Keys.Contains(key) || (key == KeyCode.Mouse0 && s_Mouse); }
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key) || (key == KeyCode.Mouse0 && s_MouseDown); }
         public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key) || (key == KeyCode.Mouse0 && s_MouseUp); }
-        public static bool GetKey(string name) { return GetKey(Parse(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
-        public static bool anyKey { get { return s_Keys.Count > 0 || s_Mouse; } }
-        public static bool anyKeyDown { get { return s_KeysDown.Count > 0 || s_MouseDown; } }
-        public static int touchCount { get { return 0; } }
-        public static bool multiTouchEnabled = true;
-        static KeyCode Parse(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
     }
 
     // Kept in a file under persistentDataPath; each change is written at once.
@@ -166,8 +122,7 @@ namespace UnityEngine
                         var p = line.Split('\t');
                         if (p.Length < 3) continue;
                         string key = Unescape(p[1]), v = Unescape(p[2]);
-                        s_Values[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                            : p[0] == "f" ? (object)float.Parse(v, CultureInfo.InvariantCulture) : v;
+                        s_Values[key] = p[0] == "i" ? (object)int.Parse(v, CultureInfo.InvariantCulture) : v;
                     }
                 }
                 return s_Values;
@@ -193,8 +148,8 @@ namespace UnityEngine
             var sb = new StringBuilder();
             foreach (var kv in s_Values)
             {
-                string kind = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+                string kind = kv.Value is int ? "i" : "s";
+                string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 sb.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
             }
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
@@ -204,16 +159,12 @@ namespace UnityEngine
         static void Set(string key, object value) { Values[key] = value; Save(); }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine API: Camera, Physics/Physics2D (a tap reports the tapped object as hit), colliders, Animator, AudioSource, IMGUI (no drawing).
+// Stand-in for the Unity engine API: Camera, Physics/Physics2D (a tap reports the tapped object as hit), colliders, Animator, IMGUI (no drawing).
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +11,6 @@ namespace UnityEngine
         public Vector3 origin;
         public Vector3 direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
     }
 
     public class Camera : Behaviour
@@ -20,11 +19,7 @@ namespace UnityEngine
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public bool orthographic;
         public float orthographicSize = 5;
-        public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000;
         public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
 
         public static Camera main
         {
@@ -35,18 +30,10 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras
-        {
-            get { var l = new List<Camera>(); foreach (var o in Engine.SceneObjects(typeof(Camera), false)) l.Add((Camera)o); return l.ToArray(); }
-        }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         // Screen space is taken as the world's x/y plane (overlay canvases place UI at screen positions).
         public Ray ScreenPointToRay(Vector3 pos) { return new Ray(new Vector3(pos.x, pos.y, transform.position.z), transform.forward); }
         public Vector3 WorldToScreenPoint(Vector3 position) { return new Vector3(position.x, position.y, position.z - transform.position.z); }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return new Vector3(position.x, position.y, transform.position.z + position.z); }
-        public Vector3 WorldToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z - transform.position.z); }
     }
 
     public struct RaycastHit
@@ -57,7 +44,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Object != null ? m_Object.transform : null; } }
-        public Rigidbody rigidbody { get { return m_Object != null ? m_Object.GetComponent<Rigidbody>() : null; } }
     }
 
     public struct RaycastHit2D
@@ -74,27 +60,13 @@ namespace UnityEngine
     // There is no physics: while the host taps an object, every ray reports that object as hit.
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-
         static RaycastHit[] Tap()
         {
             var go = Input.s_TapTarget;
             if (go == null || !go.activeInHierarchy) return new RaycastHit[0];
             return new[] { new RaycastHit { m_Object = go, m_Collider = go.GetComponent<Collider>(), point = go.transform.position } };
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return Tap(); }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return Tap(); }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Tap(); }
-        public static RaycastHit[] RaycastAll(Ray ray) { return Tap(); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return Tap(); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return Tap(); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            var hits = Tap();
-            hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
-            return hits.Length > 0;
-        }
     }
 
     public static class Physics2D
@@ -106,37 +78,20 @@ namespace UnityEngine
             return new RaycastHit2D { m_Object = go, m_Collider = go.GetComponent<Collider2D>(), point = go.transform.position };
         }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Tap(); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Tap(); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return Tap(); }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { var h = Tap(); return h ? new[] { h } : new RaycastHit2D[0]; }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) { return RaycastAll(origin, direction); }
     }
 
-    public class Collider : Behaviour
-    {
-        public bool isTrigger;
-    }
+    public class Collider : Behaviour { }
+    public class Collider2D : Behaviour { }
     public class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
     }
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger;
-    }
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-        public Vector2 offset;
-    }
-    public class Rigidbody : Component { }
 
     // Records what is asked to play; there is no animation to run.
     public class Animator : Behaviour
     {
         public float speed = 1;
-        public RuntimeAnimatorController runtimeAnimatorController;
         internal string m_State;
         internal float m_NormalizedTime;
         internal bool m_Playback = true;
@@ -147,33 +102,7 @@ namespace UnityEngine
         public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateName, layer, normalizedTimeOffset); }
-        public void StartPlayback() { m_Playback = true; }
         public void StopPlayback() { m_Playback = false; }
-        public void SetTrigger(string name) { m_State = name; }
-    }
-
-    public class RuntimeAnimatorController : Object { }
-
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip;
-        public float volume = 1;
-        public float pitch = 1;
-        public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
-        bool m_Playing;
-
-        public bool isPlaying { get { return m_Playing; } }
-        public void Play() { m_Playing = clip != null; }
-        public void Stop() { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
-        public void UnPause() { m_Playing = clip != null; }
-    }
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1;
-        public static bool pause;
     }
 
     // IMGUI: nothing is drawn; the calls only keep their values.
@@ -181,11 +110,9 @@ namespace UnityEngine
     {
         public int fontSize;
     }
-    public class GUISkin : ScriptableObject
+    public class GUISkin
     {
         public GUIStyle box = new GUIStyle();
-        public GUIStyle label = new GUIStyle();
-        public GUIStyle button = new GUIStyle();
     }
     public class GUILayoutOption { }
     public static class GUI

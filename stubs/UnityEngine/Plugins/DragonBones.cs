@@ -10,8 +10,6 @@ namespace DragonBones
     public class AnimationState
     {
         public string name { get; internal set; }
-        public int playTimes { get; internal set; }
-        public string group { get; internal set; }
     }
 
     public class Animation
@@ -20,18 +18,17 @@ namespace DragonBones
 
         public bool isPlaying { get; private set; }
         public string lastAnimationName { get { return m_State != null ? m_State.name : null; } }
-        public AnimationState lastAnimationState { get { return m_State; } }
 
         // No name: resumes the last clip.
         public AnimationState Play(string animationName = null, int playTimes = -1)
         {
-            if (animationName != null) m_State = new AnimationState { name = animationName, playTimes = playTimes };
+            if (animationName != null) m_State = new AnimationState { name = animationName };
             isPlaying = m_State != null;
             return m_State;
         }
         public AnimationState FadeIn(string animationName, float fadeInTime = -1, int playTimes = -1, int layer = 0, string group = null, AnimationFadeOutMode fadeOutMode = AnimationFadeOutMode.SameLayerAndGroup)
         {
-            m_State = new AnimationState { name = animationName, playTimes = playTimes, group = group };
+            m_State = new AnimationState { name = animationName };
             isPlaying = true;
             return m_State;
         }

@@ -10,12 +10,9 @@ public class LoopListViewInitParam { }
 public class LoopListViewItem2 : MonoBehaviour
 {
     public int ItemIndex { get; set; } = -1;
-    public int ItemId { get; set; } = -1;
     public string ItemPrefabName { get; set; }
     public LoopListView2 ParentListView { get; set; }
     public bool IsInitHandlerCalled { get; set; }
-    public object UserObjectData { get; set; }
-    public RectTransform CachedRectTransform { get { return (RectTransform)transform; } }
 }
 
 public class LoopListView2 : MonoBehaviour
@@ -26,10 +23,8 @@ public class LoopListView2 : MonoBehaviour
     readonly Dictionary<string, GameObject> m_Templates = new Dictionary<string, GameObject>();
     int m_ItemTotalCount;
 
-    public int ItemTotalCount { get { return m_ItemTotalCount; } }
-    public int ShownItemCount { get { return m_Shown.Count; } }
-    public ScrollRect ScrollRect { get { return GetComponent<ScrollRect>(); } }
-    public RectTransform ContainerTrans
+    ScrollRect ScrollRect { get { return GetComponent<ScrollRect>(); } }
+    RectTransform ContainerTrans
     {
         get { var s = ScrollRect; return s != null && s.content != null ? s.content : (RectTransform)transform; }
     }
@@ -68,11 +63,7 @@ public class LoopListView2 : MonoBehaviour
         if (m_Templates.TryGetValue(name, out var t) && t != null) return t;
         foreach (var tr in GetComponentsInChildren<Transform>(true))
             if (tr.name == name && (tr.GetComponent<LoopListViewItem2>() == null || tr.GetComponent<LoopListViewItem2>().ParentListView == null)) { t = tr.gameObject; break; }
-        if (t == null)
-        {
-            foreach (var rt in Resources.LoadAll<GameObject>(""))
-                if (rt.name == name) { t = rt; break; }
-        }
+        if (t == null) t = Resources.Load<GameObject>(Resources.FindByName(name));
         m_Templates[name] = t;
         return t;
     }
@@ -104,8 +95,6 @@ public class LoopListView2 : MonoBehaviour
         if (item == null) m_Shown.RemoveAt(at);
         else m_Shown[at] = item;
     }
-
-    public LoopListViewItem2 GetShownItemByItemIndex(int itemIndex) { return m_Shown.Find(x => x.ItemIndex == itemIndex); }
 
     public void MovePanelToItemIndex(int itemIndex, float offset)
     {

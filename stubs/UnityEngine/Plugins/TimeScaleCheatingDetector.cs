@@ -6,8 +6,8 @@ using UnityEngine.Networking;
 
 public class TimeScaleCheatingDetector : MonoBehaviour
 {
-    public float checkInterval = 60;
-    public float allowedDifference = 10;
+    const float c_CheckInterval = 60;
+    const float c_AllowedDifference = 10;
     public event Action<double> OnDetectTimeScaleCheat;
 
     string m_RequestUrl;
@@ -36,13 +36,13 @@ public class TimeScaleCheatingDetector : MonoBehaviour
                     if (m_BaseServerTime >= 0)
                     {
                         double diff = (local - m_BaseLocalTime) - (server - m_BaseServerTime);
-                        if (Math.Abs(diff) > allowedDifference) OnDetectTimeScaleCheat?.Invoke(diff);
+                        if (Math.Abs(diff) > c_AllowedDifference) OnDetectTimeScaleCheat?.Invoke(diff);
                     }
                     m_BaseServerTime = server;
                     m_BaseLocalTime = local;
                 }
             }
-            yield return new WaitForSecondsRealtime(checkInterval);
+            yield return new WaitForSecondsRealtime(c_CheckInterval);
         }
     }
 }
