@@ -12,4 +12,15 @@ public static class GameObjectTool
         child.transform.localRotation = Quaternion.identity;
         child.transform.localScale = Vector3.one;
     }
+
+    /// <summary>
+    /// Puts go and everything under it on the layer.
+    /// </summary>
+    public static void SetLayer(this GameObject go, int layer)
+    {
+        foreach (Transform tran in go.GetComponentsInChildren<Transform>(true))
+        {
+            tran.gameObject.layer = layer;
+        }
+    }
 }

@@ -39,11 +39,7 @@ public static class UIModelShowTool
         }
         if (layerName != null)
         {
-            int layer = LayerMask.NameToLayer(layerName);
-            foreach (Transform tran in data.model.GetComponentsInChildren<Transform>(true))
-            {
-                tran.gameObject.layer = layer;
-            }
+            data.model.SetLayer(LayerMask.NameToLayer(layerName));
         }
         data.renderTexture = new Texture2D(512, 512);
         return data;
