@@ -58,6 +58,11 @@ public class SingleData : System.Collections.Generic.Dictionary<string, string>
         return array;
     }
 
+    public string[] GetStringArray(string key)
+    {
+        return GetArray<string>(key);
+    }
+
     public Color GetColor(string key)
     {
         float[] values = GetArray<float>(key);

@@ -45,7 +45,7 @@ public static class NetClientManager
         thread.Start();
     }
 
-    public static void SendMessage(object msg)
+    public static void SendMessage<T>(T msg)
     {
         JsonData data = new JsonData();
         data["type"] = msg.GetType().Name;

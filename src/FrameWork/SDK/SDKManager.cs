@@ -151,7 +151,7 @@ namespace FrameWork.SDKManager
                 info.isSuccess = data["IsSuccess"] == "true";
                 if (info.isSuccess)
                 {
-                    info.accountId = data["AccountID"];
+                    info.accountID = data["AccountID"];
                     info.token = data["Token"];
                 }
                 else

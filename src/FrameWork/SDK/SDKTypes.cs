@@ -29,7 +29,7 @@ public class OnLoginInfo
 {
     public bool isSuccess;
     public LoginErrorEnum error;
-    public string accountId;
+    public string accountID;
     public string token;
 }
 
