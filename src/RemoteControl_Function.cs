@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using UnityEngine;
-using CoreGame;
 using UnityRemoteConsole;
 
 
@@ -26,7 +25,7 @@ public class RemoteControl_Function
     [RemoteInvoking(name = "改变文明值(Effect)", methodType = MethodType)]
     static void ChangeCivilizationPointEffect(int num)
     {
-        EffectAddManager.AddEffect(EffectEnum.CivilizationPoint, num.ToString(), "");
+        EffectAddManager.AddEffect(EffectEnum.CivilizationPoint, num.ToString());
     }
 
     [RemoteInvoking(name = "添加稀有金属", methodType = MethodType)]
