@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CoreGame.Info;
 
 public class PlayerInfoManager
 {

@@ -26,7 +26,7 @@ public static class RemeedCodeController
     /// </summary>
     public static void UseRemeedCode(string code)
     {
-        NetClientManager.SendMessage<RemeedCodeUse2Server>(new RemeedCodeUse2Server()
+        NetClientManager.SendMessage(new RemeedCodeUse2Server()
         {
             code=code
         });
