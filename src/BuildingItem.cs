@@ -163,6 +163,7 @@ public class BuildingItem : UIBase
         isGray_build = false; ;
         isGray_lock = false;
 
+        GlobalEvent.RemoveTypeEvent<FlotageCDChangeEvent>(OnFlotageCDChange);
         GlobalEvent.AddTypeEvent<FlotageCDChangeEvent>(OnFlotageCDChange);
     }
 
@@ -877,6 +878,7 @@ public class BuildingItem : UIBase
 
     void AddEvent()
     {
+        GlobalEvent.RemoveTypeEvent<BuildingTimeChangeEvent>(OnBuildingTimeChange);
         GlobalEvent.AddTypeEvent<BuildingTimeChangeEvent>(OnBuildingTimeChange);
     }
 
@@ -980,6 +982,7 @@ public class BuildingItem : UIBase
         {
             debugTimeScale = 1;
         }
+        GlobalEvent.RemoveTypeEvent<FlogateTestEvent>(OnFlogateTestEvent);
         GlobalEvent.AddTypeEvent<FlogateTestEvent>(OnFlogateTestEvent);
 
         InitFlotageTimer();

@@ -14,7 +14,7 @@ public class CrisisModel
     public void NextRandomCrisis()
     {
         CrisisReady = false;
-        CurrentCrisis = DataGenerateManager.GetData<CrisisDataGenerate>("ThiefRat");
+        CurrentCrisis = DataGenerateManager<CrisisDataGenerate>.GetData("ThiefRat");
         m_CrisisSpace = RandomService.Range(CurrentCrisis.m_MinTime, CurrentCrisis.m_MaxTime);
         m_CrisisTimer = 0;
     }
