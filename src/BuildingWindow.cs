@@ -1,4 +1,3 @@
-using DragonLi.Pool;
 using System;
 using System.Collections;
 using System.Collections.Generic;

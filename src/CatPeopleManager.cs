@@ -1,3 +1,5 @@
+using CoreGame;
+using CoreGame.Info;
 using FrameWork.SDKManager;
 using System;
 using System.Collections.Generic;

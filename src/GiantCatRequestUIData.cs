@@ -1,6 +1,4 @@
-
-
-
+using CoreGame.Info;
 
 /// <summary>
 /// Data for a giant-cat request shown in the UI.

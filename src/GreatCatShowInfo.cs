@@ -1,3 +1,4 @@
+using CoreGame.Info;
 using UnityEngine;
 using UnityEngine.UI;
 

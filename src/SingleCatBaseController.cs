@@ -1,3 +1,4 @@
+using CoreGame;
 using System.Collections.Generic;
 using UnityEngine;
 

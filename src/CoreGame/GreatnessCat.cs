@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
 
+namespace CoreGame
+{
     public class GreatnessCat
     {
 
@@ -169,3 +171,4 @@ using UnityEngine;
             HasTriggerAdsWindow = true;
         }
     }
+}

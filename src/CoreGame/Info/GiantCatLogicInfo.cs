@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 
+namespace CoreGame.Info
+{
     /// <summary>
     /// 伟人猫逻辑数据
     /// </summary>
@@ -60,3 +62,4 @@ using System.Collections.Generic;
             SetDirty();
         }
     }
+}

@@ -1,5 +1,7 @@
 using System;
 
+namespace CoreGame.Info
+{
     /// <summary>
     /// 伟人猫请求数据
     /// </summary>
@@ -14,3 +16,4 @@ using System;
         /// </summary>
         public int selectOption = -1;
     }
+}
