@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
-using CoreGame.Info;
 
 public class MissionWindow : UIWindowBase
 {
