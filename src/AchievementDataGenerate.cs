@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// One row of "AchievementData". Each field comes from the column named in its read call; m_key

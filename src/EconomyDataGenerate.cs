@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Same shape as CultureDataGenerate, but the two are read independently, so a column change in one

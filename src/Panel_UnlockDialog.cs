@@ -1,6 +1,4 @@
-using FrameWork;
 using FrameWork.SDKManager;
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 

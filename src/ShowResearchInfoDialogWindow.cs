@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Window around ShowResearchInfoDialog: the details of one research item and its one-diamond
 /// reading reward. A tap on the mask closes it.

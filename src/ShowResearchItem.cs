@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UnityEngine.UI;
 /// <summary>
 /// 研究预览项
 /// </summary>

@@ -1,5 +1,3 @@
-using FrameWork;
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using FrameWork;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
