@@ -45,7 +45,7 @@ public class MissionWindow : UIWindowBase
 
         //通用
         SetText("Text_Title", LanguageManager.TryGetContent(data.m_Name));
-        SetImage("Image_Cat", "CLT_Greatness_" + catKey);
+        SetImageSprite("Image_Cat", "CLT_Greatness_" + catKey);
 
         SetActive("Image_RewardBG", catState == CatStatusEnum.Reply);
 
@@ -73,7 +73,7 @@ public class MissionWindow : UIWindowBase
             {
                 if (item.m_Effect == effectEnum)
                 {
-                    SetImage("Image_RewardIcon", item.m_Icon);
+                    SetImageSprite("Image_RewardIcon", item.m_Icon);
                     break;
                 }
             }
