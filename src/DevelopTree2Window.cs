@@ -22,6 +22,9 @@ public class DevelopTree2Window : UIWindowBase
         }
         GreatestWonderManager.Instance.OnWonderUnlock -= OnWonderUnlock;
         GreatestWonderManager.Instance.OnWonderUnlock += OnWonderUnlock;
+        // The panels are destroyed with the window, so their OnUIDestroy drops their handlers.
+        m_ChildList.Add(panel_Science);
+        m_ChildList.Add(panel_UnlockDialog);
         panel_UnlockDialog.gameObject.SetActive(false);
         panel_Science.Init();
         UpdateWonders();
