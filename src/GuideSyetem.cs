@@ -1,17 +1,7 @@
-using System;
 using System.Collections.Generic;
-using FrameWork;
 using UnityEngine;
 using FrameWork.GuideSystem;
-using CustomLog;
-using Data;
-using DG.Tweening;
-using DragonU3DSDK.Network.API.ILProtocol;
-using FrameWork.ActionSystem;
-using FrameWork.CurveTools;
-using FrameWork.MessageSystem;
 using FrameWork.SDKManager;
-using NetProtocol;
 using UnityEngine.EventSystems;
 using Random = UnityEngine.Random;
 using UnityEngine.UI;

@@ -1,6 +1,3 @@
-using BattleActor;
-using Debugger;
-
 public class BuildingInfoChangeEvent {
     public string key;
 

@@ -1,7 +1,4 @@
-using System.Diagnostics;
-using FrameWork;
 using UnityEngine;
-using UI;
 
 public class WeakGuideModel
 {
@@ -35,7 +32,7 @@ public class WeakGuideController : Singleton<WeakGuideController>
         m_CurClickView = WeakGuide_CatPaw.CreateCatPaw(pos);
     }
 
-    public void ShowClickHint(Transform parent, int loopTimes, Vector2? forceLocalPosition = null)
+    public void ShowClickHint(Transform parent, int loopTimes = 3, Vector2? forceLocalPosition = null)
     {
         if (!parent)
         {
