@@ -382,7 +382,7 @@ public class EasyGuideManager : MonoBehaviour
             if (CheckCanRunGuide(data, out GuideContentData content))
             {
                 m_sequenceGuideData.Dequeue();
-                RunGuide(content);
+                RunGuide(content, data);
                 return;
             }
         }
@@ -402,7 +402,7 @@ public class EasyGuideManager : MonoBehaviour
                 if (CheckCanRunGuide(data, out GuideContentData content))
                 {
                     m_disorderGuideData.Remove(data.key);
-                    RunGuide(content);
+                    RunGuide(content, data);
                     break;
                 }
             }
@@ -437,8 +437,15 @@ public class EasyGuideManager : MonoBehaviour
     /// Start functions, listeners and behaviour OnGuideStart all run before step 0 starts, so a
     /// behaviour can rely on setup done in OnGuideStart.
     /// </summary>
-    private void RunGuide(GuideContentData data)
+    private void RunGuide(GuideContentData data, GuideWaitRunningData waitData)
     {
+        foreach (GuideObject obj in data.GuideObjects)
+        {
+            if (waitData.guideEntityObjects != null && waitData.guideEntityObjects.ContainsKey(obj.Key))
+            {
+                obj.EntityObject = waitData.guideEntityObjects[obj.Key];
+            }
+        }
         m_currentGuideContent = data;
         m_currentRunStepIndex = -1;
         m_currentGuideContent.RunGuideStartInvokeFunctions();
@@ -464,9 +471,8 @@ public class EasyGuideManager : MonoBehaviour
         data.RunGuideFinishInvokeFunctions();
         OnGuideFinish?.Invoke(data);
 
-        // Completion is recorded only in memory here; nothing in this class calls the archive
-        // controller to save it.
         m_archiveData.AddPassedItem(data.Key);
+        m_archiveDataController.Save(m_archiveData);
         m_currentGuideContent = null;
         m_currentRunStepIndex = -1;
     }

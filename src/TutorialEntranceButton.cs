@@ -25,12 +25,10 @@ public class TutorialEntranceButton : UIBase {
     private void OnEvent(TutorialMissionProgressChangedEvent e, object[] args) {
         this.SetButtonState(e.IsComplete);
     }
-    /// <summary>
-    /// This only toggles visibility; the complete/red-point state stays as it was until the next
-    /// progress event or InitButton.
-    /// </summary>
     private void OnMissionChanged() {
-        this.CheckButtonVisible();
+        if(this.CheckButtonVisible()) {
+            this.SetButtonState(Singleton<AllTutorialMissionController>.Instance.CurrentMissoinCtrl.IsComplete());
+        }
     }
 
 

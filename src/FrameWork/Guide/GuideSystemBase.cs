@@ -6,8 +6,8 @@ namespace FrameWork.GuideSystem
     /// <summary>
     /// Runs one guide at a time over the rows of the "GuideData" table. A guide starts at a
     /// StartPoint row and walks NextGuide until an EndPoint (or a row without NextGuide). Each step
-    /// is shown on its GuideWindowName window once that window is open, under the guide window.
-    /// A step advances on a click of its objects (CanClickGuideObject or ClickToNext), on one of
+    /// is shown on its GuideWindowName window once that window is open and active, the guide
+    /// window's mask lying over the rest. A step advances on a click of its objects (CanClickGuideObject or ClickToNext), on one of
     /// its CustomEvent input events, or when the subclass calls NextGuide.
     /// </summary>
     public abstract class GuideSystemBase
@@ -15,9 +15,10 @@ namespace FrameWork.GuideSystem
         protected const string c_guideRecordName = "GuideRecord";
         protected const string c_GuideWindowNameKey = "GuideWindowName";
         protected const string c_GuideObjectNameKey = "GuideObjectName";
-        protected const string c_GuideItemNameKey = "GuideItemName";
-        protected const string c_guideDataName = "GuideData";
-        protected const string c_guideWindowName = "GuideWindow";
+        private const string c_GuideItemNameKey = "GuideItemName";
+        private const string c_guideDataName = "GuideData";
+        private const string c_guideWindowName = "GuideWindow";
+        private const string c_guide3DLayerName = "Guide3D";
 
         /// <summary>
         /// True from Start until EndGuide.
@@ -254,22 +255,26 @@ namespace FrameWork.GuideSystem
 
         #endregion
 
+        /// <summary>
+        /// True when the clicked object lies in the operation window on or under a highlighted
+        /// object, or on the layer of the objects lifted above the mask.
+        /// </summary>
         private bool IsGuideObjectClick(InputUIOnClickEvent e)
         {
-            foreach (GameObject go in m_currentOperationWindow.GetHeightLightObjects())
+            int guideLayer = LayerMask.NameToLayer(c_guide3DLayerName);
+            List<GameObject> highLights = m_currentOperationWindow.GetHeightLightObjects();
+            foreach (UIBase view in m_currentOperationWindow.GetComponentsInChildren<UIBase>(true))
             {
-                if (!go)
+                if (view.UIEventKey != e.m_name || !view.HaveObject(e.m_compName))
                 {
                     continue;
                 }
-                UIBase item = go.GetComponent<UIBase>();
-                if (item != null && item != m_currentOperationWindow && item.UIEventKey == e.m_name)
+                for (Transform tran = view.GetGameObject(e.m_compName).transform; tran != null; tran = tran.parent)
                 {
-                    return true;
-                }
-                if (go.name == e.m_compName && e.m_name == m_currentOperationWindow.UIEventKey)
-                {
-                    return true;
+                    if (highLights.Contains(tran.gameObject) || (guideLayer >= 0 && tran.gameObject.layer == guideLayer))
+                    {
+                        return true;
+                    }
                 }
             }
             return false;
