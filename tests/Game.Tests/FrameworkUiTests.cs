@@ -59,6 +59,30 @@ public class FrameworkUiTests : IDisposable
     }
 
     [Fact]
+    public void BootInitsEveryModuleThenRaisesInitEndAndFrames()
+    {
+        if (Sandbox.Isolate()) return;
+        InitEngine();
+        bool modulesReady = false;
+        int frames = 0;
+        ApplicationManager.s_OnApplicationModuleInitEnd += () => modulesReady = GameObject.Find("[ AntiCheat ]") != null;
+        ApplicationManager.s_OnApplicationUpdate += () => frames++;
+
+        var boot = new GameObject("ApplicationManager");
+        boot.SetActive(false);
+        var app = boot.AddComponent<ApplicationManager>();
+        app.m_AppMode = AppMode.Debug;
+        app.m_moduleSettings = new List<string> { "ApplicationStatusModuleAdapter.m_Status=LogoStatus" };
+        boot.SetActive(true);
+        Engine.Wait(0.2f);
+
+        Assert.True(modulesReady);
+        Assert.Equal(4, frames);
+        Assert.Same(app, ApplicationManager.Instance);
+        Assert.Equal(AppMode.Debug, ApplicationManager.AppMode);
+    }
+
+    [Fact]
     public void StatusesAreMadeOnceAndCloseTheirWindowsWhenLeft()
     {
         if (Sandbox.Isolate()) return;
