@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Opens, closes and finds windows. A window is loaded by its name from Resources and put in the
-/// layer of its UIType under the default UI camera; windows of a class marked [PoolMember(true)]
-/// are kept hidden when closed and reused by the next opening.
+/// layer of its UIType under the default UI camera (the UI root also holds the EventSystem);
+/// windows of a class marked [PoolMember(true)] are kept hidden when closed and reused by the next
+/// opening.
 /// </summary>
 public static class UIManager
 {
@@ -26,6 +28,9 @@ public static class UIManager
                 s_UILayerManager = root.AddComponent<UILayerManager>();
                 s_UILayerManager.AddCamera(UILayerManager.c_defaultCameraKey);
                 s_UILayerManager.AddCamera("TopCamera");
+                GameObject eventSystem = new GameObject("EventSystem");
+                eventSystem.transform.SetParent(root.transform, false);
+                eventSystem.AddComponent<EventSystem>();
             }
             return s_UILayerManager;
         }
