@@ -47,7 +47,7 @@ public class FrameworkUiTests : IDisposable
         Directory.CreateDirectory(Path.Combine(res, "UI", "Items"));
         File.WriteAllText(Path.Combine(res, "UI", "FwTestWindow.prefab"),
             "FwTestWindow: FwTestWindow m_uiRoot=Panel\n  Panel\n    Title: Text\n    Btn: Button\n    Icon: Image\n    Content\n");
-        File.WriteAllText(Path.Combine(res, "UI", "FwPopWindow.prefab"), "FwPopWindow: FwPopWindow m_UIType=PopUp\n  Label: Text\n");
+        File.WriteAllText(Path.Combine(res, "UI", "FwPopWindow.prefab"), "FwPopWindow: FwPopWindow m_UIType=Void\n  Label: Text\n");
         File.WriteAllText(Path.Combine(res, "UI", "Items", "FwTestItem.prefab"), "FwTestItem: FwTestItem\n  Label: Text\n");
         Engine.Init(Path.Combine(m_dir, "save"), res);
     }

@@ -10,21 +10,8 @@ public delegate void InputEventHandle<T>(T inputEvent);
 /// </summary>
 public static class InputManager
 {
-    private class Listener
-    {
-        public Delegate m_handle;
-        public Action<IInputEventBase> m_invoke;
-    }
-
-    private class Filter
-    {
-        public Type m_type;
-        public Delegate m_filter;
-        public Func<IInputEventBase, bool> m_check;
-    }
-
-    private static Dictionary<string, List<Listener>> s_listeners = new Dictionary<string, List<Listener>>();
-    private static List<Filter> s_filters = new List<Filter>();
+    private static Dictionary<string, List<Action<IInputEventBase>>> s_listeners = new Dictionary<string, List<Action<IInputEventBase>>>();
+    private static List<KeyValuePair<Type, Func<IInputEventBase, bool>>> s_filters = new List<KeyValuePair<Type, Func<IInputEventBase, bool>>>();
 
     public static void AddListener<T>(InputEventHandle<T> handle) where T : IInputEventBase
     {
@@ -33,34 +20,13 @@ public static class InputManager
 
     public static void AddListener<T>(string eventKey, InputEventHandle<T> handle) where T : IInputEventBase
     {
-        List<Listener> list;
+        List<Action<IInputEventBase>> list;
         if (!s_listeners.TryGetValue(eventKey, out list))
         {
-            list = new List<Listener>();
+            list = new List<Action<IInputEventBase>>();
             s_listeners.Add(eventKey, list);
         }
-        Listener listener = new Listener();
-        listener.m_handle = handle;
-        listener.m_invoke = e => handle((T)e);
-        list.Add(listener);
-    }
-
-    public static void RemoveListener<T>(InputEventHandle<T> handle) where T : IInputEventBase
-    {
-        RemoveListener(typeof(T).Name, handle);
-    }
-
-    public static void RemoveListener<T>(string eventKey, InputEventHandle<T> handle) where T : IInputEventBase
-    {
-        List<Listener> list;
-        if (s_listeners.TryGetValue(eventKey, out list))
-        {
-            int index = list.FindIndex(l => Equals(l.m_handle, handle));
-            if (index >= 0)
-            {
-                list.RemoveAt(index);
-            }
-        }
+        list.Add(e => handle((T)e));
     }
 
     /// <summary>
@@ -68,16 +34,7 @@ public static class InputManager
     /// </summary>
     public static void AddFilter<T>(CallBackR<bool, T> filter) where T : IInputEventBase
     {
-        Filter f = new Filter();
-        f.m_type = typeof(T);
-        f.m_filter = filter;
-        f.m_check = e => filter((T)e);
-        s_filters.Add(f);
-    }
-
-    public static void RemoveFilter<T>(CallBackR<bool, T> filter) where T : IInputEventBase
-    {
-        s_filters.RemoveAll(f => Equals(f.m_filter, filter));
+        s_filters.Add(new KeyValuePair<Type, Func<IInputEventBase, bool>>(typeof(T), e => filter((T)e)));
     }
 
     /// <summary>
@@ -85,22 +42,22 @@ public static class InputManager
     /// </summary>
     public static bool Dispatch(IInputEventBase inputEvent)
     {
-        Filter[] filters = s_filters.ToArray();
+        KeyValuePair<Type, Func<IInputEventBase, bool>>[] filters = s_filters.ToArray();
         for (int i = 0; i < filters.Length; i++)
         {
-            if (filters[i].m_type.IsInstanceOfType(inputEvent) && !filters[i].m_check(inputEvent))
+            if (filters[i].Key.IsInstanceOfType(inputEvent) && !filters[i].Value(inputEvent))
             {
                 return false;
             }
         }
 
-        List<Listener> list;
+        List<Action<IInputEventBase>> list;
         if (s_listeners.TryGetValue(inputEvent.EventKey, out list))
         {
-            Listener[] listeners = list.ToArray();
+            Action<IInputEventBase>[] listeners = list.ToArray();
             for (int i = 0; i < listeners.Length; i++)
             {
-                listeners[i].m_invoke(inputEvent);
+                listeners[i](inputEvent);
             }
         }
         return true;

@@ -10,9 +10,4 @@ public static class RandomService
     {
         return UnityEngine.Random.Range(min, max);
     }
-
-    public static float Range(float min, float max)
-    {
-        return UnityEngine.Random.Range(min, max);
-    }
 }
