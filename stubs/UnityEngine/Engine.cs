@@ -81,15 +81,15 @@ namespace UnityEngine
             {
                 s_FixedAccumulator -= Time.fixedDeltaTime;
                 Time.s_FixedTime += Time.fixedDeltaTime;
-                foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "FixedUpdate");
+                Each("FixedUpdate");
             }
             Time.s_InFixedStep = false;
 
             RunStarts();
-            foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "Update");
+            Each("Update");
             RunCoroutines(false);
-            foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "LateUpdate");
-            foreach (var mb in LiveBehaviours()) if (mb.m_Started) Call(mb, "OnGUI");
+            Each("LateUpdate");
+            Each("OnGUI");
 
             // a moment for network replies to arrive
             System.Threading.Thread.Sleep(1);
@@ -133,19 +133,16 @@ namespace UnityEngine
             Input.s_TapTarget = target;
             Input.SetMouse(true);
             var data = new PointerEventData(EventSystem.current) { position = Input.s_MousePosition, pointerCurrentRaycast = new RaycastResult { gameObject = target } };
-            data.pointerEnter = target;
-            data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
-            data.rawPointerPress = target;
+            data.pointerEnter = data.rawPointerPress = target;
+            // as the input module does: the press goes to the first down handler up the chain (else the click handler),
+            // the release to that same object, and the click only when it is also the click handler
+            var press = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            data.pointerPress = press;
             Frame();
             Input.SetMouse(false);
-            var upTarget = data.pointerPress ?? target;
-            ExecuteEvents.ExecuteHierarchy(upTarget, data, ExecuteEvents.pointerUpHandler);
-            var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
-            if (clickHandler != null && (data.pointerPress == null || data.pointerPress == clickHandler || ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) == data.pointerPress))
-            {
-                data.pointerPress = clickHandler;
-                ExecuteEvents.Execute(clickHandler, data, ExecuteEvents.pointerClickHandler);
-            }
+            ExecuteEvents.Execute(press, data, ExecuteEvents.pointerUpHandler);
+            if (press != null && press == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target))
+                ExecuteEvents.Execute(press, data, ExecuteEvents.pointerClickHandler);
             Frame();
             Input.s_TapTarget = null;
         }
@@ -197,6 +194,13 @@ namespace UnityEngine
         internal static void RequestQuit() { s_QuitRequested = true; }
 
         // ---------------- lifecycle ----------------
+
+        // the message to every started script, skipping those switched off meanwhile
+        static void Each(string message)
+        {
+            foreach (var mb in LiveBehaviours())
+                if (mb.m_Started && mb.isActiveAndEnabled && !mb.m_Destroyed) Call(mb, message);
+        }
 
         static MonoBehaviour[] LiveBehaviours()
         {
