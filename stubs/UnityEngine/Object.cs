@@ -37,8 +37,9 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            if (other == null) return IsNull(this);
-            return ReferenceEquals(this, other) && !m_Destroyed;
+            var o = other as Object;
+            if (other != null && (object)o == null) return false;
+            return this == o;
         }
         public override int GetHashCode() { return m_InstanceID; }
         public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
@@ -66,11 +67,8 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.DestroyNow(obj);
         }
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
-        }
+        // There is one scene and no scene loading, so every object stays anyway.
+        public static void DontDestroyOnLoad(Object target) { }
     }
 
     public sealed class GameObject : Object
@@ -78,7 +76,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
         [NonSerialized] internal bool m_ActiveSelf = true;
         [NonSerialized] internal bool m_IsAsset;
-        [NonSerialized] internal bool m_DontDestroy;
         [NonSerialized] string m_Name;
         public string tag = "Untagged";
         public int layer;
