@@ -197,11 +197,4 @@ namespace FrameWork.SDKManager
             }
         }
     }
-
-    public enum ADResult
-    {
-        Show_Start,
-        Show_Finished,
-        Show_Failed,
-    }
 }
