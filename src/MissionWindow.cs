@@ -1,6 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -47,7 +45,7 @@ public class MissionWindow : UIWindowBase
 
         //通用
         SetText("Text_Title", LanguageManager.TryGetContent(data.m_Name));
-        SetImage("Image_Cat", "CLT_Greatness_" + catKey);
+        SetImageSprite("Image_Cat", "CLT_Greatness_" + catKey);
 
         SetActive("Image_RewardBG", catState == CatStatusEnum.Reply);
 
@@ -75,7 +73,7 @@ public class MissionWindow : UIWindowBase
             {
                 if (item.m_Effect == effectEnum)
                 {
-                    SetImage("Image_RewardIcon", item.m_Icon);
+                    SetImageSprite("Image_RewardIcon", item.m_Icon);
                     break;
                 }
             }
@@ -132,7 +130,7 @@ public class MissionWindow : UIWindowBase
     {
         AudioPlayManager.PlaySFX2D("SFX_Button_01");
         Time.timeScale = 1;
-        CatPeopleManager.Instance.SelectCatAnswer(catKey, data.m_key, 1);
+        CatPeopleManager.Instance.SelectCatAnswer(catKey, data.m_key, 2);
         ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
     }
 
@@ -140,7 +138,7 @@ public class MissionWindow : UIWindowBase
     {
         AudioPlayManager.PlaySFX2D("SFX_Button_01");
         Time.timeScale = 1;
-        CatPeopleManager.Instance.SelectCatAnswer(catKey, data.m_key, 2);
+        CatPeopleManager.Instance.SelectCatAnswer(catKey, data.m_key, 1);
         ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
     }
 

@@ -1,7 +1,5 @@
-using UnityEngine;
 using System.Collections.Generic;
 using System;
-using static BigNumber;
 
 /// <summary>
 /// Static global state for the current player.

@@ -1,9 +1,5 @@
-using LitJson;
-using Paths;
-using SimpleTCP;
 using UnityEngine;
 
-using UnityEngine.UI;
 /// <summary>
 /// 研究预览项
 /// </summary>
