@@ -1,4 +1,3 @@
-using CoreGame;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-using CoreGame;
-using CoreGame.Info;
 using FrameWork.SDKManager;
 using System;
 using System.Collections.Generic;

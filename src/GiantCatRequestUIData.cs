@@ -1,5 +1,3 @@
-using CoreGame.Info;
-
 /// <summary>
 /// Data for a giant-cat request shown in the UI.
 /// </summary>

@@ -1,4 +1,3 @@
-using CoreGame.Info;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using CoreGame;
 using System.Collections.Generic;
 using UnityEngine;
 

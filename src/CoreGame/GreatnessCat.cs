@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 
-namespace CoreGame
-{
     public class GreatnessCat
     {
 
@@ -171,4 +169,3 @@ namespace CoreGame
             HasTriggerAdsWindow = true;
         }
     }
-}

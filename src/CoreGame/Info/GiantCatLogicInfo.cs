@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-namespace CoreGame.Info
-{
     /// <summary>
     /// 伟人猫逻辑数据
     /// </summary>
@@ -62,4 +60,3 @@ namespace CoreGame.Info
             SetDirty();
         }
     }
-}

@@ -1,7 +1,5 @@
 using System;
 
-namespace CoreGame.Info
-{
     /// <summary>
     /// 伟人猫请求数据
     /// </summary>
@@ -16,4 +14,3 @@ namespace CoreGame.Info
         /// </summary>
         public int selectOption = -1;
     }
-}
