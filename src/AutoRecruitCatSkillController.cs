@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 自动招募猫
 /// </summary>

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Row of "CatClothData". Slot and Skin are separate arrays, and their lengths are not checked

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public abstract class CrisisBase : PoolObject
 {
     public BuildingItem buildingItem;

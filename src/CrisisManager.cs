@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 /// <summary>
 /// 灾难管理
 /// </summary>

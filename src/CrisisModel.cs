@@ -1,4 +1,3 @@
-using UnityEngine;
 public class CrisisModel
 {
     public const int c_MaxTheifCount = 2;

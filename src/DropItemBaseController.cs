@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 伟人喵 掉落物基类
 /// </summary>

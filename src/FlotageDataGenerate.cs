@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// One row of "FlotageData". Column names include "Descripition" as written, and the strings must
