@@ -44,10 +44,10 @@ public class BuildingWindow : UIWindowBase
     }
 
     /// <summary>
-    /// OnClose removes the handlers that OnInit added. Opening again without OnInit would leave the
-    /// window without its event handlers.
+    /// Removes the handlers that OnInit added. The window is pooled, so a closed window is opened
+    /// again without OnInit; its handlers stay until it is destroyed.
     /// </summary>
-    public override void OnClose()
+    protected override void OnUIDestroy()
     {
         ReleaseSkill();
         ClearSky();
