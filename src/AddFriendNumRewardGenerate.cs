@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Holds only the GiveDiamond column of an "AddFriendNumReward" row, plus its key.

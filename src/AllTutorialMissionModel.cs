@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class AllTutorialMissionModel
 {
     public int GetCurPlayerMissionOrder()

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// One log line from "ExploreLogData", typed by ExploreEventType.

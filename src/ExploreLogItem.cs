@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 /// <summary>
 /// Exploration log entry: shows one event's text and its resource change as an icon plus a signed
 /// number.

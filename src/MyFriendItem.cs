@@ -1,4 +1,3 @@
-using FrameWork.SDKManager;
 /// <summary>
 /// One row on the friend list; its intimacy part refreshes from FriendIntimacyManager events
 /// filtered by friend ID.

@@ -1,5 +1,4 @@
 using FrameWork.SDKManager;
-using System;
 using System.Collections.Generic;
 
 public class RecommendFriendItem : UIBase

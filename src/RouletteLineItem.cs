@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-
 public class RouletteLineItem : UIBase
 {
     public RouletteDataGenerate data;

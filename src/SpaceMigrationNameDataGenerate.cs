@@ -1,6 +1,3 @@
-using System;
-using UnityEngine;
-
 /// <summary>
 /// Name row from the "SpaceMigrationNameData" table. Same shape as MigrateNameDataGenerate, but it
 /// reads its own table.
