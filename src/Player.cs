@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using CoreGame.Info;
 
 /// <summary>
 /// Static global state for the current player.

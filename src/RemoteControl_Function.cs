@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using UnityRemoteConsole;
+using CoreGame;
 
 
 public class RemoteControl_Function
