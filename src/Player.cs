@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using CoreGame.Info;
 
 /// <summary>
 /// Static global state for the current player.

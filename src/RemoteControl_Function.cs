@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using UnityEngine;
 using UnityRemoteConsole;
-using CoreGame;
 
 
 public class RemoteControl_Function
