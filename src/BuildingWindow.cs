@@ -641,6 +641,7 @@ public class BuildingWindow : UIWindowBase
             DestroyItem(m_AllSkillItems[i]);
         }
         m_AllSkillItems.Clear();
+        m_SkillEFXs.Clear();
     }
 
     private bool m_SkillBtnIsAnim = false;
