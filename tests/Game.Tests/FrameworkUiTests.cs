@@ -47,7 +47,7 @@ public class FrameworkUiTests : IDisposable
         Directory.CreateDirectory(Path.Combine(res, "UI", "Items"));
         File.WriteAllText(Path.Combine(res, "UI", "FwTestWindow.prefab"),
             "FwTestWindow: FwTestWindow m_uiRoot=Panel\n  Panel\n    Title: Text\n    Btn: Button\n    Icon: Image\n    Content\n");
-        File.WriteAllText(Path.Combine(res, "UI", "FwPopWindow.prefab"), "FwPopWindow: FwPopWindow m_UIType=PopUp\n  Label: Text\n");
+        File.WriteAllText(Path.Combine(res, "UI", "FwPopWindow.prefab"), "FwPopWindow: FwPopWindow m_UIType=Void\n  Label: Text\n");
         File.WriteAllText(Path.Combine(res, "UI", "Items", "FwTestItem.prefab"), "FwTestItem: FwTestItem\n  Label: Text\n");
         Engine.Init(Path.Combine(m_dir, "save"), res);
     }
@@ -56,6 +56,30 @@ public class FrameworkUiTests : IDisposable
     {
         Engine.Quit();
         try { Directory.Delete(m_dir, true); } catch (IOException) { }
+    }
+
+    [Fact]
+    public void BootInitsEveryModuleThenRaisesInitEndAndFrames()
+    {
+        if (Sandbox.Isolate()) return;
+        InitEngine();
+        bool modulesReady = false;
+        int frames = 0;
+        ApplicationManager.s_OnApplicationModuleInitEnd += () => modulesReady = GameObject.Find("[ AntiCheat ]") != null;
+        ApplicationManager.s_OnApplicationUpdate += () => frames++;
+
+        var boot = new GameObject("ApplicationManager");
+        boot.SetActive(false);
+        var app = boot.AddComponent<ApplicationManager>();
+        app.m_AppMode = AppMode.Debug;
+        app.m_moduleSettings = new List<string> { "ApplicationStatusModuleAdapter.m_Status=LogoStatus" };
+        boot.SetActive(true);
+        Engine.Wait(0.2f);
+
+        Assert.True(modulesReady);
+        Assert.Equal(4, frames);
+        Assert.Same(app, ApplicationManager.Instance);
+        Assert.Equal(AppMode.Debug, ApplicationManager.AppMode);
     }
 
     [Fact]
