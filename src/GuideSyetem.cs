@@ -1096,11 +1096,18 @@ public class GuideSyetem : GuideSystemBase
 	}
 
 	/// <summary>
-	/// Marks the current tutorial as passed and saves before ending it. The record is then sent at
-	/// once.
+	/// Marks every tutorial as passed and saves before ending the current one. The record is then
+	/// sent at once.
 	/// </summary>
 	public void SkipAllGuide()
 	{
+		foreach (var config in configs)
+		{
+			if (config.m_StartPoint && config.m_key != m_startGuideKey && !guideData.GuidePassData.Contains(config.m_key))
+			{
+				guideData.GuidePassData.Add(config.m_key);
+			}
+		}
 		SaveGuideRecord(m_startGuideKey,m_currentGuideData.m_SingleDataKey);
 		ClearGuideLogic();
 		EndGuide();
