@@ -149,33 +149,19 @@ namespace FrameWork.GuideSystem
 
         #region Hooks
 
-        protected virtual void OnInit()
-        {
-        }
+        protected abstract void OnInit();
 
-        protected virtual void OnStart()
-        {
-        }
+        protected abstract void OnStart();
 
-        protected virtual void OnCloseGuide()
-        {
-        }
+        protected abstract void OnCloseGuide();
 
-        protected virtual void OnCurrentGuideFinish()
-        {
-        }
+        protected abstract void OnCurrentGuideFinish();
 
-        protected virtual void GetGuideRecord()
-        {
-        }
+        protected abstract void GetGuideRecord();
 
-        protected virtual void SaveGuideRecord(string startKey, string currentKey)
-        {
-        }
+        protected abstract void SaveGuideRecord(string startKey, string currentKey);
 
-        protected virtual void ReceviceCustomEvent(IInputEventBase e)
-        {
-        }
+        protected abstract void ReceviceCustomEvent(IInputEventBase e);
 
         protected virtual bool GuideStartCondition(string guideKey, SingleData data)
         {
@@ -196,19 +182,7 @@ namespace FrameWork.GuideSystem
             ShowOnOperationWindow();
         }
 
-        protected virtual void GuideBehaveByUI(UIWindowBase ui)
-        {
-            foreach (string objName in GetGuideObjectNames(m_currentGuideData))
-            {
-                ui.SetGuideMode(objName, 1);
-            }
-            foreach (string itemName in GetGuideItemNames(m_currentGuideData))
-            {
-                ui.SetItemGuideMode(itemName, 1);
-            }
-            m_guideWindowBase.ShowTips(GetTipContent(m_currentGuideData), GetTipContentPos(m_currentGuideData));
-            m_guideWindowBase.SetMaskAlpha(GetMaskAlpha(m_currentGuideData));
-        }
+        protected abstract void GuideBehaveByUI(UIWindowBase ui);
 
         protected virtual void ClearGuideBehave()
         {
@@ -228,9 +202,9 @@ namespace FrameWork.GuideSystem
         }
 
         /// <summary>
-        /// While a guide runs, a click passes only on the guide window, on the current step's
-        /// objects and on its highlighted items; a click on them advances the step when the row
-        /// says so (CanClickGuideObject or ClickToNext).
+        /// While a guide runs, a click passes only on the guide window and on what the step lifts
+        /// above the mask (its highlighted objects and what lies under them); a click there
+        /// advances the step when the row says so (CanClickGuideObject or ClickToNext).
         /// </summary>
         protected virtual bool GuideClickFilter(InputUIOnClickEvent e)
         {
