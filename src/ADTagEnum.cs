@@ -13,4 +13,6 @@ public enum ADTagEnum
     RouletteAddPhy,
     SignIn,
     SkillCD,
+    BreakCreateCat,
+    BuildingSpeedUp,
 }
