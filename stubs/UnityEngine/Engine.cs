@@ -36,6 +36,14 @@ namespace UnityEngine
             Application.s_PersistentDataPath = Path.GetFullPath(persistentDataPath);
             var last = s_ResourceRoots[s_ResourceRoots.Length - 1];
             Application.s_DataPath = Path.GetDirectoryName(last.TrimEnd('/', '\\'));
+            if (!s_Initialized)
+            {
+                // a new scene holds its main camera
+                var camera = new GameObject("Main Camera");
+                camera.tag = "MainCamera";
+                camera.transform.position = new Vector3(0, 1, -10);
+                camera.AddComponent<Camera>();
+            }
             s_Initialized = true;
         }
 
@@ -117,10 +125,11 @@ namespace UnityEngine
         public static string Show()
         {
             var sb = new StringBuilder();
-            foreach (var window in Windows())
+            var windows = Windows();
+            foreach (var window in windows)
             {
-                sb.Append(window.name).Append(State(window)).Append('\n');
-                foreach (Transform c in window.transform) Dump(c, c.name, sb);
+                sb.Append(Segment(window, windows)).Append(State(window)).Append('\n');
+                foreach (Transform c in window.transform) Dump(c, Segment(c), sb);
             }
             return sb.ToString();
         }
@@ -540,7 +549,23 @@ namespace UnityEngine
         {
             if (!t.gameObject.activeSelf || t.GetComponent<Canvas>() != null) return;
             sb.Append("  ").Append(path).Append(State(t.gameObject)).Append('\n');
-            foreach (Transform c in t) Dump(c, path + "/" + c.name, sb);
+            foreach (Transform c in t) Dump(c, path + "/" + Segment(c), sb);
+        }
+
+        // the name show prints and click takes: an active object after the first of its name among its siblings gets its index, Name[1], Name[2], ...
+        static string Segment(Transform t) { return Segment(t.gameObject, t.m_Parent.m_Children.Select(c => c.gameObject)); }
+        static string Segment(GameObject go, IEnumerable<GameObject> siblings)
+        {
+            int k = siblings.TakeWhile(s => s != go).Count(s => s.name == go.name && s.activeSelf);
+            return k == 0 ? go.name : go.name + "[" + k + "]";
+        }
+
+        static string SplitIndex(string segment, out int index)
+        {
+            index = -1;
+            int open = segment.LastIndexOf('[');
+            if (open <= 0 || !segment.EndsWith("]") || !int.TryParse(segment.Substring(open + 1, segment.Length - open - 2), out index)) return segment;
+            return segment.Substring(0, open);
         }
 
         static string State(GameObject go)
@@ -566,15 +591,20 @@ namespace UnityEngine
         internal static GameObject FindPath(string path)
         {
             var parts = path.Split('/');
-            GameObject start = s_Roots.FirstOrDefault(r => r.name == parts[0] && r.activeInHierarchy)
+            var first = SplitIndex(parts[0], out int index);
+            GameObject start = index >= 0 ? Windows().Where(w => w.name == first).ElementAtOrDefault(index)
+                : s_Roots.FirstOrDefault(r => r.name == parts[0] && r.activeInHierarchy)
                 ?? Windows().FirstOrDefault(w => w.name == parts[0] && w.activeInHierarchy)
                 ?? AllSceneObjects().FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy);
             var cur = start;
             for (int i = 1; i < parts.Length && cur != null; i++)
             {
                 GameObject next = null;
-                foreach (Transform c in cur.transform)
-                    if (c.name == parts[i] && (next == null || (!next.activeInHierarchy && c.gameObject.activeInHierarchy))) next = c.gameObject;
+                var name = SplitIndex(parts[i], out index);
+                if (index >= 0) next = cur.transform.m_Children.Select(c => c.gameObject).Where(g => g.name == name && g.activeSelf).ElementAtOrDefault(index);
+                else
+                    foreach (Transform c in cur.transform)
+                        if (c.name == parts[i] && (next == null || (!next.activeInHierarchy && c.gameObject.activeInHierarchy))) next = c.gameObject;
                 cur = next;
             }
             return cur != null && cur.activeInHierarchy ? cur : null;

@@ -133,6 +133,7 @@ namespace UnityEngine
             }
             if (componentType == typeof(RectTransform)) return MakeRectTransform();
             var c = (Component)Activator.CreateInstance(componentType, true);
+            Prefab.CreateSerialized(c, 0);
             AttachComponent(c);
             Engine.OnComponentAdded(c);
             return c;

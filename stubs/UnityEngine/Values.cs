@@ -246,8 +246,8 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
-        // Unity's built-in layers; the project defines no others
-        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+        // Unity's built-in layers, then the project's user layers from 8 (its TagManager settings)
+        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Guide3D" };
         public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
     }
 

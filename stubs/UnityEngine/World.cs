@@ -99,6 +99,8 @@ namespace UnityEngine
         public void Play(string stateName) { Play(stateName, -1, 0); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
         public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; m_NormalizedTime = normalizedTime; m_Playback = true; }
+        // hash 0: the current state, from the given time
+        public void Play(int stateNameHash, int layer, float normalizedTime) { Play(stateNameHash == 0 ? m_State : stateNameHash.ToString(), layer, normalizedTime); }
         public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateName, layer, normalizedTimeOffset); }
