@@ -1,0 +1,129 @@
+// Stand-in for the game's server: the login path (login, player data, save check and upload, player state, reports, recommended players).
+using System;
+using System.Collections.Generic;
+
+public partial class GameServer
+{
+    public const int c_wrongPasswordCode = 20001;
+    public const int c_frozenCode = 20004;
+
+    /// <summary>The reports received, each id once.</summary>
+    public readonly List<ClientReport2Server> Reports = new List<ClientReport2Server>();
+    readonly HashSet<string> m_reportIDs = new HashSet<string>();
+    int m_nextUserID = 100001;
+
+    void LoginHandlers()
+    {
+        On<UserLogin2Server>(OnLogin);
+        On<RequestPlayerData2Server>((connection, msg) =>
+        {
+            connection.Send(new RequestPlayerData2Client()
+            {
+                userData = connection.account.userData,
+                frendsData = connection.account.friends,
+                serviceTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+            });
+        });
+        On<CheckRecord2Server>(OnCheckRecord);
+        On<UploadRecord2Server>((connection, msg) =>
+        {
+            connection.account.saves[msg.dataType] = msg.value;
+            connection.account.saveVersion = Math.Max(connection.account.saveVersion, msg.localRecordVesion);
+        });
+        On<PlayerData2Server>((connection, msg) =>
+        {
+            UserData user = connection.account.userData;
+            user.era = msg.era;
+            user.population = msg.population;
+            user.popuAddSpeed = msg.popuAddSpeed;
+            user.migrantPlanetsNum = msg.migrantPlanetsNum;
+            user.greatestWonderData = msg.greatestWonderData;
+        });
+        On<ClientReport2Server>((connection, msg) =>
+        {
+            // a report sent again (its answer was lost) is kept once
+            if (m_reportIDs.Add(msg.id))
+            {
+                Reports.Add(msg);
+            }
+            connection.Send(new ClientReport2Client() { id = msg.id });
+        });
+        On<RecommendFriend2Server>((connection, msg) =>
+        {
+            RecommendFriend2Client reply = new RecommendFriend2Client();
+            foreach (Account other in Accounts.Values)
+            {
+                if (other != connection.account && !connection.account.friends.myFriends.Exists(f => f.userData.ID == other.userData.ID))
+                {
+                    reply.infos.Add(other.userData);
+                }
+            }
+            connection.Send(reply);
+        });
+    }
+
+    /// <summary>
+    /// A new account name makes a new player; a known one must give its password.
+    /// </summary>
+    void OnLogin(Connection connection, UserLogin2Server msg)
+    {
+        Account account;
+        if (!Accounts.TryGetValue(msg.account, out account))
+        {
+            account = new Account() { name = msg.account, password = msg.password };
+            string id = (m_nextUserID++).ToString();
+            account.userData.ID = id;
+            account.userData.nickName = msg.account;
+            account.userData.inviteCode = "C" + id;
+            account.userData.diamond = new PlayerInfo().diamond;
+            account.userData.era = Era.Ancient;
+            account.userData.population = PlayerInfo.c_startPopulation.ToString();
+            account.userData.popuAddSpeed = "0";
+            Accounts.Add(msg.account, account);
+        }
+        UserLogin2Client reply = new UserLogin2Client();
+        if (account.password != msg.password)
+        {
+            reply.code = c_wrongPasswordCode;
+        }
+        else if (account.frozen)
+        {
+            reply.code = c_frozenCode;
+        }
+        else
+        {
+            reply.user = new User() { userID = account.userData.ID };
+            reply.reloginState = connection.account == account;
+            connection.account = account;
+            account.connection = connection;
+            account.userData.onlineState = true;
+        }
+        connection.Send(reply);
+    }
+
+    /// <summary>
+    /// Sends the saves when the server's are newer than the client's, one file a message, the last one
+    /// marked complete; otherwise one message with the server's version ends the check.
+    /// </summary>
+    void OnCheckRecord(Connection connection, CheckRecord2Server msg)
+    {
+        Account account = connection.account;
+        if (account.saveVersion <= msg.localRecordVesion || account.saves.Count == 0)
+        {
+            connection.Send(new CheckRecord2Client() { localRecordVesion = account.saveVersion, completeUpdateState = true });
+            return;
+        }
+        int left = account.saves.Count;
+        foreach (KeyValuePair<string, string> save in account.saves)
+        {
+            left--;
+            connection.Send(new CheckRecord2Client()
+            {
+                localRecordVesion = account.saveVersion,
+                dataType = save.Key,
+                value = save.Value,
+                completeUpdateState = left == 0
+            });
+        }
+    }
+}
