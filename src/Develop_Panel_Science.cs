@@ -46,8 +46,6 @@ public class Develop_Panel_Science : UIBase
                         continue;
                     }
                     ShowScienceItem item = (ShowScienceItem)CreateItem("ShowScienceItem", "Content_Science");
-                    // Named after its item, so each card has its own path.
-                    item.name = data.GetRecordKey();
                     item.Init(this, data);
                     scienceItems.Add(data, item);
                 }
