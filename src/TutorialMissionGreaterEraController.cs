@@ -67,7 +67,7 @@ public class TutorialMissionEraGreaterController : TutorialMissionBaseController
     void OnEvent(Era era )
     {
         // The era enum name is the config key; an era with no row leaves progress unchanged.
-        var configData = DataGenerateManager.GetData<EraDataGenerate>(era.ToString());
+        var configData = DataGenerateManager<EraDataGenerate>.GetExistKey(era.ToString()) ? DataGenerateManager<EraDataGenerate>.GetData(era.ToString()) : null;
         
         if(configData != null )
         {
