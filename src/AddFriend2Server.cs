@@ -14,13 +14,15 @@ public class AddFriend2Server
 
 /// <summary>
 /// Codes: 0 a request from userData, 1 no such player, 2 own code, 3 already friends, 4 friend list
-/// full.
+/// full. They are friend-list answers with their own hints in FriendWindow, not server error codes,
+/// so the message is not a CodeMessageBase.
 /// </summary>
-public class AddFriend2Client : CodeMessageBase
+public class AddFriend2Client : MessageClassInterface
 {
+    public int code;
     public UserData userData;
 
-    public override void DispatchMessage()
+    public void DispatchMessage()
     {
         GlobalEvent.DispatchTypeEvent(this);
     }
