@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Keeps the report lists in memory, loads them from PlayerInfo on Init, and writes them back only
@@ -35,11 +36,32 @@ public class ReportManager
     {
         ReadData ();
         ApplicationManager.s_OnApplicationQuit += WriteData;
+        ApplicationManager.s_OnApplicationUpdate += Update;
+    }
+
+    float m_updateTimer;
+
+    /// <summary>
+    /// Every c_updateStep seconds MainWindow's new-report mark follows whether any report is kept.
+    /// </summary>
+    void Update ()
+    {
+        m_updateTimer -= Time.deltaTime;
+        MainWindow mainWindow = UIManager.GetUI<MainWindow> ();
+        if (m_updateTimer > 0 || mainWindow == null)
+        {
+            return;
+        }
+        m_updateTimer = c_updateStep;
+        if (mainWindow.GetNewReport () != HaveNewReport ())
+        {
+            mainWindow.ShowNewReport (HaveNewReport ());
+        }
     }
 
     bool HaveNewReport ()
     {
-        return false;
+        return buildingInfos.Count > 0 || populationReportInfo != null || (developReportInfos != null && developReportInfos.Count > 0);
     }
 
     #region Build

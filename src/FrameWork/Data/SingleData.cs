@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -77,24 +76,6 @@ public class SingleData : System.Collections.Generic.Dictionary<string, string>
 
     static T Parse<T>(string text)
     {
-        text = text.Trim();
-        Type type = typeof(T);
-        if (type == typeof(string))
-        {
-            return (T)(object)text;
-        }
-        if (text.Length == 0)
-        {
-            return default(T);
-        }
-        if (type.IsEnum)
-        {
-            return (T)Enum.Parse(type, text);
-        }
-        if (type == typeof(bool))
-        {
-            return (T)(object)bool.Parse(text);
-        }
-        return (T)Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        return (T)TableTypeSupportController.Instance.TableStringData2Value(typeof(T), text.Trim());
     }
 }
