@@ -4,6 +4,19 @@ using Xunit;
 public class LoginTests
 {
     [Fact]
+    public void A4A5_AccountLoginMakesTheAccountPassesTheSaveCheckAndEntersTheGame()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer()))
+        {
+            game.Login("cat", "pw");
+            Assert.Equal("pw", game.Server.Accounts["cat"].password);
+            Assert.Equal(game.Server.Accounts["cat"].userData.ID, Player.user.userID);
+            Assert.True(LocalRecordController.isCheckEnd);
+        }
+    }
+
+    [Fact]
     public void TableTypesConvertTableTextToValuesAndBack()
     {
         if (Sandbox.Isolate()) return;
