@@ -70,16 +70,7 @@ public partial class GameServer
         Account account;
         if (!Accounts.TryGetValue(msg.account, out account))
         {
-            account = new Account() { name = msg.account, password = msg.password };
-            string id = (m_nextUserID++).ToString();
-            account.userData.ID = id;
-            account.userData.nickName = msg.account;
-            account.userData.inviteCode = "C" + id;
-            account.userData.diamond = new PlayerInfo().diamond;
-            account.userData.era = Era.Ancient;
-            account.userData.population = PlayerInfo.c_startPopulation.ToString();
-            account.userData.popuAddSpeed = "0";
-            Accounts.Add(msg.account, account);
+            account = AddAccount(msg.account, msg.password);
         }
         UserLogin2Client reply = new UserLogin2Client();
         if (account.password != msg.password)
@@ -99,6 +90,24 @@ public partial class GameServer
             account.userData.onlineState = true;
         }
         connection.Send(reply);
+    }
+
+    /// <summary>
+    /// A new player with the client's starting values.
+    /// </summary>
+    public Account AddAccount(string name, string password)
+    {
+        Account account = new Account() { name = name, password = password };
+        string id = (m_nextUserID++).ToString();
+        account.userData.ID = id;
+        account.userData.nickName = name;
+        account.userData.inviteCode = "C" + id;
+        account.userData.diamond = new PlayerInfo().diamond;
+        account.userData.era = Era.Ancient;
+        account.userData.population = PlayerInfo.c_startPopulation.ToString();
+        account.userData.popuAddSpeed = "0";
+        Accounts.Add(name, account);
+        return account;
     }
 
     /// <summary>

@@ -62,13 +62,14 @@ public sealed class GameHarness : IDisposable
     public string Show() { return Engine.Show(); }
 
     /// <summary>
-    /// Runs frames until done is true (network replies come in between frames); fails after seconds of game time.
+    /// Runs frames until done is true (network replies come in between frames); fails after seconds of real time.
     /// </summary>
-    public void WaitUntil(Func<bool> done, float seconds = 60f)
+    public void WaitUntil(Func<bool> done, float seconds = 30f)
     {
-        for (float t = 0; !done(); t += Engine.FrameTime)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done())
         {
-            if (t > seconds) throw new TimeoutException("still waiting after " + seconds + " s; the screen:\n" + Show());
+            if (clock.Elapsed.TotalSeconds > seconds) throw new TimeoutException("still waiting after " + seconds + " s; the screen:\n" + Show());
             Engine.Frame();
         }
     }

@@ -1,10 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class LoginTests
 {
     [Fact]
-    public void A4A5_AccountLoginMakesTheAccountPassesTheSaveCheckAndEntersTheGame()
+    public void A1_StartShowsTheLogoThenTheHealthNoticeThenTheLoginWindow()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer()))
+        {
+            Assert.StartsWith("LogoWindow", game.Show());
+            game.Wait(3.2f);
+            Assert.StartsWith("HealthyWindow", game.Show());
+            Assert.Contains("Play in moderation", game.Show());
+            game.Wait(3f);
+            Assert.StartsWith("LoginWindow", game.Show());
+            Assert.Contains("Version text=\"Version 1.0.0\"", game.Show());
+        }
+    }
+
+    [Fact]
+    public void A2_HeldNoticesShowOneAfterAnotherBeforeTheLogin()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        server.Notices.Add(new NotificationInfo() { title = "Welcome", content = "Hello cats" });
+        server.Notices.Add(new NotificationInfo() { title = "Event", content = "Fish week" });
+        using (var game = GameHarness.Boot(server))
+        {
+            game.WaitUntil(() => game.Show().Contains("Text_Title text=\"Welcome\""));
+            Assert.False(LoginStatus.canLogin);
+            game.Click("AnnouncementWindow/Btn_Close");
+            game.WaitUntil(() => game.Show().Contains("Text_Content text=\"Fish week\""));
+            game.Click("AnnouncementWindow/Btn_Close");
+            game.Wait(0.5f);
+            Assert.DoesNotContain("AnnouncementWindow", game.Show());
+            game.Login();
+        }
+    }
+
+    [Fact]
+    public void A3_SeveralServersOpenTheSelectionWindowAndThePickedOneConnects()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        server.ServerNames.Add("Second");
+        using (var game = GameHarness.Boot(server))
+        {
+            game.WaitUntil(() => game.Show().Contains("SelectNetworkItem[1]/Btn/Text text=\"Second\""));
+            Assert.False(NetClientManager.IsConnect);
+            game.Click("SelectNetworkWindow/Content/SelectNetworkItem[1]/Btn");
+            game.Login();
+            Assert.DoesNotContain("SelectNetworkWindow", game.Show());
+        }
+    }
+
+    [Fact]
+    public void ChooseServerFailureFallsBackToTheNetworkIdRowAndTheConfiguredHotUpdatePath()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer(), dir =>
+        {
+            string urls = Path.Combine(dir, "Config", "URLConfig.txt");
+            File.WriteAllText(urls, Regex.Replace(File.ReadAllText(urls), @"SelectServer\t\S+", "SelectServer\thttp://127.0.0.1:1"));
+        }))
+        {
+            game.Login();
+            Assert.True(LoginStatus.networkIDFromData);
+            Assert.Equal("http://127.0.0.1:8182/HotUpdate", LoginStatus.hotUpdateOSSURL);
+            Assert.Equal(game.Server.TcpPort, LoginStatus.serverInfo[0].port);
+        }
+    }
+
+    [Fact]
+    public void A4_AccountLoginMakesTheAccountAndRemembersTheLoginType()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -12,7 +86,143 @@ public class LoginTests
             game.Login("cat", "pw");
             Assert.Equal("pw", game.Server.Accounts["cat"].password);
             Assert.Equal(game.Server.Accounts["cat"].userData.ID, Player.user.userID);
-            Assert.True(LocalRecordController.isCheckEnd);
+            Assert.Equal("AccountLogin", MirrorSaveManager.standard.GetRecord<LoginInfo>("LoginInfo", "LoginInfo").loginType);
+        }
+    }
+
+    [Fact]
+    public void A4_OtherChannelsSignInThroughTheSdkFirst()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer()))
+        {
+            game.WaitUntil(() => game.Show().Contains("LoginItem[1]/Btn/Text text=\"WeChat\""));
+            game.Click("LoginWindow/Buttons/LoginItem[1]/Btn");
+            game.WaitUntil(() => ApplicationStatusManager.s_currentAppStatus is MainMenuStatus);
+            Assert.Equal(game.Server.Accounts["WeChat_Player"].userData.ID, Player.user.userID);
+        }
+    }
+
+    [Fact]
+    public void LoginErrors_EmptyFieldsWrongPasswordAndFrozenAccount()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        server.AddAccount("cat", "pw");
+        server.AddAccount("ice", "pw").frozen = true;
+        using (var game = GameHarness.Boot(server))
+        {
+            game.WaitUntil(() => game.Show().Contains("Buttons/LoginItem/Btn "));
+            game.Click("LoginWindow/Buttons/LoginItem/Btn");
+            game.Type("LoginWindow/AccountPanel/InputField_Key", "cat");
+            game.Click("LoginWindow/AccountPanel/Btn_Login");
+            game.WaitUntil(() => game.Show().Contains("Text_Hint text=\"Please enter your account and password.\""));
+
+            game.Type("LoginWindow/AccountPanel/InputField_Password", "nope");
+            game.Click("LoginWindow/AccountPanel/Btn_Login");
+            game.WaitUntil(() => game.Show().Contains("Text_Hint text=\"Wrong account or password.\""));
+
+            game.Type("LoginWindow/AccountPanel/InputField_Key", "ice");
+            game.Type("LoginWindow/AccountPanel/InputField_Password", "pw");
+            game.Click("LoginWindow/AccountPanel/Btn_Login");
+            game.WaitUntil(() => game.Show().Contains("txt_describe text=\"This account is frozen.\""));
+            Assert.False(LoginGameController.IsLogin);
+            Assert.Equal(2, server.Accounts.Count);
+            Assert.IsType<LoginStatus>(ApplicationStatusManager.s_currentAppStatus);
+        }
+    }
+
+    [Fact]
+    public void A5_ANewerServerSaveIsTakenBeforeTheGameStarts()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        Account cat = server.AddAccount("cat", "pw");
+        var saved = new PlayerInfo();
+        saved.population = new BigNumber(12345);
+        string file = JsonUtils.ToJson(new Dictionary<string, PlayerInfo>() { { "PlayerInfo", saved } });
+        cat.saves["PlayerInfo"] = Convert.ToBase64String(ZipUtils.CompressBytes(Encoding.UTF8.GetBytes(file))) + "$";
+        cat.saveVersion = 5;
+        using (var game = GameHarness.Boot(server))
+        {
+            game.Login("cat", "pw");
+            Assert.Equal(5, LocalRecordController.localRecordVesion);
+            Assert.Equal("12345", PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString(10));
+            Assert.True(File.Exists(Path.Combine(game.SaveDir, "Record", cat.userData.ID, "PlayerInfo")));
+        }
+    }
+
+    [Fact]
+    public void A6_SavesAndPlayerStateAreUploadedWhilePlaying()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer()))
+        {
+            game.Login("cat", "pw");
+            Account cat = game.Server.Accounts["cat"];
+            bool uploaded = false;
+            game.WaitUntil(() => { game.Server.Do(() => uploaded = cat.saves.ContainsKey("PlayerInfo")); return uploaded; });
+            Assert.True(cat.saveVersion >= 1);
+            Assert.Equal(LocalRecordController.localRecordVesion, cat.saveVersion);
+            string file = Encoding.UTF8.GetString(ZipUtils.DecompressBytes(Convert.FromBase64String(cat.saves["PlayerInfo"].TrimEnd('$'))));
+            string population = PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString(10);
+            Assert.Equal(population, JsonUtils.FromJson<Dictionary<string, PlayerInfo>>(file)["PlayerInfo"].population.ToScientificString(10));
+            Assert.Equal(population, cat.userData.population);
+        }
+    }
+
+    [Fact]
+    public void A7_ServerPushesAreKeptDuringPlay()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer()))
+        {
+            game.Login("cat", "pw");
+            int energy = PhyManager.Instance.GetPhy();
+            game.Server.Do(() =>
+            {
+                Account cat = game.Server.Accounts["cat"];
+                cat.Send(new FriendCanGetDiamond2Client() { currentDiamond = 3, maxCanGetDiamond = 50 });
+                cat.Send(new FirstBuyInfo2Client() { firstBuyDouble = new List<string>() { "Diamond_1" } });
+                var day = new DateTime(2026, 1, 2);
+                cat.Send(new GameNotificationData2Client() { recordTime = day.Ticks, notificationType = "AskHelp", datas = new List<NotificationData>() { new NotificationData() { nid = "n1" } } });
+                cat.Send(new UnlockFunction2Client() { type = UnlockFunctionType.Head, key = "Roulette_1" });
+                cat.Send(new GameRewardDataChange2Client() { rewardDatas = new List<GameRewardData>() { new GameRewardData() { rewardType = "Enargy", key = "mail", number = 2 } } });
+            });
+            game.WaitUntil(() => Player.frendsData.maxCanGetDiamond == 50 && PhyManager.Instance.GetPhy() == energy + 2);
+            Assert.Equal(3, Player.frendsData.currentDiamond);
+            Assert.Equal(new List<string>() { "Diamond_1" }, Player.firstBuyDouble);
+            Assert.True(Player.allNotificationData["2026-01-02"]["AskHelp"].ContainsKey("n1"));
+            game.Wait(3f);
+            Assert.True(HeadManager.Instance.IsUnlock("Roulette_1"));
+            Assert.Equal(energy + 32, PhyManager.Instance.GetPhy());
+        }
+    }
+
+    [Fact]
+    public void A8_ANewerApplicationOnTheHotUpdatePathOffersThePackageWithItsSize()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        server.AppVersion = "1.1.0";
+        server.UpdateAppPath = "http://127.0.0.1/game.apk";
+        using (var game = GameHarness.Boot(server, useAssetsBundle: true))
+        {
+            game.WaitUntil(() => game.Show().Contains("50M"));
+            Assert.Equal(server.UpdateAppPath, LoginStatus.downLoadAPKURL);
+            game.Click("DialogWindow/Root/Btn_OK");
+            game.WaitUntil(() => game.Show().Contains("LoadingBg/Slider slider=1"));
+            Assert.False(NetClientManager.IsConnect);
+        }
+    }
+
+    [Fact]
+    public void A8_ACurrentApplicationGoesOnToLogin()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer(), useAssetsBundle: true))
+        {
+            game.Login();
         }
     }
 
