@@ -153,7 +153,14 @@ public partial class GameServer
                 object msg = JsonUtils.FromJsonData(data["data"], type);
                 lock (m_lock)
                 {
-                    handler(connection, msg);
+                    try
+                    {
+                        handler(connection, msg);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("GameServer: " + type.Name + " failed: " + e);
+                    }
                 }
             }
         }
@@ -213,8 +220,15 @@ public partial class GameServer
                 response.Headers["Date"] = DateTime.UtcNow.ToString("r");
                 response.StatusCode = reply == null ? 404 : 200;
                 byte[] body = Encoding.UTF8.GetBytes(reply == null ? "" : JsonUtils.ToJson(reply));
-                response.OutputStream.Write(body, 0, body.Length);
-                response.Close();
+                try
+                {
+                    response.OutputStream.Write(body, 0, body.Length);
+                    response.Close();
+                }
+                catch (Exception e) when (e is IOException || e is HttpListenerException)
+                {
+                    // the client went away
+                }
             }
         }
         catch (HttpListenerException)
