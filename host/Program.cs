@@ -1,6 +1,6 @@
 // Example host: does Unity's part for the game. It creates the boot object as the scene would, then reads
 // commands from standard input, one a line: wait S, show, click PATH, type PATH TEXT, key K, focus off|on, quit.
-// Saves go to GAME_SAVE_DIR, else to host/save/.
+// Saves go to GAME_SAVE_DIR, else to host/save/; GAME_USE_ASSETS_BUNDLE=1 builds with asset bundles (hot update on).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +18,7 @@ public static class Program
         boot.SetActive(false);
         var app = boot.AddComponent<ApplicationManager>();
         app.m_AppMode = AppMode.Release;
-        app.UseAssetsBundle = false;
+        app.UseAssetsBundle = Environment.GetEnvironmentVariable("GAME_USE_ASSETS_BUNDLE") == "1";
         app.m_moduleSettings = new List<string> { "ApplicationStatusModuleAdapter.m_Status=LogoStatus" };
         boot.SetActive(true);
         Engine.Frame();
