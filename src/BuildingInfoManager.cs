@@ -160,7 +160,7 @@ public class BuildingInfoManager
         var build = DataGenerateManager<BuildDataGenerate>.GetData(info.Key);
         if (build.m_CivilizationPoint > 0)
         {
-            var effect = EffectEnum.BuildCommission;
+            var effect = EffectEnum.CivilizationPoint;
             var value = build.m_CivilizationPoint;
 
 
