@@ -43,9 +43,30 @@ public class WorldTests
         game.WaitUntil(() => GuideSyetem.Instance.IsPassGuideByStartKey("SolicitACat"));
     }
 
+    static string GameData(string table)
+    {
+        var dir = new DirectoryInfo(Directory.GetCurrentDirectory());
+        while (!Directory.Exists(Path.Combine(dir.FullName, "Assets", "Resources"))) dir = dir.Parent;
+        return File.ReadAllText(Path.Combine(dir.FullName, "Assets", "Resources", "Data", table));
+    }
+
     static int Count(string show, string part)
     {
         return show.Split(part).Length - 1;
+    }
+
+
+    // the path of a building's item in the list (show and click count same-named active siblings)
+    static string ItemOf(string key)
+    {
+        Transform item = UIManager.GetUI<BuildingWindow>().buildingItems.Find(b => b.buildingInfo.Key == key).transform;
+        int n = 0;
+        foreach (Transform other in item.parent)
+        {
+            if (other == item) break;
+            if (other.name == item.name && other.gameObject.activeSelf) n++;
+        }
+        return Content + item.name + (n > 0 ? "[" + n + "]" : "") + "/InfoBG/BuildInfoItem/";
     }
 
     [Fact]
@@ -219,6 +240,266 @@ public class WorldTests
             Assert.Equal("GiantCat_2_1", Player.giantCatLogicInfo.CurrentRequestData["2"].requestKey);
             Assert.Equal(2, Player.giantCatLogicInfo.CurrentRequestData["2"].selectOption);
             Assert.Contains("GreatnessCats_2(Clone)/GreatCatShowInfo/Image_Tip/Node_IconMutex/Image_Request-NeedReply", game.Show());
+        }
+    }
+
+    [Fact]
+    public void C4_FloatersComeByTheirDataAndATapGivesTheirOutput()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            const string Bird = Cave + "/SkyItem/FlotageRoot_Sky/FlotageItem_pterosaur/Btn_Click";
+            game.WaitUntil(() => game.Show().Contains(Bird), 60);
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click(W + Bird);
+            Assert.True(PlayerInfoManager.Instance.PlayerInfo.population > fish);
+            game.Wait(1f);
+            Assert.DoesNotContain(Bird, game.Show());
+
+            // the near layer brings the rainbow by day (cheaper building) and meteors by night (more output), for their duration
+            bool day = BuildingItem.CanShowFlortageByTime(ShowTimeEnum.OnlyDay);
+            string near = Cave + "/FlotageRoot_Close/FlotageItem_" + (day ? "rainbow" : "meteorShower");
+            game.WaitUntil(() => game.Show().Contains(near), 60);
+            Assert.DoesNotContain(Cave + "/FlotageRoot_Close/FlotageItem_" + (day ? "meteorShower" : "rainbow"), game.Show());
+            if (day)
+            {
+                Assert.Equal(0.8f, BuildingInfoManager.Instance.GetFlotageEffect_Cost("Cave"), 3);
+                Assert.Contains(CaveInfo + "Btn_Build/txt_Cost text=\"180\"", game.Show());
+            }
+            else
+            {
+                Assert.True(BuildingInfoManager.Instance.GetFlotageEffect_OutPut("Cave") >= 1.2f);
+            }
+            game.Wait(21f);
+            Assert.DoesNotContain(near, game.Show());
+            Assert.Equal(1f, BuildingInfoManager.Instance.GetFlotageEffect_Cost("Cave"), 3);
+        }
+    }
+
+    [Fact]
+    public void C5_FishDroppedByCatsAndOtherDropsArePickedUpByATap()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                game.Click(W + "Root/Button_CreateCat");
+                game.Wait(0.3f);
+            }
+            game.WaitUntil(() => game.Show().Contains(Cave + "/InfoBG/BuildingFishItem "), 60);
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click(W + Cave + "/InfoBG/BuildingFishItem");
+            Assert.Equal(fish + PlayerInfoManager.Instance.PlayerInfo.catDropFish, PlayerInfoManager.Instance.PlayerInfo.population);
+            Assert.DoesNotContain(Cave + "/InfoBG/BuildingFishItem", game.Show());
+
+            int points = PlayerInfoManager.Instance.PlayerInfo.civilizationPoint;
+            UIManager.GetUI<BuildingWindow>().buildingItems[0].DropItemsController.DropCivillzation(4, Vector3.zero, new Vector3(100, 0));
+            game.Wait(1f);
+            game.Click(W + Cave + "/InfoBG/BuildingCivillzationPointItem/Image");
+            Assert.Equal(points + 4, PlayerInfoManager.Instance.PlayerInfo.civilizationPoint);
+            Assert.DoesNotContain("BuildingCivillzationPointItem", game.Show());
+        }
+    }
+
+    // thieves come every 5 to 6 seconds here
+    static void QuickThieves(string dir)
+    {
+        File.WriteAllText(Path.Combine(dir, "Data", "CrisisData.txt"), "key\tPerfabName\tMinTime\tMaxTime\tMinEra\tMaxEra\nThiefRat\tThiefRat\t5\t6\tAncient\tSpace\n");
+    }
+
+    [Fact]
+    public void C6_AThiefIsExpelledByEightTaps()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave(QuickThieves))
+        {
+            int dead = 0;
+            GlobalEvent.AddTypeEvent<ThiefDeadEvent>((e, args) => dead++);
+            const string Rat = Cave + "/Cats/ThiefRat(Clone)";
+            game.WaitUntil(() => game.Show().Contains(Rat + "/Body"), 60);
+            game.Click(W + Rat);
+            Assert.Contains(Rat + "/HP slider=0.875", game.Show());
+            for (int i = 0; i < 6; i++)
+            {
+                game.Click(W + Rat);
+            }
+            Assert.Contains(Rat + "/HP slider=0.125", game.Show());
+            Assert.Equal(0, dead);
+            game.Click(W + Rat);
+            Assert.Equal(1, dead);
+        }
+    }
+
+    [Fact]
+    public void C7_SkillsAreUnlockedAndLevelledAndWorkInIntervals()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            const string Panel = W + "Root/SkillPanelRoot/BuldingWindowSkillPanel/";
+            game.Click(Panel + "Btn_SkillPanel");
+            Assert.Contains("SkillPanelGrids/BuldingWindowSkillItem[1]/Txt_Name text=\"Fish rain\"", game.Show());
+            Assert.Contains("SkillPanelGrids/BuldingWindowSkillItem[1]/Txt_Level text=\"Locked\"", game.Show());
+            game.Click(Panel + "SkillPanelList/SkillPanelGrids/BuldingWindowSkillItem[1]/Btn_Skill");
+            Assert.Contains("Root/Txt_SkillState text=\"Locked\"", game.Show());
+            Assert.Contains("Btn_LvUp/Txt_BtnPrice text=\"500\"", game.Show());
+
+            // short of fish, the button offers the ad for five minutes of output
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            Assert.Contains("NotEnoughADWindow", game.Show());
+            game.Click("NotEnoughADWindow/Content/Btn_Cancel");
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(3000));
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            Assert.Equal(fish - 500, PlayerInfoManager.Instance.PlayerInfo.population);
+            // a skill off cooldown starts by itself: fish rain drops a fish every 5 seconds
+            game.Wait(1f);
+            Assert.Contains("Root/Txt_SkillState text=\"Active: 00:5", game.Show());
+            Assert.Contains("Txt_LvupCondition text=\"<Color=#FF6480>Needs 5 civilization points</Color>\"", game.Show());
+            game.Wait(5f);
+            Assert.Contains(Cave + "/InfoBG/BuildingFishItem", game.Show());
+
+            PlayerInfoManager.Instance.ChangeCivilizationPoint(20);
+            game.Wait(0.6f);
+            fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            Assert.Equal(fish - 2000, PlayerInfoManager.Instance.PlayerInfo.population);
+            Assert.Contains("Root/Node_CurLv/Txt_CurLv text=\"Lv.2\"", game.Show());
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(10000));
+            game.Wait(0.6f);
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            Assert.Contains("Root/Node_CurLv/Txt_CurLv text=\"Lv.3\"", game.Show());
+            Assert.Contains("Node_BtnMaxLevelState/Text text=\"Max level\"", game.Show());
+            Assert.DoesNotContain("Btn_LvUp", game.Show());
+            game.Click("SkillLevelUpWindow/Root/Btn_Close");
+            Assert.Contains("SkillPanelGrids/BuldingWindowSkillItem[1]/Txt_Level text=\"Lv.3\"", game.Show());
+        }
+    }
+
+    [Fact]
+    public void BuildingRules_PriceTwoBuildsAtOnceOfflineFinishAndMaxLevel()
+    {
+        if (Sandbox.Isolate()) return;
+        // each level of the cave takes a second of construction
+        using (var game = LoginWithCave(dir => File.WriteAllText(Path.Combine(dir, "Data", "BuildData.txt"),
+            GameData("BuildData.txt")
+            .Replace("0|10|60|120|240", "0|1|1|1|1"))))
+        {
+            game.Click(Lock);
+            Assert.Contains("Content/Num text=\"You need 150 more fish.", game.Show());
+            Assert.Equal("450", Fish());
+            game.Click("NotEnoughADWindow/Content/Btn_Cancel");
+
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(10000));
+            game.Click(Lock);
+            game.Wait(0.5f);
+            game.Click(W + ItemOf("Cave") + "InfoBg/Btn_Build");
+            game.Click(W + ItemOf("Campfire") + "InfoBg/Btn_Build");
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click(Lock);
+            Assert.Contains("Text_Hint text=\"Two buildings are already under construction\"", game.Show());
+            Assert.Equal(fish, PlayerInfoManager.Instance.PlayerInfo.population);
+            Assert.Equal(2, PlayerInfoManager.Instance.PlayerInfo.buildingInfos.Count);
+
+            // the player leaves while the cave is built; back later, it is finished and waits for a tap
+            game.Click(W + ItemOf("Cave") + "InfoBg/Btn_Build");
+            Assert.True(BuildingInfoManager.Instance.IsBuilding("Cave"));
+            Engine.Focus(false);
+            System.Threading.Thread.Sleep(1200);
+            game.Wait(1f);
+            Engine.Focus(true);
+            game.Wait(1.1f);
+            Assert.Contains(ItemOf("Cave") + "Building/Image_Plate/buildingFinishedState", game.Show());
+            for (int level = 2; level < 5; level++)
+            {
+                game.Click(W + ItemOf("Cave") + "Building/Image_Plate");
+                game.Click(W + ItemOf("Cave") + "InfoBg/Btn_Build");
+                System.Threading.Thread.Sleep(1100);
+                game.WaitUntil(() => game.Show().Contains(ItemOf("Cave") + "Building/Image_Plate/buildingFinishedState"));
+            }
+            game.Click(W + ItemOf("Cave") + "Building/Image_Plate");
+            Assert.Contains(ItemOf("Cave") + "InfoBg/txt_Num text=\"Lv.5 (max)\"", game.Show());
+            Assert.DoesNotContain(ItemOf("Cave") + "InfoBg/Btn_Build", game.Show());
+            Assert.True(BuildingInfoManager.Instance.IsBuildingMaxLevel("Cave"));
+        }
+    }
+
+    [Fact]
+    public void CatRules_AnAutoClickerIsNoticedAndSlowedDown()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            game.Wait(20f);
+            game.Click(W + "Root/Button_CreateCat");
+            for (int i = 0; i < 170; i++)
+            {
+                game.Click(W + "Root/Button_CreateCat");
+            }
+            Assert.DoesNotContain("DialogWindow", game.Show());
+            game.Wait(3f);
+            // the first tap after the 20-second window counts it: 171 taps are too many for a hand
+            game.Click(W + "Root/Button_CreateCat");
+            Assert.Contains("DialogWindow", game.Show());
+            game.Click("DialogWindow/Root/Btn_OK");
+            var slider = UIManager.GetUI<BuildingWindow>().GetSlider("CreateCat_Slider");
+            game.Wait(1f);
+            float progress = slider.value;
+            game.Click(W + "Root/Button_CreateCat");
+            game.Click(W + "Root/Button_CreateCat");
+            game.Wait(1f);
+            Assert.Equal(progress + 0.125f, slider.value, 3);
+        }
+    }
+
+    [Fact]
+    public void ThiefRules_AThiefLeftAloneEscapesWithoutCountingAsExpelled()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave(QuickThieves))
+        {
+            int dead = 0;
+            GlobalEvent.AddTypeEvent<ThiefDeadEvent>((e, args) => dead++);
+            game.WaitUntil(() => game.Show().Contains("/Cats/ThiefRat(Clone)/Body"), 60);
+            CrisisThiefRat rat = UIManager.GetUI<BuildingWindow>().buildingItems[0].GetComponentInChildren<CrisisThiefRat>();
+            game.WaitUntil(() => rat == null, 120);
+            Assert.Equal(0, dead);
+        }
+    }
+
+    [Fact]
+    public void SkillRules_AnAdCutsTheCooldownOnceThenTheSkillComesBackByItself()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(1000));
+            SkillManager.Instance.OpenSkillLevelUpView("AutoFish");
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            game.Click("SkillLevelUpWindow/Root/Btn_Close");
+            SkillInfo skill;
+            SkillManager.Instance.GetSkillInfo("AutoFish", out skill);
+            game.Wait(61f);
+            Assert.Equal(0f, skill.usefulTime);
+            Assert.InRange(skill.cdTime, 178f, 180f);
+            Assert.Contains("SkillGrids/SkillItem/BG/CDTxtbg/CDTxt text=\"02:5", game.Show());
+
+            const string Button = W + "Root/SkillShowRoot/SkillGrids/SkillItem/BG/Button";
+            game.Click(Button);
+            Assert.Contains("txt_describe text=\"Watch an ad to cut 01:00 off the cooldown?\"", game.Show());
+            float cd = skill.cdTime;
+            game.Click("DialogWindow/Root/Btn_OK");
+            game.WaitUntil(() => skill.adTimes == 0);
+            Assert.InRange(skill.cdTime, cd - 61f, cd - 59f);
+            game.Wait(0.5f);
+            game.Click(Button);
+            Assert.Contains("Text_Hint text=\"No more ads for this skill now\"", game.Show());
+
+            game.Wait(skill.cdTime + 0.5f);
+            Assert.True(skill.usefulTime > 0);
+            Assert.Equal(1, skill.adTimes);
         }
     }
 }
