@@ -1,0 +1,505 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests
+{
+    // paths inside the building window, as show prints them; clicks put the window's name before them
+    const string W = "BuildingWindow/";
+    const string Content = "Root/Scroll View/Content/";
+    const string Lock = W + Content + "BuildingItem/InfoBG/BuildInfoItem/lock/Img_LockBG";
+    // the first building, once unlocked, sits under the locked placeholder of the next one
+    const string Cave = Content + "BuildingItem[1]";
+    const string CaveInfo = Cave + "/InfoBG/BuildInfoItem/InfoBg/";
+
+    static string Fish()
+    {
+        return PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString();
+    }
+
+    static void EnterBuildings(GameHarness game)
+    {
+        game.Login();
+        game.WaitUntil(() => game.Show().Contains("lock/Img_LockBG/txt_LockName"));
+    }
+
+    static GameHarness LoginWithCave(Action<string> overlay = null)
+    {
+        var game = GameHarness.Boot(new GameServer(), overlay);
+        EnterBuildings(game);
+        game.Click(Lock);
+        game.Wait(0.5f);
+        return game;
+    }
+
+
+    // the tutorial's step that lets cats come by themselves: started as the first guide's last step does, passed by the tap it asks for
+    static void PassSolicitACatGuide(GameHarness game)
+    {
+        GuideSyetem.Instance.AddTriggerGuideByStartKey("SolicitACat");
+        game.WaitUntil(() => game.Show().Contains("GuideWindow"));
+        game.Click(W + "Root/Button_CreateCat");
+        game.WaitUntil(() => GuideSyetem.Instance.IsPassGuideByStartKey("SolicitACat"));
+    }
+
+    static string GameData(string table)
+    {
+        var dir = new DirectoryInfo(Directory.GetCurrentDirectory());
+        while (!Directory.Exists(Path.Combine(dir.FullName, "Assets", "Resources"))) dir = dir.Parent;
+        return File.ReadAllText(Path.Combine(dir.FullName, "Assets", "Resources", "Data", table));
+    }
+
+    static int Count(string show, string part)
+    {
+        return show.Split(part).Length - 1;
+    }
+
+
+    // the path of a building's item in the list (show and click count same-named active siblings)
+    static string ItemOf(string key)
+    {
+        Transform item = UIManager.GetUI<BuildingWindow>().buildingItems.Find(b => b.buildingInfo.Key == key).transform;
+        int n = 0;
+        foreach (Transform other in item.parent)
+        {
+            if (other == item) break;
+            if (other.name == item.name && other.gameObject.activeSelf) n++;
+        }
+        return Content + item.name + (n > 0 ? "[" + n + "]" : "") + "/InfoBG/BuildInfoItem/";
+    }
+
+    [Fact]
+    public void C1_BuildingsUnlockAndUpgradeWithTimedConstruction()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer()))
+        {
+            EnterBuildings(game);
+            Assert.Contains("lock/Img_LockBG/txt_LockName text=\"Cave\"", game.Show());
+            Assert.Contains("lock/Img_LockBG/txt_LockCost text=\"150\"", game.Show());
+            game.Click(Lock);
+            game.Wait(0.5f);
+            Assert.Equal("450", Fish());
+            Assert.Contains(CaveInfo + "txt_Num text=\"Lv.1\"", game.Show());
+            Assert.Contains(CaveInfo + "txt_Speed text=\"+5\"", game.Show());
+            Assert.Contains(CaveInfo + "Btn_Build/txt_Cost text=\"225\"", game.Show());
+            Assert.Contains("lock/Img_LockBG/txt_LockName text=\"Campfire\"", game.Show());
+
+            game.Click(W + CaveInfo + "Btn_Build");
+            Assert.Equal("225", Fish());
+            game.Wait(1.5f);
+            Assert.Contains("Image_Plate/buildingState/Text_BuildingTime text=\"00:00:", game.Show());
+            game.Click(W + Cave + "/InfoBG/BuildInfoItem/Building/Image_Plate");
+            Assert.Contains("Root/Txt_Level text=\"Lv.2\"", game.Show());
+            game.Click("CreateBuildingTimeWindow/Root/Btn_SpeedUpAD");
+            game.WaitUntil(() => !game.Show().Contains("CreateBuildingTimeWindow"));
+            Assert.Contains("Image_Plate/buildingFinishedState", game.Show());
+            Assert.Contains(CaveInfo + "txt_Num text=\"Lv.1\"", game.Show());
+
+            game.Click(W + Cave + "/InfoBG/BuildInfoItem/Building/Image_Plate");
+            Assert.Contains(CaveInfo + "txt_Num text=\"Lv.2\"", game.Show());
+            Assert.Contains(CaveInfo + "txt_Speed text=\"+10\"", game.Show());
+            Assert.Contains("BuildingGraph_Cave/Level2", game.Show());
+            Assert.Equal(2, PlayerInfoManager.Instance.PlayerInfo.civilizationPoint);
+            Assert.Null(PlayerInfoManager.Instance.PlayerInfo.buildingInfos[0].BuildingProgress);
+        }
+    }
+
+    [Fact]
+    public void C1_DescriptionDiamondInfoPanelAndBuildTimeMultiplier()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            game.Click(W + CaveInfo + "Btn_Info");
+            Assert.Contains(CaveInfo + "Img_Dec/Txt_Dec text=\"　　A dry cave keeps the first cats safe from the rain.\"", game.Show());
+            game.Click(W + CaveInfo + "Button_RewardDiamod");
+            Assert.DoesNotContain(CaveInfo + "Button_RewardDiamod", game.Show());
+            Assert.DoesNotContain(CaveInfo + "Img_Dec", game.Show());
+            Assert.Contains("Cave", PlayerInfoManager.Instance.PlayerInfo.rewardByReadBuildingDescription);
+
+            game.Click(W + CaveInfo + "Btn_Hide");
+            game.Wait(0.5f);
+            Assert.Equal(-138.47f, UIManager.GetUI<BuildingWindow>().buildingItems[0].transform.Find("InfoBG/BuildInfoItem/InfoBg").GetComponent<RectTransform>().anchoredPosition.x, 1);
+
+            game.Click(W + "Root/Btn_BuildTime");
+            Assert.Contains("txt_buildTime text=\"X10\"", game.Show());
+            game.Click(W + "Root/Btn_BuildTime");
+            Assert.Contains("txt_buildTime text=\"X50\"", game.Show());
+            Assert.Equal(50, SettingInfoManager.Instance.SettingInfo.BuildTime);
+        }
+    }
+
+    [Fact]
+    public void C2_EighthTapCreatesACatAndTheAdCalls15()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            for (int i = 0; i < 7; i++)
+            {
+                game.Click(W + "Root/Button_CreateCat");
+                game.Wait(0.3f);
+            }
+            Assert.Contains("CreateCat_Slider slider=0.875", game.Show());
+            Assert.DoesNotContain("/Cats/Cat_", game.Show());
+            game.Click(W + "Root/Button_CreateCat");
+            game.Wait(0.3f);
+            Assert.Contains("CreateCat_Slider slider=0\n", game.Show());
+            Assert.Contains(Cave + "/Cats/Cat_", game.Show());
+
+            // a tapped cat looks up and mews
+            var cat = UIManager.GetUI<BuildingWindow>().buildingItems[0].CatCtonroller.GetCatsControllerListCopy()[0].View;
+            game.Wait(1f);
+            game.Click(W + Cave + "/Cats/" + cat.name);
+            Assert.Equal("interact_0", cat.unityArmatureComponent.animation.lastAnimationName);
+
+            PassSolicitACatGuide(game);
+            game.Click(W + "Root/Button_CreateCatAD");
+            Assert.Contains("Root/Txt_Content text=\"Watch an ad to call 15 cats at once?\"", game.Show());
+            game.Click("CommonDialogWindow/Root/Btn_1");
+            game.WaitUntil(() => CatPeopleManager.Instance.BreakOutCount == 15);
+            game.Wait(1f);
+            Assert.Contains("Button_CreateCat/Effect_Acceleration_button ", game.Show());
+            game.Wait(60f);
+            Assert.Equal(0, CatPeopleManager.Instance.BreakOutCount);
+            Assert.DoesNotContain("Effect_Acceleration_button", game.Show());
+        }
+    }
+
+    [Fact]
+    public void C3_GreatCatUnlockedByResearchComesAndGivesItsAwardOncePerWalk()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            PassSolicitACatGuide(game);
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(5000));
+            // research: the wheel at level 2 brings the sage cat, whose taps give civilization points
+            var wheel = DevelopTreeManager2.GetDevelopTreeItemLevelUpData(DevelopTreeManager2.GetRecordKey(DevelopTreeType.Science, "Wheel"), out _);
+            DevelopTreeManager2.LevelUp(wheel);
+            DevelopTreeManager2.LevelUp(wheel);
+            Assert.True(Player.giantCatLogicInfo.UnlockedCatPeople.ContainsKey("4"));
+            game.WaitUntil(() => game.Show().Contains("/Cats/GreatnessCats_4(Clone)/GreatCatShowInfo/Image_Tip/Node_IconMutex/Image_EffectCivillzation"), 60);
+            Assert.Equal(1, CatPeopleManager.Instance.GetApearTimes("4"));
+
+            int points = PlayerInfoManager.Instance.PlayerInfo.civilizationPoint;
+            game.Click(W + Cave + "/Cats/GreatnessCats_4(Clone)");
+            Assert.Equal(points + 3, PlayerInfoManager.Instance.PlayerInfo.civilizationPoint);
+            Assert.Contains("GreatnessCats_4(Clone)/GreatCatShowInfo/Image_Tip/Image_EffectChecked", game.Show());
+            game.Click(W + Cave + "/Cats/GreatnessCats_4(Clone)");
+            Assert.Equal(points + 3, PlayerInfoManager.Instance.PlayerInfo.civilizationPoint);
+        }
+    }
+
+    [Fact]
+    public void C3_DailyStoryRequestsAreAnsweredAndRewardedTheNextDayInTheMissionWindow()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        Account account = server.AddAccount("cat", "pw");
+        // a save in which cat 1 answered its first request earlier and cat 2 has none yet
+        var cats = new GiantCatLogicInfo();
+        cats.UnlockedCatPeople["1"] = 0;
+        cats.UnlockedCatPeople["2"] = 0;
+        cats.CurrentRequestData["1"] = new GiantCatRequestData() { requestKey = "GiantCat_1_1", requestTime = DateTime.Now.AddDays(-1), selectOption = 1 };
+        string file = JsonUtils.ToJson(new System.Collections.Generic.Dictionary<string, GiantCatLogicInfo>() { { "0", cats } });
+        account.saves["GiantCatLogicInfo"] = Convert.ToBase64String(ZipUtils.CompressBytes(System.Text.Encoding.UTF8.GetBytes(file))) + "$";
+        account.saveVersion = 5;
+        using (var game = GameHarness.Boot(server))
+        {
+            game.Login("cat", "pw");
+            game.WaitUntil(() => game.Show().Contains("lock/Img_LockBG/txt_LockName"));
+            game.Click(Lock);
+            // the answer came yesterday: today, after 05:00, it can be rewarded
+            Player.giantCatLogicInfo.CurrentRequestData["1"].requestTime = Player.GetNowRealTime().AddHours(-29);
+            PassSolicitACatGuide(game);
+
+            game.WaitUntil(() => game.Show().Contains("/Cats/GreatnessCats_1(Clone)"), 60);
+            Assert.Contains("GreatnessCats_1(Clone)/GreatCatShowInfo/Image_Tip/Node_IconMutex/Image_Reply", game.Show());
+            game.Click(W + Cave + "/Cats/GreatnessCats_1(Clone)");
+            game.WaitUntil(() => game.Show().Contains("Image_TalkBG"));
+            Assert.Contains("Text_content text=\"Thank you for the fish! Here is a gift in return.\"", game.Show());
+            Assert.Contains("Text_RewardValue text=\"+500\"", game.Show());
+            // the tutorial explains requests the first time the window opens
+            game.WaitUntil(() => game.Show().Contains("Great cats ask for help."));
+            game.Click("GuideWindow/Mask");
+            string fish = Fish();
+            game.Click("MissionWindow/Root/Image_BG/OK_State/Reward_State/Button_GetReward");
+            Assert.Equal((new BigNumber(fish) + 500).ToScientificString(), Fish());
+            Assert.Equal("GiantCat_1_1", Player.giantCatLogicInfo.CompleteRequestData["1"]);
+            Assert.Equal(1, Player.giantCatLogicInfo.UnlockedCatPeople["1"]);
+
+            // cat 2 comes next with its first request: the chosen answer is kept for tomorrow
+            game.WaitUntil(() => game.Show().Contains("/Cats/GreatnessCats_2(Clone)"), 60);
+            game.Click(W + Cave + "/Cats/GreatnessCats_2(Clone)");
+            game.WaitUntil(() => game.Show().Contains("Image_TalkBG"));
+            Assert.Contains("Text_content text=\"I need help with something. Will you help me?\"", game.Show());
+            game.Click("MissionWindow/Root/Image_BG/OK_State/Request_State/Button_Option2");
+            Assert.Equal("GiantCat_2_1", Player.giantCatLogicInfo.CurrentRequestData["2"].requestKey);
+            Assert.Equal(2, Player.giantCatLogicInfo.CurrentRequestData["2"].selectOption);
+            Assert.Contains("GreatnessCats_2(Clone)/GreatCatShowInfo/Image_Tip/Node_IconMutex/Image_Request-NeedReply", game.Show());
+        }
+    }
+
+    [Fact]
+    public void C4_FloatersComeByTheirDataAndATapGivesTheirOutput()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            const string Bird = Cave + "/SkyItem/FlotageRoot_Sky/FlotageItem_pterosaur/Btn_Click";
+            game.WaitUntil(() => game.Show().Contains(Bird), 60);
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click(W + Bird);
+            Assert.True(PlayerInfoManager.Instance.PlayerInfo.population > fish);
+            game.Wait(1f);
+            Assert.DoesNotContain(Bird, game.Show());
+
+            // the near layer brings the rainbow by day (cheaper building) and meteors by night (more output), for their duration
+            bool day = BuildingItem.CanShowFlortageByTime(ShowTimeEnum.OnlyDay);
+            string near = Cave + "/FlotageRoot_Close/FlotageItem_" + (day ? "rainbow" : "meteorShower");
+            game.WaitUntil(() => game.Show().Contains(near), 60);
+            Assert.DoesNotContain(Cave + "/FlotageRoot_Close/FlotageItem_" + (day ? "meteorShower" : "rainbow"), game.Show());
+            if (day)
+            {
+                Assert.Equal(0.8f, BuildingInfoManager.Instance.GetFlotageEffect_Cost("Cave"), 3);
+                Assert.Contains(CaveInfo + "Btn_Build/txt_Cost text=\"180\"", game.Show());
+            }
+            else
+            {
+                Assert.True(BuildingInfoManager.Instance.GetFlotageEffect_OutPut("Cave") >= 1.2f);
+            }
+            game.Wait(21f);
+            Assert.DoesNotContain(near, game.Show());
+            Assert.Equal(1f, BuildingInfoManager.Instance.GetFlotageEffect_Cost("Cave"), 3);
+        }
+    }
+
+    [Fact]
+    public void C5_FishDroppedByCatsAndOtherDropsArePickedUpByATap()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                game.Click(W + "Root/Button_CreateCat");
+                game.Wait(0.3f);
+            }
+            game.WaitUntil(() => game.Show().Contains(Cave + "/InfoBG/BuildingFishItem "), 60);
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click(W + Cave + "/InfoBG/BuildingFishItem");
+            Assert.Equal(fish + PlayerInfoManager.Instance.PlayerInfo.catDropFish, PlayerInfoManager.Instance.PlayerInfo.population);
+            Assert.DoesNotContain(Cave + "/InfoBG/BuildingFishItem", game.Show());
+
+            int points = PlayerInfoManager.Instance.PlayerInfo.civilizationPoint;
+            UIManager.GetUI<BuildingWindow>().buildingItems[0].DropItemsController.DropCivillzation(4, Vector3.zero, new Vector3(100, 0));
+            game.Wait(1f);
+            game.Click(W + Cave + "/InfoBG/BuildingCivillzationPointItem/Image");
+            Assert.Equal(points + 4, PlayerInfoManager.Instance.PlayerInfo.civilizationPoint);
+            Assert.DoesNotContain("BuildingCivillzationPointItem", game.Show());
+        }
+    }
+
+    // thieves come every 5 to 6 seconds here
+    static void QuickThieves(string dir)
+    {
+        File.WriteAllText(Path.Combine(dir, "Data", "CrisisData.txt"), "key\tPerfabName\tMinTime\tMaxTime\tMinEra\tMaxEra\nThiefRat\tThiefRat\t5\t6\tAncient\tSpace\n");
+    }
+
+    [Fact]
+    public void C6_AThiefIsExpelledByEightTaps()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave(QuickThieves))
+        {
+            int dead = 0;
+            GlobalEvent.AddTypeEvent<ThiefDeadEvent>((e, args) => dead++);
+            const string Rat = Cave + "/Cats/ThiefRat(Clone)";
+            game.WaitUntil(() => game.Show().Contains(Rat + "/Body"), 60);
+            game.Click(W + Rat);
+            Assert.Contains(Rat + "/HP slider=0.875", game.Show());
+            for (int i = 0; i < 6; i++)
+            {
+                game.Click(W + Rat);
+            }
+            Assert.Contains(Rat + "/HP slider=0.125", game.Show());
+            Assert.Equal(0, dead);
+            game.Click(W + Rat);
+            Assert.Equal(1, dead);
+        }
+    }
+
+    [Fact]
+    public void C7_SkillsAreUnlockedAndLevelledAndWorkInIntervals()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            const string Panel = W + "Root/SkillPanelRoot/BuldingWindowSkillPanel/";
+            game.Click(Panel + "Btn_SkillPanel");
+            Assert.Contains("SkillPanelGrids/BuldingWindowSkillItem[1]/Txt_Name text=\"Fish rain\"", game.Show());
+            Assert.Contains("SkillPanelGrids/BuldingWindowSkillItem[1]/Txt_Level text=\"Locked\"", game.Show());
+            game.Click(Panel + "SkillPanelList/SkillPanelGrids/BuldingWindowSkillItem[1]/Btn_Skill");
+            Assert.Contains("Root/Txt_SkillState text=\"Locked\"", game.Show());
+            Assert.Contains("Btn_LvUp/Txt_BtnPrice text=\"500\"", game.Show());
+
+            // short of fish, the button offers the ad for five minutes of output
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            Assert.Contains("NotEnoughADWindow", game.Show());
+            game.Click("NotEnoughADWindow/Content/Btn_Cancel");
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(3000));
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            Assert.Equal(fish - 500, PlayerInfoManager.Instance.PlayerInfo.population);
+            // a skill off cooldown starts by itself: fish rain drops a fish every 5 seconds
+            game.Wait(1f);
+            Assert.Contains("Root/Txt_SkillState text=\"Active: 00:5", game.Show());
+            Assert.Contains("Txt_LvupCondition text=\"<Color=#FF6480>Needs 5 civilization points</Color>\"", game.Show());
+            game.Wait(5f);
+            Assert.Contains(Cave + "/InfoBG/BuildingFishItem", game.Show());
+
+            PlayerInfoManager.Instance.ChangeCivilizationPoint(20);
+            game.Wait(0.6f);
+            fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            Assert.Equal(fish - 2000, PlayerInfoManager.Instance.PlayerInfo.population);
+            Assert.Contains("Root/Node_CurLv/Txt_CurLv text=\"Lv.2\"", game.Show());
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(10000));
+            game.Wait(0.6f);
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            Assert.Contains("Root/Node_CurLv/Txt_CurLv text=\"Lv.3\"", game.Show());
+            Assert.Contains("Node_BtnMaxLevelState/Text text=\"Max level\"", game.Show());
+            Assert.DoesNotContain("Btn_LvUp", game.Show());
+            game.Click("SkillLevelUpWindow/Root/Btn_Close");
+            Assert.Contains("SkillPanelGrids/BuldingWindowSkillItem[1]/Txt_Level text=\"Lv.3\"", game.Show());
+        }
+    }
+
+    [Fact]
+    public void BuildingRules_PriceTwoBuildsAtOnceOfflineFinishAndMaxLevel()
+    {
+        if (Sandbox.Isolate()) return;
+        // each level of the cave takes a second of construction
+        using (var game = LoginWithCave(dir => File.WriteAllText(Path.Combine(dir, "Data", "BuildData.txt"),
+            GameData("BuildData.txt")
+            .Replace("0|10|60|120|240", "0|1|1|1|1"))))
+        {
+            game.Click(Lock);
+            Assert.Contains("Content/Num text=\"You need 150 more fish.", game.Show());
+            Assert.Equal("450", Fish());
+            game.Click("NotEnoughADWindow/Content/Btn_Cancel");
+
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(10000));
+            game.Click(Lock);
+            game.Wait(0.5f);
+            game.Click(W + ItemOf("Cave") + "InfoBg/Btn_Build");
+            game.Click(W + ItemOf("Campfire") + "InfoBg/Btn_Build");
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            game.Click(Lock);
+            Assert.Contains("Text_Hint text=\"Two buildings are already under construction\"", game.Show());
+            Assert.Equal(fish, PlayerInfoManager.Instance.PlayerInfo.population);
+            Assert.Equal(2, PlayerInfoManager.Instance.PlayerInfo.buildingInfos.Count);
+
+            // the player leaves while the cave is built; back later, it is finished and waits for a tap
+            game.Click(W + ItemOf("Cave") + "InfoBg/Btn_Build");
+            Assert.True(BuildingInfoManager.Instance.IsBuilding("Cave"));
+            Engine.Focus(false);
+            System.Threading.Thread.Sleep(1200);
+            game.Wait(1f);
+            Engine.Focus(true);
+            game.Wait(1.1f);
+            Assert.Contains(ItemOf("Cave") + "Building/Image_Plate/buildingFinishedState", game.Show());
+            for (int level = 2; level < 5; level++)
+            {
+                game.Click(W + ItemOf("Cave") + "Building/Image_Plate");
+                game.Click(W + ItemOf("Cave") + "InfoBg/Btn_Build");
+                System.Threading.Thread.Sleep(1100);
+                game.WaitUntil(() => game.Show().Contains(ItemOf("Cave") + "Building/Image_Plate/buildingFinishedState"));
+            }
+            game.Click(W + ItemOf("Cave") + "Building/Image_Plate");
+            Assert.Contains(ItemOf("Cave") + "InfoBg/txt_Num text=\"Lv.5 (max)\"", game.Show());
+            Assert.DoesNotContain(ItemOf("Cave") + "InfoBg/Btn_Build", game.Show());
+            Assert.True(BuildingInfoManager.Instance.IsBuildingMaxLevel("Cave"));
+        }
+    }
+
+    [Fact]
+    public void CatRules_AnAutoClickerIsNoticedAndSlowedDown()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            game.Wait(20f);
+            game.Click(W + "Root/Button_CreateCat");
+            for (int i = 0; i < 170; i++)
+            {
+                game.Click(W + "Root/Button_CreateCat");
+            }
+            Assert.DoesNotContain("DialogWindow", game.Show());
+            game.Wait(3f);
+            // the first tap after the 20-second window counts it: 171 taps are too many for a hand
+            game.Click(W + "Root/Button_CreateCat");
+            Assert.Contains("DialogWindow", game.Show());
+            game.Click("DialogWindow/Root/Btn_OK");
+            var slider = UIManager.GetUI<BuildingWindow>().GetSlider("CreateCat_Slider");
+            game.Wait(1f);
+            float progress = slider.value;
+            game.Click(W + "Root/Button_CreateCat");
+            game.Click(W + "Root/Button_CreateCat");
+            game.Wait(1f);
+            Assert.Equal(progress + 0.125f, slider.value, 3);
+        }
+    }
+
+    [Fact]
+    public void ThiefRules_AThiefLeftAloneEscapesWithoutCountingAsExpelled()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave(QuickThieves))
+        {
+            int dead = 0;
+            GlobalEvent.AddTypeEvent<ThiefDeadEvent>((e, args) => dead++);
+            game.WaitUntil(() => game.Show().Contains("/Cats/ThiefRat(Clone)/Body"), 60);
+            CrisisThiefRat rat = UIManager.GetUI<BuildingWindow>().buildingItems[0].GetComponentInChildren<CrisisThiefRat>();
+            game.WaitUntil(() => rat == null, 120);
+            Assert.Equal(0, dead);
+        }
+    }
+
+    [Fact]
+    public void SkillRules_AnAdCutsTheCooldownOnceThenTheSkillComesBackByItself()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave())
+        {
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(1000));
+            SkillManager.Instance.OpenSkillLevelUpView("AutoFish");
+            game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+            game.Click("SkillLevelUpWindow/Root/Btn_Close");
+            SkillInfo skill;
+            SkillManager.Instance.GetSkillInfo("AutoFish", out skill);
+            game.Wait(61f);
+            Assert.Equal(0f, skill.usefulTime);
+            Assert.InRange(skill.cdTime, 178f, 180f);
+            Assert.Contains("SkillGrids/SkillItem/BG/CDTxtbg/CDTxt text=\"02:5", game.Show());
+
+            const string Button = W + "Root/SkillShowRoot/SkillGrids/SkillItem/BG/Button";
+            game.Click(Button);
+            Assert.Contains("txt_describe text=\"Watch an ad to cut 01:00 off the cooldown?\"", game.Show());
+            float cd = skill.cdTime;
+            game.Click("DialogWindow/Root/Btn_OK");
+            game.WaitUntil(() => skill.adTimes == 0);
+            Assert.InRange(skill.cdTime, cd - 61f, cd - 59f);
+            game.Wait(0.5f);
+            game.Click(Button);
+            Assert.Contains("Text_Hint text=\"No more ads for this skill now\"", game.Show());
+
+            game.Wait(skill.cdTime + 0.5f);
+            Assert.True(skill.usefulTime > 0);
+            Assert.Equal(1, skill.adTimes);
+        }
+    }
+}
