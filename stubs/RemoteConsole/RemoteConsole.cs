@@ -154,7 +154,15 @@ namespace UnityRemoteConsole
                     list.Append(info.methodType + "/" + info.name + " (" + method.Name + ")");
                     foreach (ParameterInfo parameter in method.GetParameters())
                     {
-                        list.Append(" " + parameter.Name + ":" + parameter.ParameterType.Name);
+                        list.Append(" " + parameter.Name);
+                        foreach (ParamsDescription description in method.GetCustomAttributes<ParamsDescription>())
+                        {
+                            if (description.paramName == parameter.Name && description.paramsDescriptionName != null)
+                            {
+                                list.Append("(" + description.paramsDescriptionName + ")");
+                            }
+                        }
+                        list.Append(":" + parameter.ParameterType.Name);
                         object value;
                         if (TryGetDefault(method, parameter, out value))
                         {
