@@ -10,3 +10,18 @@ public class HeadPortraitChange2Client : MessageClassInterface
         GlobalEvent.DispatchTypeEvent(this);
     }
 }
+
+/// <summary>
+/// Asks the server to show headPortraitKey as the player's head; the reply is HeadPortraitChange2Client.
+/// </summary>
+public class HeadPortraitChange2Server
+{
+    public string headPortraitKey;
+
+    public static void ChangeHead(string headPortraitKey)
+    {
+        HeadPortraitChange2Server msg = new HeadPortraitChange2Server();
+        msg.headPortraitKey = headPortraitKey;
+        NetClientManager.SendMessage(msg);
+    }
+}

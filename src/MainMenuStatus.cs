@@ -51,6 +51,7 @@ public class MainMenuStatus : IApplicationStatus {
 
         GlobalEvent.AddTypeEvent<HeadPortraitChange2Client>(OnHeadPortraitChange);
         GlobalEvent.AddTypeEvent<FirstBuyInfo2Client>(OnFirstBuyInfo2Client);
+        GlobalEvent.AddTypeEvent<OutlineRewardWindowCloseEvent>(OnOutlineRewardWindowClose);
 
 
         AchievementManager.OnAchievementHistory += OnAchievementHistory;
@@ -97,6 +98,13 @@ public class MainMenuStatus : IApplicationStatus {
         }
     }
 
+
+    private void OnOutlineRewardWindowClose(OutlineRewardWindowCloseEvent e, params object[] args) {
+        // Once this offline reward is claimed, an ad may double the next one.
+        if (ADManager.Instance.isOpenAD && !OutLineADWindow.s_isOpened) {
+            ApplicationStatusManager.s_currentAppStatus.OpenUI<OutLineADWindow>();
+        }
+    }
 
     private void OnUserRemeedCode(RemeedCodeUse2Client t) {
         // A non-zero code is shown as a localized error message keyed by that code.

@@ -79,6 +79,7 @@ public class MainWindow : UIWindowBase
 
         UpdateDebug();
         UpdateSpaceBtn(true);
+        ((TutorialEntranceButton)CreateItem("TutorialEntranceButton", "TutorialEntranceRoot")).InitButton();
     }
 
 
@@ -266,7 +267,7 @@ public class MainWindow : UIWindowBase
     void Btn_Space(InputUIOnClickEvent inputEvent)
     {
         AudioPlayManager.PlaySFX2D("SFX_Button",1,0,1);
-        HintWindow.ShowHint(LanguageManager.GetContentByKey("UI/MainWindow/OnBuilding"));
+        ChangeTag(Tag.Space);
     }
 
     void Btn_Develop(InputUIOnClickEvent inputEvent)
@@ -480,6 +481,13 @@ public class MainWindow : UIWindowBase
         // An offLineTime of -1 means there is no offline period, so no reward window is shown.
         if (PlayerInfoManager.Instance.PlayerInfo.offLineTime == -1)
         {
+            // A new player has no offline reward window, whose closing starts the first guides;
+            // they start once the player is named.
+            CallBackR<bool> named = () => !ApplicationStatusManager.s_currentAppStatus.IsUIOpen<ChangeNameWindow>();
+            GuideSyetem.Instance.AddTriggerGuideByStartKey("BuildingCreate", named);
+            GuideSyetem.Instance.AddTriggerGuideByStartKey("PopuAddSpeedEvent", named);
+            GuideSyetem.Instance.AddTriggerGuideByStartKey("CollectFish", named);
+            GuideSyetem.Instance.AddTriggerGuideByStartKey("DevelopTreeLevelUp", named);
             return;
         }
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// The top bar of the main screen: fish and their output, the time to the next fish, diamonds,
 /// civilization points, rare metals, energy and era; the diamond counter opens the diamond shop,
-/// and a timed Eureka offer shows a button while it lasts.
+/// a timed Eureka offer shows a button while it lasts, and the rank and settings buttons open theirs.
 /// </summary>
 public class PopuInfoWindow : UIWindowBase
 {
@@ -9,6 +9,8 @@ public class PopuInfoWindow : UIWindowBase
     {
         AddOnClickListener("Btn_Diamond", Btn_Diamond);
         AddOnClickListener("Btn_TimeReward", Btn_TimeReward);
+        AddOnClickListener("Btn_Rank", Btn_Rank);
+        AddOnClickListener("Btn_Setting", Btn_Setting);
 
         GlobalEvent.AddTypeEvent<PlayerInfoChangeEvent>(OnInfoChange);
         GlobalEvent.AddTypeEvent<DiamondChangeEvent>(OnInfoChange);
@@ -75,5 +77,17 @@ public class PopuInfoWindow : UIWindowBase
         // The offer waits while its window is open; the window lets it go on when it closes.
         TimeRewardManager.Instance.ReadySeeAD(true);
         ApplicationStatusManager.s_currentAppStatus.OpenUI<TimeReawradWindow>();
+    }
+
+    void Btn_Rank(InputUIOnClickEvent inputEvent)
+    {
+        AudioPlayManager.PlaySFX2D("SFX_Button");
+        UIManager.GetUI<MainWindow>().ChangeTag(MainWindow.Tag.Rank);
+    }
+
+    void Btn_Setting(InputUIOnClickEvent inputEvent)
+    {
+        AudioPlayManager.PlaySFX2D("SFX_Button");
+        ApplicationStatusManager.s_currentAppStatus.OpenUI<SettingWindow>();
     }
 }
