@@ -79,6 +79,7 @@ public class MainWindow : UIWindowBase
 
         UpdateDebug();
         UpdateSpaceBtn(true);
+        ((TutorialEntranceButton)CreateItem("TutorialEntranceButton", gameObject)).InitButton();
     }
 
 

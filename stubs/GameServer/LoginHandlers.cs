@@ -23,6 +23,7 @@ public partial class GameServer
                 frendsData = connection.account.friends,
                 serviceTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
             });
+            SendNotifications(connection.account);
         });
         On<CheckRecord2Server>(OnCheckRecord);
         On<UploadRecord2Server>((connection, msg) =>
