@@ -25,6 +25,17 @@ public class GuidesTests
         return server;
     }
 
+    /// <summary>
+    /// Logs in as a new player and gives the name the naming window asks for.
+    /// </summary>
+    static void LoginAndName(GameHarness game)
+    {
+        game.Login();
+        game.WaitUntil(() => game.Show().Contains("ChangeNameWindow"));
+        game.Type("ChangeNameWindow/Bg/InputField_Name", "Tom");
+        game.Click("ChangeNameWindow/Bg/Btn_OK");
+    }
+
     [Fact]
     public void F1_ANewPlayerMeetsTheFirstGuideAndTapsItToItsEnd()
     {
@@ -32,6 +43,10 @@ public class GuidesTests
         using (var game = GameHarness.Boot(new GameServer()))
         {
             game.Login();
+            game.Wait(1);
+            Assert.False(GuideSyetem.Instance.IsStart);
+            game.Type("ChangeNameWindow/Bg/InputField_Name", "Tom");
+            game.Click("ChangeNameWindow/Bg/Btn_OK");
             game.WaitUntil(() => game.Show().Contains("Tips/Text_Tips text=\"Welcome, chief!"));
             Assert.True(GuideSyetem.Instance.IsStart);
             Assert.Contains("TalkArrow", game.Show());
@@ -60,7 +75,7 @@ public class GuidesTests
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(ServerWithPassedGuides("0")))
         {
-            game.Login();
+            LoginAndName(game);
             game.WaitUntil(() => game.Show().Contains("the population grow faster"));
             Assert.DoesNotContain("Welcome, chief!", game.Show());
             Assert.False(GuideSyetem.Instance.IsPassGuideByStartKey("PopuAddSpeedEvent"));
@@ -73,7 +88,7 @@ public class GuidesTests
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
         {
-            game.Login();
+            LoginAndName(game);
             game.WaitUntil(() => game.Show().Contains("GuideWindow"));
             game.Click("GuideWindow/Btn_Skip");
             Assert.False(GuideSyetem.Instance.IsStart);
