@@ -33,8 +33,8 @@ public class WorldTests
         return game;
     }
 
-
-    // the tutorial's step that lets cats come by themselves: started as the first guide's last step does, passed by the tap it asks for
+    // the tutorial step after which cats come by themselves: started as the first guide's
+    // last step starts it, passed by the tap it asks for
     static void PassSolicitACatGuide(GameHarness game)
     {
         GuideSyetem.Instance.AddTriggerGuideByStartKey("SolicitACat");
@@ -49,12 +49,6 @@ public class WorldTests
         while (!Directory.Exists(Path.Combine(dir.FullName, "Assets", "Resources"))) dir = dir.Parent;
         return File.ReadAllText(Path.Combine(dir.FullName, "Assets", "Resources", "Data", table));
     }
-
-    static int Count(string show, string part)
-    {
-        return show.Split(part).Length - 1;
-    }
-
 
     // the path of a building's item in the list (show and click count same-named active siblings)
     static string ItemOf(string key)
