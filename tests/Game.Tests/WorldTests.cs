@@ -112,6 +112,7 @@ public class WorldTests
             Assert.DoesNotContain(CaveInfo + "Button_RewardDiamod", game.Show());
             Assert.DoesNotContain(CaveInfo + "Img_Dec", game.Show());
             Assert.Contains("Cave", PlayerInfoManager.Instance.PlayerInfo.rewardByReadBuildingDescription);
+            game.WaitUntil(() => game.Show().Contains("Btn_Diamond/txt_Diamond text=\"1\""));
 
             game.Click(W + CaveInfo + "Btn_Hide");
             game.Wait(0.5f);
