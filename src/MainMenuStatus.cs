@@ -308,13 +308,13 @@ public class MainMenuStatus : IApplicationStatus {
                 }
             }
 
-            AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.AddFriend, info.userData.nickName);
+            AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.AddFriend, new string[] { info.userData.nickName });
 
             // The count reward achievement only fires when the table has an entry for exactly this
             // count.
             if (DataGenerateManager<AddFriendNumRewardGenerate>.GetExistKey(friendCount.ToString())) {
                 AddFriendNumRewardGenerate data = DataGenerateManager<AddFriendNumRewardGenerate>.GetData(friendCount.ToString());
-                AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.AddFriendNumReward, friendCount.ToString());
+                AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.AddFriendNumReward, new string[] { friendCount.ToString() });
             }
 
             FriendIntimacyManager.AddFriend(info.userData.ID);
