@@ -253,6 +253,7 @@ namespace UnityEngine
 
         internal static void OnComponentAdded(Component c)
         {
+            (c as Canvas)?.Place();
             var mb = c as MonoBehaviour;
             if (mb == null || c.gameObject.m_IsAsset) return;
             s_Behaviours.Add(mb);

@@ -6,9 +6,19 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
     [RequireComponent(typeof(RectTransform))]
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder;
+
+        // A root canvas covers the screen as a screen-space canvas does: its centre is the screen's centre.
+        internal void Place()
+        {
+            if (transform.parent != null && transform.parent.GetComponentInParent<Canvas>() != null) return;
+            var rect = (RectTransform)transform;
+            rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+            rect.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        }
     }
 
     public sealed class CanvasGroup : Behaviour

@@ -428,13 +428,15 @@ public class WorldTests
         using (var game = LoginWithCave())
         {
             game.Wait(20f);
+            // a floater in sight may start its guide, which holds other taps
+            if (game.Show().Contains("GuideWindow")) game.Click("GuideWindow/Btn_Skip");
             game.Click(W + "Root/Button_CreateCat");
             for (int i = 0; i < 170; i++)
             {
                 game.Click(W + "Root/Button_CreateCat");
             }
             Assert.DoesNotContain("DialogWindow", game.Show());
-            game.Wait(3f);
+            game.Wait(20f);
             // the first tap after the 20-second window counts it: 171 taps are too many for a hand
             game.Click(W + "Root/Button_CreateCat");
             Assert.Contains("DialogWindow", game.Show());
