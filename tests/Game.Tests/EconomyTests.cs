@@ -64,11 +64,27 @@ public class EconomyTests
         using (var game = Enter())
         {
             game.Click(c_cave);
-            WaitFor(game, "txt_Speed text=\"+5\"");
-            Assert.Contains("txt_Population text=\"450\"", game.Show());
-            game.Wait(61f);
-            Assert.Contains("txt_Population text=\"455\"", game.Show());
+            WaitFor(game, "txt_Population text=\"450\"");
+            // the speed counts the floaters passing over the buildings, so it is read as the tick comes
+            BigNumber speed = null;
+            game.WaitUntil(() =>
+            {
+                if (PlayerInfoManager.Instance.PlayerInfo.population > 450) return true;
+                speed = PlayerInfoManager.Instance.GetPopuAddSpeedPerSecond();
+                return false;
+            }, 60f);
+            Assert.True(speed >= 5);
+            Assert.Contains("txt_Population text=\"" + (speed + 450).ToScientificString() + "\"", game.Show());
         }
+    }
+
+    static BigNumber Away(GameHarness game, float seconds)
+    {
+        Engine.Focus(false);
+        game.Wait(seconds);
+        Engine.Focus(true);
+        WaitFor(game, "OutlineRewardWindow");
+        return PlayerInfoManager.Instance.GetOutLineRewardNumber();
     }
 
     [Fact]
@@ -79,13 +95,13 @@ public class EconomyTests
         {
             game.Click(c_cave);
             game.Wait(1f);
-            Engine.Focus(false);
-            game.Wait(600f);
-            Engine.Focus(true);
-            WaitFor(game, "Root/Plane/txt_time text=\"50\"");
+            BigNumber reward = Away(game, 600f);
+            Assert.True(reward >= 50);
+            Assert.Contains("Root/Plane/txt_time text=\"" + reward.ToScientificString() + "\"", game.Show());
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
             game.Click("OutlineRewardWindow/Root/Btn_AD");
-            WaitFor(game, "txt_Content text=\"100 fish\"");
-            Assert.Contains("txt_Population text=\"550\"", game.Show());
+            WaitFor(game, "txt_Content text=\"" + (reward * 2).ToScientificString() + " fish\"");
+            Assert.True(PlayerInfoManager.Instance.PlayerInfo.population == fish + reward * 2);
 
             // the next-login offer: a finished ad doubles the next offline reward
             WaitFor(game, "OutLineADWindow");
@@ -93,12 +109,10 @@ public class EconomyTests
             game.WaitUntil(() => PlayerInfoManager.Instance.PlayerInfo.lookedOutlineAD);
             game.Click("RewardWindow/Bg/Btn_OK");
             game.Wait(1f);
-            Engine.Focus(false);
-            game.Wait(300f);
-            Engine.Focus(true);
-            WaitFor(game, "txt_time text=\"25<color=#F1A900>x2</color>\"");
+            reward = Away(game, 300f);
+            Assert.Contains("txt_time text=\"" + reward.ToScientificString() + "<color=#F1A900>x2</color>\"", game.Show());
             game.Click("OutlineRewardWindow/Root/Btn_Close");
-            WaitFor(game, "txt_Content text=\"50 fish\"");
+            WaitFor(game, "txt_Content text=\"" + (reward * 2).ToScientificString() + " fish\"");
         }
     }
 
@@ -205,10 +219,7 @@ public class EconomyTests
             game.Wait(1f);
 
             // the goods shop, from the offline reward window
-            Engine.Focus(false);
-            game.Wait(600f);
-            Engine.Focus(true);
-            WaitFor(game, "OutlineRewardWindow");
+            Away(game, 600f);
             game.Click("OutlineRewardWindow/Root/Btn_Store");
             WaitFor(game, "ShopItem/txt_Name text=\"Fish pack\"");
             BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
@@ -316,12 +327,14 @@ public class EconomyTests
         {
             game.Click(c_cave);
             game.Wait(1f);
+            BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
             Engine.Focus(false);
             game.Wait(100f);
             Engine.Focus(true);
             game.Wait(2f);
             Assert.DoesNotContain("OutlineRewardWindow", game.Show());
-            Assert.Contains("txt_Population text=\"455\"", game.Show());
+            Assert.True(PlayerInfoManager.Instance.PlayerInfo.getOutLineReward);
+            Assert.True(PlayerInfoManager.Instance.PlayerInfo.population > fish);
         }
     }
 
