@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net.Sockets;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +58,63 @@ public class SocialTests
             game.Click("GuideWindow/Btn_Skip");
             game.Wait(0.5f);
         }
+    }
+
+    /// <summary>
+    /// The roulette table with every weight but key's set to 0, so each normal spin draws key.
+    /// </summary>
+    static Action<string> OnlyRoulette(string key)
+    {
+        return dir =>
+        {
+            var d = new DirectoryInfo(Directory.GetCurrentDirectory());
+            while (!Directory.Exists(Path.Combine(d.FullName, "Assets", "Resources"))) d = d.Parent;
+            var lines = File.ReadAllLines(Path.Combine(d.FullName, "Assets", "Resources", "Data", "RouletteData.txt")).Select((line, i) =>
+            {
+                string[] cells = line.Split('\t');
+                if (i > 0 && cells[0] != key) cells[2] = "0";
+                return string.Join("\t", cells);
+            });
+            File.WriteAllLines(Path.Combine(dir, "Data", "RouletteData.txt"), lines);
+        };
+    }
+
+    /// <summary>
+    /// Opens the current tutorial mission from the main screen's entrance button.
+    /// </summary>
+    static void Mission(GameHarness game, string content)
+    {
+        game.Click("TutorialEntranceButton");
+        game.WaitUntil(() => game.Show().Contains("Root/MissionContent text=\"" + content + "\""));
+    }
+
+    /// <summary>
+    /// A new player's first mission: its button goes to the roulette, one spin does it, and it is claimed.
+    /// </summary>
+    static void SpinForTheFirstMission(GameHarness game)
+    {
+        game.Wait(1f);
+        Mission(game, "Spin the roulette (0/1)");
+        game.Click("TutorialMissionWindow/Root/Btn_Claim");
+        game.WaitUntil(() => game.Show().Contains("RouletteWindow"));
+        game.Click("RouletteWindow/Root/Btn_Ro");
+        game.WaitUntil(() => game.Show().Contains("TutorialEntranceButton/CompleteToggle"));
+        game.Wait(6f);
+        Mission(game, "Spin the roulette (1/1)");
+        game.Click("TutorialMissionWindow/Root/Btn_Claim");
+        game.WaitUntil(() => game.Show().Contains("Root/MissionContent text=\"Sign in today (0/1)\""));
+    }
+
+    /// <summary>
+    /// A returning player: its save on the server, newer than the device's, holds what change sets.
+    /// </summary>
+    static void Saved(Account account, Action<PlayerInfo> change)
+    {
+        var info = new PlayerInfo();
+        change(info);
+        string file = JsonUtils.ToJson(new Dictionary<string, PlayerInfo>() { { "PlayerInfo", info } });
+        account.saves["PlayerInfo"] = Convert.ToBase64String(ZipUtils.CompressBytes(Encoding.UTF8.GetBytes(file))) + "$";
+        account.saveVersion = 5;
     }
 
     [Fact]
@@ -206,6 +267,191 @@ public class SocialTests
             game.Click("FindFriendItem/Btn_Find");
             game.WaitUntil(() => game.Show().Contains("You are already friends."));
             Assert.True(At(server, a => a.friends.askAddFriend.Count == 0, "alice"));
+        }
+    }
+
+    [Fact]
+    public void E7_AMissionIsDoneThroughItsGoButtonClaimedAndTheNextOneShown()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer(), OnlyRoulette("701")))
+        {
+            game.Login("cat", "pw");
+            game.Wait(1f);
+            Mission(game, "Spin the roulette (0/1)");
+            Assert.Contains("Root/Btn_Claim/ButtonText text=\"Go\"", game.Show());
+            Assert.Contains("TutorialEntranceButton/RedPoint", game.Show());
+            int diamonds = Diamonds();
+            game.Click("TutorialMissionWindow/Root/Btn_Claim");
+            game.WaitUntil(() => game.Show().Contains("RouletteWindow"));
+            Assert.Equal(diamonds, Diamonds());
+            Assert.Equal(1, PlayerInfoManager.Instance.PlayerInfo.tutorialOrder);
+
+            game.Click("RouletteWindow/Root/Btn_Ro");
+            game.WaitUntil(() => game.Show().Contains("TutorialEntranceButton/CompleteToggle"));
+            Mission(game, "Spin the roulette (1/1)");
+            Assert.Contains("Root/Btn_Claim/ButtonText text=\"Claim\"", game.Show());
+            game.Click("TutorialMissionWindow/Root/Btn_Claim");
+            game.WaitUntil(() => game.Show().Contains("Root/MissionContent text=\"Sign in today (0/1)\""));
+            Assert.Contains("Root/Award/AwardAmount text=\"3\"", game.Show());
+            game.WaitUntil(() => Diamonds() == diamonds + 5);
+            Assert.Equal(2, PlayerInfoManager.Instance.PlayerInfo.tutorialOrder);
+        }
+    }
+
+    [Fact]
+    public void E5_TodaysSignInIsClaimedDoubledByAnAd()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer(), OnlyRoulette("701")))
+        {
+            game.Login("cat", "pw");
+            SpinForTheFirstMission(game);
+            game.Click("TutorialMissionWindow/Root/Btn_Claim");
+            game.WaitUntil(() => game.Show().Contains("SignInBtns/Btn_AD"));
+            Assert.Contains("1_6days/SignInItem/Today", game.Show());
+            Assert.Contains("DoubleInfo text=\"+5\"", game.Show());
+            int diamonds = Diamonds();
+            game.Click("SignInWindow/BoxOpen/SignInBtns/Btn_AD");
+            game.WaitUntil(() => game.Show().Contains("SignedIn text=\"Signed in today\""));
+            Assert.Contains("1_6days/SignInItem/Signed", game.Show());
+            game.WaitUntil(() => Diamonds() == diamonds + 10);
+            game.WaitUntil(() => game.Show().Contains("TutorialEntranceButton/CompleteToggle"));
+        }
+    }
+
+    [Fact]
+    public void SignInRules_AClaimTwiceGivesNothingAndAMissedDayIsMadeUp()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        using (var game = GameHarness.Boot(server))
+        {
+            game.Login("cat", "pw");
+            SignInWindow.OpenWindow();
+            game.WaitUntil(() => game.Show().Contains("SignInBtns/Btn_SignIn"));
+            int diamonds = Diamonds();
+            game.Click("SignInWindow/BoxOpen/SignInBtns/Btn_SignIn");
+            game.WaitUntil(() => Diamonds() == diamonds + 5);
+            SignInController.ConfirmSignIn(0, false, 2);
+            game.Wait(1f);
+            Assert.Equal(diamonds + 5, Diamonds());
+
+            // two days later: the second day was missed and can be made up, once a make-up is left
+            server.Do(() => server.Accounts["cat"].signInStart = DateTime.Today.AddDays(-2));
+            SignInController.GetSignInData();
+            game.WaitUntil(() => game.Show().Contains("SignInItem[1]/Btn_Retroactive"));
+            Assert.Contains("RetroactiveInfo text=\"Make-ups left: 2\"", game.Show());
+            Assert.Contains("SignInItem[2]/Today", game.Show());
+            game.Click("SignInWindow/BoxOpen/1_6days/SignInItem[1]/Btn_Retroactive");
+            game.WaitUntil(() => game.Show().Contains("SignInItem[1]/Signed"));
+            game.WaitUntil(() => Diamonds() == diamonds + 15);
+            Assert.DoesNotContain("Btn_Retroactive", game.Show());
+            SignInController.ConfirmSignIn(2, true);
+            game.Wait(1f);
+            Assert.Equal(diamonds + 15, Diamonds());
+        }
+    }
+
+    [Fact]
+    public void E4_SpinsCostEnergyTheirPrizeIsDoubledByAnAdAndAnAdGivesEnergy()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer(), OnlyRoulette("101")))
+        {
+            game.Login("cat", "pw");
+            game.Wait(1f);
+            Mission(game, "Spin the roulette (0/1)");
+            game.Click("TutorialMissionWindow/Root/Btn_Claim");
+            game.WaitUntil(() => game.Show().Contains("Root/Txt_AllPhy text=\"3/3\""));
+            game.Click("RouletteWindow/Root/Btn_X");
+            Assert.Contains("Btn_X/Txt_Mul text=\"X2\"", game.Show());
+            int diamonds = Diamonds();
+            game.Click("RouletteWindow/Root/Btn_Ro");
+            Assert.Equal(1, PhyManager.Instance.GetPhy());
+            game.WaitUntil(() => game.Show().Contains("ADDialog/BtnSeeAD"));
+            game.Click("RouletteADWindowWindow/ADDialog/BtnSeeAD");
+            game.WaitUntil(() => Diamonds() == diamonds + 2);
+            Assert.Contains("Btn_X/Txt_Mul text=\"X1\"", game.Show());
+
+            game.Click("RouletteWindow/Root/Btn_Ro");
+            game.WaitUntil(() => game.Show().Contains("ADDialog/BtnCloseAD"));
+            game.Click("RouletteADWindowWindow/ADDialog/BtnCloseAD");
+            game.WaitUntil(() => Diamonds() == diamonds + 3);
+            Assert.Equal(0, PhyManager.Instance.GetPhy());
+
+            game.Click("RouletteWindow/Root/Btn_Ro");
+            game.WaitUntil(() => game.Show().StartsWith("ShopWindow"));
+            Assert.Equal(diamonds + 3, Diamonds());
+            game.Click("RouletteWindow/Root/Button_LookAD");
+            game.WaitUntil(() => game.Show().Contains("Watch an ad for 3 energy?"));
+            game.Click("DialogWindow/Root/Btn_OK");
+            game.WaitUntil(() => PhyManager.Instance.GetPhy() == 3);
+        }
+    }
+
+    [Fact]
+    public void E6_AHeadWonAtTheRouletteIsOwnedAndChosen()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        using (var game = GameHarness.Boot(server, OnlyRoulette("501")))
+        {
+            game.Login("cat", "pw");
+            game.Wait(1f);
+            game.Click("PopuInfoWindow/Btn_Setting");
+            game.WaitUntil(() => game.Show().Contains("SettingWindow"));
+            Assert.Contains("Content_Head/HeadItem[1]/Btn", game.Show());
+            Assert.DoesNotContain("HeadItem[2]", game.Show());
+            game.Click("SettingWindow/Bg/Btn_Close");
+            Mission(game, "Spin the roulette (0/1)");
+            game.Click("TutorialMissionWindow/Root/Btn_Claim");
+            game.WaitUntil(() => game.Show().Contains("RouletteWindow"));
+            game.Click("RouletteWindow/Root/Btn_Ro");
+            string head = null;
+            game.WaitUntil(() => (head = HeadManager.Instance.GetAllRoletteHead().Select(h => h.m_key).FirstOrDefault(HeadManager.Instance.IsUnlock)) != null);
+            Assert.True(HeadManager.Instance.IsUnlock("Default_1"));
+
+            game.Click("PopuInfoWindow/Btn_Setting");
+            game.WaitUntil(() => game.Show().Contains("Content_Head/HeadItem[2]/Btn"));
+            game.Click("SettingWindow/Bg/Content_Head/HeadItem[2]/Btn");
+            game.WaitUntil(() => Player.userData.headPortrait == head);
+            Assert.True(At(server, a => a.userData.headPortrait == head, "cat"));
+        }
+    }
+
+    [Fact]
+    public void E2_AnOfferIsRerolledWithDiamondsAndTakenAndRerollsNeedDiamonds()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer()))
+        {
+            game.Login("cat", "pw");
+            game.Wait(1f);
+            game.Click("MainWindow/Btn_Space");
+            game.WaitUntil(() => game.Show().Contains("Btn_Refresh/txt_Refresh text=\"Reroll: 10 diamonds\""));
+            game.Click("MigrateWindow/Root/Scroll View/Btn_Refresh");
+            game.WaitUntil(() => game.Show().StartsWith("DiamondShopWindow"));
+            game.Click("DiamondShopWindow/Btn_Close");
+
+            DiamondChange2Server.ChangeDiamond(15, "test");
+            game.WaitUntil(() => Diamonds() == 15);
+            MigrateInfo offer = MigrateManager.Instance.GetMoveList()[0];
+            game.Click("MigrateWindow/Root/Scroll View/Btn_Refresh");
+            game.WaitUntil(() => game.Show().Contains("DialogWindow"));
+            game.Click("DialogWindow/Root/Btn_OK");
+            game.WaitUntil(() => Diamonds() == 5);
+            Assert.NotSame(offer, MigrateManager.Instance.GetMoveList()[0]);
+            offer = MigrateManager.Instance.GetMoveList()[0];
+            Assert.Contains("MigrateItem/txt_name text=\"" + offer.name + "\"", game.Show());
+
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(5000));
+            game.Click("MigrateWindow/Root/Scroll View/Viewport/Content/MigrateItem/Btn_Go");
+            game.WaitUntil(() => game.Show().Contains("Migrate to this planet?"));
+            game.Click("DialogWindow/Root/Btn_OK");
+            game.WaitUntil(() => game.Show().Contains("The cats moved to the planet " + offer.name + "."));
+            Assert.Equal("600", PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString());
+            Assert.NotSame(offer, MigrateManager.Instance.GetMoveList()[0]);
         }
     }
 }
