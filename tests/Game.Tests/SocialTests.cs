@@ -454,4 +454,75 @@ public class SocialTests
             Assert.NotSame(offer, MigrateManager.Instance.GetMoveList()[0]);
         }
     }
+
+    [Fact]
+    public void E3_AnExpeditionRunsOnlineAndAwayItsLogIsReadAndItsFindsCollected()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        Saved(server.AddAccount("cat", "pw"), p => p.migrantPlanetsNum = 2);
+        using (var game = GameHarness.Boot(server))
+        {
+            game.Login("cat", "pw");
+            game.Wait(1f);
+            game.Click("MainWindow/Btn_Space");
+            const string Panel = "MigrateWindow/Root/ScrollView_Explore/ExploreEffectBg/";
+            game.WaitUntil(() => game.Show().Contains("ExploreTime text=\"Takes 10:00\""));
+            game.Click(Panel + "Btn_ExploreStart");
+            game.Wait(200f);
+            Assert.Contains("ExploreBtnInfo text=\"Recall\"", game.Show());
+            Assert.Contains("Btn_ExploreLog/ExploreLogNew", game.Show());
+            // the rest of the ten minutes passes while the player is away
+            Engine.Focus(false);
+            game.Wait(400f);
+            Engine.Focus(true);
+            game.WaitUntil(() => game.Show().Contains("ExploreBtnInfo text=\"Collect\""));
+            game.Click(Panel + "Btn_ExploreLog");
+            game.WaitUntil(() => game.Show().Contains("Content_ExploreLog/ExploreLogItem[4]/Index text=\"5.\""));
+            string diamonds = System.Text.RegularExpressions.Regex.Match(game.Show(), "Reward_Diamond_Num text=\"\\+(\\d+)\"").Groups[1].Value;
+            Assert.NotEqual("", diamonds);
+            game.Click("MigrateWindow/Root/ScrollView_Explore/Plane_ExploreLog");
+            int before = Diamonds();
+            game.Click(Panel + "Btn_ExploreStart");
+            game.WaitUntil(() => Diamonds() == before + int.Parse(diamonds));
+            Assert.Contains("ExploreBtnInfo text=\"Explore\"", game.Show());
+
+            // an expedition recalled brings nothing and the crew reorganizes
+            game.Click(Panel + "Btn_ExploreStart");
+            game.Click(Panel + "Btn_ExploreStart");
+            game.WaitUntil(() => game.Show().Contains("Recall the expedition?"));
+            game.Click("DialogWindow/Root/Btn_OK");
+            game.WaitUntil(() => game.Show().Contains("ExploreBtnInfo text=\"The crew is reorganizing.\""));
+        }
+    }
+
+    [Fact]
+    public void E2_ASpaceMigrationStartsOverOnANewPlanetKeepingTheDiamonds()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        using (var game = GameHarness.Boot(server))
+        {
+            game.Login("cat", "pw");
+            // a debug build: the building table has no Starship, which a release build asks for
+            GameObject.Find("ApplicationManager").GetComponent<ApplicationManager>().m_AppMode = AppMode.Debug;
+            DiamondChange2Server.ChangeDiamond(7, "test");
+            game.WaitUntil(() => Diamonds() == 7);
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(5000));
+            game.Wait(1f);
+            game.Click("MainWindow/Btn_Space");
+            game.WaitUntil(() => game.Show().Contains("MigrateWindow"));
+            game.Click("MigrateWindow/Root/Btn_Space");
+            game.WaitUntil(() => game.Show().Contains("Img_SpaceSelect"));
+            MigrateInfo offer = MigrateManager.Instance.GetSpaceList()[0];
+            game.Click("MigrateWindow/Root/Scroll View/Viewport/Content/MigrateItem/Btn_Go");
+            game.WaitUntil(() => game.Show().Contains("DialogWindow"));
+            game.Click("DialogWindow/Root/Btn_OK");
+            game.WaitUntil(() => PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum == 1);
+            Assert.Equal(7, Diamonds());
+            Assert.Equal(DataGenerateManager<LivableDataGenerate>.GetData(offer.livableKey).m_LevelCost, PlayerInfoManager.Instance.PlayerInfo.migrantCost);
+            game.WaitUntil(() => At(server, a => a.userData.migrantPlanetsNum == 1, "cat"));
+            Assert.NotSame(offer, MigrateManager.Instance.GetSpaceList()[0]);
+        }
+    }
 }
