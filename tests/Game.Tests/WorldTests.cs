@@ -427,9 +427,11 @@ public class WorldTests
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
         {
+            // a floater in sight would start its guide, which holds other taps: skip them all first
+            GuideSyetem.Instance.AddTriggerGuideByStartKey("SolicitACat");
+            game.WaitUntil(() => game.Show().Contains("GuideWindow"));
+            game.Click("GuideWindow/Btn_Skip");
             game.Wait(20f);
-            // a floater in sight may start its guide, which holds other taps
-            if (game.Show().Contains("GuideWindow")) game.Click("GuideWindow/Btn_Skip");
             game.Click(W + "Root/Button_CreateCat");
             for (int i = 0; i < 170; i++)
             {
