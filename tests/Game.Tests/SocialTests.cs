@@ -476,7 +476,8 @@ public class SocialTests
             Engine.Focus(false);
             game.Wait(400f);
             Engine.Focus(true);
-            game.WaitUntil(() => game.Show().Contains("ExploreBtnInfo text=\"Collect\""));
+            game.Wait(0.5f);
+            Assert.Contains("ExploreBtnInfo text=\"Collect\"", game.Show());
             game.Click(Panel + "Btn_ExploreLog");
             game.WaitUntil(() => game.Show().Contains("Content_ExploreLog/ExploreLogItem[4]/Index text=\"5.\""));
             string diamonds = System.Text.RegularExpressions.Regex.Match(game.Show(), "Reward_Diamond_Num text=\"\\+(\\d+)\"").Groups[1].Value;
