@@ -33,8 +33,8 @@ public class WorldTests
         return game;
     }
 
-
-    // the tutorial's step that lets cats come by themselves: started as the first guide's last step does, passed by the tap it asks for
+    // the tutorial step after which cats come by themselves: started as the first guide's
+    // last step starts it, passed by the tap it asks for
     static void PassSolicitACatGuide(GameHarness game)
     {
         GuideSyetem.Instance.AddTriggerGuideByStartKey("SolicitACat");
@@ -49,12 +49,6 @@ public class WorldTests
         while (!Directory.Exists(Path.Combine(dir.FullName, "Assets", "Resources"))) dir = dir.Parent;
         return File.ReadAllText(Path.Combine(dir.FullName, "Assets", "Resources", "Data", table));
     }
-
-    static int Count(string show, string part)
-    {
-        return show.Split(part).Length - 1;
-    }
-
 
     // the path of a building's item in the list (show and click count same-named active siblings)
     static string ItemOf(string key)
@@ -118,6 +112,7 @@ public class WorldTests
             Assert.DoesNotContain(CaveInfo + "Button_RewardDiamod", game.Show());
             Assert.DoesNotContain(CaveInfo + "Img_Dec", game.Show());
             Assert.Contains("Cave", PlayerInfoManager.Instance.PlayerInfo.rewardByReadBuildingDescription);
+            game.WaitUntil(() => game.Show().Contains("Btn_Diamond/txt_Diamond text=\"1\""));
 
             game.Click(W + CaveInfo + "Btn_Hide");
             game.Wait(0.5f);
@@ -433,13 +428,15 @@ public class WorldTests
         using (var game = LoginWithCave())
         {
             game.Wait(20f);
+            // a floater in sight may start its guide, which holds other taps
+            if (game.Show().Contains("GuideWindow")) game.Click("GuideWindow/Btn_Skip");
             game.Click(W + "Root/Button_CreateCat");
             for (int i = 0; i < 170; i++)
             {
                 game.Click(W + "Root/Button_CreateCat");
             }
             Assert.DoesNotContain("DialogWindow", game.Show());
-            game.Wait(3f);
+            game.Wait(20f);
             // the first tap after the 20-second window counts it: 171 taps are too many for a hand
             game.Click(W + "Root/Button_CreateCat");
             Assert.Contains("DialogWindow", game.Show());
