@@ -15,7 +15,7 @@ using LitJson;
 /// type with On&lt;T&gt;. Each area registers its handlers in its own file &lt;Area&gt;Handlers.cs, in a method of
 /// this partial class whose name ends in "Handlers" (the constructor calls every such method).
 /// Handlers run one at a time (under the server's lock), so they use the state without further locking.
-/// HTTP: /GetChooseServer, /GetNotificationInfo and /HotUpdate/Version.json, every reply with a Date header.
+/// HTTP: /GetChooseServer, /GetNotificationInfo, /HotUpdate/Version.json and / (empty), every reply with a Date header.
 /// </summary>
 public partial class GameServer
 {
@@ -172,11 +172,7 @@ public partial class GameServer
         }
         lock (m_lock)
         {
-            if (connection.account != null && connection.account.connection == connection)
-            {
-                connection.account.connection = null;
-                connection.account.userData.onlineState = false;
-            }
+            GoOffline(connection);
         }
         connection.Close();
     }
@@ -211,6 +207,11 @@ public partial class GameServer
                     {
                         reply = new Dictionary<string, string>() { { "appVersion", AppVersion } };
                     }
+                    else if (path == "/")
+                    {
+                        // the real-time check reads only the Date header
+                        reply = "";
+                    }
                     else
                     {
                         reply = null;
@@ -219,7 +220,7 @@ public partial class GameServer
                 HttpListenerResponse response = context.Response;
                 response.Headers["Date"] = DateTime.UtcNow.ToString("r");
                 response.StatusCode = reply == null ? 404 : 200;
-                byte[] body = Encoding.UTF8.GetBytes(reply == null ? "" : JsonUtils.ToJson(reply));
+                byte[] body = Encoding.UTF8.GetBytes(reply == null ? "" : reply as string ?? JsonUtils.ToJson(reply));
                 try
                 {
                     response.OutputStream.Write(body, 0, body.Length);

@@ -23,6 +23,7 @@ public partial class GameServer
                 frendsData = connection.account.friends,
                 serviceTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
             });
+            SendFirstBuyInfo(connection);
             SendNotifications(connection.account);
         });
         On<CheckRecord2Server>(OnCheckRecord);
@@ -86,11 +87,40 @@ public partial class GameServer
         {
             reply.user = new User() { userID = account.userData.ID };
             reply.reloginState = connection.account == account;
+            if (connection.account != null && connection.account != account)
+            {
+                // this connection leaves the player it was
+                GoOffline(connection);
+            }
+            if (account.connection != null && account.connection != connection)
+            {
+                // the session on the other connection ends; that client no longer acts for the player
+                Logout(account);
+                account.connection.account = null;
+            }
             connection.account = account;
             account.connection = connection;
             account.userData.onlineState = true;
         }
         connection.Send(reply);
+        if (reply.code == 0)
+        {
+            PushOnlineState(account);
+        }
+    }
+
+    /// <summary>
+    /// The connection's player goes offline if this is still its connection, and its online friends are told.
+    /// </summary>
+    void GoOffline(Connection connection)
+    {
+        Account account = connection.account;
+        if (account != null && account.connection == connection)
+        {
+            account.connection = null;
+            account.userData.onlineState = false;
+            PushOnlineState(account);
+        }
     }
 
     /// <summary>

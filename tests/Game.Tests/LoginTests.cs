@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -223,6 +224,41 @@ public class LoginTests
         using (var game = GameHarness.Boot(new GameServer(), useAssetsBundle: true))
         {
             game.Login();
+        }
+    }
+
+    [Fact]
+    public void A9_TheFirstPurchaseStateComesWithTheLoginFriendsSeeItAndALoginElsewhereEndsTheSession()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        Account cat = server.AddAccount("cat", "pw");
+        Account dog = server.AddAccount("dog", "pw");
+        cat.friends.myFriends.Add(new FriendInfoData() { userData = dog.userData });
+        dog.friends.myFriends.Add(new FriendInfoData() { userData = cat.userData });
+        using (var game = GameHarness.Boot(server))
+        {
+            game.Login("cat", "pw");
+            game.WaitUntil(() => Player.firstBuyDouble.Contains("diamond_6"));
+            Assert.False(Player.frendsData.myFriends[0].userData.onlineState);
+
+            // the friend logs in and leaves, over the server's TCP as its client would
+            var dogClient = new Connection(new TcpClient("127.0.0.1", server.TcpPort));
+            dogClient.Send(new UserLogin2Server() { account = "dog", password = "pw" });
+            game.WaitUntil(() => Player.frendsData.myFriends[0].userData.onlineState);
+            dogClient.Close();
+            game.WaitUntil(() => !Player.frendsData.myFriends[0].userData.onlineState);
+
+            // the same account logs in from another connection: this session ends
+            var elsewhere = new Connection(new TcpClient("127.0.0.1", server.TcpPort));
+            elsewhere.Send(new UserLogin2Server() { account = "cat", password = "pw" });
+            game.WaitUntil(() => ApplicationStatusManager.s_currentAppStatus is LoginStatus);
+            Assert.False(LoginGameController.IsLogin);
+            game.Wait(1f);
+            server.Do(() => Assert.True(cat.userData.onlineState));
+            // the account is the other connection's now: it goes offline with that one
+            elsewhere.Close();
+            game.WaitUntil(() => { bool online = true; server.Do(() => online = cat.userData.onlineState); return !online; });
         }
     }
 
