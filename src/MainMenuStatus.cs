@@ -254,7 +254,7 @@ public class MainMenuStatus : IApplicationStatus {
                 // below always gets a fixed 1 diamond.
                 int num = DataGenerateManager<DiamondDataGenerate>.GetData("FriendHelp").m_Num;
                 EffectAddManager.AddEffect(EffectEnum.GiveDiamond, num.ToString(), "HelpFriend");
-                FriendIntimacyManager.InteractingWithFriends(e.askPlayer.ID, 1);
+                FriendIntimacyManager.InteractingWithFriends(e.askPlayer.ID);
             }
 
         } else {
@@ -273,7 +273,7 @@ public class MainMenuStatus : IApplicationStatus {
             if (e.agreeAsk) {
                 int num = 1;
                 EffectAddManager.AddEffect(EffectEnum.GiveDiamond, num.ToString(), "FriendHelp");
-                FriendIntimacyManager.InteractingWithFriends(e.replyPlayer.ID, 1);
+                FriendIntimacyManager.InteractingWithFriends(e.replyPlayer.ID);
             }
         }
     }
@@ -693,7 +693,7 @@ public class MainMenuStatus : IApplicationStatus {
         }
         if (Input.GetKeyDown(KeyCode.S)) {
             foreach (FriendInfoData info in Player.frendsData.myFriends) {
-                FriendIntimacyManager.InteractingWithFriends(info.userData.ID, 1);
+                FriendIntimacyManager.InteractingWithFriends(info.userData.ID);
             }
         }
     }
