@@ -128,8 +128,12 @@ public class GreatCatBase : CatBase
         }
         else
         {
+            // The guide that shows this cat ends first: its end puts the building window back on
+            // top of its layer, which would hide a window opened before it.
+            InputOperationEventProxy.DispatchInputOperationEvent(new GuideCatClickEvent(), "GuideCatClickEvent");
             ApplicationStatusManager.s_currentAppStatus.OpenUI<MissionWindow>()
                 .Init(catRequestUIData);
+            return;
         }
         InputOperationEventProxy.DispatchInputOperationEvent(new GuideCatClickEvent(), "GuideCatClickEvent");
     }

@@ -22,6 +22,7 @@ public class WorldTests
     {
         game.Login();
         game.WaitUntil(() => game.Show().Contains("lock/Img_LockBG/txt_LockName"));
+        SkipGuides(game);
     }
 
     static GameHarness LoginWithCave(Action<string> overlay = null)
@@ -33,6 +34,16 @@ public class WorldTests
         return game;
     }
 
+    // a floater, thief or great cat in sight starts its guide, which holds other taps: the guides are
+    // skipped first (which also passes "SolicitACat", after which cats come by themselves)
+    static void SkipGuides(GameHarness game)
+    {
+        GuideSyetem.Instance.AddTriggerGuideByStartKey("SolicitACat");
+        game.WaitUntil(() => game.Show().Contains("GuideWindow"));
+        game.Click("GuideWindow/Btn_Skip");
+        game.WaitUntil(() => GuideSyetem.Instance.IsPassGuideByStartKey("SolicitACat"));
+    }
+
     // the tutorial step after which cats come by themselves: started as the first guide's
     // last step starts it, passed by the tap it asks for
     static void PassSolicitACatGuide(GameHarness game)
@@ -41,6 +52,22 @@ public class WorldTests
         game.WaitUntil(() => game.Show().Contains("GuideWindow"));
         game.Click(W + "Root/Button_CreateCat");
         game.WaitUntil(() => GuideSyetem.Instance.IsPassGuideByStartKey("SolicitACat"));
+    }
+
+    // no floaters and no thieves, whose guides would come at random moments
+    static void QuietWorld(string dir)
+    {
+        string[] rows = GameData("FlotageData.txt").Split('\n');
+        for (int i = 1; i < rows.Length; i++)
+        {
+            string[] cells = rows[i].Split('\t');
+            if (cells.Length < 7) continue;
+            // both frequencies at 0 keep a floater out of the lists
+            cells[5] = cells[6] = "0";
+            rows[i] = string.Join("\t", cells);
+        }
+        File.WriteAllText(Path.Combine(dir, "Data", "FlotageData.txt"), string.Join("\n", rows));
+        File.WriteAllText(Path.Combine(dir, "Data", "CrisisData.txt"), "key\tPerfabName\tMinTime\tMaxTime\tMinEra\tMaxEra\nThiefRat\tThiefRat\t100000\t100000\tAncient\tSpace\n");
     }
 
     static string GameData(string table)
@@ -150,7 +177,6 @@ public class WorldTests
             game.Click(W + Cave + "/Cats/" + cat.name);
             Assert.Equal("interact_0", cat.unityArmatureComponent.animation.lastAnimationName);
 
-            PassSolicitACatGuide(game);
             game.Click(W + "Root/Button_CreateCatAD");
             Assert.Contains("Root/Txt_Content text=\"Watch an ad to call 15 cats at once?\"", game.Show());
             game.Click("CommonDialogWindow/Root/Btn_1");
@@ -169,7 +195,6 @@ public class WorldTests
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
         {
-            PassSolicitACatGuide(game);
             PlayerInfoManager.Instance.ChangePopulation(new BigNumber(5000));
             // research: the wheel at level 2 brings the sage cat, whose taps give civilization points
             var wheel = DevelopTreeManager2.GetDevelopTreeItemLevelUpData(DevelopTreeManager2.GetRecordKey(DevelopTreeType.Science, "Wheel"), out _);
@@ -202,7 +227,7 @@ public class WorldTests
         string file = JsonUtils.ToJson(new System.Collections.Generic.Dictionary<string, GiantCatLogicInfo>() { { "0", cats } });
         account.saves["GiantCatLogicInfo"] = Convert.ToBase64String(ZipUtils.CompressBytes(System.Text.Encoding.UTF8.GetBytes(file))) + "$";
         account.saveVersion = 5;
-        using (var game = GameHarness.Boot(server))
+        using (var game = GameHarness.Boot(server, QuietWorld))
         {
             game.Login("cat", "pw");
             game.WaitUntil(() => game.Show().Contains("lock/Img_LockBG/txt_LockName"));
@@ -211,15 +236,18 @@ public class WorldTests
             Player.giantCatLogicInfo.CurrentRequestData["1"].requestTime = Player.GetNowRealTime().AddHours(-29);
             PassSolicitACatGuide(game);
 
-            game.WaitUntil(() => game.Show().Contains("/Cats/GreatnessCats_1(Clone)"), 60);
+            // in sight, the cat with the answer is shown by its guide, which takes the tap on it
+            game.WaitUntil(() => game.Show().Contains("The great cat is back with an answer. Tap it."), 60);
             Assert.Contains("GreatnessCats_1(Clone)/GreatCatShowInfo/Image_Tip/Node_IconMutex/Image_Reply", game.Show());
             game.Click(W + Cave + "/Cats/GreatnessCats_1(Clone)");
             game.WaitUntil(() => game.Show().Contains("Image_TalkBG"));
             Assert.Contains("Text_content text=\"Thank you for the fish! Here is a gift in return.\"", game.Show());
             Assert.Contains("Text_RewardValue text=\"+500\"", game.Show());
-            // the tutorial explains requests the first time the window opens
+            // the tutorial explains requests the first time the window opens; the rest are skipped
+            // here, so that no guide of the great cats walking by holds the taps below
             game.WaitUntil(() => game.Show().Contains("Great cats ask for help."));
-            game.Click("GuideWindow/Mask");
+            game.Click("GuideWindow/Btn_Skip");
+            Assert.True(GuideSyetem.Instance.IsPassGuideByStartKey("HistoricalFigures_Request"));
             string fish = Fish();
             game.Click("MissionWindow/Root/Image_BG/OK_State/Reward_State/Button_GetReward");
             Assert.Equal((new BigNumber(fish) + 500).ToScientificString(), Fish());
@@ -351,6 +379,8 @@ public class WorldTests
             Assert.Equal(fish - 500, PlayerInfoManager.Instance.PlayerInfo.population);
             // a skill off cooldown starts by itself: fish rain drops a fish every 5 seconds
             game.Wait(1f);
+            Assert.Contains("RewardWindow\n  Bg image=none\n  Bg/txt_Content text=\"A fish drops every 5 seconds\"", game.Show());
+            game.Click("RewardWindow/Bg/Btn_OK");
             Assert.Contains("Root/Txt_SkillState text=\"Active: 00:5", game.Show());
             Assert.Contains("Txt_LvupCondition text=\"<Color=#FF6480>Needs 5 civilization points</Color>\"", game.Show());
             game.Wait(5f);
@@ -369,6 +399,9 @@ public class WorldTests
             Assert.Contains("Node_BtnMaxLevelState/Text text=\"Max level\"", game.Show());
             Assert.DoesNotContain("Btn_LvUp", game.Show());
             game.Click("SkillLevelUpWindow/Root/Btn_Close");
+            // the panel refreshes twice a second
+            game.Wait(0.6f);
+            Assert.DoesNotContain("SkillLevelUpWindow", game.Show());
             Assert.Contains("SkillPanelGrids/BuldingWindowSkillItem[1]/Txt_Level text=\"Lv.3\"", game.Show());
         }
     }
@@ -427,10 +460,6 @@ public class WorldTests
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
         {
-            // a floater in sight would start its guide, which holds other taps: skip them all first
-            GuideSyetem.Instance.AddTriggerGuideByStartKey("SolicitACat");
-            game.WaitUntil(() => game.Show().Contains("GuideWindow"));
-            game.Click("GuideWindow/Btn_Skip");
             game.Wait(20f);
             game.Click(W + "Root/Button_CreateCat");
             for (int i = 0; i < 170; i++)
