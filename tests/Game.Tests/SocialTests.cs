@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -106,15 +104,44 @@ public class SocialTests
     }
 
     /// <summary>
-    /// A returning player: its save on the server, newer than the device's, holds what change sets.
+    /// As a player: the era line climbed to the Renaissance, a Starship built and the first space offer
+    /// taken; the fish and civilization points it takes are granted as the remote console grants them.
     /// </summary>
-    static void Saved(Account account, Action<PlayerInfo> change)
+    static MigrateInfo SpaceMigrate(GameHarness game)
     {
-        var info = new PlayerInfo();
-        change(info);
-        string file = JsonUtils.ToJson(new Dictionary<string, PlayerInfo>() { { "PlayerInfo", info } });
-        account.saves["PlayerInfo"] = Convert.ToBase64String(ZipUtils.CompressBytes(Encoding.UTF8.GetBytes(file))) + "$";
-        account.saveVersion = 5;
+        const string Lock = "BuildingWindow/Root/Scroll View/Content/BuildingItem/InfoBG/BuildInfoItem/lock/Img_LockBG";
+        PlayerInfoManager.Instance.ChangePopulation(new BigNumber("1E+130"));
+        PlayerInfoManager.Instance.ChangeCivilizationPoint(200);
+        game.Click("MainWindow/Btn_Building");
+        game.Wait(1f);
+        // Cave, Campfire, Fish pond, Classical, Temple, Market, Medieval, Castle, Renaissance, Starship
+        foreach (char step in "BBBEBBEBEB")
+        {
+            game.Click(step == 'B' ? Lock : "BuildingWindow/Root/Scroll View/Content/EraLineItem/Image_Lock");
+            game.Wait(1f);
+            if (step == 'E')
+            {
+                game.Click("DialogWindow/Root/Btn_OK");
+                game.Wait(1f);
+            }
+            // a guide that starts on the way (the Renaissance's to the planets) is skipped
+            if (game.Show().Contains("GuideWindow"))
+            {
+                game.Click("GuideWindow/Btn_Skip");
+                game.Wait(0.5f);
+            }
+        }
+        Assert.Equal(1, PlayerInfoManager.Instance.GetBuildingInfo("Starship").Num);
+        game.Click("MainWindow/Btn_Space");
+        game.WaitUntil(() => game.Show().Contains("MigrateWindow"));
+        game.Click("MigrateWindow/Root/Btn_Space");
+        game.WaitUntil(() => game.Show().Contains("Img_SpaceSelect"));
+        MigrateInfo offer = MigrateManager.Instance.GetSpaceList()[0];
+        game.Click("MigrateWindow/Root/Scroll View/Viewport/Content/MigrateItem/Btn_Go");
+        game.WaitUntil(() => game.Show().Contains("DialogWindow"));
+        game.Click("DialogWindow/Root/Btn_OK");
+        game.WaitUntil(() => game.Show().Contains("The cats travelled through space to " + offer.name + "."));
+        return offer;
     }
 
     [Fact]
@@ -459,11 +486,13 @@ public class SocialTests
     public void E3_AnExpeditionRunsOnlineAndAwayItsLogIsReadAndItsFindsCollected()
     {
         if (Sandbox.Isolate()) return;
-        var server = new GameServer();
-        Saved(server.AddAccount("cat", "pw"), p => p.migrantPlanetsNum = 2);
-        using (var game = GameHarness.Boot(server))
+        using (var game = GameHarness.Boot(new GameServer()))
         {
             game.Login("cat", "pw");
+            game.Wait(1f);
+            // the galaxies open after two space migrations
+            SpaceMigrate(game);
+            SpaceMigrate(game);
             game.Wait(1f);
             game.Click("MainWindow/Btn_Space");
             const string Panel = "MigrateWindow/Root/ScrollView_Explore/ExploreEffectBg/";
@@ -498,30 +527,27 @@ public class SocialTests
     }
 
     [Fact]
-    public void E2_ASpaceMigrationStartsOverOnANewPlanetKeepingTheDiamonds()
+    public void E2_ASpaceMigrationStartsOverOnANewPlanetKeepingTheDiamondsAndGivesItsBonus()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
         using (var game = GameHarness.Boot(server))
         {
             game.Login("cat", "pw");
-            // a debug build: the building table has no Starship, which a release build asks for
-            GameObject.Find("ApplicationManager").GetComponent<ApplicationManager>().m_AppMode = AppMode.Debug;
             DiamondChange2Server.ChangeDiamond(7, "test");
             game.WaitUntil(() => Diamonds() == 7);
-            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(5000));
             game.Wait(1f);
-            game.Click("MainWindow/Btn_Space");
-            game.WaitUntil(() => game.Show().Contains("MigrateWindow"));
-            game.Click("MigrateWindow/Root/Btn_Space");
-            game.WaitUntil(() => game.Show().Contains("Img_SpaceSelect"));
-            MigrateInfo offer = MigrateManager.Instance.GetSpaceList()[0];
-            game.Click("MigrateWindow/Root/Scroll View/Viewport/Content/MigrateItem/Btn_Go");
-            game.WaitUntil(() => game.Show().Contains("DialogWindow"));
-            game.Click("DialogWindow/Root/Btn_OK");
-            game.WaitUntil(() => PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum == 1);
+            MigrateInfo offer = SpaceMigrate(game);
+            Assert.Equal(1, PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum);
             Assert.Equal(7, Diamonds());
             Assert.Equal(DataGenerateManager<LivableDataGenerate>.GetData(offer.livableKey).m_LevelCost, PlayerInfoManager.Instance.PlayerInfo.migrantCost);
+            var effect = DataGenerateManager<SpaceMigrationEffectDataGenerate>.GetData(offer.effectKey[0]);
+            game.WaitUntil(() => game.Show().Contains("lock/Img_LockBG/txt_LockName text=\"Cave\""));
+            string show = game.Show();
+            Assert.Contains("Bg/txt_Content text=\"" + EffectAddManager.GetEffectDescription(effect.m_Effect, effect.m_EffectNumber, effect.m_EffectParameter) + "\"", show);
+            Assert.Contains("txt_Era text=\"Ancient Era\"", show);
+            Assert.Contains("txt_Civilization text=\"0\"", show);
+            Assert.Equal(0, PlayerInfoManager.Instance.GetBuildingInfo("Starship").Num);
             game.WaitUntil(() => At(server, a => a.userData.migrantPlanetsNum == 1, "cat"));
             Assert.NotSame(offer, MigrateManager.Instance.GetSpaceList()[0]);
         }
