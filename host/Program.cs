@@ -22,7 +22,7 @@ public static class Program
         app.m_moduleSettings = new List<string> { "ApplicationStatusModuleAdapter.m_Status=LogoStatus" };
         boot.SetActive(true);
         Engine.Frame();
-        UnityRemoteConsole.RemoteConsole.Listen();
+        UnityRemoteConsole.RemoteConsole.Listen(URLManager.GetURL("RemoteConsole"));
 
         string line;
         while (Application.isPlaying && (line = Console.ReadLine()) != null)

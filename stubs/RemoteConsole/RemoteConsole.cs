@@ -6,7 +6,9 @@ using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -14,7 +16,7 @@ using UnityEngine;
 namespace UnityRemoteConsole
 {
     /// <summary>
-    /// Listens on the address of URLConfig's "RemoteConsole" entry (tcp://127.0.0.1:PORT) for one command a line:
+    /// Listens on the address it is given (tcp://127.0.0.1:PORT; the game's URLConfig "RemoteConsole") for one command a line:
     /// a method's RemoteInvoking name (or its C# name) and its parameters separated by spaces, or "list".
     /// Each command runs on the main thread in the next frame and is answered "ok" or "error: ..." ("list" first
     /// writes a line per command). A missing parameter takes its ParamsDescription default, else its C# default.
@@ -28,15 +30,14 @@ namespace UnityRemoteConsole
         TcpListener m_listener;
 
         /// <summary>
-        /// Makes the console object (kept across scenes) and starts listening; null when URLConfig has no address
-        /// or it is taken.
+        /// Makes the console object (kept across scenes) and starts listening; null when there is no address
+        /// or it is taken. The commands are the attributed methods of the assemblies loaded beside it.
         /// </summary>
-        public static RemoteConsole Listen()
+        public static RemoteConsole Listen(string url)
         {
-            string url = URLManager.GetURL("RemoteConsole");
             if (string.IsNullOrEmpty(url))
             {
-                Debug.LogWarning("RemoteConsole: no RemoteConsole address in URLConfig");
+                Debug.LogWarning("RemoteConsole: no address to listen on");
                 return null;
             }
             Uri uri = new Uri(url);
@@ -53,7 +54,7 @@ namespace UnityRemoteConsole
             GameObject obj = new GameObject("[RemoteConsole]");
             DontDestroyOnLoad(obj);
             RemoteConsole console = obj.AddComponent<RemoteConsole>();
-            foreach (Type type in typeof(RemoteInvoking).Assembly.GetTypes())
+            foreach (Type type in AssemblyLoadContext.GetLoadContext(typeof(RemoteInvoking).Assembly).Assemblies.SelectMany(a => a.GetTypes()))
             {
                 foreach (MethodInfo method in type.GetMethods(c_methods))
                 {

@@ -17,7 +17,7 @@ public class ToolsTests
         int port = FreePort();
         using (var game = GameHarness.Boot(new GameServer(), dir => SetRemoteConsolePort(dir, port)))
         {
-            RemoteConsole.Listen();
+            RemoteConsole.Listen(URLManager.GetURL("RemoteConsole"));
             game.Login();
             Assert.Equal("ok", Remote(game, port, "改变文明值 25"));
             Assert.Contains("txt_Civilization text=\"25\"", game.Show());
@@ -33,7 +33,7 @@ public class ToolsTests
         int port = FreePort();
         using (var game = GameHarness.Boot(new GameServer(), dir => SetRemoteConsolePort(dir, port)))
         {
-            RemoteConsole.Listen();
+            RemoteConsole.Listen(URLManager.GetURL("RemoteConsole"));
             game.Login();
             Assert.Equal("error: unknown command: 添加文明值", Remote(game, port, "添加文明值 25"));
             Assert.StartsWith("error: ", Remote(game, port, "改变文明值 many"));
