@@ -233,8 +233,8 @@ public class ResearchTests
             Assert.Contains("Text_Hint text=\"Migrate to a new planet to build great wonders.\"", game.Show());
             Assert.Contains("WonderRoot/WonderLock", game.Show());
 
-            // the Space tab only says it is being built, so the migration goes through its manager:
-            // rare metals found before it are moved into the pool wonders spend
+            // the migration by taps (the climb to the Starship) is SocialTests' E2 test; here it goes
+            // through its manager: rare metals found before it are moved into the pool wonders spend
             PlayerInfoManager.Instance.ChangeRareMetals(12);
             MigrateManager.Instance.RandomSpaceList();
             MigrateManager.Instance.GoSpace(MigrateManager.Instance.GetSpaceList()[0]);
