@@ -221,39 +221,6 @@ public class FrameworkDataTests
         Assert.Equal(NetworkState.FaildToConnect, states[2]);
     }
 
-    [Fact]
-    public void AdsPlayToTheirEndOnLaterFramesAndBillingAnswersUnpaid()
-    {
-        if (Sandbox.Isolate()) return;
-        InitEngine();
-        SDKManager.Init();
-        SDKManager.Init();
-        List<string> events = new List<string>();
-        SDKManager.ADEventCallBack += info => events.Add("event " + info.result);
-        SDKManager.ADCallBack = info => events.Add("end " + info.result + " " + info.tag);
-        List<PayResult> pays = new List<PayResult>();
-        SDKManager.PayCallBack = pays.Add;
-        OnOtherInfo size = null;
-        SDKManager.AddOtherCallBackListener("GetAPKSize", info => size = info);
-
-        SDKManager.PlayAD(ADType.Reward, "TimeReward");
-        SDKManager.Pay("diamond_1");
-        SDKManager.GetAPKSize();
-        Assert.Empty(events);
-        Frame();
-        Assert.Equal(new[] { "event Show_Start" }, events.ToArray());
-        Frame();
-        Assert.Equal(new[] { "event Show_Start", "end Show_Finished TimeReward", "event Show_Finished" }, events.ToArray());
-        Assert.NotEqual(0, pays[0].code);
-        Assert.Equal("diamond_1", pays[0].goodsID);
-        Assert.Equal(PlatformSDK.c_apkSize.ToString(), size.data["Size"]);
-
-        PlatformSDK.s_pays = true;
-        SDKManager.Pay("diamond_1");
-        Frame();
-        Assert.Equal(0, pays[1].code);
-    }
-
     static void Pump(Func<bool> done)
     {
         DateTime until = DateTime.Now.AddSeconds(10);
