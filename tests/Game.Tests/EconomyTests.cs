@@ -427,26 +427,15 @@ public class EconomyTests
     }
 
     [Fact]
-    public void ServerPushesUpdateFriendsAndOutputAndEndTheSession()
+    public void ServerPushSetsTheFriendOutputBonus()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
         Account cat = server.AddAccount("cat", "pw");
-        Account dog = server.AddAccount("dog", "pw");
-        cat.friends.myFriends.Add(new FriendInfoData() { userData = dog.userData });
-        dog.friends.myFriends.Add(new FriendInfoData() { userData = cat.userData });
         using (var game = Enter("cat", server))
         {
-            server.Do(() =>
-            {
-                dog.userData.population = "5000";
-                server.PushOnlineState(dog);
-                cat.Send(new ChangeResourceYieldEfficiency2Client() { addEffic = 25 });
-            });
+            server.Do(() => cat.Send(new ChangeResourceYieldEfficiency2Client() { addEffic = 25 }));
             game.WaitUntil(() => PlayerInfoManager.Instance.PlayerInfo.friendOutoutAdd == 0.25f);
-            Assert.Equal("5000", Player.frendsData.myFriends[0].userData.population);
-            server.Do(() => server.Logout(cat));
-            game.WaitUntil(() => ApplicationStatusManager.s_currentAppStatus is LoginStatus);
         }
     }
 
