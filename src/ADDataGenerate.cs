@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "ADData". m_key is the lookup key, not a column.

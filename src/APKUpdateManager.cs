@@ -1,4 +1,5 @@
 using FrameWork.SDKManager;
+using UnityEngine;
 
 /// <summary>
 /// APK更新

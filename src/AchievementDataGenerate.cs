@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "AchievementData". Each field comes from the column named in its read call; m_key

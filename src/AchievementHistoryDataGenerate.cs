@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "AchievementHistoryData": the achievement columns plus Tag and ShowDelayTime.

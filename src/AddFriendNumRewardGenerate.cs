@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Holds only the GiveDiamond column of an "AddFriendNumReward" row, plus its key.

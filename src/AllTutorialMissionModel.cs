@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class AllTutorialMissionModel
 {
     public int GetCurPlayerMissionOrder()

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "AnnouncementContentData". Column names mix lower and upper camel case and must match

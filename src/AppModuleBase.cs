@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 /// <summary>
 /// 各个模块的基类，所有模块必须继承，重启App会销毁一切
 /// 绝对不可以重写构造函数，否则会无法加载Update和初始化

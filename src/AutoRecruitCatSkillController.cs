@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// 自动招募猫
 /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "BuildData". Cost and Output stay as raw text, and no parsing happens in this class.

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using FrameWork;
+using FrameWork.SDKManager;
 using UnityEngine;
 /// <summary>
 /// 负责管理BuildingItem的Drop相关控制器

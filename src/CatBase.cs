@@ -1,5 +1,6 @@
 using UnityEngine;
 using DragonBones;
+using System;
 /// <summary>
 /// 猫咪基类
 /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Row of "CatClothData". Slot and Skin are separate arrays, and their lengths are not checked

@@ -1,7 +1,10 @@
 using FrameWork.SDKManager;
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Singleton for the special cats. It unlocks them from the development tree, spawns them on timers

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public abstract class CrisisBase : PoolObject
 {
     public BuildingItem buildingItem;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using FrameWork;
 using UnityEngine;
 public class CrisisController : Singleton<CrisisController>
 {

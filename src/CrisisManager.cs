@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 /// <summary>
 /// 灾难管理
 /// </summary>

@@ -1,3 +1,5 @@
+using FrameWork;
+using UnityEngine;
 public class CrisisModel
 {
     public const int c_MaxTheifCount = 2;

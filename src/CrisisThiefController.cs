@@ -1,4 +1,6 @@
+using FrameWork;
 using UnityEngine;
+using System;
 
 /// <summary>
 /// 老鼠Model

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "CultureData", with the same column set as EconomyDataGenerate.

@@ -1,5 +1,8 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
+using FrameWork;
 
 /// <summary>
 /// Confirm dialog with an OK callback and an optional close callback; both buttons close the

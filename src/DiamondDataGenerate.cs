@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Row of "DiamondData": an amount and its description text, plus the lookup key.

@@ -1,3 +1,5 @@
+using UnityEngine;
+using UnityEngine.UI;
 using System;
 public class DiamondItem : UIBase
 {

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "DiamondShopData". Column names are lower case ("name", "num", "price") except Icon

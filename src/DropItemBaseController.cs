@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// 伟人喵 掉落物基类
 /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Same shape as CultureDataGenerate, but the two are read independently, so a column change in one

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 /// <summary>
 /// Galaxy map tile: shows the pooled galaxy animation when unlocked, otherwise the lock image.
 /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One log line from "ExploreLogData", typed by ExploreEventType.

@@ -1,4 +1,6 @@
 using UnityEngine;
+using FrameWork;
+using UnityEngine.UI;
 /// <summary>
 /// Exploration log entry: shows one event's text and its resource change as an icon plus a signed
 /// number.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// First-purchase state from the server, dispatched to listeners registered for this type.

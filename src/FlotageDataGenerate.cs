@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "FlotageData". Column names include "Descripition" as written, and the strings must

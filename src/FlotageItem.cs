@@ -1,5 +1,8 @@
+using DragonBones;
+using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class FlotageItem : UIBase
 {

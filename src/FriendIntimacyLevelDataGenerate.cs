@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One row of "FriendIntimacyLevelData": a degreeOfIntimacy value and the rewards read alongside

@@ -1,6 +1,9 @@
+using FrameWork.SDKManager;
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Friends screen with three tabs; every list is rebuilt from Player.frendsData whenever a tab is

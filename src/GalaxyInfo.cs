@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
+using LitJson;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// Explore state for one destination, keyed by its table key; message counters, times, rewards and

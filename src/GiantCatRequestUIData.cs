@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Data for a giant-cat request shown in the UI.
 /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// One story row from "GiantCatStoryData" with two choices. Each choice has its own effect, amount,

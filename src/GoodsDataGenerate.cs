@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Shop goods row from the "GoodsData" table. Both LoadData overloads read the same seven columns,
 /// so a new column must be added to both or the two load paths will disagree.

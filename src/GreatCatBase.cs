@@ -1,5 +1,7 @@
 using UnityEngine;
+using DragonBones;
 using System.Collections.Generic;
+using FrameWork;
 /// <summary>
 /// 伟人猫咪基类
 /// </summary>

@@ -1,3 +1,4 @@
+using FrameWork;
 using UnityEngine;
 using UnityEngine.UI;
 

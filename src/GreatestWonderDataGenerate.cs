@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Wonder row from the "GreatestWonderData" table. Both overloads read the same eight columns and
 /// must be kept in step when one is added.

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using FrameWork;
 using UnityEngine;
 using FrameWork.GuideSystem;
 using FrameWork.SDKManager;

@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Portrait row from the "HeadPortraitData" table: an image name and whether it is a default
 /// portrait. Both overloads must read the same two columns.

@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Livability row from the "LivableData" table. Weight and IncreaseEffect are ints and LevelCost a
 /// float; all are stored as read with no range check, and both overloads must read the same four

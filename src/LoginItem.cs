@@ -1,3 +1,4 @@
+using UnityEngine.UI;
 
 public class LoginItem : UIBase
 {

@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using UnityEngine;
+using FrameWork;
 using FrameWork.SDKManager;
 using UnityEngine.UI;
 using DragonBones;

@@ -1,3 +1,4 @@
+using UnityEngine.UI;
 
 /// <summary>
 /// One splash logo image whose name comes from a language key.

@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using FrameWork.SDKManager;
 
 using UnityEngine;
+using UnityEngine.UI;
 using DragonBones;
 
 /// <summary>

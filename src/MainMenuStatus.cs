@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
+using System;
+using FrameWork;
 using FrameWork.SDKManager;
 
 public class MainMenuStatus : IApplicationStatus {

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public static class MiaoMiaoOutPutManager
 {
     //基础产量

@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Migration effect row from the "MigrateEffectData" table. It has the same five fields as
 /// SpaceMigrationEffectDataGenerate but its own table, so an edit to one table does not reach the

@@ -1,3 +1,5 @@
+using UnityEngine;
+using UnityEngine.UI;
 /// <summary>
 /// Migration choice: shows a ground move or a space migration, with its effects, and applies it
 /// after the player confirms.

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using FrameWork;
 using FrameWork.SDKManager;
 using UnityEngine;
 

@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Name row from the "MigrateNameData" table. Postfix names live in the separate
 /// "MigrateNamePostfixData" table, read by MigrateNamePostfixDataGenerate.

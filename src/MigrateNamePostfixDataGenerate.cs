@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Postfix name row from the "MigrateNamePostfixData" table. Same shape as MigrateNameDataGenerate;
 /// only the table name differs, so both must be edited one at a time.

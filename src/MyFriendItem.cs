@@ -1,3 +1,4 @@
+using FrameWork.SDKManager;
 /// <summary>
 /// One row on the friend list; its intimacy part refreshes from FriendIntimacyManager events
 /// filtered by friend ID.

@@ -1,3 +1,4 @@
+using FrameWork;
 using FrameWork.SDKManager;
 using UnityEngine;
 

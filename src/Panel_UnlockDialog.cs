@@ -1,4 +1,6 @@
+using FrameWork;
 using FrameWork.SDKManager;
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 

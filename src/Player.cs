@@ -1,5 +1,7 @@
+using UnityEngine;
 using System.Collections.Generic;
 using System;
+using static BigNumber;
 
 /// <summary>
 /// Static global state for the current player.

@@ -1,3 +1,6 @@
+using UnityEngine;
+using FrameWork;
+using FrameWork.SDKManager;
 /// <summary>
 /// 写信息管理者
 /// </summary>

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class PlayerInfoItem : UIBase
 {
     PlayerInfoType playerInfoType;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 /// <summary>
 /// Roster entry; characters never seen are shown with a masked head and "???".
 /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
 /// Reads server time from the HTTP Date header of the response.

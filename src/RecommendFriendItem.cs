@@ -1,4 +1,5 @@
 using FrameWork.SDKManager;
+using System;
 using System.Collections.Generic;
 
 public class RecommendFriendItem : UIBase

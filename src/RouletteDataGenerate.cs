@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Prize wheel slot from the "RouletteData" table. m_Effect is typed by the RouletteData enum, not
 /// EffectEnum, so it cannot be compared with the effect fields of other records without a cast.

@@ -1,3 +1,5 @@
+using UnityEngine;
+using UnityEngine.UI;
 public class RouletteLineItem : UIBase
 {
     public RouletteDataGenerate data;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 using FrameWork.SDKManager;
 
 public class RouletteWindow : UIWindowBase

@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Research row from the "ScienceData" table. Cost is a string while LevelUpCost is a float, so the
 /// base cost and the per-level cost are read differently. Both overloads must read the same eleven

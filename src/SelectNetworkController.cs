@@ -1,6 +1,8 @@
 using FrameWork.SDKManager;
+using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 
 public class SelectNetworkController

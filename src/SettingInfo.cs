@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class SettingInfo
 {
     public bool is_chinese = true;

@@ -1,4 +1,7 @@
+using LitJson;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public class ShowResearchInfoDialog : UIBase
 {

@@ -1,4 +1,6 @@
+using LitJson;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// 研究预览项

@@ -1,3 +1,5 @@
+using FrameWork;
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,3 +1,4 @@
+using FrameWork;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

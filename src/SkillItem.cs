@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 /// <summary>
 /// Skill button for one skill key: shows its cooldown fill and text, uses the skill on click, and
 /// offers a reward ad to cut the cooldown when ad uses remain.

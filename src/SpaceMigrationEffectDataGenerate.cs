@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Effect row from the "SpaceMigrationEffectData" table. Same five fields as
 /// MigrateEffectDataGenerate but its own table, so a change to one class or table does not carry

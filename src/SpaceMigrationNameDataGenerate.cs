@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Name row from the "SpaceMigrationNameData" table. Same shape as MigrateNameDataGenerate, but it
 /// reads its own table.

@@ -1,5 +1,7 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 /// <summary>
 /// Short notice that slides in, closes itself after three seconds, and can also be closed earlier.
 /// </summary>

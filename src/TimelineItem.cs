@@ -1,4 +1,6 @@
+using LitJson;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using System;
 public class TimelineItem : UIBase

@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using GALMETOR.Framework.Core;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The list item prefab. It is hidden in OnOpen, so it only serves as a template and never shows on

@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Tutorial mission row. The table name is "TutorialMission", without the Data suffix the other
 /// records use, so a copied load line needs its name checked.

@@ -1,3 +1,5 @@
+using System;
+using UnityEngine;
 /// <summary>
 /// Virtual item row from the "VirtualItemsPropertyData" table: name, description and icon. Both
 /// overloads must read the same three columns, and the table overload skips the key check.

@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using FrameWork;
 using UnityEngine;
 
 public class WeakGuideModel

@@ -71,7 +71,6 @@ namespace UnityEngine
             Time.s_UnscaledDeltaTime = FrameTime;
             Time.s_DeltaTime = FrameTime * Time.timeScale;
             Time.s_Time += Time.s_DeltaTime;
-            Time.s_UnscaledTime += FrameTime;
             Time.s_RealtimeSinceStartup += FrameTime;
             Time.s_FrameCount++;
 

@@ -32,7 +32,6 @@ namespace UnityEngine.Events
                 if (p.m_Target) ((Action)Delegate.CreateDelegate(typeof(Action), p.m_Target, Engine.FindMethod(p.m_Target.GetType(), p.m_MethodName, 0)))();
         }
         public void RemoveAllListeners() { m_Calls.Clear(); }
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
     }
 
     [Serializable]

@@ -34,7 +34,6 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-        public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out var t) ? t : null; }
     }
     public class AudioClip : Object { }
 

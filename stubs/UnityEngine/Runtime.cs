@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float s_Time, s_DeltaTime, s_UnscaledDeltaTime, s_UnscaledTime, s_RealtimeSinceStartup, s_FixedTime;
+        internal static float s_Time, s_DeltaTime, s_UnscaledDeltaTime, s_RealtimeSinceStartup, s_FixedTime;
         internal static int s_FrameCount;
         internal static bool s_InFixedStep;
         static float s_TimeScale = 1;
@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float time { get { return s_InFixedStep ? s_FixedTime : s_Time; } }
         public static float deltaTime { get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float unscaledTime { get { return s_UnscaledTime; } }
         public static float realtimeSinceStartup { get { return s_RealtimeSinceStartup; } }
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get { return s_FrameCount; } }
@@ -164,7 +163,5 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
     }
 }

@@ -67,11 +67,6 @@ namespace UnityEngine
         }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.m_Parent) if (t == p) return true;
-            return false;
-        }
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         // Direct children by name, '/' walks down; inactive children are found too.

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine API: Camera, Physics/Physics2D (a tap reports the tapped object as hit), colliders, Animator, IMGUI (no drawing).
+// Stand-in for the Unity engine API: Camera, Physics (a tap reports the tapped object as hit), colliders, Animator, IMGUI (no drawing).
 using System;
 using System.Collections.Generic;
 
@@ -46,17 +46,6 @@ namespace UnityEngine
         public Transform transform { get { return m_Object != null ? m_Object.transform : null; } }
     }
 
-    public struct RaycastHit2D
-    {
-        internal Collider2D m_Collider;
-        internal GameObject m_Object;
-        public Vector2 point;
-        public float distance;
-        public Collider2D collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Object != null ? m_Object.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.m_Object != null; }
-    }
-
     // There is no physics: while the host taps an object, every ray reports that object as hit.
     public static class Physics
     {
@@ -67,17 +56,6 @@ namespace UnityEngine
             return new[] { new RaycastHit { m_Object = go, m_Collider = go.GetComponent<Collider>(), point = go.transform.position } };
         }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return Tap(); }
-    }
-
-    public static class Physics2D
-    {
-        static RaycastHit2D Tap()
-        {
-            var go = Input.s_TapTarget;
-            if (go == null || !go.activeInHierarchy) return default(RaycastHit2D);
-            return new RaycastHit2D { m_Object = go, m_Collider = go.GetComponent<Collider2D>(), point = go.transform.position };
-        }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Tap(); }
     }
 
     public class Collider : Behaviour { }
@@ -97,13 +75,10 @@ namespace UnityEngine
         internal bool m_Playback = true;
 
         public void Play(string stateName) { Play(stateName, -1, 0); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
         public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; m_NormalizedTime = normalizedTime; m_Playback = true; }
         // hash 0: the current state, from the given time
         public void Play(int stateNameHash, int layer, float normalizedTime) { Play(stateNameHash == 0 ? m_State : stateNameHash.ToString(), layer, normalizedTime); }
         public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { Play(stateName, layer, normalizedTimeOffset); }
         public void StopPlayback() { m_Playback = false; }
     }
 
