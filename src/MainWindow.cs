@@ -267,7 +267,14 @@ public class MainWindow : UIWindowBase
     void Btn_Space(InputUIOnClickEvent inputEvent)
     {
         AudioPlayManager.PlaySFX2D("SFX_Button",1,0,1);
-        ChangeTag(Tag.Space);
+        if (spaceIsShow)
+        {
+            ChangeTag(Tag.Space);
+        }
+        else
+        {
+            HintWindow.ShowHint(LanguageManager.GetContentByKey("UI/MainWindow/OnBuilding"));
+        }
     }
 
     void Btn_Develop(InputUIOnClickEvent inputEvent)

@@ -39,7 +39,7 @@ public class EconomyTests
             Assert.Contains("txt_Diamond text=\"0\"", show);
             Assert.Contains("txt_Phy text=\"3/3\"", show);
             Assert.Contains("TutorialEntranceRoot/TutorialEntranceButton", show);
-            foreach (var tab in new[] { "Develop:DevelopTree2Window", "Space:MigrateWindow", "Friend:FriendWindow", "TimeLine:TimelineWindow", "Building:BuildingWindow" })
+            foreach (var tab in new[] { "Develop:DevelopTree2Window", "Friend:FriendWindow", "TimeLine:TimelineWindow", "Building:BuildingWindow" })
             {
                 game.Click("MainWindow/Btn_" + tab.Split(':')[0]);
                 game.Wait(0.5f);
@@ -180,6 +180,7 @@ public class EconomyTests
         using (var game = Enter())
         {
             EffectAddManager.AddEffect(EffectEnum.RareMetalsNow, "3");
+            SocialTests.Climb(game, SocialTests.Renaissance);
             game.Click("MainWindow/Btn_Space");
             WaitFor(game, "MigrateWindow");
             game.Click("MigrateWindow/Root/Img_InfoTagMove");

@@ -103,19 +103,21 @@ public class SocialTests
         game.WaitUntil(() => game.Show().Contains("Root/MissionContent text=\"Sign in today (0/1)\""));
     }
 
+    /// <summary>Cave, Campfire, Fish pond, Classical, Temple, Market, Medieval, Castle, Renaissance.</summary>
+    internal const string Renaissance = "BBBEBBEBE";
+
     /// <summary>
-    /// As a player: the era line climbed to the Renaissance, a Starship built and the first space offer
-    /// taken; the fish and civilization points it takes are granted as the remote console grants them.
+    /// As a player: the steps taken on the building screen (B the next building, E the next era); the fish
+    /// and civilization points they take are granted as the remote console grants them.
     /// </summary>
-    static MigrateInfo SpaceMigrate(GameHarness game)
+    internal static void Climb(GameHarness game, string steps)
     {
         const string Lock = "BuildingWindow/Root/Scroll View/Content/BuildingItem/InfoBG/BuildInfoItem/lock/Img_LockBG";
         PlayerInfoManager.Instance.ChangePopulation(new BigNumber("1E+130"));
         PlayerInfoManager.Instance.ChangeCivilizationPoint(200);
         game.Click("MainWindow/Btn_Building");
         game.Wait(1f);
-        // Cave, Campfire, Fish pond, Classical, Temple, Market, Medieval, Castle, Renaissance, Starship
-        foreach (char step in "BBBEBBEBEB")
+        foreach (char step in steps)
         {
             game.Click(step == 'B' ? Lock : "BuildingWindow/Root/Scroll View/Content/EraLineItem/Image_Lock");
             game.Wait(1f);
@@ -131,9 +133,17 @@ public class SocialTests
                 game.Wait(0.5f);
             }
         }
+    }
+
+    /// <summary>
+    /// As a player: the Renaissance reached, a Starship built and the first space offer taken.
+    /// </summary>
+    static MigrateInfo SpaceMigrate(GameHarness game)
+    {
+        Climb(game, Renaissance + "B");
         Assert.Equal(1, PlayerInfoManager.Instance.GetBuildingInfo("Starship").Num);
         game.Click("MainWindow/Btn_Space");
-        game.WaitUntil(() => game.Show().Contains("MigrateWindow"));
+        game.WaitUntil(() => game.Show().Contains("Img_MoveSelect"));
         game.Click("MigrateWindow/Root/Btn_Space");
         game.WaitUntil(() => game.Show().Contains("Img_SpaceSelect"));
         MigrateInfo offer = MigrateManager.Instance.GetSpaceList()[0];
@@ -448,7 +458,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E2_AnOfferIsRerolledWithDiamondsAndTakenAndRerollsNeedDiamonds()
+    public void E2_BeforeTheRenaissanceSpaceHintsThenAnOfferIsRerolledWithDiamondsAndTaken()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -456,7 +466,12 @@ public class SocialTests
             game.Login("cat", "pw");
             game.Wait(1f);
             game.Click("MainWindow/Btn_Space");
+            game.WaitUntil(() => game.Show().Contains("Text_Hint text=\"Coming soon.\""));
+            Assert.DoesNotContain("MigrateWindow", game.Show());
+            Climb(game, Renaissance);
+            game.Click("MainWindow/Btn_Space");
             game.WaitUntil(() => game.Show().Contains("Btn_Refresh/txt_Refresh text=\"Reroll: 10 diamonds\""));
+            Assert.Contains("Img_MoveSelect", game.Show());
             game.Click("MigrateWindow/Root/Scroll View/Btn_Refresh");
             game.WaitUntil(() => game.Show().StartsWith("DiamondShopWindow"));
             game.Click("DiamondShopWindow/Btn_Close");
@@ -472,7 +487,6 @@ public class SocialTests
             offer = MigrateManager.Instance.GetMoveList()[0];
             Assert.Contains("MigrateItem/txt_name text=\"" + offer.name + "\"", game.Show());
 
-            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(5000));
             game.Click("MigrateWindow/Root/Scroll View/Viewport/Content/MigrateItem/Btn_Go");
             game.WaitUntil(() => game.Show().Contains("Migrate to this planet?"));
             game.Click("DialogWindow/Root/Btn_OK");
