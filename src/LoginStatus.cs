@@ -92,7 +92,7 @@ public class LoginStatus : IApplicationStatus
                   if (CatPeopleManager.Instance.GetCatNum(e.key) <= 0)
                   {
                       Debug.Log("网络解锁伟人喵");
-                      EffectAddManager.AddEffect(EffectEnum.GreatnessCat, e.key, "1");
+                      EffectAddManager.AddEffect(EffectEnum.GreatnessCat, "1", e.key);
                   }
               });
         }
@@ -182,6 +182,7 @@ public class LoginStatus : IApplicationStatus
         // The login window must exist before server selection, because hot update and auto-login
         // go through it.
         loginWindow = ApplicationStatusManager.s_currentAppStatus.OpenUI<LoginWindow>();
+        isFirstConenct = true;
 
         GlobalEvent.AddTypeEvent<AnnouncementEndEvent>(OnAnnouncementEndEvent, false);
         InitSelectServer();
@@ -410,8 +411,8 @@ public class LoginStatus : IApplicationStatus
 
     private void OnNetworkConenctStatus(InputNetworkConnectStatusEvent msg)
     {
-        // Only a Connected status matters, so the other two checks add nothing. Reconnects do not
-        // restart login because of isFirstConenct.
+        // Only a Connected status matters, so the other two checks add nothing. Reconnects within one
+        // entry do not restart login because of isFirstConenct, which each entry sets again.
         if (msg.m_status != NetworkState.FaildToConnect && msg.m_status != NetworkState.ConnectBreak && msg.m_status == NetworkState.Connected)
         {
             if (isFirstConenct)

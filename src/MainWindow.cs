@@ -482,8 +482,8 @@ public class MainWindow : UIWindowBase
         if (PlayerInfoManager.Instance.PlayerInfo.offLineTime == -1)
         {
             // A new player has no offline reward window, whose closing starts the first guides;
-            // they start once the player is named.
-            CallBackR<bool> named = () => !ApplicationStatusManager.s_currentAppStatus.IsUIOpen<ChangeNameWindow>();
+            // they start once the player is named (not when a logout closes the naming window).
+            CallBackR<bool> named = () => LoginGameController.IsLogin && !ApplicationStatusManager.s_currentAppStatus.IsUIOpen<ChangeNameWindow>();
             GuideSyetem.Instance.AddTriggerGuideByStartKey("BuildingCreate", named);
             GuideSyetem.Instance.AddTriggerGuideByStartKey("PopuAddSpeedEvent", named);
             GuideSyetem.Instance.AddTriggerGuideByStartKey("CollectFish", named);

@@ -15,7 +15,7 @@ using LitJson;
 /// type with On&lt;T&gt;. Each area registers its handlers in its own file &lt;Area&gt;Handlers.cs, in a method of
 /// this partial class whose name ends in "Handlers" (the constructor calls every such method).
 /// Handlers run one at a time (under the server's lock), so they use the state without further locking.
-/// HTTP: /GetChooseServer, /GetNotificationInfo, /HotUpdate/Version.json and / (empty), every reply with a Date header.
+/// HTTP: /GetChooseServer, /IPGeolocation, /GetNotificationInfo, /HotUpdate/Version.json and / (empty), every reply with a Date header.
 /// </summary>
 public partial class GameServer
 {
@@ -31,6 +31,8 @@ public partial class GameServer
     /// <summary>The application version its hot-update path serves (a newer one asks for a new package).</summary>
     public string AppVersion = "1.0.0";
     public string UpdateAppPath = "";
+    /// <summary>The last request /GetChooseServer was asked with.</summary>
+    public RequestClientChooseServerInfo ChooseServerRequest;
 
     readonly object m_lock = new object();
     readonly Dictionary<Type, Action<Connection, object>> m_handlers = new Dictionary<Type, Action<Connection, object>>();
@@ -190,6 +192,7 @@ public partial class GameServer
                 {
                     if (path == "/GetChooseServer")
                     {
+                        ChooseServerRequest = JsonUtils.FromJson<RequestClientChooseServerInfo>(Uri.UnescapeDataString(context.Request.Url.Query.Substring(1)));
                         SelectServerAllData servers = new SelectServerAllData();
                         servers.hotUpdatePath = "http://127.0.0.1:" + HttpPort + "/HotUpdate";
                         servers.updateAppPath = UpdateAppPath;
@@ -198,6 +201,11 @@ public partial class GameServer
                             servers.serverInfos.Add(new SelectServerInfo() { serverName = name, serverDescriptionName = Uri.EscapeDataString(name), status = 0, ip = "127.0.0.1", port = TcpPort });
                         }
                         reply = servers;
+                    }
+                    else if (path == "/IPGeolocation")
+                    {
+                        // the address the request came from; a loopback address has no country
+                        reply = new IPGeolocationDetail() { ipv4 = context.Request.RemoteEndPoint.Address.ToString() };
                     }
                     else if (path == "/GetNotificationInfo")
                     {

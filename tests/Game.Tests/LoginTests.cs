@@ -58,6 +58,7 @@ public class LoginTests
             game.Click("SelectNetworkWindow/Content/SelectNetworkItem[1]/Btn");
             game.Login();
             Assert.DoesNotContain("SelectNetworkWindow", game.Show());
+            Assert.Equal("127.0.0.1", server.ChooseServerRequest.clientIp);
         }
     }
 
@@ -188,6 +189,7 @@ public class LoginTests
                 var day = new DateTime(2026, 1, 2);
                 cat.Send(new GameNotificationData2Client() { recordTime = day.Ticks, notificationType = "AskHelp", datas = new List<NotificationData>() { new NotificationData() { nid = "n1" } } });
                 cat.Send(new UnlockFunction2Client() { type = UnlockFunctionType.Head, key = "Roulette_1" });
+                cat.Send(new UnlockFunction2Client() { type = UnlockFunctionType.GiantCat, key = "3" });
                 cat.Send(new GameRewardDataChange2Client() { rewardDatas = new List<GameRewardData>() { new GameRewardData() { rewardType = "Enargy", key = "mail", number = 2 } } });
             });
             game.WaitUntil(() => Player.frendsData.maxCanGetDiamond == 50 && PhyManager.Instance.GetPhy() == energy + 2);
@@ -197,6 +199,7 @@ public class LoginTests
             game.Wait(3f);
             Assert.True(HeadManager.Instance.IsUnlock("Roulette_1"));
             Assert.Equal(energy + 32, PhyManager.Instance.GetPhy());
+            Assert.Equal(1, CatPeopleManager.Instance.GetCatNum("3"));
         }
     }
 
@@ -259,6 +262,8 @@ public class LoginTests
             // the account is the other connection's now: it goes offline with that one
             elsewhere.Close();
             game.WaitUntil(() => { bool online = true; server.Do(() => online = cat.userData.onlineState); return !online; });
+            // the login window offers its buttons again
+            game.Login("cat", "pw");
         }
     }
 }
