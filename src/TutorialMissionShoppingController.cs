@@ -38,10 +38,14 @@ public class TutorialMissionShoppingController : TutorialMissionBaseController
     }
 
     /// <summary>
-    /// Counts each purchase reply, one per event, regardless of item or quantity.
+    /// Counts each successful purchase reply, one per event, regardless of item or quantity.
     /// </summary>
     void OnBuyReturn( BuyProp2Client e, params object[] args )
     {
+        if( e.code != 0 )
+        {
+            return;
+        }
         m_Model.AddPlayerProgress(1);
         CheckMissionProgressComplete();
     }

@@ -323,6 +323,39 @@ public class SocialTests
             Assert.Contains("Root/Award/AwardAmount text=\"3\"", game.Show());
             game.WaitUntil(() => Diamonds() == diamonds + 5);
             Assert.Equal(2, PlayerInfoManager.Instance.PlayerInfo.tutorialOrder);
+
+            // every mission type has its row, and each row's controller finds what its values name
+            var rows = DataGenerateManager<TutorialMissionGenerate>.GetAllDataList();
+            Assert.Equal(Enum.GetValues(typeof(TutorialMissionTypeEnum)).Length, rows.Select(r => r.m_MissionType).Distinct().Count());
+            foreach (TutorialMissionGenerate row in rows)
+            {
+                Assert.DoesNotContain("Game/", TutorialMissionControllerFactory.CreateController(row).GetDescriptionContent());
+            }
+        }
+    }
+
+    [Fact]
+    public void ShoppingMission_APurchaseRefusedForWantOfDiamondsIsNotCounted()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer()))
+        {
+            game.Login("cat", "pw");
+            game.Wait(1f);
+            // straight to the shopping mission (row 13), as the remote console's mission order does
+            PlayerInfoManager.Instance.PlayerInfo.tutorialOrder = 13;
+            Singleton<AllTutorialMissionController>.Instance.Init();
+            Mission(game, "Buy goods in the shop (0/1)");
+            game.Click("TutorialMissionWindow/Root/Btn_Claim");
+            game.WaitUntil(() => game.Show().Contains("ShopItem/txt_Name text=\"Fish pack\""));
+            game.Click("ShopWindow/Content/ShopItem/Btn_Buy");
+            game.WaitUntil(() => game.Show().Contains("Not enough diamonds for Fish pack x1."));
+            Assert.Contains("TutorialEntranceButton/RedPoint", game.Show());
+
+            DiamondChange2Server.ChangeDiamond(10, "test");
+            game.WaitUntil(() => Diamonds() == 10);
+            game.Click("ShopWindow/Content/ShopItem/Btn_Buy");
+            game.WaitUntil(() => game.Show().Contains("TutorialEntranceButton/CompleteToggle"));
         }
     }
 
