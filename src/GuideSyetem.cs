@@ -104,6 +104,14 @@ public class GuideSyetem : GuideSystemBase
 
 	void OnStatusChangeCallBack(IApplicationStatus t)
 	{
+		// A status left with its windows closed (a logout) took the guide window: the guide is cut
+		// off unrecorded, and the trigger tutorials the session listed are dropped, as on a fresh start.
+		if (IsStart && UIManager.GetUI<GuideWindow>() == null)
+		{
+			triggerGuideDataList.Clear();
+			ClearGuideLogic();
+			EndGuide();
+		}
 		TryStartTriggerGuide();
 	}
 	

@@ -16,13 +16,17 @@ public class GuidesTests
     static GameServer ServerWithPassedGuides(params string[] passed)
     {
         var server = new GameServer();
-        Account cat = server.AddAccount("player", "secret");
+        PassGuides(server.AddAccount("player", "secret"), passed);
+        return server;
+    }
+
+    public static void PassGuides(Account cat, params string[] passed)
+    {
         var record = new NetGuideData();
         record.GuidePassData.AddRange(passed);
         string file = JsonUtils.ToJson(new Dictionary<string, NetGuideData>() { { "RecordePassGuideKeys", record } });
         cat.saves["GuideRecord"] = Convert.ToBase64String(ZipUtils.CompressBytes(Encoding.UTF8.GetBytes(file))) + "$";
         cat.saveVersion = 1;
-        return server;
     }
 
     /// <summary>

@@ -239,11 +239,23 @@ public class LoginTests
         Account dog = server.AddAccount("dog", "pw");
         cat.friends.myFriends.Add(new FriendInfoData() { userData = dog.userData });
         dog.friends.myFriends.Add(new FriendInfoData() { userData = cat.userData });
+        // great cats come once the guide "SolicitACat" is passed
+        GuidesTests.PassGuides(cat, "20");
         using (var game = GameHarness.Boot(server))
         {
             game.Login("cat", "pw");
             game.WaitUntil(() => Player.firstBuyDouble.Contains("diamond_6"));
             Assert.False(Player.frendsData.myFriends[0].userData.onlineState);
+            // named, the player unlocks the Cave in the first guide, whose next one runs; Fire brings great cat 1
+            game.Type("ChangeNameWindow/Bg/InputField_Name", "Tom");
+            game.Click("ChangeNameWindow/Bg/Btn_OK");
+            game.WaitUntil(() => game.Show().Contains("Welcome, chief!"));
+            game.Click("GuideWindow/Mask");
+            game.WaitUntil(() => game.Show().Contains("Tap Build"));
+            game.Click("BuildingWindow/Root/Scroll View/Content/BuildingItem/InfoBG/BuildInfoItem/lock/Img_LockBG");
+            game.WaitUntil(() => game.Show().Contains("the population grow faster"));
+            DevelopTreeManager2.LevelUp(DevelopTreeManager2.GetDevelopTreeItemLevelUpData("Science_Fire", out _));
+            BuildingWindow buildings = UIManager.GetUI<BuildingWindow>();
 
             // the friend logs in and leaves, over the server's TCP as its client would
             var dogClient = new Connection(new TcpClient("127.0.0.1", server.TcpPort));
@@ -258,12 +270,17 @@ public class LoginTests
             game.WaitUntil(() => ApplicationStatusManager.s_currentAppStatus is LoginStatus);
             Assert.False(LoginGameController.IsLogin);
             game.Wait(1f);
+            // the old building screen is gone with its items and cats
+            Assert.True(buildings == null);
             server.Do(() => Assert.True(cat.userData.onlineState));
             // the account is the other connection's now: it goes offline with that one
             elsewhere.Close();
             game.WaitUntil(() => { bool online = true; server.Do(() => online = cat.userData.onlineState); return !online; });
-            // the login window offers its buttons again
+            // the login window offers its buttons again, and takes their taps
             game.Login("cat", "pw");
+            // the guide cut off is not passed: it runs again, and great cat 1 comes onto the Cave
+            game.WaitUntil(() => game.Show().Contains("the population grow faster"));
+            game.WaitUntil(() => game.Show().Contains("BuildingItem[1]/Cats/GreatnessCats_1(Clone)"), 60);
         }
     }
 }

@@ -379,7 +379,8 @@ public class SocialTests
             SpinForTheFirstMission(game);
             game.Click("TutorialMissionWindow/Root/Btn_Claim");
             game.WaitUntil(() => game.Show().Contains("SignInBtns/Btn_AD"));
-            Assert.Contains("1_6days/SignInItem/Today", game.Show());
+            // the days fill in with the server's sign-in page
+            game.WaitUntil(() => game.Show().Contains("1_6days/SignInItem/Today"));
             Assert.Contains("DoubleInfo text=\"+5\"", game.Show());
             int diamonds = Diamonds();
             game.Click("SignInWindow/BoxOpen/SignInBtns/Btn_AD");

@@ -10,7 +10,7 @@ public static class ApplicationStatusManager
     private static Dictionary<Type, IApplicationStatus> s_statusDict = new Dictionary<Type, IApplicationStatus>();
 
     /// <summary>
-    /// Leaves the current status (closing its windows when isCloseUI is set) and enters T.
+    /// Leaves the current status (closing its windows, pooled ones too, when isCloseUI is set) and enters T.
     /// </summary>
     public static void EnterStatus<T>(bool isCloseUI = true) where T : IApplicationStatus
     {
@@ -61,6 +61,7 @@ public static class ApplicationStatusManager
             if (isCloseUI)
             {
                 last.CloseAllUI(false);
+                UIManager.DestroyPoolUI();
             }
             last.OnExitStatus();
         }

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 /// Opens, closes and finds windows. A window is loaded by its name from Resources and put in the
 /// layer of its UIType under the default UI camera (the UI root also holds the EventSystem);
 /// windows of a class marked [PoolMember(true)] are kept hidden when closed and reused by the next
-/// opening.
+/// opening, until their status is left (DestroyPoolUI).
 /// </summary>
 public static class UIManager
 {
@@ -130,6 +130,18 @@ public static class UIManager
         {
             ui.DestroyUI();
         }
+    }
+
+    /// <summary>
+    /// Destroys the closed windows kept for reuse, with their items.
+    /// </summary>
+    public static void DestroyPoolUI()
+    {
+        foreach (List<UIWindowBase> pool in s_UIPool.Values)
+        {
+            pool.ForEach(ui => ui.DestroyUI());
+        }
+        s_UIPool.Clear();
     }
 
     private static UIWindowBase TakeFromPool(string UIName)
