@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Static controller that keeps the local save in step with the server. It holds the local save
@@ -195,9 +196,9 @@ public static class LocalRecordController
         {
             localRecordVesion = Player.recordManager.GetRecord(VisonRName, VisonRName, 0);
             Debug.Log("MD5 校验通过 本地存档版本 localRecordVesion :" + localRecordVesion);
-            // DateTime.Parse uses the current culture. The text was written by
-            // DateTime.Now.ToString() in SendRecord, so both must run under the same culture.
-            DateTime lastTime = DateTime.Parse(Player.recordManager.GetRecord(VisonRName, LastSendTime, DateTime.Now.ToString()));
+            // SendRecord writes the text in the invariant culture; a text written under another
+            // culture does not parse and leaves lastTime unset, so the check still goes on.
+            DateTime.TryParse(Player.recordManager.GetRecord(VisonRName, LastSendTime, DateTime.Now.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime lastTime);
         }
         else
         {
@@ -273,7 +274,7 @@ public static class LocalRecordController
         }
         localRecordVesion++;
         Player.recordManager.SaveRecord(VisonRName, VisonRName, localRecordVesion);
-        Player.recordManager.SaveRecord(VisonRName, LastSendTime, DateTime.Now.ToString());
+        Player.recordManager.SaveRecord(VisonRName, LastSendTime, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
         var dataList = GetLocalRecordData();
         foreach (var item in dataList)

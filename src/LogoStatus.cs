@@ -10,11 +10,11 @@ public class LogoStatus : IApplicationStatus
         Debug.Log("LogoStatus OnCreate ");
         try
         {
-            // A non-boolean IsExamine value throws FormatException, is logged, and leaves
-            // Player.isExamine unchanged.
-            Player.isExamine = bool.Parse(FrameWork.SDKManager.SDKManager.GetProperties("IsExamine", "false"));
             // The health window opens unless the property is set to anything other than "false".
             openHealthWindow = FrameWork.SDKManager.SDKManager.GetProperties("CloseHealthGamePact", "false") == "false";
+            // A non-boolean IsExamine value throws FormatException, is logged, and leaves
+            // Player.isExamine unchanged; the health-window flag is already set.
+            Player.isExamine = bool.Parse(FrameWork.SDKManager.SDKManager.GetProperties("IsExamine", "false"));
         }
         catch (Exception e)
         {

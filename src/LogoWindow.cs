@@ -29,8 +29,9 @@ public class LogoWindow : UIWindowBase
         string logoTextureName = SDKManager.GetProperties("SDKLogo", "");
 
         bool showLogo = !string.IsNullOrEmpty(logoTextureName);
-        // A non-numeric LogoShowTime makes float.Parse throw.
-        float showLogoTime = float.Parse(SDKManager.GetProperties("LogoShowTime", "0"));
+        // A non-numeric LogoShowTime makes float.Parse throw; a decimal is read with a dot,
+        // whatever the device's culture.
+        float showLogoTime = float.Parse(SDKManager.GetProperties("LogoShowTime", "0"), System.Globalization.CultureInfo.InvariantCulture);
 
         if (showLogo)
         {

@@ -71,7 +71,6 @@ public class SelectNetworkController
         string channelName = "GameCenter";
         string SdkName = SDKManager.GetProperties("ChannelName", channelName);
         var platform = Application.platform;
-        platform = RuntimePlatform.Android;
         ApplicationInfoCollecter.AddNetworkStateInfoValue("渠道", SdkName);
         RequestClientChooseServerInfo requestInfo = new RequestClientChooseServerInfo();
         requestInfo.clientIp = clientIp;
@@ -128,12 +127,21 @@ public class SelectNetworkController
             }
             else
             {
-                netData = JsonUtils.FromJson<SelectServerAllData>(data);
-                foreach (var serverInfo in netData.serverInfos)
+                try
                 {
-                    // Server names arrive URL-escaped and are unescaped here, before listeners or
-                    // the report see them.
-                    serverInfo.serverDescriptionName = UnityWebRequest.UnEscapeURL(serverInfo.serverDescriptionName);
+                    netData = JsonUtils.FromJson<SelectServerAllData>(data);
+                    foreach (var serverInfo in netData.serverInfos)
+                    {
+                        // Server names arrive URL-escaped and are unescaped here, before listeners or
+                        // the report see them.
+                        serverInfo.serverDescriptionName = UnityWebRequest.UnEscapeURL(serverInfo.serverDescriptionName);
+                    }
+                }
+                catch (System.Exception e)
+                {
+                    // A body that is not the expected JSON (an error page) ends the selection as a failure.
+                    error = e.Message;
+                    netData = null;
                 }
             }
 

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -80,6 +83,35 @@ public class LoginTests
     }
 
     [Fact]
+    public void AChooseServerPageThatIsNotJsonFallsBackLikeAFailedRequest()
+    {
+        if (Sandbox.Isolate()) return;
+        // answers every request with 200 and an error page instead of the server list
+        var page = new TcpListener(IPAddress.Loopback, 0);
+        page.Start();
+        new Thread(() =>
+        {
+            byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: 24\r\nConnection: close\r\n\r\n<html>Bad Gateway</html>");
+            try { while (true) using (TcpClient client = page.AcceptTcpClient()) { client.GetStream().Read(new byte[4096], 0, 4096); client.GetStream().Write(reply, 0, reply.Length); } }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+        try
+        {
+            using (var game = GameHarness.Boot(new GameServer(), dir =>
+            {
+                string urls = Path.Combine(dir, "Config", "URLConfig.txt");
+                File.WriteAllText(urls, Regex.Replace(File.ReadAllText(urls), @"SelectServer\t\S+", "SelectServer\thttp://127.0.0.1:" + ((IPEndPoint)page.LocalEndpoint).Port));
+            }))
+            {
+                game.Login();
+                Assert.True(LoginStatus.networkIDFromData);
+                Assert.Equal(game.Server.TcpPort, LoginStatus.serverInfo[0].port);
+            }
+        }
+        finally { page.Stop(); }
+    }
+
+    [Fact]
     public void A4_AccountLoginMakesTheAccountAndRemembersTheLoginType()
     {
         if (Sandbox.Isolate()) return;
@@ -152,6 +184,30 @@ public class LoginTests
             Assert.Equal("12345", PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString(10));
             Assert.True(File.Exists(Path.Combine(game.SaveDir, "Record", cat.userData.ID, "PlayerInfo")));
         }
+    }
+
+    [Fact]
+    public void A5_ASaveTimeWrittenUnderAnotherDeviceCultureStillLetsTheSaveCheckRun()
+    {
+        if (Sandbox.Isolate()) return;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            using (var game = GameHarness.Boot(new GameServer()))
+            {
+                // the save goes up on a device set to a culture with its own morning and afternoon marks
+                CultureInfo.CurrentCulture = new CultureInfo("zh-TW");
+                game.Login("cat", "pw");
+                Account cat = game.Server.Accounts["cat"];
+                bool uploaded = false;
+                game.WaitUntil(() => { game.Server.Do(() => uploaded = cat.saves.ContainsKey("PlayerInfo")); return uploaded; });
+                // the device is set to English before the next check
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                LocalRecordController.StartCheck(Player.user.userID);
+                Assert.Equal(cat.saveVersion, LocalRecordController.localRecordVesion);
+            }
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
