@@ -83,7 +83,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void AChooseServerPageThatIsNotJsonFallsBackLikeAFailedRequest()
+    public void A3_AChooseServerPageThatIsNotJsonFallsBackLikeAFailedRequest()
     {
         if (Sandbox.Isolate()) return;
         // answers every request with 200 and an error page instead of the server list
