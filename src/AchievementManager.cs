@@ -331,8 +331,9 @@ public class AchievementManager
         foreach (AchievementEventQueueItemData item in m_queueAchievements)
         {
             AchievementEventData _data = item.m_Data;
-            // Same type, parameters, otherKey and history key counts as already queued.
-            if (_data.achiveType == data.achiveType && CheckArrayIsEquip(_data.describParameter, data.describParameter) && _data.otherKey == data.otherKey && _data.achievementTableKey == data.achievementTableKey)
+            // Same type, parameters, otherKey and history key (or non-empty tag) counts as already
+            // queued, so one tag is unlocked only once.
+            if (_data.achiveType == data.achiveType && CheckArrayIsEquip(_data.describParameter, data.describParameter) && _data.otherKey == data.otherKey && (_data.achievementTableKey == data.achievementTableKey || (!string.IsNullOrEmpty(data.tag) && _data.tag == data.tag)))
             {
                 return;
             }

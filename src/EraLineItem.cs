@@ -18,7 +18,8 @@ public class EraLineItem : UIBase
         RemoveAllListener();
         AddOnClickListener("Image_Lock", OnButtonClickEvent);
         // The subscription is removed in OnDisable, so re-enabling the row without calling
-        // InitItem again leaves it unsubscribed.
+        // InitItem again leaves it unsubscribed. Removed first so a second InitItem adds none.
+        EraManager.OnUnlockEra -= OnUnlockEraEvent;
         EraManager.OnUnlockEra += OnUnlockEraEvent;
 
         UpdateShow();

@@ -44,8 +44,8 @@ public class PopuItem:UIBase
         SetImageSprite(GetImage("icon"), PlayerInfoManager.Instance.GetCatpoepleHead(peopleDataGenerate.m_key));
         string key = peopleDataGenerate.m_key;
         int apearTimes = CatPeopleManager.Instance.GetApearTimes(key);
-        // A count of 0 or more, or at least one appearance, counts as discovered.
-        if (CatPeopleManager.Instance.GetCatNum(key) >= 0 || apearTimes > 0)
+        // A count above 0, or at least one appearance, counts as discovered.
+        if (CatPeopleManager.Instance.GetCatNum(key) > 0 || apearTimes > 0)
         {
             GetImage("icon").material = null;
             SetText("name", LanguageManager.GetContentByKey(peopleDataGenerate.m_Name));

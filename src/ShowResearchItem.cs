@@ -40,7 +40,10 @@ public class ShowResearchItem : UIBase
                 SetImageSprite(image, icon);
             }
 
-            grayMaterial = ResourceManager.Load<Material>("Mat_UIGray");
+            if (grayMaterial == null)
+            {
+                grayMaterial = ResourceManager.Load<Material>("Mat_UIGray");
+            }
             var unLockImage = GetImage("Image_BG_Unlock");
             if (DevelopTreeManager2.IsShowGrayUI(item))
             {
@@ -60,5 +63,15 @@ public class ShowResearchItem : UIBase
     private void OnButtonClick(InputUIOnClickEvent inputEvent)
     {
         panel.ShowInfoDialog(item);
+    }
+
+    private void OnDestroy()
+    {
+        // Gives back the one counted load of Init.
+        if (grayMaterial != null)
+        {
+            ResourceManager.DestoryAssetsCounter(grayMaterial, 1);
+            grayMaterial = null;
+        }
     }
 }

@@ -27,7 +27,18 @@ public class ShowWonderLockOrUnlockState : MonoBehaviour
 
         if (isLock)
         {
-            foreach (var o in lockshowUI) o.enabled = true;
+            foreach (var o in lockshowUI)
+            {
+                // Lock images get back the alpha the unlocked branch takes away.
+                if (o is Image)
+                {
+                    Image t = (Image)o;
+                    Color c = t.color;
+                    c.a = 1;
+                    t.color = c;
+                }
+                o.enabled = true;
+            }
             foreach (var o in unlockshowUI) o.gameObject.SetActive(false);  
         }
         else

@@ -69,7 +69,7 @@ public class TimelineItem : UIBase
 		// shows the claimed state, so a second click pays nothing.
 		if (!achievementEventData.getReward)
 		{
-			if (AchievementManager.CanFindDesFromTable(achievementEventData.achiveType))
+			if (AchievementManager.CanFindDesFromTable(achievementEventData.achiveType) || achievementEventData.achiveType == TableEnum.DiplomacyReward)
 			{
 				var extra = historyData.m_Extra;
 				if (historyData.m_Effect == EffectEnum.GiveDiamond)

@@ -102,6 +102,10 @@ public class ResearchTests
                 game.Wait(0.5f);
             }
             Assert.Contains("EraLineItem/Image_Lock/Text_ShowCivilizationPoint text=\"<color=#D66568>0</color>/10\"", game.Show());
+            // a second InitItem on the row keeps a single era subscription
+            EraLineItem line = UIManager.GetUI<BuildingWindow>().transform.Find("Root/Scroll View/Content/EraLineItem").GetComponent<EraLineItem>();
+            line.InitItem(line.eraDataGenerate, true);
+            Assert.Single(EraManager.OnUnlockEra.GetInvocationList(), d => d.Target == line);
             game.Click("BuildingWindow/Root/Scroll View/Content/EraLineItem/Image_Lock");
             Assert.Contains("Text_Hint text=\"10 more civilization points are needed for the next era.\"", game.Show());
             Assert.Equal(Era.Ancient, EraManager.Instance.NowEraType);
@@ -136,6 +140,8 @@ public class ResearchTests
             game.Wait(1f);
             game.Click(Cards + "ShowScienceItem/Button_Levelup");
             game.Wait(3f);
+            // a diplomacy reward (nothing records one yet) described by the Gather_1 row
+            AchievementManager.achievementRecords.Add(new AchievementEventData(0, "Gather_1", "") { achiveType = TableEnum.DiplomacyReward, describParameter = new string[0] });
             game.Click("MainWindow/Btn_TimeLine");
             game.Wait(1f);
             string show = game.Show();
@@ -149,6 +155,9 @@ public class ResearchTests
             game.Click(Events + "TimeLineItem[1]/HaveState/Btn_Get");
             Assert.Equal(10, Civilization);
             Assert.True(AchievementManager.achievementRecords[1].getReward);
+            Assert.Contains("TimeLineItem[2]/HaveState/RewardBg/txt_Reward text=\"5 civilization points\"", show);
+            game.Click(Events + "TimeLineItem[2]/HaveState/Btn_Get");
+            Assert.Equal(15, Civilization);
 
             // the research tab and its dialog: reading the description pays one diamond, once
             game.Click("TimelineWindow/Root/Btn_Research");
@@ -169,12 +178,17 @@ public class ResearchTests
             game.Click("ShowResearchInfoDialogWindow/Button_Mask");
             game.Wait(1f);
 
-            // the great cats: Clicker Cat is unlocked by Totem
+            // the great cats: Clicker Cat is unlocked by Totem, and shown by name once it has appeared
+            game.Click("TimelineWindow/Root/Btn_Popu");
+            game.Wait(0.5f);
+            Assert.Contains("PopuItem[1]/BtnClick/name text=\"???\"", game.Show());
+            game.Click("TimelineWindow/Root/PopuBg/Scroll View_Popu/Viewport/PopuContent/PopuItem[1]/BtnClick");
+            Assert.Contains("PopuInfoUnlock text=\"Unlock: Ancient Era Totem  1 level\"", game.Show());
+            CatPeopleManager.Instance.AddApearTimes("2");
+            game.Click("TimelineWindow/Root/Btn_Event");
             game.Click("TimelineWindow/Root/Btn_Popu");
             game.Wait(0.5f);
             Assert.Contains("PopuItem[1]/BtnClick/name text=\"Clicker Cat\"", game.Show());
-            game.Click("TimelineWindow/Root/PopuBg/Scroll View_Popu/Viewport/PopuContent/PopuItem[1]/BtnClick");
-            Assert.Contains("PopuInfoUnlock text=\"Unlock: Ancient Era Totem  1 level\"", game.Show());
         }
     }
 
@@ -216,6 +230,16 @@ public class ResearchTests
             AchievementManager.achievementRecords.Clear();
             AchievementManager.Init();
             Assert.Equal(new[] { "DevelopScience", "ScienceData", "AddFriend", "AddFriendNumReward" }, AchievementManager.achievementRecords.Select(r => r.achiveType.ToString()));
+
+            // two rows of one type queued together are both recorded; a tag's rows give one, however often triggered
+            AchievementManager.CheckAchievement(0, TableEnum.CultureData, "Totem", 1);
+            AchievementManager.CheckAchievement(0, TableEnum.CultureData, "Music", 1);
+            for (int level = 5; level < 17; level++)
+            {
+                AchievementManager.CheckAchievement(0, TableEnum.CultureData, "Music", level);
+            }
+            game.Wait(10f);
+            Assert.Equal(new[] { "Totem_1", "Music_1", "Music_5" }, AchievementManager.achievementRecords.Skip(4).Select(r => r.tag == "" ? r.achievementTableKey : r.tag));
         }
     }
 
