@@ -12,6 +12,7 @@ public class RealTimeManager : MonoBehaviour
 {
     private float updateDelayTime;
     List<RealTimeParseBase> realTimeParseList = new List<RealTimeParseBase>();
+    List<UnityWebRequest> roundRequests = new List<UnityWebRequest>();
 
     public Action<Uri, DateTime> OnTimeUpdate;
 
@@ -48,8 +49,11 @@ public class RealTimeManager : MonoBehaviour
         if (tempTimer <= 0)
         {
             tempTimer = updateDelayTime;
-            // Drops unfinished requests from the last round and reopens the gate for this one.
+            // Drops unfinished requests from the last round, releases all of that round's requests
+            // and reopens the gate for this one.
             StopAllCoroutines();
+            foreach (var request in roundRequests) request.Dispose();
+            roundRequests.Clear();
             canUpdateTime = true;
             foreach (var timeParse in realTimeParseList)
             {
@@ -71,6 +75,7 @@ public class RealTimeManager : MonoBehaviour
     {
         if (timeParse.GetTimeFromURI == null) yield break;
         UnityWebRequest request = UnityWebRequest.Get(timeParse.GetTimeFromURI);
+        roundRequests.Add(request);
         switch (timeParse.RequestMethod)
         {
             case HttpRequestMethod.Head:

@@ -156,7 +156,7 @@ public class ReportManager
 
     public void RemoveDevelopReport (int index)
     {
-        if (index < developReportInfos.Count)
+        if (developReportInfos != null && index < developReportInfos.Count)
         {
             developReportInfos.RemoveAt (index);
         }
@@ -172,8 +172,8 @@ public class ReportManager
     }
 
     /// <summary>
-    /// developReportInfos may stay null when none are saved; AddDevelopReport and GetDevelopReport
-    /// create or check it.
+    /// developReportInfos may stay null when none are saved; AddDevelopReport creates it, and
+    /// GetDevelopReport and RemoveDevelopReport check it.
     /// </summary>
     void ReadData ()
     {

@@ -57,7 +57,8 @@ public struct ScienceNum
     public ScienceNum(string value) 
     {
         // Takes a plain int ("305") or a mantissa with an exponent ("1.5E6" goes to Init(1.5, 6)).
-        // Null or empty gives zero. Parsing uses the current culture and throws on bad text.
+        // Null or empty gives zero. The mantissa is read with a dot as decimal mark, whatever the
+        // culture; bad text throws.
         isPositive = true;
         num = new List<int>();
 
@@ -87,7 +88,7 @@ public struct ScienceNum
             }
             else if (arr.Length == 2)
             {
-                float num = float.Parse(arr[0]);
+                float num = float.Parse(arr[0], System.Globalization.CultureInfo.InvariantCulture);
                 // The sign comes from the mantissa, and its magnitude is passed on.
                 Init(Mathf.Abs(num), int.Parse(arr[1]), num >= 0);
             }
@@ -104,7 +105,8 @@ public struct ScienceNum
     /// <summary>
     /// Keeps up to c_accuracy+1 leading digits and fills lower ones with zero. Example: 1.2345 with
     /// power 6 gives 1234 then [0,0,0,4,3,2,1], which is 1234000. Only power+1 digits are written,
-    /// so baseNum should be under 10. Power below 0 gives zero.
+    /// so baseNum should be under 10. Power below 0 gives zero. High zeros left by a mantissa below
+    /// one are trimmed: 0.5 with power 3 gives [0,0,5].
     /// </summary>
     private void Init(float baseNum, int power, bool isPositive = true)
     {
@@ -122,6 +124,10 @@ public struct ScienceNum
             {
                 num.Add(0);
             }
+        }
+        while (num.Count > 0 && num[num.Count - 1] == 0)
+        {
+            num.RemoveAt(num.Count - 1);
         }
     }
 
@@ -154,8 +160,9 @@ public struct ScienceNum
         }
         if (num == null)
         {
-            // Takes the other value's list itself, so later changes to either show in both.
-            num = scienceNum.num;
+            // Takes a copy of the other value's digits and its sign.
+            num = new List<int>(scienceNum.num);
+            isPositive = scienceNum.isPositive;
         }
         else if (isPositive == scienceNum.isPositive)
         {
@@ -299,6 +306,10 @@ public struct ScienceNum
             Debug.LogError("abs_value :" + abs_value);
             Debug.LogError(ex);
         }
+        if (num == null)
+        {
+            num = new List<int>();
+        }
         if (value != 0)
         {
             ScienceNum tmpThis = new ScienceNum(this);
@@ -423,11 +434,14 @@ public struct ScienceNum
 
 
     /// <summary>
-    /// Opposite signs are decided by sign alone. A zero with isPositive false compares less than a
-    /// positive zero.
+    /// Two zeros are equal whatever their signs; otherwise opposite signs are decided by sign alone.
     /// </summary>
     public CompireResult Compire(ScienceNum scienceNum)
     {
+        if (IsZero() && scienceNum.IsZero())
+        {
+            return CompireResult.Equal;
+        }
         if (isPositive)
         {
             if (scienceNum.isPositive == false)
@@ -613,17 +627,19 @@ public struct ScienceNum
     private CompireResult CompireNum(ScienceNum scienceNum)
     {
         // Compares magnitudes only. It assumes no high zeros, so a longer list means a larger
-        // number: [0,1] (10) beats [9].
-        if (num.Count > scienceNum.num.Count)
+        // number: [0,1] (10) beats [9]. A null list counts as empty.
+        int count = num == null ? 0 : num.Count;
+        int otherCount = scienceNum.num == null ? 0 : scienceNum.num.Count;
+        if (count > otherCount)
         {
             return CompireResult.Greater;
         }
-        else if (num.Count < scienceNum.num.Count)
+        else if (count < otherCount)
         {
             return CompireResult.Less;
         }
 
-        for (int i = scienceNum.num.Count - 1; i >= 0; i--)
+        for (int i = otherCount - 1; i >= 0; i--)
         {
             if (num[i] > scienceNum.num[i])
             {
@@ -803,11 +819,20 @@ public struct ScienceNum
         return result;
     }
 
+    /// <summary>
+    /// Built from the digits and the sign, as Equals compares them, so every zero hashes alike.
+    /// </summary>
     public override int GetHashCode()
     {
         var hashCode = -1529242731;
-        hashCode = hashCode * -1521134295 + base.GetHashCode();
-        hashCode = hashCode * -1521134295 + EqualityComparer<List<int>>.Default.GetHashCode(num);
+        if (IsZero())
+        {
+            return hashCode;
+        }
+        foreach (int digit in num)
+        {
+            hashCode = hashCode * -1521134295 + digit;
+        }
         hashCode = hashCode * -1521134295 + isPositive.GetHashCode();
         return hashCode;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -194,6 +195,43 @@ public class ToolsTests
         Assert.Equal("-240", (new ScienceNum(120) * -2f).ToString());
         Assert.Equal("299", (new ScienceNum(900) / 3f).ToString());
         Assert.Equal(49.2f, new ScienceNum(12345) / new ScienceNum(250), 3);
+    }
+
+    [Fact]
+    public void G5_ScienceNumTakesDefaultAndZeroValuesAsZeroAndEqualValuesAlike()
+    {
+        if (Sandbox.Isolate()) return;
+        // a default value (null list) is zero: a sum takes the operand's sign and keeps its own digits
+        ScienceNum sum = default;
+        ScienceNum five = new ScienceNum(5);
+        sum.Add(five);
+        five.Add(new ScienceNum(1));
+        Assert.Equal("5", sum.ToString());
+        Assert.True(default(ScienceNum) > new ScienceNum(-3));
+        Assert.True(default(ScienceNum) == new ScienceNum(0));
+        ScienceNum product = default;
+        product.Multiply(2f);
+        Assert.True(product == new ScienceNum(0));
+
+        // zero from a negative value is still zero; a mantissa below one or zero keeps no high zeros
+        Assert.True(new ScienceNum(-5) * 0f == new ScienceNum(0));
+        Assert.True(new ScienceNum("0.5E3") < new ScienceNum(999));
+        Assert.True(new ScienceNum("0.0E6") == new ScienceNum(0));
+
+        // equal values built apart hash alike
+        Assert.Contains(new ScienceNum("1.5E6"), new HashSet<ScienceNum> { new ScienceNum(1500000) });
+
+        // the class's own text reads the same where the culture's decimal mark is a comma
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.True(new ScienceNum("1.234E5") == new ScienceNum(123400));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     static int FreePort()
