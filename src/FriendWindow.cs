@@ -544,15 +544,15 @@ public class FriendWindow : UIWindowBase
             DestroyItem(recommendFriendItems[i]);
         }
         recommendFriendItems.Clear();
-        // These two fields are not set to null, so a later clear can pass the old items to
-        // DestroyItem again.
         if (recommendLineItem != null)
         {
             DestroyItem(recommendLineItem);
+            recommendLineItem = null;
         }
         if (recommendRefreshButtonItem != null)
         {
             DestroyItem(recommendRefreshButtonItem);
+            recommendRefreshButtonItem = null;
         }
     }
 

@@ -254,9 +254,9 @@ public class GalaxyInfo
         {
             //先验证当前的值能获取多少余量 超过后  
             int max = int.Parse(Data.m_Maximum[index]);
-            // Random.Range with ints excludes the upper bound, so this branch never draws the
-            // maximum itself; for min 2 and max 5 it yields 2, 3 or 4.
-            int targetAdd = Random.Range(int.Parse(Data.m_Minimum[index]), max);
+            // Random.Range with ints excludes the upper bound, so it is given max + 1; for min 2
+            // and max 5 it yields 2 to 5.
+            int targetAdd = Random.Range(int.Parse(Data.m_Minimum[index]), max + 1);
             int diffMax = int.Parse(Data.m_Minimum[index]);
             int diffMin = int.Parse(Data.m_Maximum[index]);
             int totalNum = int.Parse(GetRewardNumByType(exploreRewardData.rewardType));

@@ -240,7 +240,7 @@ public class MigrateManager
         {
             //非周日且晚于 5点，或者 周二至周六
             if ((nowDateTime.ToLocalTime().Hour > 5 && (int) nowDateTime.DayOfWeek > 0) ||
-                (int) nowDateTime.DayOfWeek > 2)
+                (int) nowDateTime.DayOfWeek > 1)
             {
                 RandomSpaceList();
                 // Stores the refresh day only when the list was actually rerolled, so a skipped

@@ -18,7 +18,10 @@ public class MyFriendItem : UIBase
         AddOnClickListener("Head", Btn_Head);
         AddOnClickListener("Btn_FriendIntimacyGift", Btn_FriendIntimacyGift);
         // These static events are removed in OnUIDestroy; otherwise the destroyed item would still
-        // get them.
+        // get them. Removing them first keeps a reused item from getting each one twice.
+        FriendIntimacyManager.OnIntimacyLevelUp -= OnIntimacyLevelUp;
+        FriendIntimacyManager.OnRewardEnd -= OnRewardEnd;
+        FriendIntimacyManager.OnDegreeOfIntimacyChange -= OnDegreeOfIntimacyChange;
         FriendIntimacyManager.OnIntimacyLevelUp += OnIntimacyLevelUp;
         FriendIntimacyManager.OnRewardEnd += OnRewardEnd;
         FriendIntimacyManager.OnDegreeOfIntimacyChange += OnDegreeOfIntimacyChange;

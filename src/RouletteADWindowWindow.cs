@@ -155,9 +155,8 @@ public class RouletteADWindowWindow : UIWindowBase
                     isSuccess = false;
                     mulDiamond = 1;
                 }
-                // Passes c_mulDiamond whatever the ad result; only the static mulDiamond reflects
-                // whether the ad finished.
-                rouletteWindow.GetRewardGoods(rewardData, c_mulDiamond);
+                // The prize is doubled only when the ad finished.
+                rouletteWindow.GetRewardGoods(rewardData, mulDiamond);
                 PlayerInfoManager.Instance.ChangeIsPlayAdTag(false);
                 ADManager.Instance.See(ADTagEnum.Roulette.ToString());
                 Debug.Log("AD End " + ADTagEnum.Roulette.ToString());

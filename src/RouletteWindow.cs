@@ -543,7 +543,7 @@ public class RouletteWindow : UIWindowBase
 			else if (m_jumpNum == 3 && tempPos <= GetJumpPos(3))
 			{
 				m_jumpNum--;
-				if (step != 1)
+				if (step != 2)
 				{
 					step = 2;
 				}
@@ -714,6 +714,7 @@ public class RouletteWindow : UIWindowBase
 		//备份一份当前随机表，其他地方在使用
 		rouletteData.Clear();
 		highRouletteData.Clear();
+		lowRouletteData.Clear();
 		//随机数据分离
 		for (int i = 0; i < dataList.Count; i++)
 		{
@@ -923,6 +924,10 @@ public class RouletteWindow : UIWindowBase
 			{
 				list.Add(data);
 				weightSum += data.m_Weight;
+				if (SkillManager.Instance.miaoMiaoRareEvent > 0 && data.m_Weight < c_rareEvent)
+				{
+					weightSum += (int)SkillManager.Instance.miaoMiaoRareEvent;
+				}
 			}
 		}
 		var randomResult = RandomService.Range(0, weightSum);

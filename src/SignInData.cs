@@ -14,8 +14,9 @@ public class GameSignInItemData : SignInItemData
         hasRetroactive = itemData.hasRetroactive;
         rewardData = itemData.rewardData;
         // The extra fields come from the base item's stored object under this exact key, so
-        // renaming SignInItemExtraData or the key string stops them from loading.
-        extraItemData = itemData.GetExtraObjectData<SignInItemExtraData>("SignInItemExtraData");
+        // renaming SignInItemExtraData or the key string stops them from loading; without it the
+        // defaults stay.
+        extraItemData = itemData.GetExtraObjectData<SignInItemExtraData>("SignInItemExtraData") ?? extraItemData;
     }
 }
 

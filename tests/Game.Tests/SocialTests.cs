@@ -462,6 +462,55 @@ public class SocialTests
     }
 
     [Fact]
+    public void RouletteRules_ASkippedAdPaysThePlainPrizeAndTheRareBonusReachesEveryMeterPrize()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(new GameServer(), OnlyRoulette("101")))
+        {
+            game.Login("cat", "pw");
+            game.Wait(1f);
+            Mission(game, "Spin the roulette (0/1)");
+            game.Click("TutorialMissionWindow/Root/Btn_Claim");
+            game.WaitUntil(() => game.Show().Contains("Root/Txt_AllPhy text=\"3/3\""));
+            int diamonds = Diamonds();
+            game.Click("RouletteWindow/Root/Btn_Ro");
+            game.WaitUntil(() => game.Show().Contains("ADDialog/BtnSeeAD"));
+            game.Click("RouletteADWindowWindow/ADDialog/BtnSeeAD");
+            // the player skips the ad
+            PlatformSDK.OnMessage("{\"FunctionName\":\"AD\",\"ADType\":\"Reward\",\"Tag\":\"Roulette\",\"Result\":\"Show_Failed\"}");
+            game.WaitUntil(() => Diamonds() != diamonds);
+            game.Wait(1f);
+            Assert.Equal(diamonds + 1, Diamonds());
+
+            // with the skill's rare-event bonus a meter spin can draw each prize of its level, not only the first
+            SkillManager.Instance.miaoMiaoRareEvent = 1000;
+            RouletteWindow roulette = UIManager.GetUI<RouletteWindow>();
+            Assert.Contains("202", Enumerable.Range(0, 40).Select(i => roulette.GetRareResult(2).m_key));
+        }
+    }
+
+    [Fact]
+    public void SignInRules_ADayWithoutItsExtraDataShowsWithoutTheDoubleBanner()
+    {
+        if (Sandbox.Isolate()) return;
+        var server = new GameServer();
+        using (var game = GameHarness.Boot(server))
+        {
+            game.Login("cat", "pw");
+            Assert.NotNull(SignInManager.Instance);
+            SignInController.GetSignInData();
+            game.WaitUntil(() => At(server, a => a.signIn != null, "cat"));
+            server.Do(() => server.Accounts["cat"].signIn.itemDatas.ForEach(i => i.extraData.Remove("SignInItemExtraData")));
+            SignInController.GetSignInData();
+            game.WaitUntil(() => SignInController.data != null && !SignInController.data.itemDatas[0].extraData.ContainsKey("SignInItemExtraData"));
+            SignInWindow.OpenWindow();
+            game.WaitUntil(() => game.Show().Contains("1_6days/SignInItem/Today"));
+            Assert.Contains("SignInBtns/Btn_SignIn", game.Show());
+            Assert.DoesNotContain("DoubleBg", game.Show());
+        }
+    }
+
+    [Fact]
     public void E6_AHeadWonAtTheRouletteIsOwnedAndChosen()
     {
         if (Sandbox.Isolate()) return;
