@@ -76,8 +76,10 @@ public class AdMobManager
 
     private void HandleRewardedAdClosed(object sender, EventArgs e)
     {
-        // Reloads the same RewardedAd instance, so the handlers added in AddCallback stay attached
-        // and the next PlayRewardAd finds a loaded ad.
+        // A shown RewardedAd is used up and cannot load again: a new one is created, given the
+        // handlers and loaded, so the next PlayRewardAd finds a loaded ad.
+        CreatRewardAd(c_adID_reward_1);
+        AddCallback();
         LoadRewardAd();
         Debug.LogWarning("广告关闭成功");
     }

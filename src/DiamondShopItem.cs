@@ -95,10 +95,13 @@ public class DiamondShopItem : UIBase
         //是钻石的广告节点
         AddOnClickListener("Btn_AD", Btn_Buy);
 
-        // Added on every InitItem, but the pay callback is never removed in OnDestroy.
+        // Removed before they are added again, so a repeated InitItem binds each handler once;
+        // OnDestroy removes both.
+        GlobalEvent.RemoveTypeEvent<GetFirstBuyAward2Client>(OnGetFirstBuyReward);
         GlobalEvent.AddTypeEvent<GetFirstBuyAward2Client>(OnGetFirstBuyReward);
 
         //添加支付回调
+        StorePayController.OnPayCallBack -= PayEnd;
         StorePayController.OnPayCallBack += PayEnd;
     }
 
@@ -344,6 +347,7 @@ public class DiamondShopItem : UIBase
     private void OnDestroy()
     {
         GlobalEvent.RemoveTypeEvent<GetFirstBuyAward2Client>(OnGetFirstBuyReward);
+        StorePayController.OnPayCallBack -= PayEnd;
 
         if (mat_Gray != null)
         {

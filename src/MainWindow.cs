@@ -95,6 +95,11 @@ public class MainWindow : UIWindowBase
             ResourceManager.DestoryAssetsCounter(Mat_Gray, 1);
             Mat_Gray = null;
         }
+        if (m_grayMat != null)
+        {
+            ResourceManager.DestoryAssetsCounter(m_grayMat, 1);
+            m_grayMat = null;
+        }
     }
 
     public override void OnRefresh()

@@ -195,6 +195,8 @@ public class OutlineRewardWindow : UIWindowBase
                     SDKManager.PlayAD(ADType.Reward, ADTagEnum.OutLineReward.ToString());
 
                 });
+                // As on the plain claim, fish and cats come at click time.
+                ClaimOtherOnLineAward();
             }
             else
             {

@@ -99,9 +99,12 @@ public class EconomyTests
             Assert.True(reward >= 50);
             Assert.Contains("Root/Plane/txt_time text=\"" + reward.ToScientificString() + "\"", game.Show());
             BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            float fastCreate = CatPeopleManager.Instance.FastCreateTimer;
             game.Click("OutlineRewardWindow/Root/Btn_AD");
             WaitFor(game, "txt_Content text=\"" + (reward * 2).ToScientificString() + " fish\"");
             Assert.True(PlayerInfoManager.Instance.PlayerInfo.population == fish + reward * 2);
+            // the ad claim also adds fast creation: 30 s a minute away, at most 120 s
+            Assert.True(CatPeopleManager.Instance.FastCreateTimer > fastCreate + 100);
 
             // the next-login offer: a finished ad doubles the next offline reward
             WaitFor(game, "OutLineADWindow");
@@ -218,6 +221,8 @@ public class EconomyTests
             game.Click("DialogWindow/Root/Btn_OK");
             game.Click("DiamondShopWindow/Btn_Close");
             game.Wait(1f);
+            // the closed shop's items no longer take pay results
+            Assert.DoesNotContain(StorePayController.OnPayCallBack.GetInvocationList(), d => d.Target is DiamondShopItem);
 
             // the goods shop, from the offline reward window
             Away(game, 600f);
@@ -229,6 +234,26 @@ public class EconomyTests
             Assert.True(PlayerInfoManager.Instance.PlayerInfo.population > fish);
             Assert.Contains("txt_Diamond text=\"0\"", game.Show());
             Assert.Equal(0, game.Server.Accounts["cat"].userData.diamond);
+        }
+    }
+
+    [Fact]
+    public void B9_RewardedAdLoadsAgainAfterItIsShown()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot())
+        {
+            AdMobManager ads = AdMobManager.Instance;
+            ads.Init();
+            ads.LoadRewardAd();
+            game.WaitUntil(() => ads.rewardedAd.IsLoaded(), 5f);
+            for (int i = 0; i < 2; i++)
+            {
+                ads.PlayRewardAd();
+                Assert.False(ads.rewardedAd.IsLoaded());
+                // closed, the next ad loads without another call
+                game.WaitUntil(() => ads.rewardedAd.IsLoaded(), 5f);
+            }
         }
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for the Google Mobile Ads plug-in API: a rewarded ad loads on the next frame and, shown, plays to its end.
+// Stand-in for the Google Mobile Ads plug-in API: a rewarded ad loads on the next frame and, shown, plays to its end;
+// as the plug-in's RewardedAd, one object shows one ad: once shown, it cannot load again.
 using System;
 using UnityEngine;
 
@@ -33,6 +34,7 @@ namespace GoogleMobileAds.Api
     {
         readonly string m_AdUnitId;
         bool m_Loaded;
+        bool m_Shown;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdErrorEventArgs> OnAdFailedToLoad;
@@ -48,6 +50,7 @@ namespace GoogleMobileAds.Api
             NextFrame(() =>
             {
                 if (!MobileAds.initialized) { OnAdFailedToLoad?.Invoke(this, new AdErrorEventArgs { Message = "MobileAds not initialized" }); return; }
+                if (m_Shown) { OnAdFailedToLoad?.Invoke(this, new AdErrorEventArgs { Message = "Ad already shown: " + m_AdUnitId }); return; }
                 m_Loaded = true;
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
             });
@@ -57,6 +60,7 @@ namespace GoogleMobileAds.Api
         {
             if (!m_Loaded) { OnAdFailedToShow?.Invoke(this, new AdErrorEventArgs { Message = "Ad not loaded: " + m_AdUnitId }); return; }
             m_Loaded = false;
+            m_Shown = true;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             NextFrame(() =>
             {
