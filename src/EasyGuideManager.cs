@@ -154,6 +154,12 @@ public class EasyGuideManager : MonoBehaviour
     /// </summary>
     private GuideContentData GetGuideContentData(string key)
     {
+        // The config controller may have returned no list; no guide is configured then.
+        if (m_guideContents == null)
+        {
+            return null;
+        }
+
         foreach (GuideContentData guideContent in m_guideContents)
         {
             if (guideContent.Key == key)

@@ -273,7 +273,12 @@ public class GuideSyetem : GuideSystemBase
 
 	public bool IsGuidUIWindowNowTop(string startKey)
 	{
-		GuideDataGenerate config = DataGenerateManager<GuideDataGenerate>.GetData(GetConfigKeyByStartKey(startKey));
+		string configKey = GetConfigKeyByStartKey(startKey);
+		if (configKey == null)
+		{
+			return false;
+		}
+		GuideDataGenerate config = DataGenerateManager<GuideDataGenerate>.GetData(configKey);
 		var ui = GetTopUIWindow();
 		if (ui==null)
 		{
@@ -293,8 +298,7 @@ public class GuideSyetem : GuideSystemBase
 		{
 			return;
 		}
-		// Stays empty when no config has this start key. The tutorial is then queued with an empty
-		// guideID.
+		// Stays empty when no config has this start key. The event is then dropped.
 		var key = "";
 		foreach (var config in configs)
 		{
@@ -303,6 +307,11 @@ public class GuideSyetem : GuideSystemBase
 				key = config.m_key;
 				break;
 			}
+		}
+
+		if (string.IsNullOrEmpty(key))
+		{
+			return;
 		}
 		
 		if (guideData.GuidePassData.Contains(key))
@@ -548,6 +557,8 @@ public class GuideSyetem : GuideSystemBase
 
 	protected override void OnCloseGuide()
 	{
+		// Kept before StartGuideQueue, which may start the next tutorial and replace m_startGuideKey.
+		string finishedGuideKey = m_startGuideKey;
 		// Layers must be put back before the tutorial's queue entry is released.
 		// highLight3DObjectsLayers has the same index order as highLight3DObjects because OnStart
 		// fills it in that order.
@@ -557,7 +568,10 @@ public class GuideSyetem : GuideSystemBase
 			{
 				GameObject specials = currentRunGuideData.highLight3DObjects[i];
 				int orginLayer = currentRunGuideData.highLight3DObjectsLayers[i];
-				specials.SetLayer(orginLayer);
+				if (specials)
+				{
+					specials.SetLayer(orginLayer);
+				}
 			}
 			
 			if (guide3DCamera)
@@ -581,7 +595,7 @@ public class GuideSyetem : GuideSystemBase
 		
 		if (OnAGuideFinish != null)
 		{
-			OnAGuideFinish(m_startGuideKey);
+			OnAGuideFinish(finishedGuideKey);
 		}
 
 		TryStartTriggerGuide();
@@ -815,7 +829,7 @@ public class GuideSyetem : GuideSystemBase
 				Vector3 rot;
 				ParseTextureNameTransform(arr[1],out texName,out pos,out size,out rot);
 
-                if (currentRunGuideData!=null&&currentRunGuideData.highLight3DObjects!=null)
+                if (currentRunGuideData!=null&&currentRunGuideData.highLight3DObjects!=null&&currentRunGuideData.highLight3DObjects[i])
                 {
                     var mono = currentRunGuideData.highLight3DObjects[i];
                     var screenPos = Camera.main.WorldToScreenPoint(mono.transform.position);
@@ -848,8 +862,14 @@ public class GuideSyetem : GuideSystemBase
 			Vector2 pos, size;
 			Vector3 rot;
 			ParseTextureNameTransform(arr[1],out texName,out pos,out size,out rot);
+			string holoGuideKey = m_currentGuideKey;
 			Timer.DelayCallBack(float.Parse(arr[0]), paras =>
 			{
+				// The step may have been cleared, or moved on, before the delay ran out.
+				if (!ui || m_currentOperationWindow != ui || m_currentGuideKey != holoGuideKey)
+				{
+					return;
+				}
 				RectTransform holoTrans = ui.GetRectTransform(texName);
 				var p = new Vector2(holoTrans.position.x, holoTrans.position.y);
 				size += holoTrans.rect.size;
@@ -1035,9 +1055,13 @@ public class GuideSyetem : GuideSystemBase
 			currentRunGuideData.highLight3DObjectsLayers = new List<int>();
 			foreach (var mono in currentRunGuideData.highLight3DObjects)
 			{
-				currentRunGuideData.highLight3DObjectsLayers.Add(mono.layer);
+				// A null or destroyed entry keeps its place in the layer list and is left alone.
+				currentRunGuideData.highLight3DObjectsLayers.Add(mono ? mono.layer : 0);
 				int layer3D =LayerMask.NameToLayer(Guide3DLayerName);
-				mono.SetLayer(layer3D);
+				if (mono)
+				{
+					mono.SetLayer(layer3D);
+				}
 			}
 			
 			GuideDataGenerate config = DataGenerateManager<GuideDataGenerate>.GetData(m_currentGuideKey);

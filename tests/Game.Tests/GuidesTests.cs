@@ -160,6 +160,52 @@ public class GuidesTests
     }
 
     [Fact]
+    public void F1_AnEventGuideQueuedBehindAnotherStartsWhenItCloses()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(ServerWithPassedGuides("0")))
+        {
+            var finished = new List<string>();
+            GuideSyetem.OnAGuideFinish += key => finished.Add(key);
+            LoginAndName(game);
+            game.WaitUntil(() => game.Show().Contains("the population grow faster"));
+            var flyer = new GameObject("flyer");
+            GlobalEvent.DispatchTypeEvent(new EventGuideData("FlyObject", null, null, new List<GameObject>() { flyer }));
+            Assert.Equal(1, GuideSyetem.Instance.guideQueue.Count);
+            game.Click("GuideWindow/Mask");
+            // the listeners hear of the guide that ended, not of the one that follows it
+            Assert.Equal(new[] { "10" }, finished);
+            Assert.True(GuideSyetem.Instance.IsStart);
+            Assert.Equal(LayerMask.NameToLayer("Guide3D"), flyer.layer);
+        }
+    }
+
+    [Fact]
+    public void F1_AnEventGuideWithAnUnknownKeyOrAMissingObjectDoesNotStopTheGuides()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = GameHarness.Boot(ServerWithPassedGuides(s_firstGuides)))
+        {
+            game.Login();
+            game.Wait(1);
+            var flyer = new GameObject("flyer");
+            GlobalEvent.DispatchTypeEvent(new EventGuideData("NoSuchGuide", null, null, new List<GameObject>() { flyer }));
+            game.Wait(0.5f);
+            Assert.Equal(0, GuideSyetem.Instance.guideQueue.Count);
+            // one of the objects sent is gone: the guide lifts the other
+            GlobalEvent.DispatchTypeEvent(new EventGuideData("FlyObject", null, null, new List<GameObject>() { flyer, null }));
+            game.WaitUntil(() => game.Show().Contains("Something is flying by!"));
+            Assert.Equal(LayerMask.NameToLayer("Guide3D"), flyer.layer);
+            GuideSyetem.Instance.ForceNextGuide();
+            game.Wait(0.1f);
+            Assert.True(GuideSyetem.Instance.IsPassGuideByStartKey("FlyObject"));
+            Assert.Equal(0, flyer.layer);
+            Assert.Equal(0, GuideSyetem.Instance.guideQueue.Count);
+            Assert.Null(GameObject.Find("[Guide3DCamera]"));
+        }
+    }
+
+    [Fact]
     public void F1_AFriendOpensTheFriendGuideDirectly()
     {
         if (Sandbox.Isolate()) return;
