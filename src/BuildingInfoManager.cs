@@ -402,9 +402,9 @@ public class BuildingInfoManager
             {
                 var buildPriceCut = SkillManager.Instance.buildPriceCut;
                 if (buildPriceCut != 0)
-                    return BuildingPrices[key][level] * (1 - buildPriceCut);
+                    return (BuildingPrices[key][level] * (1 - buildPriceCut)).IntegerNumber;
                 else
-                    return BuildingPrices[key][level];
+                    return BuildingPrices[key][level].IntegerNumber;
             }
         }
         else
@@ -428,8 +428,7 @@ public class BuildingInfoManager
 
 
 
-        // Cache hits return the unrounded value, while this first computation returns
-        // IntegerNumber, so the first and later calls can differ in fractional part.
+        // The unrounded value is cached; this and later calls return it as IntegerNumber.
         BuildingPrices[key].Add(level, retPrice);
         {
             var buildPriceCut = SkillManager.Instance.buildPriceCut;
@@ -629,12 +628,8 @@ public class BuildingInfoManager
             });
         }
 
-        // Prices are cleared only when value is below 100, so adding a cost effect of 100 or more
-        // leaves cached prices unchanged until the next clear.
-        if (value < 100)
-        {
-            ClearBuildingPrices(build);
-        }
+        // Cached prices hold the old cost factor, so they are cleared for any value.
+        ClearBuildingPrices(build);
 
         BuildingInfoChangeEvent.Dispatch(build);
     }

@@ -177,10 +177,12 @@ public class BuildingItem : UIBase
 
     protected override void OnUIDestroy()
     {
+        ApplicationManager.s_OnApplicationUpdate -= UpdateController;
         EraManager.OnUnlockEra -= OnUnlockEra;
         GlobalEvent.RemoveTypeEvent<BuildingInfoChangeEvent>(OnBuildingInfoChange);
         GlobalEvent.RemoveTypeEvent<CreatNewBuildingEvent>(OnNewBuilding);
         GlobalEvent.RemoveTypeEvent<FlotageCDChangeEvent>(OnFlotageCDChange);
+        GlobalEvent.RemoveTypeEvent<FlogateTestEvent>(OnFlogateTestEvent);
 
         CatCtonroller?.ClearCats();
         CatCtonroller = null;

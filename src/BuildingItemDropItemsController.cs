@@ -179,10 +179,10 @@ public class BuildingItemDropItemsController
     public void CollectAllFish()
     {
         BigNumber amount = GetAllFishAmount();
+        DestroyAllFish();
         // With no fish the amount stays zero and nothing is shown or granted.
         if (amount > 0)
         {
-            DestroyAllFish();
             amount = SkillManager.Instance.GetFishBySkill(amount);
 
             EffectAddManager.AddEffect(EffectEnum.FlyTextAndRewardPopulatio, amount.ToString());

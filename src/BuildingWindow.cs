@@ -727,6 +727,8 @@ public class BuildingWindow : UIWindowBase
         {
             if (m_Go_PublicSkillEFX == null || m_EffectTool_Stop == null)
             {
+                // a stopped effect goes back to the pool before the next one is taken
+                GameObjectManager.DestroyGameObjectByPool(m_Go_PublicSkillEFX);
                 m_Go_PublicSkillEFX = GameObjectManager.CreateGameObjectByPool("EFX_Skill_Normal_02");
                 GameObjectTool.SetParentAndReset(m_Go_PublicSkillEFX, m_uiRoot);
                 m_EffectTool_Stop = m_Go_PublicSkillEFX.GetComponent<EffectTool_Stop>();
