@@ -9,8 +9,8 @@ using UnityEngine;
 public class BuildingItemCatsController
 {
     /// <summary>
-    /// This list is static and shared by every building. ClearCats on any one building empties it
-    /// for all of them.
+    /// This list is static and shared by every building. ClearCats on one building removes only
+    /// that building's cats from it.
     /// </summary>
     private static List<SingleCatBaseController> m_GreatnessCatList = new List<SingleCatBaseController>();
 
@@ -192,8 +192,8 @@ public class BuildingItemCatsController
             m_CatsController[i].Dispose();
         }
 
+        m_GreatnessCatList.RemoveAll(m_CatsController.Contains);
         m_CatsController.Clear();
-        m_GreatnessCatList.Clear();
     }
 
     /// <summary>

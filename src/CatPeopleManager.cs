@@ -506,6 +506,11 @@ public class CatPeopleManager
             {
                 return CatStatusEnum.Reply;
             }
+            else if (nowTime.CompareTo(t_nextRreplyTime) < 0)
+            {
+                // The next day before 05:00 the reply window has not opened yet.
+                return CatStatusEnum.Normal;
+            }
             else//超出回复时间范围
             {
                 return CatStatusEnum.ReplyTimeOut;

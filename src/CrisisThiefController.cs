@@ -78,7 +78,8 @@ public class CrisisThiefModel
     {
         Pos = Pos + Vector3.right * Speed * deltaTime;
 
-        DestroyFlag |= (ShowTimes <= 0);
+        // After its last building the rat walks across once more and goes when out of view.
+        DestroyFlag |= (ShowTimes <= 0 && IsOutView());
     }
 
     public bool IfReadyToMoveNext()

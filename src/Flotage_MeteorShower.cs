@@ -31,13 +31,14 @@ public class Flotage_MeteorShower : MonoBehaviour
         go.transform.localScale = Vector3.one;
         go.GetComponent<Animator>().Play("FlotageItem_meteorShower",-1,0);
         SetPos(go);
-        // Meteors are only hidden after 2 s and stay in the list; they are destroyed together when
-        // the shower is disabled.
+        // Meteors are destroyed after 2 s; those still alive are destroyed together when the
+        // shower is disabled.
         Timer.DelayCallBack(2, (o) =>
         {
             if (go != null)
             {
-                go.SetActive(false);
+                meteors.Remove(go);
+                GameObjectManager.DestroyGameObject(go);
             }
         });
     }
@@ -52,8 +53,7 @@ public class Flotage_MeteorShower : MonoBehaviour
 
     private void OnDisable()
     {
-        // The spawn list grows for as long as the shower is enabled, roughly 3 objects a second,
-        // and is emptied here.
+        // The spawn list holds the meteors of the last 2 s and is emptied here.
         for (int i = 0; i < meteors.Count; i++)
         {
             GameObjectManager.DestroyGameObject(meteors[i]);

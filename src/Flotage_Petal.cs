@@ -22,8 +22,7 @@ public class Flotage_Petal : MonoBehaviour
             creatTimer -= Time.deltaTime;
             return;
         }
-        // Petals spawn every 0.25 s, about 4 a second; each is hidden after lifeTime but kept
-        // until OnDestroy.
+        // Petals spawn every 0.25 s, about 4 a second; each is destroyed after lifeTime.
         creatTimer = c_creatTime;
 
         // gos_ChildPrefab must not be empty; Random.Range with an int count of 0 returns 0 and the
@@ -39,7 +38,8 @@ public class Flotage_Petal : MonoBehaviour
         {
             if (go != null)
             {
-                go.SetActive(false);
+                meteors.Remove(go);
+                GameObjectManager.DestroyGameObject(go);
             }
         });
     }
@@ -53,8 +53,8 @@ public class Flotage_Petal : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the meteor shower, cleanup happens only on destroy, so disabling and re-enabling
-    /// keeps the old petals in the list.
+    /// Unlike the meteor shower, petals still alive are cleaned up only on destroy, so disabling
+    /// and re-enabling keeps them until their lifeTime ends.
     /// </summary>
     private void OnDestroy()
     {

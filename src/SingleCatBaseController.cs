@@ -157,8 +157,8 @@ public class SingleCatBaseController
             endPos = m_Model.GetFixedDropPosition();
 
         var result = new List<DropFishController>();
-        // The count is re-read on every pass; for HighReward cats it is re-rolled each time.
-        for (int i = 0; i < GetDropFishAmount(); i++)
+        // The count is rolled once per drop; for HighReward cats it is the base or base plus bonus.
+        for (int i = 0, count = GetDropFishAmount(); i < count; i++)
         {
             // Each fish lands 10 units to the right of the one before it.
             var dropFish = m_BuildingItem.DropItemsController.DropFish(m_Model.GetNowSelfDropPosition(), endPos.Value + Vector2.right * 10 * i);
