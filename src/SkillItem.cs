@@ -161,9 +161,10 @@ FrameWork.SDKManager.SDKManager.PlayAD(ADType.Reward, ADTagEnum.SkillCD.ToString
     {
         SkillDataGenerate skillDataGenerate = null;
         SkillManager.Instance.GetSkillConfig(skillInfo.key, skillInfo.level, out skillDataGenerate);
-        // A new render-texture model is created on every call, while OnUIDestroy disposes only the
-        // most recent one.
-        skillShowData = UIModelShowTool.CreateModelData("EFX_Skill_Normal", null, true, 0.36f, null, null, Vector3.zero);
+        // The render-texture model is created on the first call and kept for later ones;
+        // OnUIDestroy disposes it.
+        if (skillShowData == null)
+            skillShowData = UIModelShowTool.CreateModelData("EFX_Skill_Normal", null, true, 0.36f, null, null, Vector3.zero);
 
         GetRawImage("RawImage_Skill").texture = skillShowData.renderTexture;
         SetImageSprite("Button", skillDataGenerate.m_Icon);
@@ -184,10 +185,11 @@ FrameWork.SDKManager.SDKManager.PlayAD(ADType.Reward, ADTagEnum.SkillCD.ToString
         {
             skillShowData.model.GetComponent<EffectTool_Stop>().enabled = false;
             // On hide the effect is stopped at once, but the image stays visible for 3 seconds,
-            // presumably so the effect can fade out first.
+            // presumably so the effect can fade out first; a skill shown again meanwhile keeps it.
             Timer.DelayCallBack(3f, o =>
             {
-                SetActive("RawImage_Skill", show);
+                if (skillShowData != null && !skillShowData.model.GetComponent<EffectTool_Stop>().enabled)
+                    SetActive("RawImage_Skill", show);
 
             });
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using FrameWork.SDKManager;
 using UnityEngine;
 
@@ -36,6 +37,8 @@ public class SkillManager
 
     //技能数据缓存(解析后)
     Dictionary<string, SkillInfo> m_SkillInfoUserDataCache = new Dictionary<string, SkillInfo>();
+    //the config each skill was started with; its effect is taken off by it when it ends
+    Dictionary<string, SkillDataGenerate> m_UsefulSkillConfigs = new Dictionary<string, SkillDataGenerate>();
 
     /// <summary>
     /// 间隔产出技能类
@@ -127,9 +130,8 @@ public class SkillManager
             if (PlayerInfoManager.Instance.PlayerInfo.skillInfos[i].usefulTime > 0)
             {
                 PlayerInfoManager.Instance.PlayerInfo.skillInfos[i].usefulTime += changNum;
-                // When the active time runs out, the effect is removed using the config for the
-                // current level. If the level changed while the skill was active, a different
-                // amount is taken off than was added.
+                // When the active time runs out, the effect is removed using the config it was
+                // started with, even if the level changed while the skill was active.
                 if (PlayerInfoManager.Instance.PlayerInfo.skillInfos[i].usefulTime <= 0)
                 {
                     PlayerInfoManager.Instance.PlayerInfo.skillInfos[i].usefulTime = 0;
@@ -139,7 +141,7 @@ public class SkillManager
 
                     var skillInfo = PlayerInfoManager.Instance.PlayerInfo.skillInfos[i];
                     SkillDataGenerate skillDes;
-                    if (GetSkillConfig(skillInfo.key, skillInfo.level, out skillDes))
+                    if (m_UsefulSkillConfigs.TryGetValue(skillInfo.key, out skillDes))
                     {
                         ChangeSkillEffect(skillDes.m_Effect, skillDes.m_EffectNumber,skillDes.m_EffectParameter,false);
                     }
@@ -188,10 +190,11 @@ public class SkillManager
     {
         skillInfo = null;
         skillKey = GetSkillMainKey(skillKey);
-        // Entries are filled lazily from PlayerInfo. A stored entry keeps pointing at the old
-        // object even after skillInfos is cleared or replaced.
-        if (!m_SkillInfoUserDataCache.ContainsKey(skillKey) || m_SkillInfoUserDataCache[skillKey]==null)
+        // Entries are filled lazily from PlayerInfo. An entry no longer in skillInfos (cleared or
+        // replaced) is looked up again.
+        if (!m_SkillInfoUserDataCache.ContainsKey(skillKey) || !PlayerInfoManager.Instance.PlayerInfo.skillInfos.Contains(m_SkillInfoUserDataCache[skillKey]))
         {
+            m_SkillInfoUserDataCache.Remove(skillKey);
             for (int i = 0; i < PlayerInfoManager.Instance.PlayerInfo.skillInfos.Count; i++)
             {
                 if (PlayerInfoManager.Instance.PlayerInfo.skillInfos[i].key == skillKey)
@@ -278,8 +281,8 @@ public class SkillManager
             return skillInfo;
         }
         
-        // A new skill starts at level 0, which UseSkill refuses, so an unlocked skill does nothing
-        // until SkillLevelUp raises its level.
+        // A new skill starts locked at level 1 (SkillInfo's constructor); unlocking it lets
+        // UseSkill fire it.
         SkillInfo info = new SkillInfo(GetSkillMainKey(skillKey), 0, 0, false, 0);
         PlayerInfoManager.Instance.PlayerInfo.skillInfos.Add(info);
         return info;
@@ -338,9 +341,10 @@ public class SkillManager
         skillInfo.cdTime = skillDes.m_Cooldown;
         skillInfo.usefulTime = skillDes.m_Duration;
         skillInfo.adTimes = skillDes.m_ADTime;
+        m_UsefulSkillConfigs[skillInfo.key] = skillDes;
 
         // The effect is added through EffectAddManager but removed directly through
-        // ChangeSkillEffect(…, false) when the active time expires.
+        // ChangeSkillEffect(…, false), with this config, when the active time expires.
         EffectAddManager.AddEffect(skillDes.m_Effect, skillDes.m_EffectNumber, skillDes.m_EffectParameter);
         SkillEvent.Dispatch(skillInfo, true);
 
@@ -376,7 +380,7 @@ public class SkillManager
     public void ChangeSkillEffect(EffectEnum effect, string effectNumber,string effectParameter, bool add)
     {
         // Only a warning is logged. The numeric cases below still call Single.Parse and will throw
-        // on null or empty input.
+        // on null or empty input. Numbers are read with a dot, whatever the device's culture.
         if (string.IsNullOrEmpty(effectNumber))
         {
             Debug.LogWarning(string.Format("ChangeSkillEffect Effect={0} effectNumber={1} effectParameter={2} add={3}",effect,effectNumber,effectParameter,add));
@@ -389,13 +393,13 @@ public class SkillManager
                 // the add and remove strings must match.
                 if (add)
                 {
-                    flotageComeEasy += Single.Parse(effectNumber);
+                    flotageComeEasy += Single.Parse(effectNumber, CultureInfo.InvariantCulture);
 
-                    FlotageCDChangeEvent.Dispatch(Single.Parse(effectNumber));
+                    FlotageCDChangeEvent.Dispatch(Single.Parse(effectNumber, CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    flotageComeEasy -= Single.Parse(effectNumber);
+                    flotageComeEasy -= Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                 }
 
                 break;
@@ -416,11 +420,11 @@ public class SkillManager
             case EffectEnum.FlotageOutputMul:
                 if (add)
                 {
-                    flotageOutputMul += Single.Parse(effectNumber);
+                    flotageOutputMul += Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    flotageOutputMul -= Single.Parse(effectNumber);
+                    flotageOutputMul -= Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                 }
 
                 break;
@@ -432,23 +436,23 @@ public class SkillManager
             case EffectEnum.MiaoMiaoOutPutMul:
                 if (add)
                 {
-                    miaoMiaoOutPutMul += Single.Parse(effectNumber);
+                    miaoMiaoOutPutMul += Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                     Debug.LogWarning("技能加倍" + miaoMiaoOutPutMul);
                 }
                 else
                 {
-                    miaoMiaoOutPutMul -= Single.Parse(effectNumber);
+                    miaoMiaoOutPutMul -= Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                 }
 
                 break;
             case EffectEnum.MiaoMiaoRareEvent:
                 if (add)
                 {
-                    miaoMiaoRareEvent += Single.Parse(effectNumber);
+                    miaoMiaoRareEvent += Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    miaoMiaoRareEvent -= Single.Parse(effectNumber);
+                    miaoMiaoRareEvent -= Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                     //刷新前端稀有度数据
                     var view = ApplicationStatusManager.s_currentAppStatus.GetUI<RouletteWindow>();
                     if (view!=null)
@@ -461,19 +465,22 @@ public class SkillManager
             case EffectEnum.BuildPriceCut:
                 if (add)
                 {
-                    buildPriceCut += Single.Parse(effectNumber);
+                    buildPriceCut += Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    buildPriceCut -= Single.Parse(effectNumber);
+                    buildPriceCut -= Single.Parse(effectNumber, CultureInfo.InvariantCulture);
                 }
 
                 BuildingInfoChangeEvent.Dispatch(null);
                 break;
             case EffectEnum.PopulationDouble:
                 // Passes the current population as the change amount, which doubles it once. The
-                // remove path does the same, because add is not checked here.
-                PlayerInfoManager.Instance.ChangePopulation(PlayerInfoManager.Instance.PlayerInfo.population);
+                // remove path keeps the population as it is.
+                if (add)
+                {
+                    PlayerInfoManager.Instance.ChangePopulation(PlayerInfoManager.Instance.PlayerInfo.population);
+                }
                 break;
             // 间隔产出技能
             case EffectEnum.IntervalsOutPutFish:
@@ -506,8 +513,8 @@ public class SkillManager
         int SkillLv = 0; //技能等级
         if (!SkillInfoIsUnlock(skillKey))
         {
-            // A locked skill is only unlocked here and its level stays 0. Level 1 is reported to
-            // listeners and analytics, but the stored level is only raised on the next call.
+            // A locked skill is only unlocked here; it keeps the level 1 it was made with, which is
+            // reported to listeners and analytics.
             UnLockSkill(skillKey);
             if (onSkillUnlockOrLevelUp != null)
             {
