@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -528,6 +530,173 @@ public class WorldTests
             game.Wait(skill.cdTime + 0.5f);
             Assert.True(skill.usefulTime > 0);
             Assert.Equal(1, skill.adTimes);
+        }
+    }
+
+    [Fact]
+    public void BuildingRules_ACostEffectReachesAPriceAlreadyShownAndAnItemDestroyedStopsItsUpdates()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave(QuietWorld))
+        {
+            Assert.Contains(CaveInfo + "Btn_Build/txt_Cost text=\"225\"", game.Show());
+            // a timed effect of 150 percent makes the next level dearer by half while it lasts
+            BuildingInfoManager.Instance.AddFlotageEffect_Cost("Cave", "rainbow", 150, 5);
+            game.Wait(1f);
+            Assert.Contains(CaveInfo + "Btn_Build/txt_Cost text=\"337\"", game.Show());
+            game.Wait(5f);
+            Assert.Contains(CaveInfo + "Btn_Build/txt_Cost text=\"225\"", game.Show());
+
+            // the same account logs in elsewhere: this session ends and the building screen goes with its items
+            BuildingItem cave = UIManager.GetUI<BuildingWindow>().buildingItems[0];
+            var elsewhere = new Connection(new TcpClient("127.0.0.1", game.Server.TcpPort));
+            elsewhere.Send(new UserLogin2Server() { account = "player", password = "secret" });
+            game.WaitUntil(() => ApplicationStatusManager.s_currentAppStatus is LoginStatus);
+            game.Wait(1f);
+            Assert.True(cave == null);
+            Assert.DoesNotContain(ApplicationManager.s_OnApplicationUpdate.GetInvocationList(), d => ReferenceEquals(d.Target, cave));
+            elsewhere.Close();
+        }
+    }
+
+    [Fact]
+    public void CatRules_AHighRewardCatDropsItsBaseOrItsBonusAndStaysWhenAnotherBuildingIsUpgraded()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave(QuietWorld))
+        {
+            PlayerInfoManager.Instance.ChangePopulation(new BigNumber(5000));
+            game.Click(Lock);
+            game.Wait(0.5f);
+            // research: music at level 2 brings the great cat whose walks drop more fish
+            var music = DevelopTreeManager2.GetDevelopTreeItemLevelUpData(DevelopTreeManager2.GetRecordKey(DevelopTreeType.Culture, "Music"), out _);
+            DevelopTreeManager2.LevelUp(music);
+            DevelopTreeManager2.LevelUp(music);
+            game.WaitUntil(() => BuildingItemCatsController.CurrentGreatnessCatList.Count == 1, 60);
+            SingleCatBaseController cat = BuildingItemCatsController.CurrentGreatnessCatList[0];
+            Assert.StartsWith("GreatnessCats_5", cat.View.name);
+            // a drop is 2 fish, or 2 and its bonus of 3
+            for (int i = 0; i < 20; i++)
+            {
+                int count = cat.DropFishOnCatPos().Count;
+                Assert.True(count == 2 || count == 5, count + " fish dropped");
+            }
+
+            // the other building is upgraded, which clears its own cats only
+            BuildingItem other = UIManager.GetUI<BuildingWindow>().buildingItems.Find(b => !b.CatCtonroller.GetCatsControllerListCopy().Contains(cat));
+            game.Click(W + ItemOf(other.buildingInfo.Key) + "InfoBg/Btn_Build");
+            Assert.True(BuildingInfoManager.Instance.IsBuilding(other.buildingInfo.Key));
+            Assert.Contains(cat, BuildingItemCatsController.CurrentGreatnessCatList);
+        }
+    }
+
+    // the real-time check as the game makes it, with an answer the test chose
+    class ChosenClock : RealTimeParseBase
+    {
+        readonly DateTime m_Utc;
+        public ChosenClock(string url, DateTime utc) : base(url) { m_Utc = utc; }
+        public override HttpRequestMethod RequestMethod { get { return HttpRequestMethod.Head; } }
+        public override bool Pase2UTCTime(UnityEngine.Networking.UnityWebRequest request, out DateTime realTime)
+        {
+            realTime = m_Utc;
+            return true;
+        }
+    }
+
+    static void SetClock(GameHarness game, DateTime utc)
+    {
+        Player.timeManager = RealTimeManager.Create(5, new RealTimeParseBase[] { new ChosenClock("http://127.0.0.1:" + game.Server.HttpPort + "/", utc) });
+        game.WaitUntil(() => Player.timeManager.TryGetRealUTCTime(out _));
+    }
+
+    [Fact]
+    public void C3_AnAnswerGivenYesterdayWaitsForFiveInTheMorning()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave(QuietWorld))
+        {
+            // cat 1 got its answer at 14:00 yesterday; the game's clock is the server's time plus eight hours
+            Player.giantCatLogicInfo.CurrentRequestData["1"] = new GiantCatRequestData() { requestKey = "GiantCat_1_1", requestTime = new DateTime(2026, 3, 3, 14, 0, 0), selectOption = 1 };
+            SetClock(game, new DateTime(2026, 3, 3, 19, 0, 0));
+            Assert.Equal(3, Player.GetNowRealTime().Hour);
+            Assert.Equal(CatStatusEnum.Normal, CatPeopleManager.Instance.GetGiantCatRequestUIData("1").catState);
+            SetClock(game, new DateTime(2026, 3, 3, 22, 0, 0));
+            Assert.Equal(CatStatusEnum.Reply, CatPeopleManager.Instance.GetGiantCatRequestUIData("1").catState);
+            SetClock(game, new DateTime(2026, 3, 4, 22, 0, 0));
+            Assert.Equal(CatStatusEnum.ReplyTimeOut, CatPeopleManager.Instance.GetGiantCatRequestUIData("1").catState);
+        }
+    }
+
+    [Fact]
+    public void C4_RainbowPetalsAndMeteorsGoWhenTheirTimeIsUp()
+    {
+        if (Sandbox.Isolate()) return;
+        using (var game = LoginWithCave(QuietWorld))
+        {
+            BuildingItem cave = UIManager.GetUI<BuildingWindow>().buildingItems[0];
+            cave.CreatFlotage("rainbow", FlotagePosEnum.Close);
+            cave.CreatFlotage("meteorShower", FlotagePosEnum.Close);
+            game.Wait(15f);
+            // petals live a second, four a second; meteors two seconds, three a second (beside each template)
+            Assert.InRange(cave.GetComponentInChildren<Flotage_Petal>().transform.childCount, 2, 8);
+            Assert.InRange(cave.GetComponentInChildren<Flotage_MeteorShower>().transform.childCount, 2, 9);
+        }
+    }
+
+    [Fact]
+    public void ThiefRules_AThiefWalksAcrossItsLastBuildingBeforeItGoes()
+    {
+        if (Sandbox.Isolate()) return;
+        var rat = new CrisisThiefModel();
+        // the first building and five moves to the next
+        for (int i = 0; i < 6; i++) rat.InitMove(0.5f);
+        rat.UpdateMove(1f);
+        Assert.False(rat.DestroyFlag);
+        Assert.False(rat.IfReadyToMoveNext());
+        rat.UpdateMove(1400f / Math.Abs(rat.Speed));
+        Assert.True(rat.DestroyFlag);
+    }
+
+    [Fact]
+    public void SkillRules_AnEffectEndsAsItBeganWhateverTheLevelOrTheDevicesDecimalComma()
+    {
+        if (Sandbox.Isolate()) return;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            using (var game = LoginWithCave(QuietWorld))
+            {
+                PlayerInfoManager.Instance.ChangePopulation(new BigNumber(20000));
+                SkillManager.Instance.OpenSkillLevelUpView("FlotageProbabilityUp");
+                game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+                game.Wait(1f);
+                // floaters come a fifth sooner while it lasts
+                Assert.Equal(0.2f, SkillManager.Instance.flotageComeEasy, 3);
+                // levelled up while it lasts, it ends by taking off what it added
+                PlayerInfoManager.Instance.ChangeCivilizationPoint(5);
+                game.Wait(0.6f);
+                game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+                Assert.Contains("Root/Node_CurLv/Txt_CurLv text=\"Lv.2\"", game.Show());
+                game.Wait(121f);
+                Assert.Equal(0f, SkillManager.Instance.flotageComeEasy, 3);
+
+                // a migration clears the skills; one unlocked again is kept
+                SkillManager.Instance.ClearAllSkill();
+                game.Wait(0.6f);
+                game.Click("SkillLevelUpWindow/Root/Node_BtnNormalState/Btn_LvUp");
+                Assert.Contains(PlayerInfoManager.Instance.PlayerInfo.skillInfos, skill => skill.key == "FlotageProbabilityUp" && skill.unlock);
+                Assert.Contains("Root/Node_CurLv/Txt_CurLv text=\"Lv.1\"", game.Show());
+
+                // the end of a doubling keeps the fish
+                BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+                SkillManager.Instance.ChangeSkillEffect(EffectEnum.PopulationDouble, "", "", false);
+                Assert.Equal(fish, PlayerInfoManager.Instance.PlayerInfo.population);
+            }
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
         }
     }
 }
