@@ -12,7 +12,7 @@ using Xunit;
 public class ToolsTests
 {
     [Fact]
-    public void G1_RemoteConsoleCommandsChangeTheGame()
+    public void RemoteConsoleCommandsChangeTheGame()
     {
         if (Sandbox.Isolate()) return;
         int port = FreePort();
@@ -28,7 +28,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G1_UnknownCommandOrBadParameterIsRefusedAndChangesNothing()
+    public void UnknownCommandOrBadParameterIsRefusedAndChangesNothing()
     {
         if (Sandbox.Isolate()) return;
         int port = FreePort();
@@ -44,7 +44,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G2_ResearchReportIsShownAndKeptAndEventsReachTheSdkLogAndTheServer()
+    public void ResearchReportIsShownAndKeptAndEventsReachTheSdkLogAndTheServer()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -68,7 +68,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G2_EventsReportedBeforeTheConnectionReachTheServerOnceConnected()
+    public void EventsReportedBeforeTheConnectionReachTheServerOnceConnected()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -81,7 +81,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G3_RealTimeComesFromTheServersDateHeaderAndFastTimeIsReported()
+    public void RealTimeComesFromTheServersDateHeaderAndFastTimeIsReported()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -99,7 +99,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G3_WithoutADateHeaderTheLocalClockIsUsed()
+    public void WithoutADateHeaderTheLocalClockIsUsed()
     {
         if (Sandbox.Isolate()) return;
         var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -135,7 +135,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G4_TableTypesConvertTableTextToValuesAndBack()
+    public void TableTypesConvertTableTextToValuesAndBack()
     {
         if (Sandbox.Isolate()) return;
         var types = TableTypeSupportController.Instance;
@@ -165,7 +165,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G4_UnsupportedTableTypesGiveNothing()
+    public void UnsupportedTableTypesGiveNothing()
     {
         if (Sandbox.Isolate()) return;
         var types = TableTypeSupportController.Instance;
@@ -177,7 +177,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G5_ScienceNumCarriesBorrowsAndKeepsTheSign()
+    public void ScienceNumCarriesBorrowsAndKeepsTheSign()
     {
         if (Sandbox.Isolate()) return;
         Assert.Equal("1000", (new ScienceNum(999) + new ScienceNum(1)).ToString());
@@ -198,7 +198,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void G5_ScienceNumTakesDefaultAndZeroValuesAsZeroAndEqualValuesAlike()
+    public void ScienceNumTakesDefaultAndZeroValuesAsZeroAndEqualValuesAlike()
     {
         if (Sandbox.Isolate()) return;
         // a default value (null list) is zero: a sum takes the operand's sign and keeps its own digits
