@@ -589,8 +589,7 @@ public struct ScienceNum
         {
             return false;
         }
-        ScienceNum obj2 = (ScienceNum)obj;
-        return Compire(obj2) == CompireResult.Equal;
+        return Compire((ScienceNum)obj) == CompireResult.Equal;
     }
 
     public static bool operator !=(ScienceNum lhs, ScienceNum rhs)
