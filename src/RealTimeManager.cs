@@ -29,9 +29,9 @@ public class RealTimeManager : MonoBehaviour
             Debug.LogError("时间解析类不能为空");
             return null;
         }
-        GameObject obj = new GameObject("[RealTimeManager]");
-        DontDestroyOnLoad(obj);
-        RealTimeManager manager = obj.AddComponent<RealTimeManager>();
+        GameObject go = new GameObject("[RealTimeManager]");
+        DontDestroyOnLoad(go);
+        RealTimeManager manager = go.AddComponent<RealTimeManager>();
         manager.realTimeParseList.AddRange(parses);
         manager.updateDelayTime = updateDelayTime;
         // Intervals below 5 seconds are raised to 5, e.g. 2 becomes 5.
