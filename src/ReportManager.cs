@@ -96,7 +96,7 @@ public class ReportManager
     /// </summary>
     public void AddBuildingReport (BuildReportInfo buildReportInfo)
     {
-        bool need = false;
+        bool isMerged = false;
         for (int i = 0; i < buildingInfos.Count; i++)
         {
             if (buildReportInfo.Key == buildingInfos [i].Key)
@@ -105,12 +105,12 @@ public class ReportManager
                 buildingInfos [i].EndTime = buildReportInfo.EndTime;
                 buildingInfos [i].ReportTime = buildReportInfo.ReportTime;
                 buildingInfos [i].Worker = new BigNumber (buildReportInfo.Worker);
-                need = true;
+                isMerged = true;
                 break;
             }
         }
 
-        if (!need)
+        if (!isMerged)
         {
             buildingInfos.Add (buildReportInfo);
         }
