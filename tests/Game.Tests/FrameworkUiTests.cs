@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The framework rules the jobs rest on: status caching and entry, windows (open, name lookup,
+// The framework rules the game rests on: status caching and entry, windows (open, name lookup,
 // clicks, items, close), events, timers and tweens. The views are written to a Resources folder of
 // the test's own.
 public class FrameworkUiTests : IDisposable
