@@ -51,9 +51,9 @@ namespace UnityRemoteConsole
                 Debug.LogError("RemoteConsole: cannot listen on " + url + ": " + e.Message);
                 return null;
             }
-            GameObject obj = new GameObject("[RemoteConsole]");
-            DontDestroyOnLoad(obj);
-            RemoteConsole console = obj.AddComponent<RemoteConsole>();
+            GameObject go = new GameObject("[RemoteConsole]");
+            DontDestroyOnLoad(go);
+            RemoteConsole console = go.AddComponent<RemoteConsole>();
             foreach (Type type in AssemblyLoadContext.GetLoadContext(typeof(RemoteInvoking).Assembly).Assemblies.SelectMany(a => a.GetTypes()))
             {
                 foreach (MethodInfo method in type.GetMethods(c_methods))
