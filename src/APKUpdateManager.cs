@@ -44,12 +44,12 @@ public class APKUpdateManager
         if (!isInit)
         {
             isInit = true;
-            SDKManager.AddOtherCallBackListener("DownloadAPK", GetAPKSizeFromSDK);
-            SDKManager.AddOtherCallBackListener("GetAPKSize", DownLoadCallBackFromSDK);
+            SDKManager.AddOtherCallBackListener("DownloadAPK", DownLoadCallBackFromSDK);
+            SDKManager.AddOtherCallBackListener("GetAPKSize", GetAPKSizeFromSDK);
         }
     }
 
-    private static void GetAPKSizeFromSDK(OnOtherInfo info)
+    private static void DownLoadCallBackFromSDK(OnOtherInfo info)
     {
         DownLoadAPKResult result = new DownLoadAPKResult();
         if (info.data.ContainsKey("Error"))
@@ -67,7 +67,7 @@ public class APKUpdateManager
         }
     }
 
-    private static void DownLoadCallBackFromSDK(OnOtherInfo info)
+    private static void GetAPKSizeFromSDK(OnOtherInfo info)
     {
         GetAPKSizeResult result = new GetAPKSizeResult();
         result.toTalProgress = int.Parse(info.data["Size"]);
