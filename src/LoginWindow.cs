@@ -193,21 +193,21 @@ public class LoginWindow : UIWindowBase
         foreach (var loginkey in sdkToolLoginTypes)
         {
             //登陆渠道详细信息
-            var list = DataGenerateManager<LoginConfigDataGenerate>.GetData(loginkey);
+            var loginConfig = DataGenerateManager<LoginConfigDataGenerate>.GetData(loginkey);
 
             List<string> supportPlatforms=null;
-            if (list.m_SupportPlatform == null)
+            if (loginConfig.m_SupportPlatform == null)
             {
                 supportPlatforms = new List<string>();
             }
             else
             {
-                supportPlatforms = new List<string>(list.m_SupportPlatform);
+                supportPlatforms = new List<string>(loginConfig.m_SupportPlatform);
             }
             
             // Entries with m_UseItem false are shown only when the current platform name is in
             // m_SupportPlatform; a repackaged build skips that check.
-            if (!list.m_UseItem)
+            if (!loginConfig.m_UseItem)
             {
                 if (SDKManagerNew.isRePackage)//重打包时 不需要设备判断是否显示
                 {
@@ -223,7 +223,7 @@ public class LoginWindow : UIWindowBase
             }
 
             LoginItem item = (LoginItem)CreateItem("LoginItem", "Buttons");
-            item.InitItem(list, this);
+            item.InitItem(loginConfig, this);
             loginItems.Add(item);
         }
         // Forces the layout now so the button group has its final size in the same frame.
