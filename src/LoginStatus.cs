@@ -117,13 +117,13 @@ public class LoginStatus : IApplicationStatus
         // Account frozen: the localized message, followed by the SDK text when one is set.
         if (codeMessageBase.code == 20004)
         {
-            string text = LanguageManager.GetContentByKey($"ErrorCodeMessage/{codeMessageBase.code}");
-            string value2 = SDKManager.GetProperties("AccountFrozenNotification", "");
-            if (!string.IsNullOrEmpty(value2))
+            string message = LanguageManager.GetContentByKey($"ErrorCodeMessage/{codeMessageBase.code}");
+            string frozenNotification = SDKManager.GetProperties("AccountFrozenNotification", "");
+            if (!string.IsNullOrEmpty(frozenNotification))
             {
-                text = text + "\n" + value2;
+                message = message + "\n" + frozenNotification;
             }
-            DialogWindow.OpenDialog(text);
+            DialogWindow.OpenDialog(message);
         }
         else
             HintWindow.ShowHint(LanguageManager.GetContentByKey($"ErrorCodeMessage/{codeMessageBase.code}"));
