@@ -9,9 +9,9 @@ public class SelectNetworkController
 {
     private static string url = null;
     public static System.Action<string, SelectServerAllData> OnSelectServerEnd;
-    public static void SetServerUrl(string urlt)
+    public static void SetServerUrl(string serverUrl)
     {
-        url = urlt;
+        url = serverUrl;
     }
     public static SelectServerAllData selectServerInfos = null;
 
