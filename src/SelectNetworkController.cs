@@ -68,14 +68,14 @@ public class SelectNetworkController
             return;
         }
 
-        string channelName = "GameCenter";
-        string SdkName = SDKManager.GetProperties("ChannelName", channelName);
+        string defaultChannel = "GameCenter";
+        string channel = SDKManager.GetProperties("ChannelName", defaultChannel);
         var platform = Application.platform;
-        ApplicationInfoCollecter.AddNetworkStateInfoValue("渠道", SdkName);
+        ApplicationInfoCollecter.AddNetworkStateInfoValue("渠道", channel);
         RequestClientChooseServerInfo requestInfo = new RequestClientChooseServerInfo();
         requestInfo.clientIp = clientIp;
         requestInfo.ipCountry_code = ipCountry_code;
-        requestInfo.channel = SdkName;
+        requestInfo.channel = channel;
         requestInfo.platform = platform;
         requestInfo.clientVersion = Application.version;
         var sendUri = url + GetServerDefine.ListenContext_getServer + "?" + JsonUtils.ToJson(requestInfo);
