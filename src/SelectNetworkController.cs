@@ -70,13 +70,12 @@ public class SelectNetworkController
 
         string defaultChannel = "GameCenter";
         string channel = SDKManager.GetProperties("ChannelName", defaultChannel);
-        var platform = Application.platform;
         ApplicationInfoCollecter.AddNetworkStateInfoValue("渠道", channel);
         RequestClientChooseServerInfo requestInfo = new RequestClientChooseServerInfo();
         requestInfo.clientIp = clientIp;
         requestInfo.ipCountry_code = ipCountry_code;
         requestInfo.channel = channel;
-        requestInfo.platform = platform;
+        requestInfo.platform = Application.platform;
         requestInfo.clientVersion = Application.version;
         var sendUri = url + GetServerDefine.ListenContext_getServer + "?" + JsonUtils.ToJson(requestInfo);
         // The counter is reset for each selection, so every call to GetSupportServer gets three
