@@ -179,7 +179,6 @@ public static class LocalRecordController
         {
             recordData = Convert.FromBase64String(data);
         }
-        string utf8Data = System.Text.Encoding.UTF8.GetString(recordData);
         MirrorSaveManager.Instance.OverwriteLocalSave(dataType, recordData);
     }
     private static string UserID = "";
