@@ -58,9 +58,9 @@ public static class LocalRecordController
 
     static void OnAppUpdate()
     {
-        foreach (var v in updateEvents)
+        foreach (var updateEvent in updateEvents)
         {
-            v.Update();
+            updateEvent.Update();
         }
     }
     // 保存配置文件到本地mirror数据
@@ -119,9 +119,9 @@ public static class LocalRecordController
     {
         // Runs each job once right away, skipping the timer and the canStartSaveSend gate. The
         // login and check guards inside each job still apply.
-        foreach (var v in updateEvents)
+        foreach (var updateEvent in updateEvents)
         {
-            v.RunCallBack();
+            updateEvent.RunCallBack();
         }
         Debug.Log("游戏退出保存");
     }
