@@ -289,17 +289,17 @@ public static class LocalRecordController
 
     static Dictionary<string, string> GetLocalRecordData()
     {
-        Dictionary<string, string> dic = new Dictionary<string, string>();
+        Dictionary<string, string> records = new Dictionary<string, string>();
         var localFileList = PathUtils.GetDirectoryFilePath(PathDir + UserID + "/");
-        foreach (var v in localFileList)
+        foreach (var filePath in localFileList)
         {
             // The key is the bare file name, which OnCheckRecord later passes back as dataType.
-            string keyName = Path.GetFileName(v);
-            string data = Convert.ToBase64String(ZipUtils.CompressBytes(FileUtils.LoadByteFileByPath(v)));
+            string keyName = Path.GetFileName(filePath);
+            string data = Convert.ToBase64String(ZipUtils.CompressBytes(FileUtils.LoadByteFileByPath(filePath)));
             // The "$" marks compressed content. UpdateLocalRecordData strips it before decoding.
-            dic.Add(keyName, data + "$");
+            records.Add(keyName, data + "$");
         }
-        return dic;
+        return records;
     }
 
 
