@@ -97,18 +97,18 @@ public static class LocalRecordController
         });
 
         // Dictionary.Add throws on a duplicate key, so every key added here must be distinct.
-        Dictionary<string, string> dic = new Dictionary<string, string>();
-        dic.Add("diamond", PlayerInfoManager.Instance.GetDiamond().ToString());
-        dic.Add("era", EraManager.Instance.NowEraType.ToString());
-        dic.Add("population", PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString(10));
-        dic.Add("popuAddSpeed", PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed.ToScientificString(10));
-        dic.Add("migrantPlanetsNum", PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum.ToString());
-        dic.Add("rareMetals", PlayerInfoManager.Instance.PlayerInfo.rareMetalsUseful.ToString());
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters.Add("diamond", PlayerInfoManager.Instance.GetDiamond().ToString());
+        parameters.Add("era", EraManager.Instance.NowEraType.ToString());
+        parameters.Add("population", PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString(10));
+        parameters.Add("popuAddSpeed", PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed.ToScientificString(10));
+        parameters.Add("migrantPlanetsNum", PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum.ToString());
+        parameters.Add("rareMetals", PlayerInfoManager.Instance.PlayerInfo.rareMetalsUseful.ToString());
         // The int cast drops any fractional part of the bonus.
-        dic.Add("PlayerInfoType_Building", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.Building)).ToString());
-        dic.Add("PlayerInfoType_MiaoMiao", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.MiaoMiao)).ToString());
-        dic.Add("PlayerInfoType_Floatge", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.Floatge)).ToString());
-        ReportController.ReportEvent("Game_PlayerData", dic);
+        parameters.Add("PlayerInfoType_Building", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.Building)).ToString());
+        parameters.Add("PlayerInfoType_MiaoMiao", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.MiaoMiao)).ToString());
+        parameters.Add("PlayerInfoType_Floatge", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.Floatge)).ToString());
+        ReportController.ReportEvent("Game_PlayerData", parameters);
     }
 
 
