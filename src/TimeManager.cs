@@ -100,7 +100,7 @@ public class TimeManager
     public string GetRealTime(int second)
     {
         // TimeSpan.Hours wraps at 24, so days are dropped: 90000 seconds shows as 1 hour.
-        TimeSpan ts = new TimeSpan(0, 0, System.Convert.ToInt32(second));
+        TimeSpan ts = new TimeSpan(0, 0, second);
         string str = "";
         if (ts.Hours > 0)
         {
