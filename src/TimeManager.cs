@@ -173,11 +173,10 @@ public class TimeManager
     //转换为猫时间
     public float ToMTime(int second)
     {
-        int time = second;
         int start = GetStartGameTime();
         // One cat year equals one real hour since the first start, and counting starts at year 1.
         // For example, 5400 seconds after the start gives 2.5.
-        return (time - start) / 3600f + 1;
+        return (second - start) / 3600f + 1;
     }
 
     //获得猫时间的字符串
