@@ -117,23 +117,22 @@ public class AnnouncementManager
     /// <param name="gameRewardDatas"></param>
     private void GiveAwards(List<GameRewardData> gameRewardDatas)
     {
-        var list = gameRewardDatas;
-        if (list != null)
+        if (gameRewardDatas != null)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < gameRewardDatas.Count; i++)
             {
                 try
                 {
                     // Enum.Parse throws on an unknown reward type; the catch logs it and moves to
                     // the next reward so one bad entry does not stop the rest.
-                    EffectEnum item = (EffectEnum)Enum.Parse(typeof(EffectEnum), list[i].rewardType);
-                    string rewardkey = list[i].key;
+                    EffectEnum item = (EffectEnum)Enum.Parse(typeof(EffectEnum), gameRewardDatas[i].rewardType);
+                    string rewardkey = gameRewardDatas[i].key;
                     if (item == EffectEnum.GiveDiamond)
                     {
                         // Diamond rewards pass the reason instead of the key as their source.
-                        rewardkey = list[i].reason;
+                        rewardkey = gameRewardDatas[i].reason;
                     }
-                    EffectAddManager.AddEffect(item, list[i].number.ToString(), rewardkey);
+                    EffectAddManager.AddEffect(item, gameRewardDatas[i].number.ToString(), rewardkey);
                 }
                 catch (Exception e)
                 {
