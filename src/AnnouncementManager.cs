@@ -125,14 +125,14 @@ public class AnnouncementManager
                 {
                     // Enum.Parse throws on an unknown reward type; the catch logs it and moves to
                     // the next reward so one bad entry does not stop the rest.
-                    EffectEnum item = (EffectEnum)Enum.Parse(typeof(EffectEnum), gameRewardDatas[i].rewardType);
+                    EffectEnum effect = (EffectEnum)Enum.Parse(typeof(EffectEnum), gameRewardDatas[i].rewardType);
                     string rewardkey = gameRewardDatas[i].key;
-                    if (item == EffectEnum.GiveDiamond)
+                    if (effect == EffectEnum.GiveDiamond)
                     {
                         // Diamond rewards pass the reason instead of the key as their source.
                         rewardkey = gameRewardDatas[i].reason;
                     }
-                    EffectAddManager.AddEffect(item, gameRewardDatas[i].number.ToString(), rewardkey);
+                    EffectAddManager.AddEffect(effect, gameRewardDatas[i].number.ToString(), rewardkey);
                 }
                 catch (Exception e)
                 {
