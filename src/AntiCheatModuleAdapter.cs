@@ -6,8 +6,8 @@ public class AntiCheatModuleAdapter : LogicModuleBase
     public override void OnInit()
     {
         // The detector lives on its own GameObject created here.
-        var obj = new GameObject("[ AntiCheat ]");
-        var tsCheat = obj.AddComponent<TimeScaleCheatingDetector>();
+        var detectorObject = new GameObject("[ AntiCheat ]");
+        var tsCheat = detectorObject.AddComponent<TimeScaleCheatingDetector>();
         // The string is passed once. Reassigning requestUrl_TimeScaleCheating after OnInit does
         // not reach the detector.
         requestUrl_TimeScaleCheating = URLManager.GetURL("TimeScaleCheating");
