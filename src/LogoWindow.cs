@@ -17,7 +17,7 @@ public class LogoWindow : UIWindowBase
     /// <summary>
     /// Overwritten in OnOpen before first use.
     /// </summary>
-    private float lifeTime = 2.5f + 0.1f;
+    private float lifeTime = c_tordadexLogoTime + 0.1f;
     private const float c_tordadexLogoTime = 2.5f;//Logo动画播放时间
     private string debugTag = "=====LogoWindow===";
     public override void OnOpen()
