@@ -13,7 +13,7 @@ using Xunit;
 public class LoginTests
 {
     [Fact]
-    public void A1_StartShowsTheLogoThenTheHealthNoticeThenTheLoginWindow()
+    public void StartShowsTheLogoThenTheHealthNoticeThenTheLoginWindow()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -29,7 +29,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A2_HeldNoticesShowOneAfterAnotherBeforeTheLogin()
+    public void HeldNoticesShowOneAfterAnotherBeforeTheLogin()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -49,7 +49,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A3_SeveralServersOpenTheSelectionWindowAndThePickedOneConnects()
+    public void SeveralServersOpenTheSelectionWindowAndThePickedOneConnects()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -83,7 +83,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A3_AChooseServerPageThatIsNotJsonFallsBackLikeAFailedRequest()
+    public void AChooseServerPageThatIsNotJsonFallsBackLikeAFailedRequest()
     {
         if (Sandbox.Isolate()) return;
         // answers every request with 200 and an error page instead of the server list
@@ -112,7 +112,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A4_AccountLoginMakesTheAccountAndRemembersTheLoginType()
+    public void AccountLoginMakesTheAccountAndRemembersTheLoginType()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -125,7 +125,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A4_OtherChannelsSignInThroughTheSdkFirst()
+    public void OtherChannelsSignInThroughTheSdkFirst()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -167,7 +167,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A5_ANewerServerSaveIsTakenBeforeTheGameStarts()
+    public void ANewerServerSaveIsTakenBeforeTheGameStarts()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -187,7 +187,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A5_ASaveTimeWrittenUnderAnotherDeviceCultureStillLetsTheSaveCheckRun()
+    public void ASaveTimeWrittenUnderAnotherDeviceCultureStillLetsTheSaveCheckRun()
     {
         if (Sandbox.Isolate()) return;
         CultureInfo culture = CultureInfo.CurrentCulture;
@@ -211,7 +211,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A6_SavesAndPlayerStateAreUploadedWhilePlaying()
+    public void SavesAndPlayerStateAreUploadedWhilePlaying()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -230,7 +230,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A7_ServerPushesAreKeptDuringPlay()
+    public void ServerPushesAreKeptDuringPlay()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -260,7 +260,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A8_ANewerApplicationOnTheHotUpdatePathOffersThePackageWithItsSize()
+    public void ANewerApplicationOnTheHotUpdatePathOffersThePackageWithItsSize()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -277,7 +277,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A8_ACurrentApplicationGoesOnToLogin()
+    public void ACurrentApplicationGoesOnToLogin()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer(), useAssetsBundle: true))
@@ -287,7 +287,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void A9_TheFirstPurchaseStateComesWithTheLoginFriendsSeeItAndALoginElsewhereEndsTheSession()
+    public void TheFirstPurchaseStateComesWithTheLoginFriendsSeeItAndALoginElsewhereEndsTheSession()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
