@@ -14,16 +14,16 @@ public class SelectNetworkItem : UIBase
         this.RemoveAllListener();
         this.AddOnClickListener("Btn", Btn_Select);
 
-        string text = info.serverDescriptionName;
-        if (string.IsNullOrEmpty(text))
+        string label = info.serverDescriptionName;
+        if (string.IsNullOrEmpty(label))
         {
-            text = info.serverName;
+            label = info.serverName;
         }
-        if (string.IsNullOrEmpty(text))
+        if (string.IsNullOrEmpty(label))
         {
-            text = info.ip + ":" + info.port;
+            label = info.ip + ":" + info.port;
         }
-        SetText("Text", text);
+        SetText("Text", label);
     }
 
     private void Btn_Select(InputUIOnClickEvent inputEvent)
