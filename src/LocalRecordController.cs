@@ -58,9 +58,9 @@ public static class LocalRecordController
 
     static void OnAppUpdate()
     {
-        foreach (var v in updateEvents)
+        foreach (var updateEvent in updateEvents)
         {
-            v.Update();
+            updateEvent.Update();
         }
     }
     // 保存配置文件到本地mirror数据
@@ -97,18 +97,18 @@ public static class LocalRecordController
         });
 
         // Dictionary.Add throws on a duplicate key, so every key added here must be distinct.
-        Dictionary<string, string> dic = new Dictionary<string, string>();
-        dic.Add("diamond", PlayerInfoManager.Instance.GetDiamond().ToString());
-        dic.Add("era", EraManager.Instance.NowEraType.ToString());
-        dic.Add("population", PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString(10));
-        dic.Add("popuAddSpeed", PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed.ToScientificString(10));
-        dic.Add("migrantPlanetsNum", PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum.ToString());
-        dic.Add("rareMetals", PlayerInfoManager.Instance.PlayerInfo.rareMetalsUseful.ToString());
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters.Add("diamond", PlayerInfoManager.Instance.GetDiamond().ToString());
+        parameters.Add("era", EraManager.Instance.NowEraType.ToString());
+        parameters.Add("population", PlayerInfoManager.Instance.PlayerInfo.population.ToScientificString(10));
+        parameters.Add("popuAddSpeed", PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed.ToScientificString(10));
+        parameters.Add("migrantPlanetsNum", PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum.ToString());
+        parameters.Add("rareMetals", PlayerInfoManager.Instance.PlayerInfo.rareMetalsUseful.ToString());
         // The int cast drops any fractional part of the bonus.
-        dic.Add("PlayerInfoType_Building", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.Building)).ToString());
-        dic.Add("PlayerInfoType_MiaoMiao", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.MiaoMiao)).ToString());
-        dic.Add("PlayerInfoType_Floatge", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.Floatge)).ToString());
-        ReportController.ReportEvent("Game_PlayerData", dic);
+        parameters.Add("PlayerInfoType_Building", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.Building)).ToString());
+        parameters.Add("PlayerInfoType_MiaoMiao", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.MiaoMiao)).ToString());
+        parameters.Add("PlayerInfoType_Floatge", ((int)PlayerInfoManager.Instance.GetPlayerAdd3(PlayerInfoType.Floatge)).ToString());
+        ReportController.ReportEvent("Game_PlayerData", parameters);
     }
 
 
@@ -119,9 +119,9 @@ public static class LocalRecordController
     {
         // Runs each job once right away, skipping the timer and the canStartSaveSend gate. The
         // login and check guards inside each job still apply.
-        foreach (var v in updateEvents)
+        foreach (var updateEvent in updateEvents)
         {
-            v.RunCallBack();
+            updateEvent.RunCallBack();
         }
         Debug.Log("游戏退出保存");
     }
@@ -179,7 +179,6 @@ public static class LocalRecordController
         {
             recordData = Convert.FromBase64String(data);
         }
-        string utf8Data = System.Text.Encoding.UTF8.GetString(recordData);
         MirrorSaveManager.Instance.OverwriteLocalSave(dataType, recordData);
     }
     private static string UserID = "";
@@ -290,17 +289,17 @@ public static class LocalRecordController
 
     static Dictionary<string, string> GetLocalRecordData()
     {
-        Dictionary<string, string> dic = new Dictionary<string, string>();
+        Dictionary<string, string> records = new Dictionary<string, string>();
         var localFileList = PathUtils.GetDirectoryFilePath(PathDir + UserID + "/");
-        foreach (var v in localFileList)
+        foreach (var filePath in localFileList)
         {
             // The key is the bare file name, which OnCheckRecord later passes back as dataType.
-            string keyName = Path.GetFileName(v);
-            string data = Convert.ToBase64String(ZipUtils.CompressBytes(FileUtils.LoadByteFileByPath(v)));
+            string keyName = Path.GetFileName(filePath);
+            string data = Convert.ToBase64String(ZipUtils.CompressBytes(FileUtils.LoadByteFileByPath(filePath)));
             // The "$" marks compressed content. UpdateLocalRecordData strips it before decoding.
-            dic.Add(keyName, data + "$");
+            records.Add(keyName, data + "$");
         }
-        return dic;
+        return records;
     }
 
 

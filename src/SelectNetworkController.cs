@@ -9,9 +9,9 @@ public class SelectNetworkController
 {
     private static string url = null;
     public static System.Action<string, SelectServerAllData> OnSelectServerEnd;
-    public static void SetServerUrl(string urlt)
+    public static void SetServerUrl(string serverUrl)
     {
-        url = urlt;
+        url = serverUrl;
     }
     public static SelectServerAllData selectServerInfos = null;
 
@@ -68,15 +68,14 @@ public class SelectNetworkController
             return;
         }
 
-        string channelName = "GameCenter";
-        string SdkName = SDKManager.GetProperties("ChannelName", channelName);
-        var platform = Application.platform;
-        ApplicationInfoCollecter.AddNetworkStateInfoValue("渠道", SdkName);
+        string defaultChannel = "GameCenter";
+        string channel = SDKManager.GetProperties("ChannelName", defaultChannel);
+        ApplicationInfoCollecter.AddNetworkStateInfoValue("渠道", channel);
         RequestClientChooseServerInfo requestInfo = new RequestClientChooseServerInfo();
         requestInfo.clientIp = clientIp;
         requestInfo.ipCountry_code = ipCountry_code;
-        requestInfo.channel = SdkName;
-        requestInfo.platform = platform;
+        requestInfo.channel = channel;
+        requestInfo.platform = Application.platform;
         requestInfo.clientVersion = Application.version;
         var sendUri = url + GetServerDefine.ListenContext_getServer + "?" + JsonUtils.ToJson(requestInfo);
         // The counter is reset for each selection, so every call to GetSupportServer gets three
