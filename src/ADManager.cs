@@ -52,10 +52,10 @@ public class ADManager
     public void ResetTime()
     {
         DateTime time = TimeManager.Instance.GetNowTimeDay();
-        DateTime temp = new DateTime(aDInfo.day);
+        DateTime lastResetDay = new DateTime(aDInfo.day);
         // Only a later day resets the counters; a clock moved backwards leaves the stored limits
         // in place.
-        if (TimeManager.Instance.GreaterDay(time, temp))
+        if (TimeManager.Instance.GreaterDay(time, lastResetDay))
         {
             aDInfo.day = time.Ticks;
             // The reset rebuilds adLimit from the table, dropping any counts left over from the
@@ -187,16 +187,16 @@ public class ADInfo
 
     public void ReSet()
     {
-        var vs = DataGenerateManager<ADDataGenerate>.GetAllDataList();
+        var rows = DataGenerateManager<ADDataGenerate>.GetAllDataList();
         adLimit.Clear();
-        for (int i = 0; i < vs.Count; i++)
+        for (int i = 0; i < rows.Count; i++)
         {
             // Rows with m_Max of zero or less get no entry and so count as unlimited in GetSeeTime
             // and See.
-            if (vs[i].m_Max > 0)
+            if (rows[i].m_Max > 0)
             {
                 // Add throws on a duplicate key, so table keys must be unique.
-                adLimit.Add(vs[i].m_key, vs[i].m_Max);
+                adLimit.Add(rows[i].m_key, rows[i].m_Max);
             }
         }
     }
