@@ -18,10 +18,10 @@ public static class MiaoMiaoOutPutManager
         {
             return power;
         }
-        DevelopTreeItemLevelUpData2 _levelUpdata = DevelopTreeManager2.GetRecordItems(DevelopTreeType.Economy, key);
-        if (_levelUpdata != null)
+        DevelopTreeItemLevelUpData2 levelUpData = DevelopTreeManager2.GetRecordItems(DevelopTreeType.Economy, key);
+        if (levelUpData != null)
         {
-            int level =(int)_levelUpdata .Level;
+            int level = levelUpData.Level;
             if (level > 0)
             {
                 power = power * level;
