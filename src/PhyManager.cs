@@ -24,7 +24,7 @@ public class PhyManager
 
     public int GetMaxPhy()
     {
-        return (int) PlayerInfoManager.Instance.PlayerInfo.maxPhy;
+        return PlayerInfoManager.Instance.PlayerInfo.maxPhy;
     }
 
     public int GetPhy()
