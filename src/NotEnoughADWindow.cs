@@ -83,7 +83,7 @@ public class NotEnoughADWindow : UIWindowBase
     {
         // The shortfall is formatted in scientific notation and inserted into the localized
         // message.
-        string num = BigNumberExtend.ToScientificString(diffPrice);
+        string shortfall = BigNumberExtend.ToScientificString(diffPrice);
         string textKey = "";
         switch (style)
         {
@@ -97,7 +97,7 @@ public class NotEnoughADWindow : UIWindowBase
                 // Any style without a text key throws, so a new enum value needs a case here.
                 throw new System.NotImplementedException(string.Format("补足差价界面尚未实现效果 style:{0}", style));
         }
-        SetText("Num", LanguageManager.GetContentByKey(textKey, num));
+        SetText("Num", LanguageManager.GetContentByKey(textKey, shortfall));
         SetActive("Fish", style == NoticeStyleEnum.NotEnough_Fish);
         SetActive("Civilization", style == NoticeStyleEnum.NotEnough_Civilization);
     }
