@@ -80,23 +80,23 @@ public class OutLineADWindow : UIWindowBase
             // Clears any earlier handler before adding this one, so only this handler runs for
             // this ad. The handler clears itself once it has run.
             SDKManager.ADCallBack = null;
-            SDKManager.ADCallBack += (o2) =>
+            SDKManager.ADCallBack += (adInfo) =>
             {
-                bool b = false;
+                bool isFinished = false;
                 // The reward flag and the consumed-view count change only when the ad finished
                 // showing. Any other result only gets reported.
-                if (o2.result == ADResult.Show_Finished)
+                if (adInfo.result == ADResult.Show_Finished)
                 {
-                    b = true;
+                    isFinished = true;
                     PlayerInfoManager.Instance.PlayerInfo.lookedOutlineAD = true;
                     ADManager.Instance.See(ADTagEnum.NextLoginReward.ToString());
                 }
                 else
                 {
-                    b = false;
+                    isFinished = false;
                 }
-                var row2 = ReportController.BuildADEventData("AD_NextLoginReward", ReportController.ADState.Play, b, SDKManager.GetNowADSDKName());
-                SDKManager.Log("AD_NextLoginReward", row2);
+                var reportData = ReportController.BuildADEventData("AD_NextLoginReward", ReportController.ADState.Play, isFinished, SDKManager.GetNowADSDKName());
+                SDKManager.Log("AD_NextLoginReward", reportData);
                 PlayerInfoManager.Instance.ChangeIsPlayAdTag(false);
                 SDKManager.ADCallBack = null;
             };
