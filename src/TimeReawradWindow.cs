@@ -143,11 +143,11 @@ public class TimeReawradWindow : UIWindowBase
 			// Cleared before adding, so only this handler receives the result. It clears itself
 			// again once it has run.
 			SDKManager.ADCallBack = null;
-			SDKManager.ADCallBack += (ADCallBack)delegate (OnADInfo o2)
+			SDKManager.ADCallBack += delegate (OnADInfo adInfo)
 			{
 				bool isRewarded = false;
 				// The reward is given only on a finished show. Every result is still reported.
-				if (o2.result == ADResult.Show_Finished)
+				if (adInfo.result == ADResult.Show_Finished)
 				{
 					isRewarded = true;
 					TimeRewardManager.Instance.GetReward();
@@ -158,8 +158,8 @@ public class TimeReawradWindow : UIWindowBase
 				{
 					isRewarded = false;
 				}
-				Dictionary<string, string> data9 = ReportController.BuildADEventData("AD_Eureka", ReportController.ADState.Play, isRewarded, SDKManager.GetNowADSDKName());
-				SDKManager.Log("AD_Eureka", data9);
+				Dictionary<string, string> reportData = ReportController.BuildADEventData("AD_Eureka", ReportController.ADState.Play, isRewarded, SDKManager.GetNowADSDKName());
+				SDKManager.Log("AD_Eureka", reportData);
 				PlayerInfoManager.Instance.ChangeIsPlayAdTag(false);
 				SDKManager.ADCallBack = null;
 			};
