@@ -56,8 +56,7 @@ public class SettingInfoManager
 
     public void WriteSettingInfo ()
     {
-        var needSave = SettingInfoManager.Instance.SettingInfo;
-        MirrorSaveManager.standard.SaveRecord ("SettingInfo", "SettingInfo", needSave, true);
+        MirrorSaveManager.standard.SaveRecord ("SettingInfo", "SettingInfo", SettingInfoManager.Instance.SettingInfo, true);
     }
 
     /// <summary>
