@@ -34,8 +34,8 @@ public class PlayerInfoItem2 : UIBase
 
         if (needAnim)
         {
-            var a = isShow ? toSize : fromSize;
-            AnimSystem.UguiSizeDelta(this.gameObject, null, a, 0.2f);
+            var targetSize = isShow ? toSize : fromSize;
+            AnimSystem.UguiSizeDelta(this.gameObject, null, targetSize, 0.2f);
         }
         else
         {
@@ -78,7 +78,7 @@ public class PlayerInfoItem2 : UIBase
                 CreatTxtItem(PlayerInfoManager.Instance.GetMigrationAdd() - 1f, PlayerAddType.Migration);
                 CreatTxtItem(PlayerInfoManager.Instance.GetEfficiencyByEvent(), PlayerAddType.Event);
                 // Rare metals count for 0.1 each: 3 give 0.3, shown as +30%.
-                CreatTxtItem(PlayerInfoManager.Instance.GetRareMetalsUseful() * 0.1f, PlayerAddType.RareMetals);
+                CreatTxtItem(PlayerInfoManager.Instance.GetRareMetalsUseful() * PlayerInfoManager.c_RareMetalsEff, PlayerAddType.RareMetals);
                 CreatTxtItem(PlayerInfoManager.Instance.GetIncreaseAllProduction(), PlayerAddType.Wonder);
                 CreatTxtItem(PlayerInfoManager.Instance.GetFriendOutoutAdd(), PlayerAddType.Friend);
                 CreatTxtItem(PlayerInfoManager.Instance.GetBuildingOutPutByGreatCat(), PlayerAddType.GreatCat);
@@ -86,7 +86,7 @@ public class PlayerInfoItem2 : UIBase
             case PlayerInfoType.Floatge:
                 CreatTxtItem(PlayerInfoManager.Instance.GetFlotageRewardByMigration(), PlayerAddType.Migration);
                 CreatTxtItem(PlayerInfoManager.Instance.GetFlotageOutputByEvent(), PlayerAddType.Event);
-                CreatTxtItem(PlayerInfoManager.Instance.GetRareMetalsUseful() * 0.1f, PlayerAddType.RareMetals);
+                CreatTxtItem(PlayerInfoManager.Instance.GetRareMetalsUseful() * PlayerInfoManager.c_RareMetalsEff, PlayerAddType.RareMetals);
                 CreatTxtItem(PlayerInfoManager.Instance.GetIncreaseAllProduction(), PlayerAddType.Wonder);
                 CreatTxtItem(PlayerInfoManager.Instance.GetFriendOutoutAdd(), PlayerAddType.Friend);
                 CreatTxtItem(PlayerInfoManager.Instance.GetFlotageOutputByGreatPeople(), PlayerAddType.GreatCat);
@@ -94,7 +94,7 @@ public class PlayerInfoItem2 : UIBase
             case PlayerInfoType.MiaoMiao:
                 CreatTxtItem(PlayerInfoManager.Instance.GetMiaoMiaoPupuByMigration(), PlayerAddType.Migration);
                 CreatTxtItem(PlayerInfoManager.Instance.GetMiaoMiaoPupuByEvent(), PlayerAddType.Event);
-                CreatTxtItem(PlayerInfoManager.Instance.GetRareMetalsUseful() * 0.1f, PlayerAddType.RareMetals);
+                CreatTxtItem(PlayerInfoManager.Instance.GetRareMetalsUseful() * PlayerInfoManager.c_RareMetalsEff, PlayerAddType.RareMetals);
                 CreatTxtItem(PlayerInfoManager.Instance.GetIncreaseAllProduction(), PlayerAddType.Wonder);
                 CreatTxtItem(PlayerInfoManager.Instance.GetFriendOutoutAdd(), PlayerAddType.Friend);
                 CreatTxtItem(PlayerInfoManager.Instance.GetMiaoMiaoPupuByGreatCat(), PlayerAddType.GreatCat);
