@@ -156,10 +156,9 @@ public class OutlineRewardWindow : UIWindowBase
                     // Drops any callback left by another ad before adding this one, so only this
                     // handler runs when the ad ends.
                     SDKManager.ADCallBack = null;
-                    SDKManager.ADCallBack += delegate (OnADInfo o2)
+                    SDKManager.ADCallBack += delegate (OnADInfo info)
                     {
-                        var info = o2;
-                        float m_rewardMultiple = 1;
+                        float adMultiple = 1;
                         bool isFinish = false;
                         SetActive("CloseAll", true);
                         if (info.result == ADResult.Show_Finished)
@@ -167,7 +166,7 @@ public class OutlineRewardWindow : UIWindowBase
                             isFinish = true;
                             // A finished ad doubles the reward; a skipped or failed ad still pays
                             // the base amount and closes the window.
-                            m_rewardMultiple = 2;
+                            adMultiple = 2;
                             ADManager.Instance.See(ADTagEnum.OutLineReward.ToString());
                         }
                         else
@@ -177,8 +176,8 @@ public class OutlineRewardWindow : UIWindowBase
 
                         // Example: a base of 1000 with a watched ad (2) and a pending doubling (2)
                         // pays 4000.
-                        BigNumber number = (m_OffLineReward * (BigNumber)m_rewardMultiple * (BigNumber)rewardMultiple);
-                        Debug.Log($"OutlineRewardWindow ad finish {m_OffLineReward} * {m_rewardMultiple} * {rewardMultiple}");
+                        BigNumber number = m_OffLineReward * adMultiple * rewardMultiple;
+                        Debug.Log($"OutlineRewardWindow ad finish {m_OffLineReward} * {adMultiple} * {rewardMultiple}");
                         PlayerInfoManager.Instance.TryGetOutLinePopu(number);
                         // Zeroed after payout so the same amount cannot be claimed again.
                         m_OffLineReward = new BigNumber(0);
@@ -229,19 +228,19 @@ public class OutlineRewardWindow : UIWindowBase
 
     void ClaimOtherOnLineAward()
     {
-        var t = (double)PlayerInfoManager.Instance.GetOutLineTimes();
-        if (t > 0)
+        var offlineSeconds = PlayerInfoManager.Instance.GetOutLineTimes();
+        if (offlineSeconds > 0)
         {
             // Each full minute offline adds 30 to fast creation, capped at 4 minutes: 3.5 minutes
             // gives 90, 10 minutes gives 120.
-            int m = (int)(t / 60);
-            int speedAddTime = 30 * System.Math.Min(4, m);
+            int minutes = (int)(offlineSeconds / 60);
+            int speedAddTime = 30 * System.Math.Min(4, minutes);
             if (speedAddTime > 0)
             {
                 CatPeopleManager.Instance.AddFastCreateTime(speedAddTime);
             }
             //离线奖励鱼干
-            int sec = System.Math.Min(600, (int)t);
+            int sec = System.Math.Min(600, (int)offlineSeconds);
             // Offline time counts up to 600 seconds, one fish per 60 seconds: 600 s gives 10 fish,
             // 59 s gives none.
             float dropFishNum = sec / 30f / 2;
@@ -275,12 +274,12 @@ public class OutlineRewardWindow : UIWindowBase
 
     Vector3 ScreenPosToUIpos(string name, Vector3 mousePosition)
     {
-        Vector2 tempVec2 = Vector2.zero;
+        Vector2 localPos = Vector2.zero;
         // Reads Input.mousePosition directly; the mousePosition parameter is not used.
         RectTransformUtility.ScreenPointToLocalPointInRectangle(GetRectTransform(name), Input.mousePosition,
-            UIManager.GetCamera("DefaultUI"), out tempVec2);
+            UIManager.GetCamera("DefaultUI"), out localPos);
 
-        return tempVec2;
+        return localPos;
     }
 
     void UpdateSeal(Vector3 pos)
@@ -306,8 +305,8 @@ public class OutlineRewardWindow : UIWindowBase
         // Displayed time is capped at the player's maximum offline time and then shown in whole
         // minutes.
         nTime = Mathf.Min(nTime, PlayerInfoManager.Instance.PlayerInfo.maxOutLineTime);
-        nTime = (int)(nTime / 60);
-        string m_offLineTime = LanguageManager.GetContentByKey(@"UI/MigrateWindow/OutLineTime") +
+        nTime = nTime / 60;
+        string offLineTimeText = LanguageManager.GetContentByKey(@"UI/MigrateWindow/OutLineTime") +
                    TimeManager.Instance.GetMTime(nTime * 60) + "/" +
                    "<color=#BBBBBB>" + TimeManager.Instance.GetMTime(PlayerInfoManager.Instance.PlayerInfo.maxOutLineTime) + "</color>";
         m_OffLineReward = PlayerInfoManager.Instance.GetOutLineRewardNumber();
@@ -319,7 +318,7 @@ public class OutlineRewardWindow : UIWindowBase
             finalText += "<color=#F1A900>x" + rewardMultiple + "</color>";
         }
         SetText("txt_time", finalText);
-        SetText("Text_offLineTime", m_offLineTime);
+        SetText("Text_offLineTime", offLineTimeText);
         SetActive("SeeAdDouble", rewardMultiple > 1);
     }
 
