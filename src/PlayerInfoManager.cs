@@ -75,23 +75,23 @@ public class PlayerInfoManager
     /// A negative change may be passed; the total is floored at 0, but the unclamped change is
     /// returned.
     /// </summary>
-    public BigNumber ChangePopulation (BigNumber scienceNum)
+    public BigNumber ChangePopulation (BigNumber change)
     {
-        PlayerInfo.population += scienceNum;
+        PlayerInfo.population += change;
         if (PlayerInfo.population < 0)
         {
             PlayerInfo.population = 0;
         }
         PlayerInfoChangeEvent.Dispatch ();
-        return scienceNum;
+        return change;
     }
 
     public BigNumber PopuStorageGrowUpBySecondSpeed (float mul = 1f)
     {
-        BigNumber scienceNum = GetPopuAddSpeedPerSecond ();
-        scienceNum = SkillManager.Instance.GetFishBySkill (scienceNum);
+        BigNumber addPopu = GetPopuAddSpeedPerSecond ();
+        addPopu = SkillManager.Instance.GetFishBySkill (addPopu);
 
-        return ChangePopulation (scienceNum * mul);
+        return ChangePopulation (addPopu * mul);
     }
 
     /// <summary>
@@ -216,13 +216,13 @@ public class PlayerInfoManager
     /// Non-building gains are also kept in popuAddSpeed_NoBuild, because ReCalculateAddSpeed
     /// rebuilds the total from that value plus the current building outputs.
     /// </summary>
-    public void MulAddSpeed (BigNumber scienceNum, bool isBuild = false)
+    public void MulAddSpeed (BigNumber addSpeed, bool isBuild = false)
     {
         if (!isBuild)
         {
-            playerInfo.popuAddSpeed_NoBuild += scienceNum;
+            playerInfo.popuAddSpeed_NoBuild += addSpeed;
         }
-        playerInfo.popuAddSpeed += scienceNum;
+        playerInfo.popuAddSpeed += addSpeed;
         PlayerInfoChangeEvent.Dispatch ();
     }
 
@@ -281,7 +281,6 @@ public class PlayerInfoManager
     public BigNumber GetBuildingAddNum (string key, int num)
     {
         BigNumber addSpeed = GetBuildingBaseOutput (key);
-        bool isEditor = Application.isEditor;;
         addSpeed *= num;
         if (BuildingInfoManager.Instance.GetFlotageEffect_OutPut (key) > 1)
         {
@@ -361,7 +360,7 @@ public class PlayerInfoManager
         PlayerInfo.rouletteMul = value;
     }
 
-    public void ChangeDiamond (int num, int changeNum, string reason){
+    public void ChangeDiamond (int nowDiamond, int changeNum, string reason){
         playerInfo.diamond += changeNum;
         DispatchDiamondChange (changeNum, reason);
     }
@@ -842,11 +841,11 @@ public class PlayerInfoManager
     /// </summary>
     public float GetPlayerAdd3 (PlayerInfoType playerInfoType)
     {
-        float need = 0;
+        float total = 0;
         switch (playerInfoType)
         {
             case PlayerInfoType.Building:
-                need += PlayerInfoManager.Instance.GetMigrationAdd () - 1 +
+                total += PlayerInfoManager.Instance.GetMigrationAdd () - 1 +
                     PlayerInfoManager.Instance.GetEfficiencyByEvent () +
                     GetBuildingOutPutByGreatCat () +
                     PlayerInfoManager.Instance.GetRareMetalsUseful () * c_RareMetalsEff +
@@ -854,17 +853,17 @@ public class PlayerInfoManager
                     PlayerInfoManager.Instance.GetIncreaseAllProduction ();
                 break;
             case PlayerInfoType.Floatge:
-                need += PlayerInfoManager.Instance.GetAllFloatgeOutPutAdd ();
+                total += PlayerInfoManager.Instance.GetAllFloatgeOutPutAdd ();
                 break;
             case PlayerInfoType.MiaoMiao:
-                need += PlayerInfoManager.Instance.GetAllRouletteOutPutAdd ();
+                total += PlayerInfoManager.Instance.GetAllRouletteOutPutAdd ();
                 break;
             default:
                 break;
         }
-        need += 0.0001f;
-        need *= 100;
-        return need;
+        total += 0.0001f;
+        total *= 100;
+        return total;
     }
 
     public int GetRouletteEnergy1 ()
