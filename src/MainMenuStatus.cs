@@ -109,10 +109,10 @@ public class MainMenuStatus : IApplicationStatus {
         }
     }
 
-    private void OnUserRemeedCode(RemeedCodeUse2Client t) {
+    private void OnUserRemeedCode(RemeedCodeUse2Client e) {
         // A non-zero code is shown as a localized error message keyed by that code.
-        if (t.code != 0) {
-            HintWindow.ShowHint(LanguageManager.GetContentByKey("ErrorCodeMessage/" + t.code));
+        if (e.code != 0) {
+            HintWindow.ShowHint(LanguageManager.GetContentByKey("ErrorCodeMessage/" + e.code));
         }
     }
 
@@ -124,7 +124,7 @@ public class MainMenuStatus : IApplicationStatus {
         GameEventTrigger2Server.Send2Server("BuidingChange", key);
     }
 
-    private void OnUserLogout(UserLogout2Client t) {
+    private void OnUserLogout(UserLogout2Client e) {
         ApplicationStatusManager.EnterStatus<LoginStatus>(true);
     }
 
@@ -136,8 +136,8 @@ public class MainMenuStatus : IApplicationStatus {
 
     }
 
-    private void OnAGuideFinish(string t) {
-        Debug.LogWarning("OnAGuideFinish:" + t);
+    private void OnAGuideFinish(string guideKey) {
+        Debug.LogWarning("OnAGuideFinish:" + guideKey);
 
     }
 
@@ -156,17 +156,17 @@ public class MainMenuStatus : IApplicationStatus {
 
     }
 
-    private void OnAchievementHistory(AchievementEventData t, AchievementHistoryDataGenerate t1) {
+    private void OnAchievementHistory(AchievementEventData eventData, AchievementHistoryDataGenerate historyData) {
 
         string desc = null;
-        string icon = TimelineItem.GetIcon(t);
-        string bg = TimelineItem.GetItemBGName(t);
+        string icon = TimelineItem.GetIcon(eventData);
+        string bg = TimelineItem.GetItemBGName(eventData);
         // Without history data, the event's own description is used. The second text is always
         // null here.
-        if (t1 == null) {
-            TimeLineTriggerWindow.OpenWindow(t.GetDescription(), desc, icon, bg);
+        if (historyData == null) {
+            TimeLineTriggerWindow.OpenWindow(eventData.GetDescription(), desc, icon, bg);
         } else {
-            string description = t1.m_Description;
+            string description = historyData.m_Description;
             
             // Descriptions containing "/" are treated as language keys and translated. Others are
             // shown as they are.
@@ -255,8 +255,8 @@ public class MainMenuStatus : IApplicationStatus {
             if (e.agreeAsk) {
                 // The helper's diamond amount comes from the "FriendHelp" table entry. The asker
                 // below always gets a fixed 1 diamond.
-                int num = DataGenerateManager<DiamondDataGenerate>.GetData("FriendHelp").m_Num;
-                EffectAddManager.AddEffect(EffectEnum.GiveDiamond, num.ToString(), "HelpFriend");
+                int diamonds = DataGenerateManager<DiamondDataGenerate>.GetData("FriendHelp").m_Num;
+                EffectAddManager.AddEffect(EffectEnum.GiveDiamond, diamonds.ToString(), "HelpFriend");
                 FriendIntimacyManager.InteractingWithFriends(e.askPlayer.ID);
             }
 
@@ -274,8 +274,8 @@ public class MainMenuStatus : IApplicationStatus {
             }
 
             if (e.agreeAsk) {
-                int num = 1;
-                EffectAddManager.AddEffect(EffectEnum.GiveDiamond, num.ToString(), "FriendHelp");
+                int diamonds = 1;
+                EffectAddManager.AddEffect(EffectEnum.GiveDiamond, diamonds.ToString(), "FriendHelp");
                 FriendIntimacyManager.InteractingWithFriends(e.replyPlayer.ID);
             }
         }
@@ -360,21 +360,21 @@ public class MainMenuStatus : IApplicationStatus {
             Debug.LogError("没有这个好友：" + e.userID);
             return;
         }
-        FriendInfoData tempinfo = null;
+        FriendInfoData friendInfo = null;
         // The friend is found first and removed after the loop, so the list is not changed during
         // iteration.
         foreach (var item in Player.frendsData.myFriends) {
             if (item.userData.ID == e.userID) {
-                tempinfo = item;
+                friendInfo = item;
                 break;
             }
         }
-        if (tempinfo != null) {
-            Player.frendsData.myFriends.Remove(tempinfo);
+        if (friendInfo != null) {
+            Player.frendsData.myFriends.Remove(friendInfo);
             // Removed friends are kept in the deleted list so a later re-add can reuse their
             // entry.
-            Player.frendsData.myDeleteFriends.Add(tempinfo);
-            FriendIntimacyManager.DeleteFridend(tempinfo.userData.ID);
+            Player.frendsData.myDeleteFriends.Add(friendInfo);
+            FriendIntimacyManager.DeleteFridend(friendInfo.userData.ID);
         } else {
             Debug.LogError("本地没有这个好友：" + e.userID);
         }
@@ -544,54 +544,54 @@ public class MainMenuStatus : IApplicationStatus {
 
 
 
-    private void OnUnlockEra(Era t) {
-        Debug.Log("OnUnlockEra :" + t);
+    private void OnUnlockEra(Era era) {
+        Debug.Log("OnUnlockEra :" + era);
 
-        AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.EraData, t.ToString());
-        AudioGroupSystem.Play("Era_" + t.ToString());
+        AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.EraData, era.ToString());
+        AudioGroupSystem.Play("Era_" + era.ToString());
         AudioPlayManager.PlaySFX2D("SFX_EraUP");
         // Reaching the Renaissance era triggers the Migration guide.
-        if (t == Era.Renaissance)
+        if (era == Era.Renaissance)
         {
             GuideSyetem.Instance.AddTriggerGuideByStartKey("Migration", null);
         }
-        GameEventTrigger2Server.Send2Server("EraChange", t.ToString());
+        GameEventTrigger2Server.Send2Server("EraChange", era.ToString());
         LocalRecordController.SendPlayerState();
     }
 
-    private void OnDevelopTreeLevelUp(Era era,DevelopTreeItemLevelUpData2 t1) {
+    private void OnDevelopTreeLevelUp(Era era,DevelopTreeItemLevelUpData2 levelUpData) {
         long nowTime = TimeManager.Instance.GetNowTime();
-        TableEnum table = DevelopTreeManager2.DevelopTreeType2TableEnum(t1.DevelopTreeType);
-        AchievementManager.CheckAchievement(nowTime, table, t1.Key, t1.Level,EraManager.Instance.NowEraType);
+        TableEnum table = DevelopTreeManager2.DevelopTreeType2TableEnum(levelUpData.DevelopTreeType);
+        AchievementManager.CheckAchievement(nowTime, table, levelUpData.Key, levelUpData.Level,EraManager.Instance.NowEraType);
         //存到科技成就里
         DevelopReportInfo report = new DevelopReportInfo();
-        report.Key = t1.Key;
-        report.Level = t1.Level;
+        report.Key = levelUpData.Key;
+        report.Level = levelUpData.Level;
         // The times are stored as int, so the long values are truncated to 32 bits. The report and
         // end times are both the moment of level-up.
-        report.startTime = (int)t1.StartTime;
+        report.startTime = (int)levelUpData.StartTime;
         report.ReportTime = (int)nowTime;
         report.EndTime = (int)nowTime;
         ReportManager.Instance.AddDevelopReport(report);
         AudioPlayManager.PlaySFX2D("SFX_LevelUp");
-        Debug.Log(t1.Key + " DevelopTreeItemLevelUpData2 level :" + t1.Level);
+        Debug.Log(levelUpData.Key + " DevelopTreeItemLevelUpData2 level :" + levelUpData.Level);
         // Level 1 counts as an unlock. It logs an unlock event and a science achievement with the
         // localized name. Higher levels only log a level-up event.
-        if (t1.Level == 1) {
+        if (levelUpData.Level == 1) {
             Dictionary<string, string> data = new Dictionary<string, string>();
-            data.Add("key", t1.Key);
+            data.Add("key", levelUpData.Key);
             SDKManager.Log("Game_DevelopTree_Unlock", data);
 
             string name = "";
-            switch (t1.DevelopTreeType) {
+            switch (levelUpData.DevelopTreeType) {
                 case DevelopTreeType.Culture:
-                    name = DataGenerateManager<CultureDataGenerate>.GetData(t1.Key).m_Name;
+                    name = DataGenerateManager<CultureDataGenerate>.GetData(levelUpData.Key).m_Name;
                     break;
                 case DevelopTreeType.Science:
-                    name = DataGenerateManager<ScienceDataGenerate>.GetData(t1.Key).m_Name;
+                    name = DataGenerateManager<ScienceDataGenerate>.GetData(levelUpData.Key).m_Name;
                     break;
                 case DevelopTreeType.Economy:
-                    name = DataGenerateManager<EconomyDataGenerate>.GetData(t1.Key).m_Name;
+                    name = DataGenerateManager<EconomyDataGenerate>.GetData(levelUpData.Key).m_Name;
                     break;
                 default:
                     break;
@@ -601,11 +601,11 @@ public class MainMenuStatus : IApplicationStatus {
             if (!string.IsNullOrEmpty(name)) {
                 name = LanguageManager.GetContentByKey(name);
             }
-            AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.DevelopScience, new string[] { name },t1.DevelopTreeType +"_"+ t1.Key);
+            AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.DevelopScience, new string[] { name },levelUpData.DevelopTreeType +"_"+ levelUpData.Key);
         } else {
             Dictionary<string, string> data = new Dictionary<string, string>();
-            data.Add("key", t1.Key);
-            data.Add("level", t1.Level.ToString());
+            data.Add("key", levelUpData.Key);
+            data.Add("level", levelUpData.Level.ToString());
             SDKManager.Log("Game_DevelopTree_LevelUp", data);
         }
     }
@@ -665,9 +665,7 @@ public class MainMenuStatus : IApplicationStatus {
         }
         if (Input.GetKeyDown(KeyCode.S)) {
             // Adds one hour (3600 seconds) of population growth.
-            BigNumber v = PlayerInfoManager.Instance.GetPopuByTime(3600);
-
-            PlayerInfoManager.Instance.ChangePopulation(v);
+            PlayerInfoManager.Instance.ChangePopulation(PlayerInfoManager.Instance.GetPopuByTime(3600));
             if (MainWindow != null) {
                 MainWindow.Debug_SNum += 1;
             }
