@@ -387,7 +387,7 @@ public class MainWindow : UIWindowBase
         }
     }
 
-    private void OnTimeLineChange(AchievementEventData t, AchievementHistoryDataGenerate t1)
+    private void OnTimeLineChange(AchievementEventData eventData, AchievementHistoryDataGenerate historyData)
     {
         ShowNew(Tag.TimeLine, true);
     }
@@ -524,17 +524,17 @@ public class MainWindow : UIWindowBase
     {
         var input = GetInputField("InputField_TimeSpeed");
         // Parsed as int, so a non-integer or empty text throws before the field is reset to "1".
-        float num = int.Parse(input.text);
+        float factor = int.Parse(input.text);
         input.text = "1";
         // A non-negative value multiplies the speed and a negative one divides by its magnitude,
         // for example -4 divides by 4; an input of 0 sets the speed to 0.
-        if (num >= 0)
+        if (factor >= 0)
         {
-            PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed *= num;
+            PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed *= factor;
         }
         else
         {
-            PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed /= -num;
+            PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed /= -factor;
         }
     }
 
