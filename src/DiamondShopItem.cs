@@ -184,14 +184,14 @@ public class DiamondShopItem : UIBase
     private void Update()
     {
         string adTime = "";
-        float t = PlayerInfoManager.Instance.GetDiamondAdTime();
+        float cooldown = PlayerInfoManager.Instance.GetDiamondAdTime();
         if (isAd)
         {
             // While the cooldown is above zero, it is shown as mm:ss every frame.
-            if (t > 0)
+            if (cooldown > 0)
             {
-                adTime = SecondToTime(t);
-                PlayerInfoManager.Instance.SetDiamondAdTime(t);
+                adTime = SecondToTime(cooldown);
+                PlayerInfoManager.Instance.SetDiamondAdTime(cooldown);
                 SetText("txt_AD", adTime);
             }
             else if (updateADTimer >= 0)
@@ -249,12 +249,12 @@ public class DiamondShopItem : UIBase
             // The shared ad callback is cleared so that only this handler runs, and it clears
             // itself again after it has run.
             SDKManager.ADCallBack = null;
-            SDKManager.ADCallBack += (OnADInfo o) =>
+            SDKManager.ADCallBack += (OnADInfo adInfo) =>
             {
                 bool isSuccess = false;
                 // Only a finished show counts the view, gives the diamonds and starts the 150s
                 // cooldown; skips and failures give nothing.
-                if (o.result == ADResult.Show_Finished)
+                if (adInfo.result == ADResult.Show_Finished)
                 {
                     isSuccess = true;
                     ADManager.Instance.See(ADTagEnum.FreeDiamond.ToString());
