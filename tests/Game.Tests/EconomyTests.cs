@@ -28,7 +28,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B1_MainScreenCountersAndEveryTabOpensItsWindow()
+    public void MainScreenCountersAndEveryTabOpensItsWindow()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -58,7 +58,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B2_FishGrowEachIntervalByTheOutputSpeed()
+    public void FishGrowEachIntervalByTheOutputSpeed()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -88,7 +88,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B3_OfflineRewardIsOfferedAfterTwoMinutesAndDoubledByAnAd()
+    public void OfflineRewardIsOfferedAfterTwoMinutesAndDoubledByAnAd()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -120,7 +120,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B4_EurekaOfferGivesItsRewardForAnAd()
+    public void EurekaOfferGivesItsRewardForAnAd()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -137,7 +137,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B5_EnergyIsSpentByTheRouletteAndComesBackOverTime()
+    public void EnergyIsSpentByTheRouletteAndComesBackOverTime()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -153,7 +153,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B6_EffectsChangeThePlayerAndShowTheirReward()
+    public void EffectsChangeThePlayerAndShowTheirReward()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -177,7 +177,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B7_PlayerInfoWindowListsTheBonusSources()
+    public void PlayerInfoWindowListsTheBonusSources()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -197,7 +197,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B8_FreeDiamondsBuyAGoodAndTheStoreAnswersUnpaid()
+    public void FreeDiamondsBuyAGoodAndTheStoreAnswersUnpaid()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -238,7 +238,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B9_RewardedAdLoadsAgainAfterItIsShown()
+    public void RewardedAdLoadsAgainAfterItIsShown()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot())
@@ -258,7 +258,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B10_RenameHeadAndRedeemCodeAreAnsweredByTheServerAndSettingsKept()
+    public void RenameHeadAndRedeemCodeAreAnsweredByTheServerAndSettingsKept()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -296,7 +296,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B11_DialogHintWaitingAndTipsWindows()
+    public void DialogHintWaitingAndTipsWindows()
     {
         if (Sandbox.Isolate()) return;
         using (var game = Enter())
@@ -332,7 +332,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void B12_RankListOrdersThePlayersByFish()
+    public void RankListOrdersThePlayersByFish()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
