@@ -312,7 +312,7 @@ public class BuildingItem : UIBase
 
             // Level 5 or more is treated as the maximum-level display, matching the LevelMax text
             // in UpdateShow, and plays fireworks instead of the normal effect.
-            if (info.Num >= 5) {
+            if (info.Num >= BuildingInfoManager.MaxBuildLevel) {
                 PlayLevelMaxBuildingCompleteEffect();
                 AudioPlayManager.PlaySFX2D("SFX_EraUP");
             } else {
@@ -569,7 +569,7 @@ public class BuildingItem : UIBase
         } else {
             buildInfoItem.SetText("txt_Name", LanguageManager.GetContentByKey(buildingInfo.Data.m_Name));
 
-            if (buildingInfo.Num >= 5) {
+            if (buildingInfo.Num >= BuildingInfoManager.MaxBuildLevel) {
                 buildInfoItem.SetText("txt_Num", LanguageManager.GetContentByKey("UI/BuildingWindow/BuildingItemLevelMax", buildingInfo.Num));
             }  else  {
                 buildInfoItem.SetText("txt_Num", LanguageManager.GetContentByKey("UI/BuildingWindow/BuildingItemLevel", buildingInfo.Num));
@@ -725,7 +725,7 @@ public class BuildingItem : UIBase
 
         BigNumber price = BuildingInfoManager.Instance.GetBuildingPrice(key, toLevel);
 
-        if (BuildingInfoManager.Instance.GetNowBuildingNum() >= 2)
+        if (BuildingInfoManager.Instance.GetNowBuildingNum() >= BuildingInfoManager.MaxBuildNumSameTime)
         {
             HintWindow.ShowHint(LanguageManager.GetContentByKey("UI/HintWindow/NoJudgeBuildEra"));
             return false;
