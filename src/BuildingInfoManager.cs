@@ -200,7 +200,7 @@ public class BuildingInfoManager
             return 0;
         // Divides by TimeSpan ticks per second (10,000,000) and truncates, so a build with under
         // one second left reports 0 and counts as finished.
-        return (int)(subTime / 10000000);
+        return (int)(subTime / TimeSpan.TicksPerSecond);
     }
 
 
