@@ -169,7 +169,7 @@ public class BuildingInfoManager
         PlayerInfoManager.Instance.AddBuildingNum(info.Key, +1);
 
         // 成就检测
-        AchievementManager.CheckAchievement((long)TimeManager.Instance.GetNowTime(), TableEnum.BuildData, info.Key.ToString(), GetBuidingLevel(info.Key), EraManager.Instance.NowEraType);
+        AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.BuildData, info.Key, GetBuidingLevel(info.Key), EraManager.Instance.NowEraType);
 
         // 建筑升级派发事件
         OnBuildComplete?.Invoke(info);
