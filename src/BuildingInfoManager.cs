@@ -160,11 +160,7 @@ public class BuildingInfoManager
         var build = DataGenerateManager<BuildDataGenerate>.GetData(info.Key);
         if (build.m_CivilizationPoint > 0)
         {
-            var effect = EffectEnum.CivilizationPoint;
-            var value = build.m_CivilizationPoint;
-
-
-            EffectAddManager.AddEffect(effect, value.ToString());
+            EffectAddManager.AddEffect(EffectEnum.CivilizationPoint, build.m_CivilizationPoint.ToString());
         }
         PlayerInfoManager.Instance.AddBuildingNum(info.Key, +1);
 
