@@ -222,15 +222,15 @@ public class BuildingInfoManager
     /// </summary>
     public int GetNowBuildingNum()
     {
-        var num = 0;
+        var count = 0;
         foreach (var item in PlayerInfoManager.Instance.PlayerInfo.buildingInfos)
         {
             if (item.BuildingProgress != null)
             {
-                num += 1;
+                count += 1;
             }
         }
-        return num;
+        return count;
     }
     /// <summary>
     /// 是否到达该建筑的等级上限
