@@ -961,8 +961,8 @@ public class BuildingItem : UIBase
             // This draw only filters the list. A type is kept when the result is above zero, so
             // one with both frequencies at 0 is never listed. The actual wait is drawn again in
             // ReRandomFlotage.
-            float num = UnityEngine.Random.Range(typeList[i].m_MinFrequency * 60, typeList[i].m_MaxFrequency * 60);
-            if (num > 0 && CanShowFlortageByTime(typeList[i].m_ShowTime) &&
+            float wait = UnityEngine.Random.Range(typeList[i].m_MinFrequency * 60, typeList[i].m_MaxFrequency * 60);
+            if (wait > 0 && CanShowFlortageByTime(typeList[i].m_ShowTime) &&
                CanCreatInRea(typeList[i].m_key) && typeList[i].m_PlanetNumber <= PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum)
             {
                 switch (typeList[i].m_Position)
