@@ -1160,8 +1160,8 @@ public class BuildingItem : UIBase
             case FlotagePosEnum.Sky:
                 if (flotageList_Sky.Count > 0)
                 {
-                    int num = UnityEngine.Random.Range(0, flotageList_Sky.Count);
-                    flotageKey_Sky = flotageList_Sky[num];
+                    int index = UnityEngine.Random.Range(0, flotageList_Sky.Count);
+                    flotageKey_Sky = flotageList_Sky[index];
                     FlotageDataGenerate flotageData = DataGenerateManager<FlotageDataGenerate>.GetData(flotageKey_Sky);
                     // The wait is scaled down by the skill value. For example, a range of 10–20
                     // with flotageComeEasy 0.25 gives 7.5–15.
@@ -1173,8 +1173,8 @@ public class BuildingItem : UIBase
             case FlotagePosEnum.Middle:
                 if (flotageList_Middle.Count > 0)
                 {
-                    int num = UnityEngine.Random.Range(0, flotageList_Middle.Count);
-                    flotageKey_Middle = flotageList_Middle[num];
+                    int index = UnityEngine.Random.Range(0, flotageList_Middle.Count);
+                    flotageKey_Middle = flotageList_Middle[index];
                     FlotageDataGenerate flotageData =
                         DataGenerateManager<FlotageDataGenerate>.GetData(flotageKey_Middle);
                     flotageTimer_Middle = UnityEngine.Random.Range(flotageData.m_MinFrequency, flotageData.m_MaxFrequency) *
@@ -1185,8 +1185,8 @@ public class BuildingItem : UIBase
             case FlotagePosEnum.Close:
                 if (flotageList_Close.Count > 0)
                 {
-                    int num = UnityEngine.Random.Range(0, flotageList_Close.Count);
-                    flotageKey_Close = flotageList_Close[num];
+                    int index = UnityEngine.Random.Range(0, flotageList_Close.Count);
+                    flotageKey_Close = flotageList_Close[index];
                     FlotageDataGenerate flotageData = DataGenerateManager<FlotageDataGenerate>.GetData(flotageKey_Close);
                     flotageTimer_Close = UnityEngine.Random.Range(flotageData.m_MinFrequency, flotageData.m_MaxFrequency) *
                                          (1 - SkillManager.Instance.flotageComeEasy);
