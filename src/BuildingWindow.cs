@@ -220,8 +220,8 @@ public class BuildingWindow : UIWindowBase
         Debug.Log("创建时代分割线");
         EraLineItem eraLineItem = CreateItem("EraLineItem", "Content") as EraLineItem;
         EraDataGenerate eraData = DataGenerateManager<EraDataGenerate>.GetData(key);
-        bool earIsUnlock = EraManager.Instance.NowEraIsReach(eraData.m_key) == EraComPare.Less;
-        eraLineItem.InitItem(eraData, earIsUnlock);
+        bool eraIsLock = EraManager.Instance.NowEraIsReach(eraData.m_key) == EraComPare.Less;
+        eraLineItem.InitItem(eraData, eraIsLock);
         m_EraLineItems.Add(eraLineItem);
         eraLineItem.transform.SetSiblingIndex(0);
         return eraLineItem;
