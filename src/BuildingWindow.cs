@@ -701,18 +701,18 @@ public class BuildingWindow : UIWindowBase
     /// </summary>
     private void SkillUpdate()
     {
-        bool canUnlockDevice = false;
+        bool hasReadySkill = false;
         if (!m_ShowSkill)
         {
             for (int i = 0; i < m_AllSkillItems.Count; i++)
             {
                 if (m_AllSkillItems[i].skillInfo.cdTime <= 0)
                 {
-                    canUnlockDevice = true;
+                    hasReadySkill = true;
                 }
             }
         }
-        SetActive("SkillNew", canUnlockDevice);
+        SetActive("SkillNew", hasReadySkill);
     }
 
     private GameObject m_Go_PublicSkillEFX = null;
