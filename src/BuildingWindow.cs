@@ -794,14 +794,14 @@ public class BuildingWindow : UIWindowBase
     {
         AudioPlayManager.PlaySFX2D("SFX_Button_01");
         int _awardCount = 15;
-        string _btnButtonThirdName = GuideSyetem.Instance.IsStart ? 
+        string _confirmButtonName = GuideSyetem.Instance.IsStart ? 
             LanguageManager.GetContentByKey("UI/Public/Free") : LanguageManager.GetContentByKey("UI/Public/OK");
         CommonDialogWindow.OpenWindow(new CommonDialogData(
             LanguageManager.GetContentByKey("UI/DialogWindow/AdsGetCat", _awardCount.ToString()),
             new[]
         {
             new CommonDialogButtonData(LanguageManager.GetContentByKey("UI/Public/Cancel")),
-            new CommonDialogButtonData(_btnButtonThirdName,false,w=>
+            new CommonDialogButtonData(_confirmButtonName,false,w=>
             {
                 // While the tutorial runs, the reward is given without an ad.
                 if (GuideSyetem.Instance.IsStart)//新手指引是关闭广告
