@@ -520,38 +520,38 @@ public class CatPeopleManager
         {
             // Completed keys end in a step number, and the next step adds one: "GiantCat_<cat>_2"
             // leads to "GiantCat_<cat>_3". A non-numeric last part throws in int.Parse.
-            string[] l_k8 = giantCatLogicInfo.CompleteRequestData[catKey].Split('_');
+            string[] keyParts = giantCatLogicInfo.CompleteRequestData[catKey].Split('_');
 
-            int l_i9 = int.Parse(l_k8[l_k8.Length - 1]);
+            int step = int.Parse(keyParts[keyParts.Length - 1]);
 
-            l_k8[l_k8.Length - 1] = (l_i9 + 1).ToString();
+            keyParts[keyParts.Length - 1] = (step + 1).ToString();
 
-            string l_s10 = "";
+            string nextKey = "";
 
-            for (int i = 0; i < l_k8.Length; i++)
+            for (int i = 0; i < keyParts.Length; i++)
             {
-                l_s10 += l_k8[i];
-                if (i < l_k8.Length - 1)
+                nextKey += keyParts[i];
+                if (i < keyParts.Length - 1)
                 {
-                    l_s10 += "_";
+                    nextKey += "_";
                 }
             }
 
             // When the next step is missing from config the story is over, and the cat falls
             // through to Normal.
-            if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(l_s10))
+            if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(nextKey))
             {
-                requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(l_s10);
+                requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(nextKey);
                 return CatStatusEnum.Request;
             }
         }
         else//当前没有需求 未开始
         {
             // First story step, for a cat that has never completed a request.
-            string l_s = $"GiantCat_{catKey}_1";
-            if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(l_s))
+            string firstKey = $"GiantCat_{catKey}_1";
+            if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(firstKey))
             {
-                requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(l_s);
+                requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(firstKey);
                 return CatStatusEnum.Request;
             }
         }
@@ -668,9 +668,9 @@ public class CatPeopleManager
         var giantCatLogicInfo = Player.giantCatLogicInfo;
         if (giantCatLogicInfo.CompleteRequestData.ContainsKey(catKey))
         {
-            string[] l_s_s = giantCatLogicInfo.CompleteRequestData[catKey].Split('_');
+            string[] keyParts = giantCatLogicInfo.CompleteRequestData[catKey].Split('_');
             // The trailing step number counts completed requests, so "GiantCat_<cat>_3" gives 3.
-            return int.Parse(l_s_s[l_s_s.Length - 1]);
+            return int.Parse(keyParts[keyParts.Length - 1]);
         }
         return 0;
     }
