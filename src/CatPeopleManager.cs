@@ -578,22 +578,22 @@ public class CatPeopleManager
             return;
         }
 
-        var l_t1 = new GiantCatRequestData();
-        l_t1.requestKey = requestKey;
-        l_t1.requestTime = GetNowTime();
-        l_t1.selectOption = selectIndex;
+        var requestData = new GiantCatRequestData();
+        requestData.requestKey = requestKey;
+        requestData.requestTime = GetNowTime();
+        requestData.selectOption = selectIndex;
 
-        giantCatLogicInfo.CurrentRequestData.Add(catKey, l_t1);
+        giantCatLogicInfo.CurrentRequestData.Add(catKey, requestData);
         // Marked dirty so OnUpdate writes it to the save.
         giantCatLogicInfo.SetDirty();
 
-        OnGiantCatRequest?.Invoke(catKey, l_t1);
+        OnGiantCatRequest?.Invoke(catKey, requestData);
 
-        var l_d1 = new Dictionary<string, string>();
-        l_d1.Add("RequestID", requestKey);
-        l_d1.Add("RequestTime", l_t1.requestTime.ToString());
-        l_d1.Add("RequestOption", selectIndex.ToString());
-        SDKManager.Log("CatRequestStart", l_d1);
+        var args = new Dictionary<string, string>();
+        args.Add("RequestID", requestKey);
+        args.Add("RequestTime", requestData.requestTime.ToString());
+        args.Add("RequestOption", selectIndex.ToString());
+        SDKManager.Log("CatRequestStart", args);
     }
 
     public void ResetCatRequestTimeOut(string catKey, string requestKey)
@@ -623,23 +623,23 @@ public class CatPeopleManager
         var giantCatLogicInfo = Player.giantCatLogicInfo;
         // Call only while the cat has an open request; otherwise this indexer throws, after the
         // effect and cat count above have already been applied.
-        GiantCatRequestData t1 = giantCatLogicInfo.CurrentRequestData[catKey];
+        GiantCatRequestData requestData = giantCatLogicInfo.CurrentRequestData[catKey];
         giantCatLogicInfo.CurrentRequestData.Remove(catKey);
         if (giantCatLogicInfo.CompleteRequestData.ContainsKey(catKey))
         {
             // The stored key's trailing number drives the next request and GetRequestCompleteNum.
-            giantCatLogicInfo.CompleteRequestData[catKey] = t1.requestKey;
+            giantCatLogicInfo.CompleteRequestData[catKey] = requestData.requestKey;
         }
         else
         {
-            giantCatLogicInfo.CompleteRequestData.Add(catKey, t1.requestKey);
+            giantCatLogicInfo.CompleteRequestData.Add(catKey, requestData.requestKey);
         }
         giantCatLogicInfo.SetDirty();
 
-        OnGiantCatCompleteRequest?.Invoke(catKey, t1);
+        OnGiantCatCompleteRequest?.Invoke(catKey, requestData);
 
         Dictionary<string, string> args = new Dictionary<string, string>();
-        args.Add("RequestID", t1.requestKey);
+        args.Add("RequestID", requestData.requestKey);
         args.Add("RequestTime", GetNowTime().ToString());
         SDKManager.Log("CatRequestComplet", args);
     }
