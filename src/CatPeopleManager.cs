@@ -472,9 +472,9 @@ public class CatPeopleManager
         return ApplicationManager.AppMode != AppMode.Debug ? Player.GetNowRealTime() : DateTime.Now;
     }
 
-    private CatStatusEnum CheckGreatnessCatHaveRequest(string catKey, out GiantCatStoryDataGenerate requstKey)
+    private CatStatusEnum CheckGreatnessCatHaveRequest(string catKey, out GiantCatStoryDataGenerate storyData)
     {
-        requstKey = null;
+        storyData = null;
 
         DateTime nowTime = GetNowTime();
 
@@ -489,7 +489,7 @@ public class CatPeopleManager
                 return CatStatusEnum.Normal;
             }
 
-            requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(item.requestKey);
+            storyData = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(item.requestKey);
 
             //取请求时间下一天的5点之后
             DateTime t_nextRreplyTime = item.requestTime.AddDays(1);
@@ -541,7 +541,7 @@ public class CatPeopleManager
             // through to Normal.
             if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(nextKey))
             {
-                requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(nextKey);
+                storyData = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(nextKey);
                 return CatStatusEnum.Request;
             }
         }
@@ -551,7 +551,7 @@ public class CatPeopleManager
             string firstKey = $"GiantCat_{catKey}_1";
             if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(firstKey))
             {
-                requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(firstKey);
+                storyData = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(firstKey);
                 return CatStatusEnum.Request;
             }
         }
