@@ -135,11 +135,11 @@ public class CatPeopleManager
     /// <summary>
     /// 猫猫解锁
     /// </summary>
-    /// <param name="t"></param>
-    /// <param name="t1"></param>
-    private void OnDevelopTree(Era t, DevelopTreeItemLevelUpData2 t1)
+    /// <param name="era"></param>
+    /// <param name="levelUpData"></param>
+    private void OnDevelopTree(Era era, DevelopTreeItemLevelUpData2 levelUpData)
     {
-        Debug.LogWarning("收到developTree变化" + t1.Key + "level" + t1.Level);
+        Debug.LogWarning("收到developTree变化" + levelUpData.Key + "level" + levelUpData.Level);
 
         for (int i = 0; i < peopleDataGenerates.Count; i++)
         {
@@ -152,9 +152,9 @@ public class CatPeopleManager
             }
             else
             {
-                if (t1.DevelopTreeType == peopleDataGenerates[i].m_UnlockType && t1.Key == peopleDataGenerates[i].m_UnlockCondition)
+                if (levelUpData.DevelopTreeType == peopleDataGenerates[i].m_UnlockType && levelUpData.Key == peopleDataGenerates[i].m_UnlockCondition)
                 {
-                    if (t1.Level >= peopleDataGenerates[i].m_UnlockLevel)
+                    if (levelUpData.Level >= peopleDataGenerates[i].m_UnlockLevel)
                     {
                         PlayerInfoManager.Instance.UnlockCatpoeple(peopleDataGenerates[i].m_key, 0);
                         // A newly unlocked cat joins the random spawn list at once, but it is not
