@@ -171,11 +171,11 @@ public class CatPeopleManager
         }
     }
 
-    public void AddCat(string catKey, int num)
+    public void AddCat(string catKey, int count)
     {
-        PlayerInfoManager.Instance.UnlockCatpoeple(catKey, num);
+        PlayerInfoManager.Instance.UnlockCatpoeple(catKey, count);
 
-        Debug.LogWarning("获得伟人" + catKey + "===" + num + "个");
+        Debug.LogWarning("获得伟人" + catKey + "===" + count + "个");
 
     }
 
