@@ -198,8 +198,7 @@ public class CatPeopleManager
 
     public PeopleDataGenerate GetCatInfo(string catKey)
     {
-        PeopleDataGenerate peopleDataGenerate = DataGenerateManager<PeopleDataGenerate>.GetData(catKey);
-        return peopleDataGenerate;
+        return DataGenerateManager<PeopleDataGenerate>.GetData(catKey);
     }
 
     /// <summary>
