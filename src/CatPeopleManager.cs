@@ -309,8 +309,7 @@ public class CatPeopleManager
     {
         // With no active building the cat is not placed and buildingItem stays null; a queued cat
         // has already left the queue by then.
-        var result = BuildingWindow.GetActiveRandomBuildingItem(out BuildingItem buildingItem);
-        if (!result)
+        if (!BuildingWindow.GetActiveRandomBuildingItem(out BuildingItem buildingItem))
         {
             return;
         }
