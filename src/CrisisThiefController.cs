@@ -91,9 +91,9 @@ public class CrisisThiefModel
     {
         // A rat counts as off view 166 units past the opposite edge at 590, which is where it
         // moves to the next building.
-        bool amase = IsLeft && Pos.x > 590 + 166;
-        bool motion = !IsLeft && Pos.x < -590 - 166;
-        return amase || motion;
+        bool pastRightEdge = IsLeft && Pos.x > 590 + 166;
+        bool pastLeftEdge = !IsLeft && Pos.x < -590 - 166;
+        return pastRightEdge || pastLeftEdge;
     }
 
     public void UpdateJudgeSteal()
