@@ -279,7 +279,7 @@ public class CrisisThiefController
     public void DestroyTheif()
     {
         m_Model.DestroyFlag = true;
-        if ((bool)m_View)
+        if (m_View)
         {
             m_View.SetHP(0, 0, false);
             float steelDuration = 0.8f;
