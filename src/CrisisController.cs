@@ -101,11 +101,11 @@ public class CrisisController : Singleton<CrisisController>
         // 灾害物品点击检查
         if (Input.GetMouseButtonUp(0))
         {
-            var pos = Camera.main.ScreenPointToRay(Input.mousePosition);
+            var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             // RaycastAll hits every collider along the ray, so each overlapping crisis object
             // receives the click on the same release.
-            var hit = Physics.RaycastAll(pos.origin, pos.direction, 10000);
-            foreach (var crisis in hit)
+            var hits = Physics.RaycastAll(ray.origin, ray.direction, 10000);
+            foreach (var crisis in hits)
             {
                 var crisisBase = crisis.transform.GetComponent<CrisisBase>();
                 if (crisisBase != null)
