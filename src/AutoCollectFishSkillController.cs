@@ -15,18 +15,18 @@ public class AutoCollectFishSkillController : IntervalSkillBaseController<AutoCo
     {
         // Fish from every active building are summed into one total and each building is cleared
         // as it is read, so one popup shows the whole haul.
-        BigNumber m_SkillCost = new BigNumber(0);
+        BigNumber fishAmount = new BigNumber(0);
         foreach (BuildingItem item in BuildingWindow.GetActiveBuildingItemList())
         {
-            m_SkillCost += item.DropItemsController.GetAllFishAmount();
+            fishAmount += item.DropItemsController.GetAllFishAmount();
             item.DropItemsController.DestroyAllFish();
         }
         // An empty sweep shows no floating text or reward.
-        if (m_SkillCost > 0)
+        if (fishAmount > 0)
         {
             //飞字
             FlotageItem.clickPosition = new Vector2(Screen.width / 2, Screen.height / 2);
-            EffectAddManager.AddEffect(EffectEnum.FlyTextAndRewardPopulatio, m_SkillCost.ToString());
+            EffectAddManager.AddEffect(EffectEnum.FlyTextAndRewardPopulatio, fishAmount.ToString());
         }
     }
 }
