@@ -195,9 +195,9 @@ public class FlotageItem : UIBase
     {
         // The reward goes through a scientific string into BigNumber, then the skill bonus is
         // applied, then the item's effect; the order must stay as is.
-        string FishNumber = BigNumberExtend.ToScientificString(PlayerInfoManager.Instance.GetFlotageReward());
-        BigNumber C_FishNumber2 = SkillManager.Instance.GetFishBySkill(new BigNumber(FishNumber));
-        return EffectAddManager.AddEffect(flotageData.m_ClickReward, C_FishNumber2.ToString(), buildingItem.buildingInfo.Key);
+        string fishNumber = BigNumberExtend.ToScientificString(PlayerInfoManager.Instance.GetFlotageReward());
+        BigNumber fishBySkill = SkillManager.Instance.GetFishBySkill(new BigNumber(fishNumber));
+        return EffectAddManager.AddEffect(flotageData.m_ClickReward, fishBySkill.ToString(), buildingItem.buildingInfo.Key);
     }
     protected override void OnUIDestroy()
     {
