@@ -33,9 +33,9 @@ public class IntervalsOutPutFishSkillController : IntervalSkillBaseController<In
         // already dropped stays.
         try
         {
-            GameObject obj = GameObject.Instantiate(ResourceManager.Load<GameObject>("Effect_UI_produce"), fish.View.transform);
+            GameObject effect = GameObject.Instantiate(ResourceManager.Load<GameObject>("Effect_UI_produce"), fish.View.transform);
             // The effect is a child of the fish view and is destroyed after 3 seconds.
-            GameObject.Destroy(obj, 3f);
+            GameObject.Destroy(effect, 3f);
         }
         catch (Exception ex)
         {
