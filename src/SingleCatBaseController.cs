@@ -394,7 +394,7 @@ public class SingleCatBaseController
                     end.y = Random.Range(-172, -145);
                     if (building.DropItemsController != null)
                     {
-                        var fish = building.DropItemsController.DropFish(start, end);
+                        building.DropItemsController.DropFish(start, end);
                     }
                 }
             });
