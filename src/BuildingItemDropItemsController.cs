@@ -197,16 +197,16 @@ public class BuildingItemDropItemsController
         BigNumber amount = new BigNumber(0);
         // Matches are gathered first and removed in a second loop, because removing inside the
         // index loop would skip elements.
-        List<DropFishController> sfs = new List<DropFishController>();
+        List<DropFishController> fishesInRange = new List<DropFishController>();
         for (int i = 0; i < m_Fishes.Count; i++)
         {
             if (Vector2.Distance(uiPos, m_Fishes[i].Model.Pos) < widthRange)
             {
                 amount += m_Fishes[i].Model.fishNumber;
-                sfs.Add(m_Fishes[i]);
+                fishesInRange.Add(m_Fishes[i]);
             }
         }
-        foreach (DropFishController item in sfs)
+        foreach (DropFishController item in fishesInRange)
         {
             item.Destroy();
             m_Fishes.Remove(item);
