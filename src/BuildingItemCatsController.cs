@@ -122,16 +122,16 @@ public class BuildingItemCatsController
     /// </summary>
     private CatBase CreateCats()
     {
-        var Gender = (UnityEngine.Random.Range(0, 1000) < 500);
+        var isMale = (UnityEngine.Random.Range(0, 1000) < 500);
 
         var prefabName = "Cat_";
 
         prefabName += EraManager.Instance.NowEra;
-        prefabName += Gender ? "_M" : "_W";
+        prefabName += isMale ? "_M" : "_W";
 
         if (!ResourceManager.GetResourceIsExist(prefabName))
         {
-            prefabName = Gender ? "Cat_M" : "Cat_W";//兼容一下原本的预制
+            prefabName = isMale ? "Cat_M" : "Cat_W";//兼容一下原本的预制
         }
 
         GameObject prefab = ResourceManager.Load<GameObject>(prefabName);
