@@ -96,11 +96,11 @@ public class SkillItem : UIBase
 // The shared callback is reset before subscribing, so a handler left by another ad site cannot run
 // for this ad.
 FrameWork.SDKManager.SDKManager.ADCallBack = null;
-FrameWork.SDKManager.SDKManager.ADCallBack += (o2) =>
+FrameWork.SDKManager.SDKManager.ADCallBack += (info) =>
     {
 
         bool see = false;
-        if (o2.result == FrameWork.SDKManager.ADResult.Show_Finished)
+        if (info.result == FrameWork.SDKManager.ADResult.Show_Finished)
         {
             see = true;
             SeeADSuccess();
