@@ -93,7 +93,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C1_BuildingsUnlockAndUpgradeWithTimedConstruction()
+    public void BuildingsUnlockAndUpgradeWithTimedConstruction()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -130,7 +130,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C1_DescriptionDiamondInfoPanelAndBuildTimeMultiplier()
+    public void DescriptionDiamondInfoPanelAndBuildTimeMultiplier()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
@@ -156,7 +156,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C2_EighthTapCreatesACatAndTheAdCalls15()
+    public void EighthTapCreatesACatAndTheAdCalls15()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
@@ -192,7 +192,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C3_GreatCatUnlockedByResearchComesAndGivesItsAwardOncePerWalk()
+    public void GreatCatUnlockedByResearchComesAndGivesItsAwardOncePerWalk()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
@@ -216,7 +216,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C3_DailyStoryRequestsAreAnsweredAndRewardedTheNextDayInTheMissionWindow()
+    public void DailyStoryRequestsAreAnsweredAndRewardedTheNextDayInTheMissionWindow()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -269,7 +269,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C4_FloatersComeByTheirDataAndATapGivesTheirOutput()
+    public void FloatersComeByTheirDataAndATapGivesTheirOutput()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
@@ -303,7 +303,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C5_FishDroppedByCatsAndOtherDropsArePickedUpByATap()
+    public void FishDroppedByCatsAndOtherDropsArePickedUpByATap()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
@@ -335,7 +335,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C6_AThiefIsExpelledByEightTaps()
+    public void AThiefIsExpelledByEightTaps()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave(QuickThieves))
@@ -358,7 +358,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C7_SkillsAreUnlockedAndLevelledAndWorkInIntervals()
+    public void SkillsAreUnlockedAndLevelledAndWorkInIntervals()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave())
@@ -610,7 +610,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C3_AnAnswerGivenYesterdayWaitsForFiveInTheMorning()
+    public void AnAnswerGivenYesterdayWaitsForFiveInTheMorning()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave(QuietWorld))
@@ -628,7 +628,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void C4_RainbowPetalsAndMeteorsGoWhenTheirTimeIsUp()
+    public void RainbowPetalsAndMeteorsGoWhenTheirTimeIsUp()
     {
         if (Sandbox.Isolate()) return;
         using (var game = LoginWithCave(QuietWorld))
