@@ -203,7 +203,7 @@ public class CatBase : MonoBehaviour
         efx.transform.localScale = Vector3.one;
         // The effect is placed 74 units above the cat inside the "Cats" container, which assumes
         // the cat shares that parent space.
-        efx.transform.transform.localPosition = transform.localPosition + Vector3.up * 74;
+        efx.transform.localPosition = transform.localPosition + Vector3.up * 74;
         Timer.DelayCallBack(2, (o) =>
         {
             // The pooled effect may already have been recycled within the 2 seconds; an inactive

@@ -164,7 +164,7 @@ public class FlotageItem : UIBase
     {
         GameObject efx = GameObjectManager.CreateGameObjectByPool("Effect_FlotageItem", buildingItem.GetGameObject("FlotageRoot_Close"));
         efx.transform.localScale = Vector3.one;
-        efx.transform.transform.localPosition = ScreenPosToUIpos("FlotageRoot_Close", Input.mousePosition, buildingItem);
+        efx.transform.localPosition = ScreenPosToUIpos("FlotageRoot_Close", Input.mousePosition, buildingItem);
         Timer.DelayCallBack(2, (o) =>
         {
             if (efx != null && efx.activeSelf)
