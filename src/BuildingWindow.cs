@@ -16,8 +16,8 @@ public class BuildingWindow : UIWindowBase
 
     private PlayerInfo m_PlayerInfo = null;
     private int[] m_BuildingTimes = new int[] { 1, 10, 50, 100, 1000 };
-    private GameObject m_AccelerationGo1;
-    private GameObject m_AccelerationGo2;
+    private GameObject m_AccelerationButtonEffect;
+    private GameObject m_AccelerationBackgroundEffect;
     private Coffee.UIExtensions.UIParticle m_AccelerateComopleteEffect;
 
     private Dictionary<Era, UIModelShowTool.UIModelShowData> m_AllSkyPFB = new Dictionary<Era, UIModelShowTool.UIModelShowData>();
@@ -38,8 +38,8 @@ public class BuildingWindow : UIWindowBase
     {
         InitAllBuilding();
         UpdateSkill();
-        m_AccelerationGo1 = GetGameObject("Effect_Acceleration_button");
-        m_AccelerationGo2 = GetGameObject("Effect_Acceleration_button_Background");
+        m_AccelerationButtonEffect = GetGameObject("Effect_Acceleration_button");
+        m_AccelerationBackgroundEffect = GetGameObject("Effect_Acceleration_button_Background");
         m_AccelerateComopleteEffect = GetGameObject("Effect_UI_Accelerate_full").GetComponent<Coffee.UIExtensions.UIParticle>();
     }
 
@@ -60,11 +60,11 @@ public class BuildingWindow : UIWindowBase
     {
         GetGameObject("Btn_SkillShow").transform.eulerAngles = Vector3.zero;
         SkillUpdate();
-        if (null != m_AccelerationGo1 && null != m_AccelerationGo2)
+        if (null != m_AccelerationButtonEffect && null != m_AccelerationBackgroundEffect)
         {
             bool _breakOutState = CatPeopleManager.Instance.BreakOutCount > 0;
-            m_AccelerationGo1.SetActive(_breakOutState);
-            m_AccelerationGo2.SetActive(_breakOutState);
+            m_AccelerationButtonEffect.SetActive(_breakOutState);
+            m_AccelerationBackgroundEffect.SetActive(_breakOutState);
         }
         UpdateWeakGuide();
     }
