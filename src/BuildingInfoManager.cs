@@ -160,16 +160,12 @@ public class BuildingInfoManager
         var build = DataGenerateManager<BuildDataGenerate>.GetData(info.Key);
         if (build.m_CivilizationPoint > 0)
         {
-            var effect = EffectEnum.CivilizationPoint;
-            var value = build.m_CivilizationPoint;
-
-
-            EffectAddManager.AddEffect(effect, value.ToString());
+            EffectAddManager.AddEffect(EffectEnum.CivilizationPoint, build.m_CivilizationPoint.ToString());
         }
         PlayerInfoManager.Instance.AddBuildingNum(info.Key, +1);
 
         // 成就检测
-        AchievementManager.CheckAchievement((long)TimeManager.Instance.GetNowTime(), TableEnum.BuildData, info.Key.ToString(), GetBuidingLevel(info.Key), EraManager.Instance.NowEraType);
+        AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.BuildData, info.Key, GetBuidingLevel(info.Key), EraManager.Instance.NowEraType);
 
         // 建筑升级派发事件
         OnBuildComplete?.Invoke(info);
@@ -200,7 +196,7 @@ public class BuildingInfoManager
             return 0;
         // Divides by TimeSpan ticks per second (10,000,000) and truncates, so a build with under
         // one second left reports 0 and counts as finished.
-        return (int)(subTime / 10000000);
+        return (int)(subTime / TimeSpan.TicksPerSecond);
     }
 
 
@@ -226,15 +222,15 @@ public class BuildingInfoManager
     /// </summary>
     public int GetNowBuildingNum()
     {
-        var num = 0;
+        var count = 0;
         foreach (var item in PlayerInfoManager.Instance.PlayerInfo.buildingInfos)
         {
             if (item.BuildingProgress != null)
             {
-                num += 1;
+                count += 1;
             }
         }
-        return num;
+        return count;
     }
     /// <summary>
     /// 是否到达该建筑的等级上限

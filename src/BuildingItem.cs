@@ -312,7 +312,7 @@ public class BuildingItem : UIBase
 
             // Level 5 or more is treated as the maximum-level display, matching the LevelMax text
             // in UpdateShow, and plays fireworks instead of the normal effect.
-            if (info.Num >= 5) {
+            if (info.Num >= BuildingInfoManager.MaxBuildLevel) {
                 PlayLevelMaxBuildingCompleteEffect();
                 AudioPlayManager.PlaySFX2D("SFX_EraUP");
             } else {
@@ -569,7 +569,7 @@ public class BuildingItem : UIBase
         } else {
             buildInfoItem.SetText("txt_Name", LanguageManager.GetContentByKey(buildingInfo.Data.m_Name));
 
-            if (buildingInfo.Num >= 5) {
+            if (buildingInfo.Num >= BuildingInfoManager.MaxBuildLevel) {
                 buildInfoItem.SetText("txt_Num", LanguageManager.GetContentByKey("UI/BuildingWindow/BuildingItemLevelMax", buildingInfo.Num));
             }  else  {
                 buildInfoItem.SetText("txt_Num", LanguageManager.GetContentByKey("UI/BuildingWindow/BuildingItemLevel", buildingInfo.Num));
@@ -725,7 +725,7 @@ public class BuildingItem : UIBase
 
         BigNumber price = BuildingInfoManager.Instance.GetBuildingPrice(key, toLevel);
 
-        if (BuildingInfoManager.Instance.GetNowBuildingNum() >= 2)
+        if (BuildingInfoManager.Instance.GetNowBuildingNum() >= BuildingInfoManager.MaxBuildNumSameTime)
         {
             HintWindow.ShowHint(LanguageManager.GetContentByKey("UI/HintWindow/NoJudgeBuildEra"));
             return false;
@@ -961,8 +961,8 @@ public class BuildingItem : UIBase
             // This draw only filters the list. A type is kept when the result is above zero, so
             // one with both frequencies at 0 is never listed. The actual wait is drawn again in
             // ReRandomFlotage.
-            float num = UnityEngine.Random.Range(typeList[i].m_MinFrequency * 60, typeList[i].m_MaxFrequency * 60);
-            if (num > 0 && CanShowFlortageByTime(typeList[i].m_ShowTime) &&
+            float wait = UnityEngine.Random.Range(typeList[i].m_MinFrequency * 60, typeList[i].m_MaxFrequency * 60);
+            if (wait > 0 && CanShowFlortageByTime(typeList[i].m_ShowTime) &&
                CanCreatInRea(typeList[i].m_key) && typeList[i].m_PlanetNumber <= PlayerInfoManager.Instance.PlayerInfo.migrantPlanetsNum)
             {
                 switch (typeList[i].m_Position)
@@ -1160,8 +1160,8 @@ public class BuildingItem : UIBase
             case FlotagePosEnum.Sky:
                 if (flotageList_Sky.Count > 0)
                 {
-                    int num = UnityEngine.Random.Range(0, flotageList_Sky.Count);
-                    flotageKey_Sky = flotageList_Sky[num];
+                    int index = UnityEngine.Random.Range(0, flotageList_Sky.Count);
+                    flotageKey_Sky = flotageList_Sky[index];
                     FlotageDataGenerate flotageData = DataGenerateManager<FlotageDataGenerate>.GetData(flotageKey_Sky);
                     // The wait is scaled down by the skill value. For example, a range of 10–20
                     // with flotageComeEasy 0.25 gives 7.5–15.
@@ -1173,8 +1173,8 @@ public class BuildingItem : UIBase
             case FlotagePosEnum.Middle:
                 if (flotageList_Middle.Count > 0)
                 {
-                    int num = UnityEngine.Random.Range(0, flotageList_Middle.Count);
-                    flotageKey_Middle = flotageList_Middle[num];
+                    int index = UnityEngine.Random.Range(0, flotageList_Middle.Count);
+                    flotageKey_Middle = flotageList_Middle[index];
                     FlotageDataGenerate flotageData =
                         DataGenerateManager<FlotageDataGenerate>.GetData(flotageKey_Middle);
                     flotageTimer_Middle = UnityEngine.Random.Range(flotageData.m_MinFrequency, flotageData.m_MaxFrequency) *
@@ -1185,8 +1185,8 @@ public class BuildingItem : UIBase
             case FlotagePosEnum.Close:
                 if (flotageList_Close.Count > 0)
                 {
-                    int num = UnityEngine.Random.Range(0, flotageList_Close.Count);
-                    flotageKey_Close = flotageList_Close[num];
+                    int index = UnityEngine.Random.Range(0, flotageList_Close.Count);
+                    flotageKey_Close = flotageList_Close[index];
                     FlotageDataGenerate flotageData = DataGenerateManager<FlotageDataGenerate>.GetData(flotageKey_Close);
                     flotageTimer_Close = UnityEngine.Random.Range(flotageData.m_MinFrequency, flotageData.m_MaxFrequency) *
                                          (1 - SkillManager.Instance.flotageComeEasy);

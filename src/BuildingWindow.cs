@@ -16,8 +16,8 @@ public class BuildingWindow : UIWindowBase
 
     private PlayerInfo m_PlayerInfo = null;
     private int[] m_BuildingTimes = new int[] { 1, 10, 50, 100, 1000 };
-    private GameObject m_AccelerationGo1;
-    private GameObject m_AccelerationGo2;
+    private GameObject m_AccelerationButtonEffect;
+    private GameObject m_AccelerationBackgroundEffect;
     private Coffee.UIExtensions.UIParticle m_AccelerateComopleteEffect;
 
     private Dictionary<Era, UIModelShowTool.UIModelShowData> m_AllSkyPFB = new Dictionary<Era, UIModelShowTool.UIModelShowData>();
@@ -38,8 +38,8 @@ public class BuildingWindow : UIWindowBase
     {
         InitAllBuilding();
         UpdateSkill();
-        m_AccelerationGo1 = GetGameObject("Effect_Acceleration_button");
-        m_AccelerationGo2 = GetGameObject("Effect_Acceleration_button_Background");
+        m_AccelerationButtonEffect = GetGameObject("Effect_Acceleration_button");
+        m_AccelerationBackgroundEffect = GetGameObject("Effect_Acceleration_button_Background");
         m_AccelerateComopleteEffect = GetGameObject("Effect_UI_Accelerate_full").GetComponent<Coffee.UIExtensions.UIParticle>();
     }
 
@@ -60,11 +60,11 @@ public class BuildingWindow : UIWindowBase
     {
         GetGameObject("Btn_SkillShow").transform.eulerAngles = Vector3.zero;
         SkillUpdate();
-        if (null != m_AccelerationGo1 && null != m_AccelerationGo2)
+        if (null != m_AccelerationButtonEffect && null != m_AccelerationBackgroundEffect)
         {
             bool _breakOutState = CatPeopleManager.Instance.BreakOutCount > 0;
-            m_AccelerationGo1.SetActive(_breakOutState);
-            m_AccelerationGo2.SetActive(_breakOutState);
+            m_AccelerationButtonEffect.SetActive(_breakOutState);
+            m_AccelerationBackgroundEffect.SetActive(_breakOutState);
         }
         UpdateWeakGuide();
     }
@@ -220,8 +220,8 @@ public class BuildingWindow : UIWindowBase
         Debug.Log("创建时代分割线");
         EraLineItem eraLineItem = CreateItem("EraLineItem", "Content") as EraLineItem;
         EraDataGenerate eraData = DataGenerateManager<EraDataGenerate>.GetData(key);
-        bool earIsUnlock = EraManager.Instance.NowEraIsReach(eraData.m_key) == EraComPare.Less;
-        eraLineItem.InitItem(eraData, earIsUnlock);
+        bool eraIsLock = EraManager.Instance.NowEraIsReach(eraData.m_key) == EraComPare.Less;
+        eraLineItem.InitItem(eraData, eraIsLock);
         m_EraLineItems.Add(eraLineItem);
         eraLineItem.transform.SetSiblingIndex(0);
         return eraLineItem;
@@ -701,18 +701,18 @@ public class BuildingWindow : UIWindowBase
     /// </summary>
     private void SkillUpdate()
     {
-        bool canUnlockDevice = false;
+        bool hasReadySkill = false;
         if (!m_ShowSkill)
         {
             for (int i = 0; i < m_AllSkillItems.Count; i++)
             {
                 if (m_AllSkillItems[i].skillInfo.cdTime <= 0)
                 {
-                    canUnlockDevice = true;
+                    hasReadySkill = true;
                 }
             }
         }
-        SetActive("SkillNew", canUnlockDevice);
+        SetActive("SkillNew", hasReadySkill);
     }
 
     private GameObject m_Go_PublicSkillEFX = null;
@@ -794,14 +794,14 @@ public class BuildingWindow : UIWindowBase
     {
         AudioPlayManager.PlaySFX2D("SFX_Button_01");
         int _awardCount = 15;
-        string _btnButtonThirdName = GuideSyetem.Instance.IsStart ? 
+        string _confirmButtonName = GuideSyetem.Instance.IsStart ? 
             LanguageManager.GetContentByKey("UI/Public/Free") : LanguageManager.GetContentByKey("UI/Public/OK");
         CommonDialogWindow.OpenWindow(new CommonDialogData(
             LanguageManager.GetContentByKey("UI/DialogWindow/AdsGetCat", _awardCount.ToString()),
             new[]
         {
             new CommonDialogButtonData(LanguageManager.GetContentByKey("UI/Public/Cancel")),
-            new CommonDialogButtonData(_btnButtonThirdName,false,w=>
+            new CommonDialogButtonData(_confirmButtonName,false,w=>
             {
                 // While the tutorial runs, the reward is given without an ad.
                 if (GuideSyetem.Instance.IsStart)//新手指引是关闭广告

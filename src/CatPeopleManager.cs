@@ -135,11 +135,11 @@ public class CatPeopleManager
     /// <summary>
     /// 猫猫解锁
     /// </summary>
-    /// <param name="t"></param>
-    /// <param name="t1"></param>
-    private void OnDevelopTree(Era t, DevelopTreeItemLevelUpData2 t1)
+    /// <param name="era"></param>
+    /// <param name="levelUpData"></param>
+    private void OnDevelopTree(Era era, DevelopTreeItemLevelUpData2 levelUpData)
     {
-        Debug.LogWarning("收到developTree变化" + t1.Key + "level" + t1.Level);
+        Debug.LogWarning("收到developTree变化" + levelUpData.Key + "level" + levelUpData.Level);
 
         for (int i = 0; i < peopleDataGenerates.Count; i++)
         {
@@ -152,9 +152,9 @@ public class CatPeopleManager
             }
             else
             {
-                if (t1.DevelopTreeType == peopleDataGenerates[i].m_UnlockType && t1.Key == peopleDataGenerates[i].m_UnlockCondition)
+                if (levelUpData.DevelopTreeType == peopleDataGenerates[i].m_UnlockType && levelUpData.Key == peopleDataGenerates[i].m_UnlockCondition)
                 {
-                    if (t1.Level >= peopleDataGenerates[i].m_UnlockLevel)
+                    if (levelUpData.Level >= peopleDataGenerates[i].m_UnlockLevel)
                     {
                         PlayerInfoManager.Instance.UnlockCatpoeple(peopleDataGenerates[i].m_key, 0);
                         // A newly unlocked cat joins the random spawn list at once, but it is not
@@ -171,11 +171,11 @@ public class CatPeopleManager
         }
     }
 
-    public void AddCat(string catKey, int num)
+    public void AddCat(string catKey, int count)
     {
-        PlayerInfoManager.Instance.UnlockCatpoeple(catKey, num);
+        PlayerInfoManager.Instance.UnlockCatpoeple(catKey, count);
 
-        Debug.LogWarning("获得伟人" + catKey + "===" + num + "个");
+        Debug.LogWarning("获得伟人" + catKey + "===" + count + "个");
 
     }
 
@@ -198,8 +198,7 @@ public class CatPeopleManager
 
     public PeopleDataGenerate GetCatInfo(string catKey)
     {
-        PeopleDataGenerate peopleDataGenerate = DataGenerateManager<PeopleDataGenerate>.GetData(catKey);
-        return peopleDataGenerate;
+        return DataGenerateManager<PeopleDataGenerate>.GetData(catKey);
     }
 
     /// <summary>
@@ -310,8 +309,7 @@ public class CatPeopleManager
     {
         // With no active building the cat is not placed and buildingItem stays null; a queued cat
         // has already left the queue by then.
-        var result = BuildingWindow.GetActiveRandomBuildingItem(out BuildingItem buildingItem);
-        if (!result)
+        if (!BuildingWindow.GetActiveRandomBuildingItem(out BuildingItem buildingItem))
         {
             return;
         }
@@ -472,9 +470,9 @@ public class CatPeopleManager
         return ApplicationManager.AppMode != AppMode.Debug ? Player.GetNowRealTime() : DateTime.Now;
     }
 
-    private CatStatusEnum CheckGreatnessCatHaveRequest(string catKey, out GiantCatStoryDataGenerate requstKey)
+    private CatStatusEnum CheckGreatnessCatHaveRequest(string catKey, out GiantCatStoryDataGenerate storyData)
     {
-        requstKey = null;
+        storyData = null;
 
         DateTime nowTime = GetNowTime();
 
@@ -489,7 +487,7 @@ public class CatPeopleManager
                 return CatStatusEnum.Normal;
             }
 
-            requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(item.requestKey);
+            storyData = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(item.requestKey);
 
             //取请求时间下一天的5点之后
             DateTime t_nextRreplyTime = item.requestTime.AddDays(1);
@@ -520,38 +518,38 @@ public class CatPeopleManager
         {
             // Completed keys end in a step number, and the next step adds one: "GiantCat_<cat>_2"
             // leads to "GiantCat_<cat>_3". A non-numeric last part throws in int.Parse.
-            string[] l_k8 = giantCatLogicInfo.CompleteRequestData[catKey].Split('_');
+            string[] keyParts = giantCatLogicInfo.CompleteRequestData[catKey].Split('_');
 
-            int l_i9 = int.Parse(l_k8[l_k8.Length - 1]);
+            int step = int.Parse(keyParts[keyParts.Length - 1]);
 
-            l_k8[l_k8.Length - 1] = (l_i9 + 1).ToString();
+            keyParts[keyParts.Length - 1] = (step + 1).ToString();
 
-            string l_s10 = "";
+            string nextKey = "";
 
-            for (int i = 0; i < l_k8.Length; i++)
+            for (int i = 0; i < keyParts.Length; i++)
             {
-                l_s10 += l_k8[i];
-                if (i < l_k8.Length - 1)
+                nextKey += keyParts[i];
+                if (i < keyParts.Length - 1)
                 {
-                    l_s10 += "_";
+                    nextKey += "_";
                 }
             }
 
             // When the next step is missing from config the story is over, and the cat falls
             // through to Normal.
-            if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(l_s10))
+            if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(nextKey))
             {
-                requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(l_s10);
+                storyData = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(nextKey);
                 return CatStatusEnum.Request;
             }
         }
         else//当前没有需求 未开始
         {
             // First story step, for a cat that has never completed a request.
-            string l_s = $"GiantCat_{catKey}_1";
-            if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(l_s))
+            string firstKey = $"GiantCat_{catKey}_1";
+            if (DataGenerateManager<GiantCatStoryDataGenerate>.GetExistKey(firstKey))
             {
-                requstKey = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(l_s);
+                storyData = DataGenerateManager<GiantCatStoryDataGenerate>.GetData(firstKey);
                 return CatStatusEnum.Request;
             }
         }
@@ -578,22 +576,22 @@ public class CatPeopleManager
             return;
         }
 
-        var l_t1 = new GiantCatRequestData();
-        l_t1.requestKey = requestKey;
-        l_t1.requestTime = GetNowTime();
-        l_t1.selectOption = selectIndex;
+        var requestData = new GiantCatRequestData();
+        requestData.requestKey = requestKey;
+        requestData.requestTime = GetNowTime();
+        requestData.selectOption = selectIndex;
 
-        giantCatLogicInfo.CurrentRequestData.Add(catKey, l_t1);
+        giantCatLogicInfo.CurrentRequestData.Add(catKey, requestData);
         // Marked dirty so OnUpdate writes it to the save.
         giantCatLogicInfo.SetDirty();
 
-        OnGiantCatRequest?.Invoke(catKey, l_t1);
+        OnGiantCatRequest?.Invoke(catKey, requestData);
 
-        var l_d1 = new Dictionary<string, string>();
-        l_d1.Add("RequestID", requestKey);
-        l_d1.Add("RequestTime", l_t1.requestTime.ToString());
-        l_d1.Add("RequestOption", selectIndex.ToString());
-        SDKManager.Log("CatRequestStart", l_d1);
+        var args = new Dictionary<string, string>();
+        args.Add("RequestID", requestKey);
+        args.Add("RequestTime", requestData.requestTime.ToString());
+        args.Add("RequestOption", selectIndex.ToString());
+        SDKManager.Log("CatRequestStart", args);
     }
 
     public void ResetCatRequestTimeOut(string catKey, string requestKey)
@@ -623,23 +621,23 @@ public class CatPeopleManager
         var giantCatLogicInfo = Player.giantCatLogicInfo;
         // Call only while the cat has an open request; otherwise this indexer throws, after the
         // effect and cat count above have already been applied.
-        GiantCatRequestData t1 = giantCatLogicInfo.CurrentRequestData[catKey];
+        GiantCatRequestData requestData = giantCatLogicInfo.CurrentRequestData[catKey];
         giantCatLogicInfo.CurrentRequestData.Remove(catKey);
         if (giantCatLogicInfo.CompleteRequestData.ContainsKey(catKey))
         {
             // The stored key's trailing number drives the next request and GetRequestCompleteNum.
-            giantCatLogicInfo.CompleteRequestData[catKey] = t1.requestKey;
+            giantCatLogicInfo.CompleteRequestData[catKey] = requestData.requestKey;
         }
         else
         {
-            giantCatLogicInfo.CompleteRequestData.Add(catKey, t1.requestKey);
+            giantCatLogicInfo.CompleteRequestData.Add(catKey, requestData.requestKey);
         }
         giantCatLogicInfo.SetDirty();
 
-        OnGiantCatCompleteRequest?.Invoke(catKey, t1);
+        OnGiantCatCompleteRequest?.Invoke(catKey, requestData);
 
         Dictionary<string, string> args = new Dictionary<string, string>();
-        args.Add("RequestID", t1.requestKey);
+        args.Add("RequestID", requestData.requestKey);
         args.Add("RequestTime", GetNowTime().ToString());
         SDKManager.Log("CatRequestComplet", args);
     }
@@ -668,9 +666,9 @@ public class CatPeopleManager
         var giantCatLogicInfo = Player.giantCatLogicInfo;
         if (giantCatLogicInfo.CompleteRequestData.ContainsKey(catKey))
         {
-            string[] l_s_s = giantCatLogicInfo.CompleteRequestData[catKey].Split('_');
+            string[] keyParts = giantCatLogicInfo.CompleteRequestData[catKey].Split('_');
             // The trailing step number counts completed requests, so "GiantCat_<cat>_3" gives 3.
-            return int.Parse(l_s_s[l_s_s.Length - 1]);
+            return int.Parse(keyParts[keyParts.Length - 1]);
         }
         return 0;
     }

@@ -91,9 +91,9 @@ public class CrisisThiefModel
     {
         // A rat counts as off view 166 units past the opposite edge at 590, which is where it
         // moves to the next building.
-        bool amase = IsLeft && Pos.x > 590 + 166;
-        bool motion = !IsLeft && Pos.x < -590 - 166;
-        return amase || motion;
+        bool pastRightEdge = IsLeft && Pos.x > 590 + 166;
+        bool pastLeftEdge = !IsLeft && Pos.x < -590 - 166;
+        return pastRightEdge || pastLeftEdge;
     }
 
     public void UpdateJudgeSteal()
@@ -279,7 +279,7 @@ public class CrisisThiefController
     public void DestroyTheif()
     {
         m_Model.DestroyFlag = true;
-        if ((bool)m_View)
+        if (m_View)
         {
             m_View.SetHP(0, 0, false);
             float steelDuration = 0.8f;
