@@ -18,7 +18,7 @@ public class ResearchTests
     }
 
     [Fact]
-    public void D1_ACardOfEachTreeLevelsUpWithFishAndItsCostAndEffectGrow()
+    public void ACardOfEachTreeLevelsUpWithFishAndItsCostAndEffectGrow()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -87,7 +87,7 @@ public class ResearchTests
     }
 
     [Fact]
-    public void D2_TheEraLineUnlocksTheNextEraOnceItsCivilizationPointsAreReached()
+    public void TheEraLineUnlocksTheNextEraOnceItsCivilizationPointsAreReached()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -129,7 +129,7 @@ public class ResearchTests
     }
 
     [Fact]
-    public void D3_TheTimelineListsGreatEventsPaysTheirRewardsOnceAndShowsTheResearchAndTheGreatCats()
+    public void TheTimelineListsGreatEventsPaysTheirRewardsOnceAndShowsTheResearchAndTheGreatCats()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -193,7 +193,7 @@ public class ResearchTests
     }
 
     [Fact]
-    public void D4_GreatEventsAreRecordedQueuedAndPoppedUp()
+    public void GreatEventsAreRecordedQueuedAndPoppedUp()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -244,7 +244,7 @@ public class ResearchTests
     }
 
     [Fact]
-    public void D5_AfterAMigrationAWonderIsBuiltWithRareMetalsAndShownInItsInfoWindow()
+    public void AfterAMigrationAWonderIsBuiltWithRareMetalsAndShownInItsInfoWindow()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -257,7 +257,7 @@ public class ResearchTests
             Assert.Contains("Text_Hint text=\"Migrate to a new planet to build great wonders.\"", game.Show());
             Assert.Contains("WonderRoot/WonderLock", game.Show());
 
-            // the migration by taps (the climb to the Starship) is SocialTests' E2 test; here it goes
+            // the migration by taps (the climb to the Starship) is tested in SocialTests; here it goes
             // through its manager: rare metals found before it are moved into the pool wonders spend
             PlayerInfoManager.Instance.ChangeRareMetals(12);
             MigrateManager.Instance.RandomSpaceList();
