@@ -188,23 +188,23 @@ public class TimelineWindow : UIWindowBase
     /// <param name="active">Popu   Event    Research</param>
     public void ChangePanelActive(int active)
     {
-        SetActive("tag_Popu", active == 0);
-        SetActive("tag_Event", active == 1);
-        SetActive("tag_Research", active == 2);
+        SetActive("tag_Popu", active == PopuPanel);
+        SetActive("tag_Event", active == EventPanel);
+        SetActive("tag_Research", active == ResearchPanel);
 
-        SetActive("PopuBg", active == 0);
+        SetActive("PopuBg", active == PopuPanel);
 
-        SetActive("Scroll View", active == 1);
-        SetActive("leftLine", active == 1);
+        SetActive("Scroll View", active == EventPanel);
+        SetActive("leftLine", active == EventPanel);
 
-        if (active == 0)
+        if (active == PopuPanel)
         {
             // The character list is rebuilt every time the Popu tab is shown, so unlock state is
             // current.
             UpdatePopu();
         }
-        showPanel_Research.gameObject.SetActive(active == 2);
-        if (active == 2)
+        showPanel_Research.gameObject.SetActive(active == ResearchPanel);
+        if (active == ResearchPanel)
         {
             // The research panel is re-initialised on every switch to it.
             this.showPanel_Research.Init();
