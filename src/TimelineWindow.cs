@@ -111,12 +111,12 @@ public class TimelineWindow : UIWindowBase
         return item;
     }
 
-    private void OnAchievementHistory(AchievementEventData t, AchievementHistoryDataGenerate t1)
+    private void OnAchievementHistory(AchievementEventData eventData, AchievementHistoryDataGenerate historyData)
     {
         // The count is raised before the refresh so the index of a newly appended record is in
         // range.
         loopListView.SetListItemCount(GetItemCount());
-        int index = AchievementManager.achievementRecords.IndexOf(t);
+        int index = AchievementManager.achievementRecords.IndexOf(eventData);
         loopListView.RefreshItemByItemIndex(index);
         loopListView.MovePanelToItemIndex(AchievementManager.achievementRecords.Count - 1, 0);
     }
