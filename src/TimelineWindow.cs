@@ -85,12 +85,12 @@ public class TimelineWindow : UIWindowBase
         }
         LoopListViewItem2 item = listView.NewListViewItem("TimeLineItem");
         item.gameObject.name = item.gameObject.name.Replace("(Clone)", "");
-        var cubeScript = item.GetComponent<TimelineItem>();
+        var timelineItemScript = item.GetComponent<TimelineItem>();
         // Items are recycled, so the same TimelineItem can come back here. This check keeps it
         // from being listed twice.
-        if (m_ChildList.Contains(cubeScript) == false)
+        if (m_ChildList.Contains(timelineItemScript) == false)
         {
-            m_ChildList.Add(cubeScript);
+            m_ChildList.Add(timelineItemScript);
         }
         if (item.IsInitHandlerCalled == false)
         {
@@ -101,7 +101,7 @@ public class TimelineWindow : UIWindowBase
         // entry does not stop the list from filling.
         try
         {
-            cubeScript.Init(AchievementManager.achievementRecords[index]);
+            timelineItemScript.Init(AchievementManager.achievementRecords[index]);
         }
         catch (Exception e)
         {
