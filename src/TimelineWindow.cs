@@ -375,14 +375,14 @@ public class TimelineWindow : UIWindowBase
             return;
         }
         string key = selectPopuItem.peopleDataGenerate.m_key;
-        int isHave = CatPeopleManager.Instance.GetRequestCompleteNum(key);
+        int requestCompleteNum = CatPeopleManager.Instance.GetRequestCompleteNum(key);
         int apearTimes = CatPeopleManager.Instance.GetApearTimes(key);
 
         SetImageSprite(GetImage("PopuInfoIcon"), PlayerInfoManager.Instance.GetCatpoepleHead(selectPopuItem.peopleDataGenerate.m_key));
 
         // There are three states: request completed, appeared but not completed, and never seen.
         // Only the last shows the silhouette material and "???".
-        if (isHave > 0)
+        if (requestCompleteNum > 0)
         {
             SetActive("PopuInfoIcon", true);
             GetImage("PopuInfoIcon").material = null;
