@@ -13,14 +13,14 @@ public class ShowResearchInfoDialog : UIBase
 	{
 		// Details are hidden only for a locked item opened from outside the develop tree. Opened
 		// from the tree, a locked item still shows its full details.
-		var flag = item.IsLock && !fromDevelop;
+		var hideDetails = item.IsLock && !fromDevelop;
 		developData = item;
-		SetActive("Image_Icon_Lock", flag);
-		SetActive("Image_Icon", !flag);
-		SetActive("Image_Effect", !flag);
+		SetActive("Image_Icon_Lock", hideDetails);
+		SetActive("Image_Icon", !hideDetails);
+		SetActive("Image_Effect", !hideDetails);
 		
 		var recordItems = DevelopTreeManager2.GetRecordItems(item.DevelopTreeType, item.Key);
-		SetActive("Image_LevelBG", recordItems != null && !flag);
+		SetActive("Image_LevelBG", recordItems != null && !hideDetails);
 		if (recordItems != null)
 		{
 			SetText("Text_Level", recordItems.Level.ToString());
@@ -38,7 +38,7 @@ public class ShowResearchInfoDialog : UIBase
 		SetText("Text_Era", LanguageManager.GetContentByKey("Game/EraName/" + era));
 			     
 		Root_RewardDiamod = GetGameObject("RewardDiamodRoot");
-		if (flag)
+		if (hideDetails)
 		{
 			SetText("Text_Name", "????");
 			SetText("Text_Description", "??????");
