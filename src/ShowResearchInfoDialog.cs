@@ -59,8 +59,8 @@ public class ShowResearchInfoDialog : UIBase
 		var recordAchievementDatas = DevelopTreeManager2.GetRecordAchievementDatas(item.GetRecordKey());
 		// A saved record takes priority over the passed item. A reward already paid on the record
 		// keeps the button hidden even for a fresh item copy.
-		var flag2 = recordAchievementDatas == null ? item.IsRewardByReadDescription : recordAchievementDatas.IsRewardByReadDescription;
-		Root_RewardDiamod.gameObject.SetActive(!flag2);
+		var isRewarded = recordAchievementDatas == null ? item.IsRewardByReadDescription : recordAchievementDatas.IsRewardByReadDescription;
+		Root_RewardDiamod.gameObject.SetActive(!isRewarded);
 		AddOnClickListener("Button_RewardDiamod", OnButton_RewardDiamod);
 	}
 
