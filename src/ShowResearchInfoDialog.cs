@@ -30,10 +30,10 @@ public class ShowResearchInfoDialog : UIBase
 		var effect = "";
 		var name = "";
 		var content = "";
-		var cost = 0;
+		var maxLevel = 0;
 		var color = Color.white;
 		var state = 0;
-		DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out cost, out color, out state);
+		DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out maxLevel, out color, out state);
 		DevelopTreeManager2.GetDevelopTreeItemLevelUpData(DevelopTreeManager2.GetRecordKey(item.DevelopTreeType, item.Key), out var era);
 		SetText("Text_Era", LanguageManager.GetContentByKey("Game/EraName/" + era));
 			     

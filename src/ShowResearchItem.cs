@@ -28,10 +28,10 @@ public class ShowResearchItem : UIBase
         if (!item.IsLock)
         {
             string icon = "", effect = "", name = "", content = "";
-            int cost = 0;
+            int maxLevel = 0;
             Color color = Color.white;
             int state = 0;
-            DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out cost, out color, out state);
+            DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out maxLevel, out color, out state);
 
             var image = GetImage("Image_Icon");
             // The literal string "null" counts as no icon, the same as an empty string.
