@@ -32,8 +32,8 @@ public class ShowResearchInfoDialog : UIBase
 		var content = "";
 		var maxLevel = 0;
 		var color = Color.white;
-		var state = 0;
-		DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out maxLevel, out color, out state);
+		var civilizationPoint = 0;
+		DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out maxLevel, out color, out civilizationPoint);
 		DevelopTreeManager2.GetDevelopTreeItemLevelUpData(DevelopTreeManager2.GetRecordKey(item.DevelopTreeType, item.Key), out var era);
 		SetText("Text_Era", LanguageManager.GetContentByKey("Game/EraName/" + era));
 			     

@@ -30,8 +30,8 @@ public class ShowResearchItem : UIBase
             string icon = "", effect = "", name = "", content = "";
             int maxLevel = 0;
             Color color = Color.white;
-            int state = 0;
-            DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out maxLevel, out color, out state);
+            int civilizationPoint = 0;
+            DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out maxLevel, out color, out civilizationPoint);
 
             var image = GetImage("Image_Icon");
             // The literal string "null" counts as no icon, the same as an empty string.
