@@ -152,12 +152,12 @@ public class ShowScienceItem : UIBase
         string itemCost = "";
         maxLevel = 0;
         Color itemNameColor = Color.white;
-        int razzleRatio;
-        DevelopTreeManager2.GetDatasByDevelopTree(item, out itemIconName, out itemDescripText, out itemName, out itemCost, out maxLevel, out itemNameColor, out razzleRatio);
+        int civilizationPoint;
+        DevelopTreeManager2.GetDatasByDevelopTree(item, out itemIconName, out itemDescripText, out itemName, out itemCost, out maxLevel, out itemNameColor, out civilizationPoint);
 
         Text_Name.text = itemName;
         Text_Name.color = itemNameColor;
-        SetText("Text_CivilizationPoint", "+" + razzleRatio);
+        SetText("Text_CivilizationPoint", "+" + civilizationPoint);
         if (string.IsNullOrEmpty(itemIconName) == false && itemIconName != "null")
         {
             SetImageSprite(Image_Icon, itemIconName, false);
