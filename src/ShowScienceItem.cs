@@ -149,11 +149,11 @@ public class ShowScienceItem : UIBase
         string itemIconName = "";
         string itemDescripText = "";
         string itemName = "";
-        string itemCost = "";
+        string itemDescription = "";
         maxLevel = 0;
         Color itemNameColor = Color.white;
         int civilizationPoint;
-        DevelopTreeManager2.GetDatasByDevelopTree(item, out itemIconName, out itemDescripText, out itemName, out itemCost, out maxLevel, out itemNameColor, out civilizationPoint);
+        DevelopTreeManager2.GetDatasByDevelopTree(item, out itemIconName, out itemDescripText, out itemName, out itemDescription, out maxLevel, out itemNameColor, out civilizationPoint);
 
         Text_Name.text = itemName;
         Text_Name.color = itemNameColor;
