@@ -27,7 +27,7 @@ public class ShowScienceItem : UIBase
     BigNumber allCost = new BigNumber(0);
     Material grayMaterial;
     Develop_Panel_Science panel;
-    float tempTime;
+    float updateCountdown;
     bool canLevelUp;
     int maxLevel;
     UIModelShowTool.UIModelShowData skillShowData;
@@ -119,12 +119,12 @@ public class ShowScienceItem : UIBase
 
     void Update()
     {
-        if (tempTime <= 0)
+        if (updateCountdown <= 0)
         {
-            tempTime = updateTime;
+            updateCountdown = updateTime;
             UpdateButton();
         }
-        else tempTime -= Time.deltaTime;
+        else updateCountdown -= Time.deltaTime;
     }
 
     void UpdateButton()
