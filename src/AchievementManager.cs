@@ -239,10 +239,10 @@ public class AchievementManager
             Debug.LogError("tableName :" + tableName + " 不能使用该方法存储大事件");
             return;
         }
-        Dictionary<string, AchievementHistoryDataGenerate> vs = DataGenerateManager<AchievementHistoryDataGenerate>.GetAllData();
+        Dictionary<string, AchievementHistoryDataGenerate> allHistoryData = DataGenerateManager<AchievementHistoryDataGenerate>.GetAllData();
         //符合条件的数据
         List<AchievementHistoryDataGenerate> mantianList = new List<AchievementHistoryDataGenerate>();
-        foreach (AchievementHistoryDataGenerate item in vs.Values)
+        foreach (AchievementHistoryDataGenerate item in allHistoryData.Values)
         {
             // A row matches on key and table, and also era (None in the row matches any era) and
             // unlock value, checked by CheckNumber.
