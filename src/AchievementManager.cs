@@ -241,22 +241,22 @@ public class AchievementManager
         }
         Dictionary<string, AchievementHistoryDataGenerate> allHistoryData = DataGenerateManager<AchievementHistoryDataGenerate>.GetAllData();
         //符合条件的数据
-        List<AchievementHistoryDataGenerate> mantianList = new List<AchievementHistoryDataGenerate>();
+        List<AchievementHistoryDataGenerate> matchedList = new List<AchievementHistoryDataGenerate>();
         foreach (AchievementHistoryDataGenerate item in allHistoryData.Values)
         {
             // A row matches on key and table, and also era (None in the row matches any era) and
             // unlock value, checked by CheckNumber.
             if (item.m_TableKey == key && item.m_TableName == tableName && CheckEra(item, era) && CheckNumber(item.m_UnlockValue, value))
             {
-                mantianList.Add(item);
+                matchedList.Add(item);
             }
         }
-        if (mantianList.Count > 0)
+        if (matchedList.Count > 0)
         {
             foreach (AchievementEventData history in achievementRecords)
             {
                 List<AchievementHistoryDataGenerate> derList = new List<AchievementHistoryDataGenerate>();
-                foreach (AchievementHistoryDataGenerate item in mantianList)
+                foreach (AchievementHistoryDataGenerate item in matchedList)
                 {
                     // A row is dropped if its key is already recorded, or if it has a tag and some
                     // record shares that tag, so one tag is unlocked only once.
@@ -267,18 +267,18 @@ public class AchievementManager
                 }
                 foreach (AchievementHistoryDataGenerate item in derList)
                 {
-                    mantianList.Remove(item);
+                    matchedList.Remove(item);
                 }
                 // Stop early once every candidate is already recorded.
-                if (mantianList.Count <= 0)
+                if (matchedList.Count <= 0)
                 {
                     break;
                 }
             }
-            if (mantianList.Count > 0)
+            if (matchedList.Count > 0)
             {
                 //把重复的tag去掉 
-                var achievements = CreateAchievement(mantianList);
+                var achievements = CreateAchievement(matchedList);
                 TriggerAchievement(time, achievements);
             }
         }
