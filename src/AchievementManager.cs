@@ -255,17 +255,17 @@ public class AchievementManager
         {
             foreach (AchievementEventData history in achievementRecords)
             {
-                List<AchievementHistoryDataGenerate> derList = new List<AchievementHistoryDataGenerate>();
+                List<AchievementHistoryDataGenerate> recordedList = new List<AchievementHistoryDataGenerate>();
                 foreach (AchievementHistoryDataGenerate item in matchedList)
                 {
                     // A row is dropped if its key is already recorded, or if it has a tag and some
                     // record shares that tag, so one tag is unlocked only once.
                     if (history.achievementTableKey == item.m_key || (!string.IsNullOrEmpty(item.m_Tag) && history.tag == item.m_Tag))
                     {
-                        derList.Add(item);
+                        recordedList.Add(item);
                     }
                 }
-                foreach (AchievementHistoryDataGenerate item in derList)
+                foreach (AchievementHistoryDataGenerate item in recordedList)
                 {
                     matchedList.Remove(item);
                 }
