@@ -46,7 +46,7 @@ public class AchievementManager
     /// </summary>
     private static Queue<AchievementEventQueueItemData> m_queueAchievements = new Queue<AchievementEventQueueItemData>();
 
-    private const string RecordFileName1 = "AchievementEventQueueRecord";
+    private const string QueueRecordFileName = "AchievementEventQueueRecord";
 
     private const string Key1 = "key";
 
@@ -312,7 +312,7 @@ public class AchievementManager
 
     private static void LoadQueueAchievementEventData()
     {
-        List<AchievementEventQueueItemData> list = Player.recordManager.GetRecord<List<AchievementEventQueueItemData>>(RecordFileName1, Key1, new List<AchievementEventQueueItemData>());
+        List<AchievementEventQueueItemData> list = Player.recordManager.GetRecord<List<AchievementEventQueueItemData>>(QueueRecordFileName, Key1, new List<AchievementEventQueueItemData>());
         if (list != null && list.Count > 0)
         {
             //添加到目前队列中
@@ -322,7 +322,7 @@ public class AchievementManager
     private static void SaveQueueAchievementEventData()
     {
         // Saved as an array; GetRecord above reads it back as a list.
-        Player.recordManager.SaveRecord(RecordFileName1, Key1, m_queueAchievements.ToArray());
+        Player.recordManager.SaveRecord(QueueRecordFileName, Key1, m_queueAchievements.ToArray());
     }
 
     private static void AddAchievementTriggerData(AchievementEventData data, float triggerDelayTime, AchievementHistoryDataGenerate dataGenerate)
