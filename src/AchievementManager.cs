@@ -48,7 +48,7 @@ public class AchievementManager
 
     private const string QueueRecordFileName = "AchievementEventQueueRecord";
 
-    private const string Key1 = "key";
+    private const string QueueKey = "key";
 
     #endregion
 
@@ -312,7 +312,7 @@ public class AchievementManager
 
     private static void LoadQueueAchievementEventData()
     {
-        List<AchievementEventQueueItemData> list = Player.recordManager.GetRecord<List<AchievementEventQueueItemData>>(QueueRecordFileName, Key1, new List<AchievementEventQueueItemData>());
+        List<AchievementEventQueueItemData> list = Player.recordManager.GetRecord<List<AchievementEventQueueItemData>>(QueueRecordFileName, QueueKey, new List<AchievementEventQueueItemData>());
         if (list != null && list.Count > 0)
         {
             //添加到目前队列中
@@ -322,7 +322,7 @@ public class AchievementManager
     private static void SaveQueueAchievementEventData()
     {
         // Saved as an array; GetRecord above reads it back as a list.
-        Player.recordManager.SaveRecord(QueueRecordFileName, Key1, m_queueAchievements.ToArray());
+        Player.recordManager.SaveRecord(QueueRecordFileName, QueueKey, m_queueAchievements.ToArray());
     }
 
     private static void AddAchievementTriggerData(AchievementEventData data, float triggerDelayTime, AchievementHistoryDataGenerate dataGenerate)
