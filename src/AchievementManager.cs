@@ -54,7 +54,7 @@ public class AchievementManager
 
     #region 延迟触发大事件数据
 
-    private static bool saveDirty1 = false;
+    private static bool queueSaveDirty = false;
     #endregion 
 
     private static bool saveDirty = false;
@@ -353,7 +353,7 @@ public class AchievementManager
         else
         {
             m_queueAchievements.Enqueue(newData);
-            saveDirty1 = true;
+            queueSaveDirty = true;
         }
     }
 
@@ -373,7 +373,7 @@ public class AchievementManager
         {
             m_queueAchievements.Dequeue();
             NowTriggerAchievementEvent(achievementEventQueueItemData);
-            saveDirty1 = true;
+            queueSaveDirty = true;
         }
         else
         {
@@ -564,9 +564,9 @@ public class AchievementManager
             saveDirty = false;
             SaveFile();
         }
-        if (saveDirty1)
+        if (queueSaveDirty)
         {
-            saveDirty1 = false;
+            queueSaveDirty = false;
             SaveQueueAchievementEventData();
         }
 
