@@ -61,8 +61,8 @@ public class MissionWindow : UIWindowBase
         {
             // In the Reply state, selectOption 1 takes the Option1 text and reward fields; any
             // other value takes the Option2 fields.
-            string text = requestData.selectOption == 1 ? data.m_Option1_Content : data.m_Option2_Content;
-            SetText("Text_content", LanguageManager.TryGetContent(text));
+            string content = requestData.selectOption == 1 ? data.m_Option1_Content : data.m_Option2_Content;
+            SetText("Text_content", LanguageManager.TryGetContent(content));
             // These three values are kept in fields so that OnButton_GetReward passes the same
             // reward that is shown here.
             effectEnum = requestData.selectOption == 1 ? data.m_Option1_RewardEffect : data.m_Option2_RewardEffect;
