@@ -12,7 +12,7 @@ public class MissionWindow : UIWindowBase
 
     GiantCatRequestUIData giantCatRequestUI;
     EffectEnum effectEnum;
-    string eNum;
+    string rewardNumber;
     string param;
 
     public void Init(GiantCatRequestUIData giantCatRequestUI)
@@ -66,7 +66,7 @@ public class MissionWindow : UIWindowBase
             // These three values are kept in fields so that OnButton_GetReward passes the same
             // reward that is shown here.
             effectEnum = requestData.selectOption == 1 ? data.m_Option1_RewardEffect : data.m_Option2_RewardEffect;
-            eNum = requestData.selectOption == 1 ? data.m_Option1_RewardNumber : data.m_Option2_RewardNumber;
+            rewardNumber = requestData.selectOption == 1 ? data.m_Option1_RewardNumber : data.m_Option2_RewardNumber;
             param = requestData.selectOption == 1 ? data.m_Option1_RewardParameter : data.m_Option2_RewardParameter;
             // Uses the icon of the first goods entry with a matching effect. If no entry matches,
             // Image_RewardIcon keeps whatever sprite it had before.
@@ -78,7 +78,7 @@ public class MissionWindow : UIWindowBase
                     break;
                 }
             }
-            SetText("Text_RewardValue", "+" + eNum);
+            SetText("Text_RewardValue", "+" + rewardNumber);
 
         }
         else if (catState == CatStatusEnum.ReplyTimeOut)
@@ -123,7 +123,7 @@ public class MissionWindow : UIWindowBase
         // Restores timeScale before the reward is granted and the window closes; OnClose repeats
         // this.
         Time.timeScale = 1;
-        CatPeopleManager.Instance.CompleteRequst(catKey, effectEnum, eNum, param);
+        CatPeopleManager.Instance.CompleteRequst(catKey, effectEnum, rewardNumber, param);
         ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
     }
 
