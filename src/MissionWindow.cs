@@ -13,7 +13,7 @@ public class MissionWindow : UIWindowBase
     GiantCatRequestUIData giantCatRequestUI;
     EffectEnum effectEnum;
     string rewardNumber;
-    string param;
+    string rewardParameter;
 
     public void Init(GiantCatRequestUIData giantCatRequestUI)
     {
@@ -67,7 +67,7 @@ public class MissionWindow : UIWindowBase
             // reward that is shown here.
             effectEnum = requestData.selectOption == 1 ? data.m_Option1_RewardEffect : data.m_Option2_RewardEffect;
             rewardNumber = requestData.selectOption == 1 ? data.m_Option1_RewardNumber : data.m_Option2_RewardNumber;
-            param = requestData.selectOption == 1 ? data.m_Option1_RewardParameter : data.m_Option2_RewardParameter;
+            rewardParameter = requestData.selectOption == 1 ? data.m_Option1_RewardParameter : data.m_Option2_RewardParameter;
             // Uses the icon of the first goods entry with a matching effect. If no entry matches,
             // Image_RewardIcon keeps whatever sprite it had before.
             foreach (var item in DataGenerateManager<GoodsDataGenerate>.GetAllDataList())
@@ -123,7 +123,7 @@ public class MissionWindow : UIWindowBase
         // Restores timeScale before the reward is granted and the window closes; OnClose repeats
         // this.
         Time.timeScale = 1;
-        CatPeopleManager.Instance.CompleteRequst(catKey, effectEnum, rewardNumber, param);
+        CatPeopleManager.Instance.CompleteRequst(catKey, effectEnum, rewardNumber, rewardParameter);
         ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
     }
 
