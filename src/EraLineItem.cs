@@ -99,8 +99,8 @@ public class EraLineItem : UIBase
             UGUITool.SetImageSprite(GetImage("img_line"), spriteName);
 
         string language = LanguageManager.CurrentLanguage.ToString();
-        string spriteName2 = "SPR_EraText_" + language + "_" + eraDataGenerate.m_key;
-        UGUITool.SetImageSprite(GetImage("img_Name"), spriteName2, false);
+        string nameSpriteName = "SPR_EraText_" + language + "_" + eraDataGenerate.m_key;
+        UGUITool.SetImageSprite(GetImage("img_Name"), nameSpriteName, false);
     }
 
     void Update()
