@@ -30,13 +30,13 @@ public class EraLineItem : UIBase
         EraManager.OnUnlockEra -= OnUnlockEraEvent;
 
     }
-    private void OnUnlockEraEvent(Era data)
+    private void OnUnlockEraEvent(Era era)
     {
-        Debug.Log("解锁时代事件：" + data);
+        Debug.Log("解锁时代事件：" + era);
 
         // Era enum names must match the config keys exactly for unlock events and Enum.Parse to
         // line up.
-        if (data.ToString() == eraDataGenerate.m_key)
+        if (era.ToString() == eraDataGenerate.m_key)
         {
             SetLock(false);
         }
