@@ -354,12 +354,12 @@ public class TimelineItem : UIBase
 
 	private EffectEnum GetEffectEnum()
 	{
-		var data = EffectEnum.None;
+		var effect = EffectEnum.None;
 		
 		if (AchievementManager.CanFindDesFromTable(achievementEventData.achiveType) || achievementEventData.achiveType == TableEnum.DiplomacyReward)
 		{
 			// historyData must already be loaded by UpdateItem for these types.
-			data = historyData.m_Effect;
+			effect = historyData.m_Effect;
 		}
 		else
 		{
@@ -367,13 +367,13 @@ public class TimelineItem : UIBase
 			{
 				case TableEnum.AddFriend:
 				case TableEnum.AddFriendNumReward:
-					data = EffectEnum.GiveDiamond;
+					effect = EffectEnum.GiveDiamond;
 					break;
 				case TableEnum.Migrate:
-					data = EffectEnum.HeadPortrait;
+					effect = EffectEnum.HeadPortrait;
 					break;
 				case TableEnum.SpaceMigration:
-					data = EffectEnum.HeadPortrait;
+					effect = EffectEnum.HeadPortrait;
 					break;
 				case TableEnum.FindFamousPerson:
 				case TableEnum.DevelopScience:
@@ -382,11 +382,11 @@ public class TimelineItem : UIBase
 					// depending on when it is claimed.
 					if (EraManager.Instance.NowEraIsReach(Era.Renaissance))
 					{
-						data = EffectEnum.RareMetals;
+						effect = EffectEnum.RareMetals;
 					}
 					else
 					{
-						data = EffectEnum.GiveDiamond;
+						effect = EffectEnum.GiveDiamond;
 					}
 					break;
 				default:
@@ -394,7 +394,7 @@ public class TimelineItem : UIBase
 			}
 		}
 
-		return data;
+		return effect;
 	}
 	public void Init(int index)
 	{
