@@ -81,8 +81,7 @@ public class GreatestWonderManager
     {
         // Returns the first wonder in table order that is still locked, or null when all are
         // unlocked.
-        var datas = DataGenerateManager<GreatestWonderDataGenerate>.GetAllDataList();
-        foreach (var item in datas)
+        foreach (var item in DataGenerateManager<GreatestWonderDataGenerate>.GetAllDataList())
         {
             if (greatestWonderData.Contains(item.m_key) == false)
             {
