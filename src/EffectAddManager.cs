@@ -437,7 +437,7 @@ public class EffectAddManager
     {
         // Returns null when an effect has no case here. Effects given a key read their icon from
         // the virtual item table, and the others get a sprite name directly.
-        string str = null;
+        string icon = null;
         string key = null;
         switch (effect)
         {
@@ -458,19 +458,19 @@ public class EffectAddManager
                 key = "Fish";
                 break;
             case EffectEnum.HeadPortrait:
-                str = DataGenerateManager<HeadPortraitDataGenerate>.GetData(effectParameter).m_Image;
+                icon = DataGenerateManager<HeadPortraitDataGenerate>.GetData(effectParameter).m_Image;
                 break;
             case EffectEnum.GreatnessCat:
-                str = CatPeopleManager.Instance.GetCatInfo(effectParameter).m_Texture;
+                icon = CatPeopleManager.Instance.GetCatInfo(effectParameter).m_Texture;
                 break;
             case EffectEnum.UnLockSkill:
-                str = DataGenerateManager<SkillDataGenerate>.GetData(effectParameter).m_Icon;
+                icon = DataGenerateManager<SkillDataGenerate>.GetData(effectParameter).m_Icon;
                 break;
             case EffectEnum.UnlockMiaoMiaoItem:
-                str = DataGenerateManager<RouletteDataGenerate>.GetData(effectParameter).m_Icon;
+                icon = DataGenerateManager<RouletteDataGenerate>.GetData(effectParameter).m_Icon;
                 break;
             case EffectEnum.Encounter:
-                str = "CLT_Roulette_Encounter";
+                icon = "CLT_Roulette_Encounter";
                 break;
             case EffectEnum.IncreaseConstructionPopulationByMigration:
             case EffectEnum.IncreaseConstructionPopulationByEvent:
@@ -478,15 +478,15 @@ public class EffectAddManager
             case EffectEnum.IncreaseClickPopulationOutputByEvent:
             case EffectEnum.IncreaseFlotageOutputByEvent:
             case EffectEnum.IncreaseFlotageOutputByMigration:
-                str = "Icon_DevelopIcon";
+                icon = "Icon_DevelopIcon";
                 break;
         }
 
         if (!string.IsNullOrEmpty(key))
         {
-            str = DataGenerateManager<VirtualItemsPropertyDataGenerate>.GetData(key).m_Icon;
+            icon = DataGenerateManager<VirtualItemsPropertyDataGenerate>.GetData(key).m_Icon;
         }
 
-        return str;
+        return icon;
     }
 }
