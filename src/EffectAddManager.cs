@@ -19,7 +19,7 @@ public class EffectAddManager
     /// </summary>
     public static string AddEffect(EffectEnum effect, string effectNumber = "", string effectParameter = "")
     {
-        string str = effect.ToString() + "_";
+        string logTag = effect.ToString() + "_";
         switch (effect)
         {
             // The tag gets only the "_" suffix here, and the same holds for IncreaseFlotageOutPut
@@ -36,14 +36,14 @@ public class EffectAddManager
                     // The config stores percentages, so 15 becomes 0.15 here. The tag records the
                     // raw 15.
                     BuildingInfoManager.Instance.ChangeBuildingEffect_efficiency(effectParameter, addNum / 100);
-                    str += effectParameter + "_" + addNum.ToString();
+                    logTag += effectParameter + "_" + addNum.ToString();
                     break;
                 }
             case EffectEnum.IncreaseClickPopulationOutput:
                 {
                     var studyBigNumber = new BigNumber(effectNumber);
                     PlayerInfoManager.Instance.AddClickAddSpeed(studyBigNumber);
-                    str += studyBigNumber.ToScientificString();
+                    logTag += studyBigNumber.ToScientificString();
                     break;
                 }
             case EffectEnum.IncreaseOfflineRevenueTime:
@@ -53,7 +53,7 @@ public class EffectAddManager
                     // applied. For example, 30 becomes 1800.
                     studyMinute *= 60;
                     PlayerInfoManager.Instance.ChangeOutLineMaxTime(studyMinute);
-                    str += studyMinute;
+                    logTag += studyMinute;
                     break;
                 }
             case EffectEnum.IncreasePopulationClickCat:
@@ -63,7 +63,7 @@ public class EffectAddManager
                     // drawn 100 pixels above the pointer so the cursor does not cover it.
                     var bigLuck = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed);
                     EffectNumWindow.OpenWindow(effect, bigLuck.ToScientificString(), null, Input.mousePosition + Vector3.up * 100);
-                    str += studyAddSecondSpeed;
+                    logTag += studyAddSecondSpeed;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutPut:
@@ -76,7 +76,7 @@ public class EffectAddManager
                 {
                     var addBigNum = new BigNumber(effectNumber);
                     PlayerInfoManager.Instance.ChangePopulation(addBigNum);
-                    str += addBigNum.ToScientificString();
+                    logTag += addBigNum.ToScientificString();
                     break;
                 }
             case EffectEnum.GiveDiamond:
@@ -91,7 +91,7 @@ public class EffectAddManager
                 }
 
                 DiamondChange2Server.ChangeDiamond(addDiamond, reson);
-                str += reson + "_" + addDiamond;
+                logTag += reson + "_" + addDiamond;
                 break;
             case EffectEnum.IncreasePopulationByMinute:
                 {
@@ -99,7 +99,7 @@ public class EffectAddManager
                     // The config gives minutes, and AddPopuBySecond takes seconds, so 5 becomes
                     // 300. The tag records the computed amount, not the minutes.
                     var bigLuck = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed * 60);
-                    str += bigLuck.ToScientificString();
+                    logTag += bigLuck.ToScientificString();
                     break;
                 }
             case EffectEnum.IncreasePopulationRoulette:
@@ -111,7 +111,7 @@ public class EffectAddManager
                     studyAddSecondSpeed *= int.Parse(effectNumber);
                     studyAddSecondSpeed = SkillManager.Instance.GetFishBySkill(studyAddSecondSpeed);
                     PlayerInfoManager.Instance.ChangePopulation(studyAddSecondSpeed);
-                    str += studyAddSecondSpeed.ToScientificString();
+                    logTag += studyAddSecondSpeed.ToScientificString();
                     Debug.LogWarning("喵喵机产出加倍" + SkillManager.Instance.miaoMiaoOutPutMul);
                     break;
                 }
@@ -121,34 +121,34 @@ public class EffectAddManager
                     // The true flag is passed through as given. Its meaning is defined in
                     // ChangePhy.
                     PhyManager.Instance.ChangePhy(studyPhyIndex, true);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseMaxEnargy:
                 {
                     var studyChangePhyIndex = int.Parse(effectNumber);
                     PhyManager.Instance.ChangeMaxPhy(studyChangePhyIndex);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.HeadPortrait:
                 {
                     HeadManager.Instance.UnlockHead(effectParameter);
-                    str += effectParameter;
+                    logTag += effectParameter;
                     break;
                 }
             case EffectEnum.RareMetals:
                 {
                     int num = int.Parse(effectNumber);
                     PlayerInfoManager.Instance.ChangeRareMetals(num);
-                    str += num;
+                    logTag += num;
                     break;
                 }
             case EffectEnum.RareMetalsNow:
                 {
                     int num = int.Parse(effectNumber);
                     PlayerInfoManager.Instance.ChangeRareMetalsUseful(num);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseOfflineRevenueAdditionByMigration:
@@ -156,19 +156,19 @@ public class EffectAddManager
                     // This adds to the stored fraction instead of replacing it, so repeated grants
                     // accumulate. For example, 10 adds 0.1.
                     PlayerInfoManager.Instance.PlayerInfo.offlineRevenueAdditionByMigration += float.Parse(effectNumber) / 100;
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseOnlineRevenueAdditionByMigration:
                 {
                     PlayerInfoManager.Instance.PlayerInfo.onlineRevenueAdditionByMigration += float.Parse(effectNumber) / 100;
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseConstructionPopulationByGreatPeople:
                 {
                     PlayerInfoManager.Instance.ChangeBuildingOutPutByGreatCat(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.FlyTextAndRewardPopulatio:
@@ -178,7 +178,7 @@ public class EffectAddManager
                     // The number is drawn at the position of the last clicked floating item, not
                     // at the pointer.
                     EffectNumWindow.OpenWindow(effect, addBigNum.ToScientificString(), null, FlotageItem.clickPosition);
-                    str += addBigNum.ToScientificString();
+                    logTag += addBigNum.ToScientificString();
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutputByArchitecture:
@@ -187,14 +187,14 @@ public class EffectAddManager
                     // fraction, such as 0.2 for 20.
                     var addNum = float.Parse(effectNumber) / 100;
                     PlayerInfoManager.Instance.ChangeFlotageBuffAdd(effectParameter, addNum);
-                    str += addNum.ToString();
+                    logTag += addNum.ToString();
                     break;
                 }
             case EffectEnum.FlotageOutputByArchitecture:
                 {
                     var addNum = float.Parse(effectNumber) / 100;
                     PlayerInfoManager.Instance.ChangeFlotageRewardSum(effectParameter, addNum);
-                    str += addNum.ToString();
+                    logTag += addNum.ToString();
                     break;
                 }
             case EffectEnum.Encounter:
@@ -207,7 +207,7 @@ public class EffectAddManager
                         // Daytime spawns "rainbow" and any other time spawns "meteorShower".
                         var stringName = BuildingItem.CanShowFlortageByTime(ShowTimeEnum.OnlyDay) ? "rainbow" : "meteorShower";
                         buildingWindow.CreateFlotageInAllBuilding(stringName);
-                        str += stringName;
+                        logTag += stringName;
                     }
 
                     break;
@@ -217,64 +217,64 @@ public class EffectAddManager
                     CatPeopleManager.Instance.AddCat(effectParameter, int.Parse(effectNumber));
                     // The parameter is a cat id, and the number is a count parsed as an int.
                     EffectNumWindow.OpenWindow(effect, effectNumber, effectParameter, Input.mousePosition);
-                    str += effectParameter + "_" + effectNumber;
+                    logTag += effectParameter + "_" + effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseClickPopulationOutputByEvent:
                 {
                     PlayerInfoManager.Instance.ChangeMiaoMiaoPupuByEvent(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutputByEvent:
                 {
                     PlayerInfoManager.Instance.ChangeFlotageOutputByEvent(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseConstructionPopulationByEvent:
                 {
                     PlayerInfoManager.Instance.ChangeEfficiencyByEvent(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseConstructionPopulationByMigration:
                 {
                     PlayerInfoManager.Instance.ChangeMigrationAdd(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseClickPopulationOutputByMigration:
                 {
                     PlayerInfoManager.Instance.ChangeMiaoMiaoPupuByMigration(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseClickPopulationOutputByGreatPeople:
                 {
                     PlayerInfoManager.Instance.ChangMiaoMiaoPupuByGreatCat(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutputByMigration:
                 {
                     PlayerInfoManager.Instance.ChangeFlotageRewardByMigration(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutputByGreatPeople:
                 {
                     PlayerInfoManager.Instance.ChangeFlotageByGreatCat(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.UnLockSkill:
                 SkillManager.Instance.UnLockSkill(effectParameter);
-                str += effectParameter;
+                logTag += effectParameter;
                 break;
             case EffectEnum.IncreaseAllProduction:
                 PlayerInfoManager.Instance.ChangeIncreaseAllProduction(float.Parse(effectNumber) / 100);
-                str += effectNumber;
+                logTag += effectNumber;
                 break;
             case EffectEnum.IntervalsOutPutFish:
             case EffectEnum.AutoCollectFish:
@@ -297,7 +297,7 @@ public class EffectAddManager
                     // grant wins.
                     var activeFriendOutputAddPer = float.Parse(effectNumber) / 100f;
                     PlayerInfoManager.Instance.SetFriendOutputAdd(activeFriendOutputAddPer);
-                    str += activeFriendOutputAddPer;
+                    logTag += activeFriendOutputAddPer;
                     break;
                 }
             case EffectEnum.CivilizationPoint:
@@ -321,7 +321,7 @@ public class EffectAddManager
         // Listeners are notified after the state change and the pop-up.
         OnEffectAddEvent?.Invoke(effect, effectNumber, effectParameter);
 
-        return str;
+        return logTag;
     }
 
     /// <summary>
