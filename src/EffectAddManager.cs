@@ -139,15 +139,15 @@ public class EffectAddManager
                 }
             case EffectEnum.RareMetals:
                 {
-                    int num = int.Parse(effectNumber);
-                    PlayerInfoManager.Instance.ChangeRareMetals(num);
-                    logTag += num;
+                    int rareMetals = int.Parse(effectNumber);
+                    PlayerInfoManager.Instance.ChangeRareMetals(rareMetals);
+                    logTag += rareMetals;
                     break;
                 }
             case EffectEnum.RareMetalsNow:
                 {
-                    int num = int.Parse(effectNumber);
-                    PlayerInfoManager.Instance.ChangeRareMetalsUseful(num);
+                    int rareMetals = int.Parse(effectNumber);
+                    PlayerInfoManager.Instance.ChangeRareMetalsUseful(rareMetals);
                     logTag += effectNumber;
                     break;
                 }
@@ -302,8 +302,8 @@ public class EffectAddManager
                 }
             case EffectEnum.CivilizationPoint:
                 {
-                    var num = int.Parse(effectNumber);
-                    PlayerInfoManager.Instance.ChangeCivilizationPoint(num);
+                    var civilizationPoint = int.Parse(effectNumber);
+                    PlayerInfoManager.Instance.ChangeCivilizationPoint(civilizationPoint);
                     AudioPlayManager.PlaySFX2D("SFX_GetSomeThing", 1f, 0f, 1f, "", false);
                     // The parameter is sent as the reason in the analytics event.
                     FrameWork.SDKManager.SDKManager.Log("claimCivilization", new System.Collections.Generic.Dictionary<string, string> { { "reason", effectParameter }, { "amount", effectNumber } });
