@@ -341,7 +341,7 @@ public class EffectAddManager
                 if (!string.IsNullOrEmpty(number))
                 {
                     //建筑效率提升，是根据科技来确定的
-                    var num = int.Parse(number);
+                    var percent = int.Parse(number);
                     var data = DevelopTreeManager2.GetRecordItems(DevelopTreeType.Science, key);
                     if (data != null)
                     {
@@ -351,11 +351,11 @@ public class EffectAddManager
                             // Per-level values are multiplied by the tech level when the level is
                             // positive. For example, 5 at level 3 shows 15. Without a record, or
                             // at level 0, the base value is shown.
-                            num *= level;
+                            percent *= level;
                         }
                     }
 
-                    number = num.ToString();
+                    number = percent.ToString();
                 }
 
                 parameter = LanguageManager.GetContentByKey(DataGenerateManager<BuildDataGenerate>.GetData(parameter).m_Name);
@@ -369,18 +369,18 @@ public class EffectAddManager
                 if (!string.IsNullOrEmpty(number))
                 {
                     //建筑效率提升，是根据科技来确定的
-                    var num = int.Parse(number);
+                    var percent = int.Parse(number);
                     var data = DevelopTreeManager2.GetRecordItems(DevelopTreeType.Culture, key);
                     if (data != null)
                     {
                         var level = data.Level;
                         if (level > 0)
                         {
-                            num *= level;
+                            percent *= level;
                         }
                     }
 
-                    number = num.ToString();
+                    number = percent.ToString();
                 }
 
                 parameter = LanguageManager.GetContentByKey(DataGenerateManager<BuildDataGenerate>.GetData(parameter).m_Name);
