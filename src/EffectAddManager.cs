@@ -406,11 +406,11 @@ public class EffectAddManager
                     break;
                 }
             case EffectEnum.IncreasePopulationByMinute:
-                var re = int.Parse(number);
-                var minNum = re * 60;
+                var minutes = int.Parse(number);
+                var seconds = minutes * 60;
                 // Shows the population that the given minutes would produce, converted to seconds
                 // the same way AddEffect does.
-                number = PlayerInfoManager.Instance.GetPopuByTime(minNum).ToScientificString();
+                number = PlayerInfoManager.Instance.GetPopuByTime(seconds).ToScientificString();
                 break;
             case EffectEnum.IncreasePopulationRoulette:
                 // This shows the value before skill bonuses, so it can be lower than what
