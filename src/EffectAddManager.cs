@@ -61,8 +61,8 @@ public class EffectAddManager
                     var studyAddSecondSpeed = int.Parse(effectNumber);
                     // Grants the output of the given number of seconds. The floating number is
                     // drawn 100 pixels above the pointer so the cursor does not cover it.
-                    var bigLuck = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed);
-                    EffectNumWindow.OpenWindow(effect, bigLuck.ToScientificString(), null, Input.mousePosition + Vector3.up * 100);
+                    var addPopulation = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed);
+                    EffectNumWindow.OpenWindow(effect, addPopulation.ToScientificString(), null, Input.mousePosition + Vector3.up * 100);
                     logTag += studyAddSecondSpeed;
                     break;
                 }
@@ -98,8 +98,8 @@ public class EffectAddManager
                     var studyAddSecondSpeed = int.Parse(effectNumber);
                     // The config gives minutes, and AddPopuBySecond takes seconds, so 5 becomes
                     // 300. The tag records the computed amount, not the minutes.
-                    var bigLuck = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed * 60);
-                    logTag += bigLuck.ToScientificString();
+                    var addPopulation = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed * 60);
+                    logTag += addPopulation.ToScientificString();
                     break;
                 }
             case EffectEnum.IncreasePopulationRoulette:
