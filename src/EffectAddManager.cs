@@ -58,12 +58,12 @@ public class EffectAddManager
                 }
             case EffectEnum.IncreasePopulationClickCat:
                 {
-                    var studyAddSecondSpeed = int.Parse(effectNumber);
+                    var seconds = int.Parse(effectNumber);
                     // Grants the output of the given number of seconds. The floating number is
                     // drawn 100 pixels above the pointer so the cursor does not cover it.
-                    var addPopulation = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed);
+                    var addPopulation = PlayerInfoManager.Instance.AddPopuBySecond(seconds);
                     EffectNumWindow.OpenWindow(effect, addPopulation.ToScientificString(), null, Input.mousePosition + Vector3.up * 100);
-                    logTag += studyAddSecondSpeed;
+                    logTag += seconds;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutPut:
@@ -95,10 +95,10 @@ public class EffectAddManager
                 break;
             case EffectEnum.IncreasePopulationByMinute:
                 {
-                    var studyAddSecondSpeed = int.Parse(effectNumber);
+                    var minutes = int.Parse(effectNumber);
                     // The config gives minutes, and AddPopuBySecond takes seconds, so 5 becomes
                     // 300. The tag records the computed amount, not the minutes.
-                    var addPopulation = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed * 60);
+                    var addPopulation = PlayerInfoManager.Instance.AddPopuBySecond(minutes * 60);
                     logTag += addPopulation.ToScientificString();
                     break;
                 }
@@ -107,11 +107,11 @@ public class EffectAddManager
                     // The reward scales with current output. The base output is multiplied by the
                     // configured factor, and skill bonuses are applied afterwards. For example,
                     // base 1000 with factor 3 gives 3000 before skills.
-                    var studyAddSecondSpeed = MiaoMiaoOutPutManager.GetMiaoMiaoOutPut();
-                    studyAddSecondSpeed *= int.Parse(effectNumber);
-                    studyAddSecondSpeed = SkillManager.Instance.GetFishBySkill(studyAddSecondSpeed);
-                    PlayerInfoManager.Instance.ChangePopulation(studyAddSecondSpeed);
-                    logTag += studyAddSecondSpeed.ToScientificString();
+                    var addPopulation = MiaoMiaoOutPutManager.GetMiaoMiaoOutPut();
+                    addPopulation *= int.Parse(effectNumber);
+                    addPopulation = SkillManager.Instance.GetFishBySkill(addPopulation);
+                    PlayerInfoManager.Instance.ChangePopulation(addPopulation);
+                    logTag += addPopulation.ToScientificString();
                     Debug.LogWarning("喵喵机产出加倍" + SkillManager.Instance.miaoMiaoOutPutMul);
                     break;
                 }
