@@ -117,10 +117,10 @@ public class EffectAddManager
                 }
             case EffectEnum.Enargy:
                 {
-                    var studyPhyIndex = int.Parse(effectNumber);
+                    var addPhy = int.Parse(effectNumber);
                     // The true flag is passed through as given. Its meaning is defined in
                     // ChangePhy.
-                    PhyManager.Instance.ChangePhy(studyPhyIndex, true);
+                    PhyManager.Instance.ChangePhy(addPhy, true);
                     logTag += effectNumber;
                     break;
                 }
