@@ -126,8 +126,8 @@ public class EffectAddManager
                 }
             case EffectEnum.IncreaseMaxEnargy:
                 {
-                    var studyChangePhyIndex = int.Parse(effectNumber);
-                    PhyManager.Instance.ChangeMaxPhy(studyChangePhyIndex);
+                    var addMaxPhy = int.Parse(effectNumber);
+                    PhyManager.Instance.ChangeMaxPhy(addMaxPhy);
                     logTag += effectNumber;
                     break;
                 }
