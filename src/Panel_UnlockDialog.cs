@@ -93,9 +93,9 @@ public class Panel_UnlockDialog : UIBase
         // develop tree window.
         if (data.m_EFX_Key != null)
         {
-            foreach (var o in data.m_EFX_Key)
+            foreach (var efxKey in data.m_EFX_Key)
             {
-                ApplicationStatusManager.s_currentAppStatus.GetUI<DevelopTree2Window>().PlayWonderEFX(o);
+                ApplicationStatusManager.s_currentAppStatus.GetUI<DevelopTree2Window>().PlayWonderEFX(efxKey);
             }
         }
         gameObject.SetActive(false);
