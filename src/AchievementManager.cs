@@ -46,15 +46,15 @@ public class AchievementManager
     /// </summary>
     private static Queue<AchievementEventQueueItemData> m_queueAchievements = new Queue<AchievementEventQueueItemData>();
 
-    private const string RecordFileName1 = "AchievementEventQueueRecord";
+    private const string QueueRecordFileName = "AchievementEventQueueRecord";
 
-    private const string Key1 = "key";
+    private const string QueueKey = "key";
 
     #endregion
 
     #region 延迟触发大事件数据
 
-    private static bool saveDirty1 = false;
+    private static bool queueSaveDirty = false;
     #endregion 
 
     private static bool saveDirty = false;
@@ -239,46 +239,46 @@ public class AchievementManager
             Debug.LogError("tableName :" + tableName + " 不能使用该方法存储大事件");
             return;
         }
-        Dictionary<string, AchievementHistoryDataGenerate> vs = DataGenerateManager<AchievementHistoryDataGenerate>.GetAllData();
+        Dictionary<string, AchievementHistoryDataGenerate> allHistoryData = DataGenerateManager<AchievementHistoryDataGenerate>.GetAllData();
         //符合条件的数据
-        List<AchievementHistoryDataGenerate> mantianList = new List<AchievementHistoryDataGenerate>();
-        foreach (AchievementHistoryDataGenerate item in vs.Values)
+        List<AchievementHistoryDataGenerate> matchedList = new List<AchievementHistoryDataGenerate>();
+        foreach (AchievementHistoryDataGenerate item in allHistoryData.Values)
         {
             // A row matches on key and table, and also era (None in the row matches any era) and
             // unlock value, checked by CheckNumber.
             if (item.m_TableKey == key && item.m_TableName == tableName && CheckEra(item, era) && CheckNumber(item.m_UnlockValue, value))
             {
-                mantianList.Add(item);
+                matchedList.Add(item);
             }
         }
-        if (mantianList.Count > 0)
+        if (matchedList.Count > 0)
         {
             foreach (AchievementEventData history in achievementRecords)
             {
-                List<AchievementHistoryDataGenerate> derList = new List<AchievementHistoryDataGenerate>();
-                foreach (AchievementHistoryDataGenerate item in mantianList)
+                List<AchievementHistoryDataGenerate> recordedList = new List<AchievementHistoryDataGenerate>();
+                foreach (AchievementHistoryDataGenerate item in matchedList)
                 {
                     // A row is dropped if its key is already recorded, or if it has a tag and some
                     // record shares that tag, so one tag is unlocked only once.
                     if (history.achievementTableKey == item.m_key || (!string.IsNullOrEmpty(item.m_Tag) && history.tag == item.m_Tag))
                     {
-                        derList.Add(item);
+                        recordedList.Add(item);
                     }
                 }
-                foreach (AchievementHistoryDataGenerate item in derList)
+                foreach (AchievementHistoryDataGenerate item in recordedList)
                 {
-                    mantianList.Remove(item);
+                    matchedList.Remove(item);
                 }
                 // Stop early once every candidate is already recorded.
-                if (mantianList.Count <= 0)
+                if (matchedList.Count <= 0)
                 {
                     break;
                 }
             }
-            if (mantianList.Count > 0)
+            if (matchedList.Count > 0)
             {
                 //把重复的tag去掉 
-                var achievements = CreateAchievement(mantianList);
+                var achievements = CreateAchievement(matchedList);
                 TriggerAchievement(time, achievements);
             }
         }
@@ -312,7 +312,7 @@ public class AchievementManager
 
     private static void LoadQueueAchievementEventData()
     {
-        List<AchievementEventQueueItemData> list = Player.recordManager.GetRecord<List<AchievementEventQueueItemData>>(RecordFileName1, Key1, new List<AchievementEventQueueItemData>());
+        List<AchievementEventQueueItemData> list = Player.recordManager.GetRecord<List<AchievementEventQueueItemData>>(QueueRecordFileName, QueueKey, new List<AchievementEventQueueItemData>());
         if (list != null && list.Count > 0)
         {
             //添加到目前队列中
@@ -322,7 +322,7 @@ public class AchievementManager
     private static void SaveQueueAchievementEventData()
     {
         // Saved as an array; GetRecord above reads it back as a list.
-        Player.recordManager.SaveRecord(RecordFileName1, Key1, m_queueAchievements.ToArray());
+        Player.recordManager.SaveRecord(QueueRecordFileName, QueueKey, m_queueAchievements.ToArray());
     }
 
     private static void AddAchievementTriggerData(AchievementEventData data, float triggerDelayTime, AchievementHistoryDataGenerate dataGenerate)
@@ -353,7 +353,7 @@ public class AchievementManager
         else
         {
             m_queueAchievements.Enqueue(newData);
-            saveDirty1 = true;
+            queueSaveDirty = true;
         }
     }
 
@@ -373,7 +373,7 @@ public class AchievementManager
         {
             m_queueAchievements.Dequeue();
             NowTriggerAchievementEvent(achievementEventQueueItemData);
-            saveDirty1 = true;
+            queueSaveDirty = true;
         }
         else
         {
@@ -564,9 +564,9 @@ public class AchievementManager
             saveDirty = false;
             SaveFile();
         }
-        if (saveDirty1)
+        if (queueSaveDirty)
         {
-            saveDirty1 = false;
+            queueSaveDirty = false;
             SaveQueueAchievementEventData();
         }
 

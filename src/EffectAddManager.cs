@@ -19,7 +19,7 @@ public class EffectAddManager
     /// </summary>
     public static string AddEffect(EffectEnum effect, string effectNumber = "", string effectParameter = "")
     {
-        string str = effect.ToString() + "_";
+        string logTag = effect.ToString() + "_";
         switch (effect)
         {
             // The tag gets only the "_" suffix here, and the same holds for IncreaseFlotageOutPut
@@ -36,14 +36,14 @@ public class EffectAddManager
                     // The config stores percentages, so 15 becomes 0.15 here. The tag records the
                     // raw 15.
                     BuildingInfoManager.Instance.ChangeBuildingEffect_efficiency(effectParameter, addNum / 100);
-                    str += effectParameter + "_" + addNum.ToString();
+                    logTag += effectParameter + "_" + addNum.ToString();
                     break;
                 }
             case EffectEnum.IncreaseClickPopulationOutput:
                 {
                     var studyBigNumber = new BigNumber(effectNumber);
                     PlayerInfoManager.Instance.AddClickAddSpeed(studyBigNumber);
-                    str += studyBigNumber.ToScientificString();
+                    logTag += studyBigNumber.ToScientificString();
                     break;
                 }
             case EffectEnum.IncreaseOfflineRevenueTime:
@@ -53,17 +53,17 @@ public class EffectAddManager
                     // applied. For example, 30 becomes 1800.
                     studyMinute *= 60;
                     PlayerInfoManager.Instance.ChangeOutLineMaxTime(studyMinute);
-                    str += studyMinute;
+                    logTag += studyMinute;
                     break;
                 }
             case EffectEnum.IncreasePopulationClickCat:
                 {
-                    var studyAddSecondSpeed = int.Parse(effectNumber);
+                    var seconds = int.Parse(effectNumber);
                     // Grants the output of the given number of seconds. The floating number is
                     // drawn 100 pixels above the pointer so the cursor does not cover it.
-                    var bigLuck = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed);
-                    EffectNumWindow.OpenWindow(effect, bigLuck.ToScientificString(), null, Input.mousePosition + Vector3.up * 100);
-                    str += studyAddSecondSpeed;
+                    var addPopulation = PlayerInfoManager.Instance.AddPopuBySecond(seconds);
+                    EffectNumWindow.OpenWindow(effect, addPopulation.ToScientificString(), null, Input.mousePosition + Vector3.up * 100);
+                    logTag += seconds;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutPut:
@@ -76,7 +76,7 @@ public class EffectAddManager
                 {
                     var addBigNum = new BigNumber(effectNumber);
                     PlayerInfoManager.Instance.ChangePopulation(addBigNum);
-                    str += addBigNum.ToScientificString();
+                    logTag += addBigNum.ToScientificString();
                     break;
                 }
             case EffectEnum.GiveDiamond:
@@ -91,15 +91,15 @@ public class EffectAddManager
                 }
 
                 DiamondChange2Server.ChangeDiamond(addDiamond, reson);
-                str += reson + "_" + addDiamond;
+                logTag += reson + "_" + addDiamond;
                 break;
             case EffectEnum.IncreasePopulationByMinute:
                 {
-                    var studyAddSecondSpeed = int.Parse(effectNumber);
+                    var minutes = int.Parse(effectNumber);
                     // The config gives minutes, and AddPopuBySecond takes seconds, so 5 becomes
                     // 300. The tag records the computed amount, not the minutes.
-                    var bigLuck = PlayerInfoManager.Instance.AddPopuBySecond(studyAddSecondSpeed * 60);
-                    str += bigLuck.ToScientificString();
+                    var addPopulation = PlayerInfoManager.Instance.AddPopuBySecond(minutes * 60);
+                    logTag += addPopulation.ToScientificString();
                     break;
                 }
             case EffectEnum.IncreasePopulationRoulette:
@@ -107,48 +107,48 @@ public class EffectAddManager
                     // The reward scales with current output. The base output is multiplied by the
                     // configured factor, and skill bonuses are applied afterwards. For example,
                     // base 1000 with factor 3 gives 3000 before skills.
-                    var studyAddSecondSpeed = MiaoMiaoOutPutManager.GetMiaoMiaoOutPut();
-                    studyAddSecondSpeed *= int.Parse(effectNumber);
-                    studyAddSecondSpeed = SkillManager.Instance.GetFishBySkill(studyAddSecondSpeed);
-                    PlayerInfoManager.Instance.ChangePopulation(studyAddSecondSpeed);
-                    str += studyAddSecondSpeed.ToScientificString();
+                    var addPopulation = MiaoMiaoOutPutManager.GetMiaoMiaoOutPut();
+                    addPopulation *= int.Parse(effectNumber);
+                    addPopulation = SkillManager.Instance.GetFishBySkill(addPopulation);
+                    PlayerInfoManager.Instance.ChangePopulation(addPopulation);
+                    logTag += addPopulation.ToScientificString();
                     Debug.LogWarning("喵喵机产出加倍" + SkillManager.Instance.miaoMiaoOutPutMul);
                     break;
                 }
             case EffectEnum.Enargy:
                 {
-                    var studyPhyIndex = int.Parse(effectNumber);
+                    var addPhy = int.Parse(effectNumber);
                     // The true flag is passed through as given. Its meaning is defined in
                     // ChangePhy.
-                    PhyManager.Instance.ChangePhy(studyPhyIndex, true);
-                    str += effectNumber;
+                    PhyManager.Instance.ChangePhy(addPhy, true);
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseMaxEnargy:
                 {
-                    var studyChangePhyIndex = int.Parse(effectNumber);
-                    PhyManager.Instance.ChangeMaxPhy(studyChangePhyIndex);
-                    str += effectNumber;
+                    var addMaxPhy = int.Parse(effectNumber);
+                    PhyManager.Instance.ChangeMaxPhy(addMaxPhy);
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.HeadPortrait:
                 {
                     HeadManager.Instance.UnlockHead(effectParameter);
-                    str += effectParameter;
+                    logTag += effectParameter;
                     break;
                 }
             case EffectEnum.RareMetals:
                 {
-                    int num = int.Parse(effectNumber);
-                    PlayerInfoManager.Instance.ChangeRareMetals(num);
-                    str += num;
+                    int rareMetals = int.Parse(effectNumber);
+                    PlayerInfoManager.Instance.ChangeRareMetals(rareMetals);
+                    logTag += rareMetals;
                     break;
                 }
             case EffectEnum.RareMetalsNow:
                 {
-                    int num = int.Parse(effectNumber);
-                    PlayerInfoManager.Instance.ChangeRareMetalsUseful(num);
-                    str += effectNumber;
+                    int rareMetals = int.Parse(effectNumber);
+                    PlayerInfoManager.Instance.ChangeRareMetalsUseful(rareMetals);
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseOfflineRevenueAdditionByMigration:
@@ -156,19 +156,19 @@ public class EffectAddManager
                     // This adds to the stored fraction instead of replacing it, so repeated grants
                     // accumulate. For example, 10 adds 0.1.
                     PlayerInfoManager.Instance.PlayerInfo.offlineRevenueAdditionByMigration += float.Parse(effectNumber) / 100;
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseOnlineRevenueAdditionByMigration:
                 {
                     PlayerInfoManager.Instance.PlayerInfo.onlineRevenueAdditionByMigration += float.Parse(effectNumber) / 100;
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseConstructionPopulationByGreatPeople:
                 {
                     PlayerInfoManager.Instance.ChangeBuildingOutPutByGreatCat(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.FlyTextAndRewardPopulatio:
@@ -178,7 +178,7 @@ public class EffectAddManager
                     // The number is drawn at the position of the last clicked floating item, not
                     // at the pointer.
                     EffectNumWindow.OpenWindow(effect, addBigNum.ToScientificString(), null, FlotageItem.clickPosition);
-                    str += addBigNum.ToScientificString();
+                    logTag += addBigNum.ToScientificString();
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutputByArchitecture:
@@ -187,14 +187,14 @@ public class EffectAddManager
                     // fraction, such as 0.2 for 20.
                     var addNum = float.Parse(effectNumber) / 100;
                     PlayerInfoManager.Instance.ChangeFlotageBuffAdd(effectParameter, addNum);
-                    str += addNum.ToString();
+                    logTag += addNum.ToString();
                     break;
                 }
             case EffectEnum.FlotageOutputByArchitecture:
                 {
                     var addNum = float.Parse(effectNumber) / 100;
                     PlayerInfoManager.Instance.ChangeFlotageRewardSum(effectParameter, addNum);
-                    str += addNum.ToString();
+                    logTag += addNum.ToString();
                     break;
                 }
             case EffectEnum.Encounter:
@@ -207,7 +207,7 @@ public class EffectAddManager
                         // Daytime spawns "rainbow" and any other time spawns "meteorShower".
                         var stringName = BuildingItem.CanShowFlortageByTime(ShowTimeEnum.OnlyDay) ? "rainbow" : "meteorShower";
                         buildingWindow.CreateFlotageInAllBuilding(stringName);
-                        str += stringName;
+                        logTag += stringName;
                     }
 
                     break;
@@ -217,64 +217,64 @@ public class EffectAddManager
                     CatPeopleManager.Instance.AddCat(effectParameter, int.Parse(effectNumber));
                     // The parameter is a cat id, and the number is a count parsed as an int.
                     EffectNumWindow.OpenWindow(effect, effectNumber, effectParameter, Input.mousePosition);
-                    str += effectParameter + "_" + effectNumber;
+                    logTag += effectParameter + "_" + effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseClickPopulationOutputByEvent:
                 {
                     PlayerInfoManager.Instance.ChangeMiaoMiaoPupuByEvent(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutputByEvent:
                 {
                     PlayerInfoManager.Instance.ChangeFlotageOutputByEvent(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseConstructionPopulationByEvent:
                 {
                     PlayerInfoManager.Instance.ChangeEfficiencyByEvent(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseConstructionPopulationByMigration:
                 {
                     PlayerInfoManager.Instance.ChangeMigrationAdd(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseClickPopulationOutputByMigration:
                 {
                     PlayerInfoManager.Instance.ChangeMiaoMiaoPupuByMigration(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseClickPopulationOutputByGreatPeople:
                 {
                     PlayerInfoManager.Instance.ChangMiaoMiaoPupuByGreatCat(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutputByMigration:
                 {
                     PlayerInfoManager.Instance.ChangeFlotageRewardByMigration(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.IncreaseFlotageOutputByGreatPeople:
                 {
                     PlayerInfoManager.Instance.ChangeFlotageByGreatCat(float.Parse(effectNumber) / 100);
-                    str += effectNumber;
+                    logTag += effectNumber;
                     break;
                 }
             case EffectEnum.UnLockSkill:
                 SkillManager.Instance.UnLockSkill(effectParameter);
-                str += effectParameter;
+                logTag += effectParameter;
                 break;
             case EffectEnum.IncreaseAllProduction:
                 PlayerInfoManager.Instance.ChangeIncreaseAllProduction(float.Parse(effectNumber) / 100);
-                str += effectNumber;
+                logTag += effectNumber;
                 break;
             case EffectEnum.IntervalsOutPutFish:
             case EffectEnum.AutoCollectFish:
@@ -297,13 +297,13 @@ public class EffectAddManager
                     // grant wins.
                     var activeFriendOutputAddPer = float.Parse(effectNumber) / 100f;
                     PlayerInfoManager.Instance.SetFriendOutputAdd(activeFriendOutputAddPer);
-                    str += activeFriendOutputAddPer;
+                    logTag += activeFriendOutputAddPer;
                     break;
                 }
             case EffectEnum.CivilizationPoint:
                 {
-                    var num = int.Parse(effectNumber);
-                    PlayerInfoManager.Instance.ChangeCivilizationPoint(num);
+                    var civilizationPoint = int.Parse(effectNumber);
+                    PlayerInfoManager.Instance.ChangeCivilizationPoint(civilizationPoint);
                     AudioPlayManager.PlaySFX2D("SFX_GetSomeThing", 1f, 0f, 1f, "", false);
                     // The parameter is sent as the reason in the analytics event.
                     FrameWork.SDKManager.SDKManager.Log("claimCivilization", new System.Collections.Generic.Dictionary<string, string> { { "reason", effectParameter }, { "amount", effectNumber } });
@@ -321,7 +321,7 @@ public class EffectAddManager
         // Listeners are notified after the state change and the pop-up.
         OnEffectAddEvent?.Invoke(effect, effectNumber, effectParameter);
 
-        return str;
+        return logTag;
     }
 
     /// <summary>
@@ -341,7 +341,7 @@ public class EffectAddManager
                 if (!string.IsNullOrEmpty(number))
                 {
                     //建筑效率提升，是根据科技来确定的
-                    var num = int.Parse(number);
+                    var percent = int.Parse(number);
                     var data = DevelopTreeManager2.GetRecordItems(DevelopTreeType.Science, key);
                     if (data != null)
                     {
@@ -351,11 +351,11 @@ public class EffectAddManager
                             // Per-level values are multiplied by the tech level when the level is
                             // positive. For example, 5 at level 3 shows 15. Without a record, or
                             // at level 0, the base value is shown.
-                            num *= level;
+                            percent *= level;
                         }
                     }
 
-                    number = num.ToString();
+                    number = percent.ToString();
                 }
 
                 parameter = LanguageManager.GetContentByKey(DataGenerateManager<BuildDataGenerate>.GetData(parameter).m_Name);
@@ -369,18 +369,18 @@ public class EffectAddManager
                 if (!string.IsNullOrEmpty(number))
                 {
                     //建筑效率提升，是根据科技来确定的
-                    var num = int.Parse(number);
+                    var percent = int.Parse(number);
                     var data = DevelopTreeManager2.GetRecordItems(DevelopTreeType.Culture, key);
                     if (data != null)
                     {
                         var level = data.Level;
                         if (level > 0)
                         {
-                            num *= level;
+                            percent *= level;
                         }
                     }
 
-                    number = num.ToString();
+                    number = percent.ToString();
                 }
 
                 parameter = LanguageManager.GetContentByKey(DataGenerateManager<BuildDataGenerate>.GetData(parameter).m_Name);
@@ -406,11 +406,11 @@ public class EffectAddManager
                     break;
                 }
             case EffectEnum.IncreasePopulationByMinute:
-                var re = int.Parse(number);
-                var minNum = re * 60;
+                var minutes = int.Parse(number);
+                var seconds = minutes * 60;
                 // Shows the population that the given minutes would produce, converted to seconds
                 // the same way AddEffect does.
-                number = PlayerInfoManager.Instance.GetPopuByTime(minNum).ToScientificString();
+                number = PlayerInfoManager.Instance.GetPopuByTime(seconds).ToScientificString();
                 break;
             case EffectEnum.IncreasePopulationRoulette:
                 // This shows the value before skill bonuses, so it can be lower than what
@@ -437,7 +437,7 @@ public class EffectAddManager
     {
         // Returns null when an effect has no case here. Effects given a key read their icon from
         // the virtual item table, and the others get a sprite name directly.
-        string str = null;
+        string icon = null;
         string key = null;
         switch (effect)
         {
@@ -458,19 +458,19 @@ public class EffectAddManager
                 key = "Fish";
                 break;
             case EffectEnum.HeadPortrait:
-                str = DataGenerateManager<HeadPortraitDataGenerate>.GetData(effectParameter).m_Image;
+                icon = DataGenerateManager<HeadPortraitDataGenerate>.GetData(effectParameter).m_Image;
                 break;
             case EffectEnum.GreatnessCat:
-                str = CatPeopleManager.Instance.GetCatInfo(effectParameter).m_Texture;
+                icon = CatPeopleManager.Instance.GetCatInfo(effectParameter).m_Texture;
                 break;
             case EffectEnum.UnLockSkill:
-                str = DataGenerateManager<SkillDataGenerate>.GetData(effectParameter).m_Icon;
+                icon = DataGenerateManager<SkillDataGenerate>.GetData(effectParameter).m_Icon;
                 break;
             case EffectEnum.UnlockMiaoMiaoItem:
-                str = DataGenerateManager<RouletteDataGenerate>.GetData(effectParameter).m_Icon;
+                icon = DataGenerateManager<RouletteDataGenerate>.GetData(effectParameter).m_Icon;
                 break;
             case EffectEnum.Encounter:
-                str = "CLT_Roulette_Encounter";
+                icon = "CLT_Roulette_Encounter";
                 break;
             case EffectEnum.IncreaseConstructionPopulationByMigration:
             case EffectEnum.IncreaseConstructionPopulationByEvent:
@@ -478,15 +478,15 @@ public class EffectAddManager
             case EffectEnum.IncreaseClickPopulationOutputByEvent:
             case EffectEnum.IncreaseFlotageOutputByEvent:
             case EffectEnum.IncreaseFlotageOutputByMigration:
-                str = "Icon_DevelopIcon";
+                icon = "Icon_DevelopIcon";
                 break;
         }
 
         if (!string.IsNullOrEmpty(key))
         {
-            str = DataGenerateManager<VirtualItemsPropertyDataGenerate>.GetData(key).m_Icon;
+            icon = DataGenerateManager<VirtualItemsPropertyDataGenerate>.GetData(key).m_Icon;
         }
 
-        return str;
+        return icon;
     }
 }

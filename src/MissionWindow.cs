@@ -12,8 +12,8 @@ public class MissionWindow : UIWindowBase
 
     GiantCatRequestUIData giantCatRequestUI;
     EffectEnum effectEnum;
-    string eNum;
-    string param;
+    string rewardNumber;
+    string rewardParameter;
 
     public void Init(GiantCatRequestUIData giantCatRequestUI)
     {
@@ -61,13 +61,13 @@ public class MissionWindow : UIWindowBase
         {
             // In the Reply state, selectOption 1 takes the Option1 text and reward fields; any
             // other value takes the Option2 fields.
-            string text = requestData.selectOption == 1 ? data.m_Option1_Content : data.m_Option2_Content;
-            SetText("Text_content", LanguageManager.TryGetContent(text));
+            string content = requestData.selectOption == 1 ? data.m_Option1_Content : data.m_Option2_Content;
+            SetText("Text_content", LanguageManager.TryGetContent(content));
             // These three values are kept in fields so that OnButton_GetReward passes the same
             // reward that is shown here.
             effectEnum = requestData.selectOption == 1 ? data.m_Option1_RewardEffect : data.m_Option2_RewardEffect;
-            eNum = requestData.selectOption == 1 ? data.m_Option1_RewardNumber : data.m_Option2_RewardNumber;
-            param = requestData.selectOption == 1 ? data.m_Option1_RewardParameter : data.m_Option2_RewardParameter;
+            rewardNumber = requestData.selectOption == 1 ? data.m_Option1_RewardNumber : data.m_Option2_RewardNumber;
+            rewardParameter = requestData.selectOption == 1 ? data.m_Option1_RewardParameter : data.m_Option2_RewardParameter;
             // Uses the icon of the first goods entry with a matching effect. If no entry matches,
             // Image_RewardIcon keeps whatever sprite it had before.
             foreach (var item in DataGenerateManager<GoodsDataGenerate>.GetAllDataList())
@@ -78,7 +78,7 @@ public class MissionWindow : UIWindowBase
                     break;
                 }
             }
-            SetText("Text_RewardValue", "+" + eNum);
+            SetText("Text_RewardValue", "+" + rewardNumber);
 
         }
         else if (catState == CatStatusEnum.ReplyTimeOut)
@@ -123,7 +123,7 @@ public class MissionWindow : UIWindowBase
         // Restores timeScale before the reward is granted and the window closes; OnClose repeats
         // this.
         Time.timeScale = 1;
-        CatPeopleManager.Instance.CompleteRequst(catKey, effectEnum, eNum, param);
+        CatPeopleManager.Instance.CompleteRequst(catKey, effectEnum, rewardNumber, rewardParameter);
         ApplicationStatusManager.s_currentAppStatus.CloseUI(this);
     }
 

@@ -13,14 +13,14 @@ public class ShowResearchInfoDialog : UIBase
 	{
 		// Details are hidden only for a locked item opened from outside the develop tree. Opened
 		// from the tree, a locked item still shows its full details.
-		var flag = item.IsLock && !fromDevelop;
+		var hideDetails = item.IsLock && !fromDevelop;
 		developData = item;
-		SetActive("Image_Icon_Lock", flag);
-		SetActive("Image_Icon", !flag);
-		SetActive("Image_Effect", !flag);
+		SetActive("Image_Icon_Lock", hideDetails);
+		SetActive("Image_Icon", !hideDetails);
+		SetActive("Image_Effect", !hideDetails);
 		
 		var recordItems = DevelopTreeManager2.GetRecordItems(item.DevelopTreeType, item.Key);
-		SetActive("Image_LevelBG", recordItems != null && !flag);
+		SetActive("Image_LevelBG", recordItems != null && !hideDetails);
 		if (recordItems != null)
 		{
 			SetText("Text_Level", recordItems.Level.ToString());
@@ -30,15 +30,15 @@ public class ShowResearchInfoDialog : UIBase
 		var effect = "";
 		var name = "";
 		var content = "";
-		var cost = 0;
+		var maxLevel = 0;
 		var color = Color.white;
-		var state = 0;
-		DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out cost, out color, out state);
+		var civilizationPoint = 0;
+		DevelopTreeManager2.GetDatasByDevelopTree(item, out icon, out effect, out name, out content, out maxLevel, out color, out civilizationPoint);
 		DevelopTreeManager2.GetDevelopTreeItemLevelUpData(DevelopTreeManager2.GetRecordKey(item.DevelopTreeType, item.Key), out var era);
 		SetText("Text_Era", LanguageManager.GetContentByKey("Game/EraName/" + era));
 			     
 		Root_RewardDiamod = GetGameObject("RewardDiamodRoot");
-		if (flag)
+		if (hideDetails)
 		{
 			SetText("Text_Name", "????");
 			SetText("Text_Description", "??????");
@@ -59,8 +59,8 @@ public class ShowResearchInfoDialog : UIBase
 		var recordAchievementDatas = DevelopTreeManager2.GetRecordAchievementDatas(item.GetRecordKey());
 		// A saved record takes priority over the passed item. A reward already paid on the record
 		// keeps the button hidden even for a fresh item copy.
-		var flag2 = recordAchievementDatas == null ? item.IsRewardByReadDescription : recordAchievementDatas.IsRewardByReadDescription;
-		Root_RewardDiamod.gameObject.SetActive(!flag2);
+		var isRewarded = recordAchievementDatas == null ? item.IsRewardByReadDescription : recordAchievementDatas.IsRewardByReadDescription;
+		Root_RewardDiamod.gameObject.SetActive(!isRewarded);
 		AddOnClickListener("Button_RewardDiamod", OnButton_RewardDiamod);
 	}
 

@@ -27,7 +27,7 @@ public class ShowScienceItem : UIBase
     BigNumber allCost = new BigNumber(0);
     Material grayMaterial;
     Develop_Panel_Science panel;
-    float tempTime;
+    float updateCountdown;
     bool canLevelUp;
     int maxLevel;
     UIModelShowTool.UIModelShowData skillShowData;
@@ -119,12 +119,12 @@ public class ShowScienceItem : UIBase
 
     void Update()
     {
-        if (tempTime <= 0)
+        if (updateCountdown <= 0)
         {
-            tempTime = updateTime;
+            updateCountdown = updateTime;
             UpdateButton();
         }
-        else tempTime -= Time.deltaTime;
+        else updateCountdown -= Time.deltaTime;
     }
 
     void UpdateButton()
@@ -149,15 +149,15 @@ public class ShowScienceItem : UIBase
         string itemIconName = "";
         string itemDescripText = "";
         string itemName = "";
-        string itemCost = "";
+        string itemDescription = "";
         maxLevel = 0;
         Color itemNameColor = Color.white;
-        int razzleRatio;
-        DevelopTreeManager2.GetDatasByDevelopTree(item, out itemIconName, out itemDescripText, out itemName, out itemCost, out maxLevel, out itemNameColor, out razzleRatio);
+        int civilizationPoint;
+        DevelopTreeManager2.GetDatasByDevelopTree(item, out itemIconName, out itemDescripText, out itemName, out itemDescription, out maxLevel, out itemNameColor, out civilizationPoint);
 
         Text_Name.text = itemName;
         Text_Name.color = itemNameColor;
-        SetText("Text_CivilizationPoint", "+" + razzleRatio);
+        SetText("Text_CivilizationPoint", "+" + civilizationPoint);
         if (string.IsNullOrEmpty(itemIconName) == false && itemIconName != "null")
         {
             SetImageSprite(Image_Icon, itemIconName, false);

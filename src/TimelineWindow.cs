@@ -85,12 +85,12 @@ public class TimelineWindow : UIWindowBase
         }
         LoopListViewItem2 item = listView.NewListViewItem("TimeLineItem");
         item.gameObject.name = item.gameObject.name.Replace("(Clone)", "");
-        var cubeScript = item.GetComponent<TimelineItem>();
+        var timelineItemScript = item.GetComponent<TimelineItem>();
         // Items are recycled, so the same TimelineItem can come back here. This check keeps it
         // from being listed twice.
-        if (m_ChildList.Contains(cubeScript) == false)
+        if (m_ChildList.Contains(timelineItemScript) == false)
         {
-            m_ChildList.Add(cubeScript);
+            m_ChildList.Add(timelineItemScript);
         }
         if (item.IsInitHandlerCalled == false)
         {
@@ -101,7 +101,7 @@ public class TimelineWindow : UIWindowBase
         // entry does not stop the list from filling.
         try
         {
-            cubeScript.Init(AchievementManager.achievementRecords[index]);
+            timelineItemScript.Init(AchievementManager.achievementRecords[index]);
         }
         catch (Exception e)
         {
@@ -111,12 +111,12 @@ public class TimelineWindow : UIWindowBase
         return item;
     }
 
-    private void OnAchievementHistory(AchievementEventData t, AchievementHistoryDataGenerate t1)
+    private void OnAchievementHistory(AchievementEventData eventData, AchievementHistoryDataGenerate historyData)
     {
         // The count is raised before the refresh so the index of a newly appended record is in
         // range.
         loopListView.SetListItemCount(GetItemCount());
-        int index = AchievementManager.achievementRecords.IndexOf(t);
+        int index = AchievementManager.achievementRecords.IndexOf(eventData);
         loopListView.RefreshItemByItemIndex(index);
         loopListView.MovePanelToItemIndex(AchievementManager.achievementRecords.Count - 1, 0);
     }
@@ -188,23 +188,23 @@ public class TimelineWindow : UIWindowBase
     /// <param name="active">Popu   Event    Research</param>
     public void ChangePanelActive(int active)
     {
-        SetActive("tag_Popu", active == 0);
-        SetActive("tag_Event", active == 1);
-        SetActive("tag_Research", active == 2);
+        SetActive("tag_Popu", active == PopuPanel);
+        SetActive("tag_Event", active == EventPanel);
+        SetActive("tag_Research", active == ResearchPanel);
 
-        SetActive("PopuBg", active == 0);
+        SetActive("PopuBg", active == PopuPanel);
 
-        SetActive("Scroll View", active == 1);
-        SetActive("leftLine", active == 1);
+        SetActive("Scroll View", active == EventPanel);
+        SetActive("leftLine", active == EventPanel);
 
-        if (active == 0)
+        if (active == PopuPanel)
         {
             // The character list is rebuilt every time the Popu tab is shown, so unlock state is
             // current.
             UpdatePopu();
         }
-        showPanel_Research.gameObject.SetActive(active == 2);
-        if (active == 2)
+        showPanel_Research.gameObject.SetActive(active == ResearchPanel);
+        if (active == ResearchPanel)
         {
             // The research panel is re-initialised on every switch to it.
             this.showPanel_Research.Init();
@@ -375,14 +375,14 @@ public class TimelineWindow : UIWindowBase
             return;
         }
         string key = selectPopuItem.peopleDataGenerate.m_key;
-        int isHave = CatPeopleManager.Instance.GetRequestCompleteNum(key);
+        int requestCompleteNum = CatPeopleManager.Instance.GetRequestCompleteNum(key);
         int apearTimes = CatPeopleManager.Instance.GetApearTimes(key);
 
         SetImageSprite(GetImage("PopuInfoIcon"), PlayerInfoManager.Instance.GetCatpoepleHead(selectPopuItem.peopleDataGenerate.m_key));
 
         // There are three states: request completed, appeared but not completed, and never seen.
         // Only the last shows the silhouette material and "???".
-        if (isHave > 0)
+        if (requestCompleteNum > 0)
         {
             SetActive("PopuInfoIcon", true);
             GetImage("PopuInfoIcon").material = null;
