@@ -155,7 +155,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E1_FriendFoundByInviteCodeAcceptsThenHelpsAndIsDeleted()
+    public void FriendFoundByInviteCodeAcceptsThenHelpsAndIsDeleted()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -192,7 +192,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E1_ARequestAndACallForHelpArriveWhilePlayingAndAreAnswered()
+    public void ARequestAndACallForHelpArriveWhilePlayingAndAreAnswered()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -226,7 +226,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E1_HelpGivenWhileAwayWaitsAsANotificationWithItsDiamond()
+    public void HelpGivenWhileAwayWaitsAsANotificationWithItsDiamond()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -308,7 +308,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E7_AMissionIsDoneThroughItsGoButtonClaimedAndTheNextOneShown()
+    public void AMissionIsDoneThroughItsGoButtonClaimedAndTheNextOneShown()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer(), OnlyRoulette("701")))
@@ -370,7 +370,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E5_TodaysSignInIsClaimedDoubledByAnAd()
+    public void TodaysSignInIsClaimedDoubledByAnAd()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer(), OnlyRoulette("701")))
@@ -425,7 +425,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E4_SpinsCostEnergyTheirPrizeIsDoubledByAnAdAndAnAdGivesEnergy()
+    public void SpinsCostEnergyTheirPrizeIsDoubledByAnAdAndAnAdGivesEnergy()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer(), OnlyRoulette("101")))
@@ -511,7 +511,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E6_AHeadWonAtTheRouletteIsOwnedAndChosen()
+    public void AHeadWonAtTheRouletteIsOwnedAndChosen()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
@@ -541,7 +541,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E2_BeforeTheRenaissanceSpaceHintsThenAnOfferIsRerolledWithDiamondsAndTaken()
+    public void BeforeTheRenaissanceSpaceHintsThenAnOfferIsRerolledWithDiamondsAndTaken()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -580,7 +580,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E3_AnExpeditionRunsOnlineAndAwayItsLogIsReadAndItsFindsCollected()
+    public void AnExpeditionRunsOnlineAndAwayItsLogIsReadAndItsFindsCollected()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -624,7 +624,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void E2_ASpaceMigrationStartsOverOnANewPlanetKeepingTheDiamondsAndGivesItsBonus()
+    public void ASpaceMigrationStartsOverOnANewPlanetKeepingTheDiamondsAndGivesItsBonus()
     {
         if (Sandbox.Isolate()) return;
         var server = new GameServer();
