@@ -1035,7 +1035,7 @@ public class RouletteWindow : UIWindowBase
 	public void GetRewardGoods(RouletteDataGenerate data, int curAwardMul = 1)
 	{
 		string effectvalue = "";
-		switch ((RouletteData)data.m_Effect)
+		switch (data.m_Effect)
 		{
 			//钻石
 			case RouletteData.Diamond:
