@@ -1051,15 +1051,15 @@ public class RouletteWindow : UIWindowBase
 				break;
 			//稀有金属
 			case RouletteData.RareMetals:
-				int num = data.m_MultiplyingPower * curAwardMul;
-				EffectAddManager.AddEffect(EffectEnum.RareMetals, num.ToString());
-				effectvalue = num.ToString();
+				int rareMetalsNum = data.m_MultiplyingPower * curAwardMul;
+				EffectAddManager.AddEffect(EffectEnum.RareMetals, rareMetalsNum.ToString());
+				effectvalue = rareMetalsNum.ToString();
 				break;
 			//电量
 			case RouletteData.Enargy:
-				int num3 = data.m_MultiplyingPower * curAwardMul;
-				EffectAddManager.AddEffect(EffectEnum.Enargy, num3.ToString());
-				effectvalue = num3.ToString();
+				int energyNum = data.m_MultiplyingPower * curAwardMul;
+				EffectAddManager.AddEffect(EffectEnum.Enargy, energyNum.ToString());
+				effectvalue = energyNum.ToString();
 				break;
 			//头像
 			case RouletteData.HeadPortrait:
