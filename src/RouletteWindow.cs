@@ -1004,19 +1004,19 @@ public class RouletteWindow : UIWindowBase
 		}
 		else
 		{
-			int b = 0;
+			int usedCharges = 0;
 			EnergyType spinType = energyType;
 			switch (energyType)
 			{
 				case EnergyType.Low:
 					ChangeEnemyNum(EnergyType.High, 1);
-					b = 8;
+					usedCharges = 8;
 					break;
 				case EnergyType.High:
-					b = 5;
+					usedCharges = 5;
 					break;
 			}
-			ChangeEnemyNum(spinType, -b);
+			ChangeEnemyNum(spinType, -usedCharges);
 		}
 		// Shrinks the multiplier to the energy left after the spin, with a minimum of 1, so the
 		// next spin is affordable when possible.
