@@ -631,8 +631,8 @@ public class RouletteWindow : UIWindowBase
 		int energy2 = PlayerInfoManager.Instance.GetRouletteEnergy2();
 		// The low meter is full at 8 and the high meter at 5 pips. For example, 6 low charges show
 		// 75%. The text is capped at 100% but the fill is not.
-		float energy1Percent = PlayerInfoManager.Instance.GetRouletteEnergy1() / 8f;
-		float energy2Percent = energy2 / 5f;
+		float energy1Percent = PlayerInfoManager.Instance.GetRouletteEnergy1() / (float)PlayerInfo.c_rouletteEnergy1Max;
+		float energy2Percent = energy2 / (float)PlayerInfo.c_rouletteEnergy2Max;
 		int energy1ShowNum = (int)(energy1Percent * 100);
 		energy1ShowNum = Math.Min(energy1ShowNum, 100);
 		SetText("Energy1Num", energy1ShowNum + "%");
@@ -1010,10 +1010,10 @@ public class RouletteWindow : UIWindowBase
 			{
 				case EnergyType.Low:
 					ChangeEnemyNum(EnergyType.High, 1);
-					usedCharges = 8;
+					usedCharges = PlayerInfo.c_rouletteEnergy1Max;
 					break;
 				case EnergyType.High:
-					usedCharges = 5;
+					usedCharges = PlayerInfo.c_rouletteEnergy2Max;
 					break;
 			}
 			ChangeEnemyNum(spinType, -usedCharges);
