@@ -173,7 +173,7 @@ public class RouletteWindow : UIWindowBase
 	}
 	void OnButton_LookAD(InputUIOnClickEvent inputEvent)
 	{
-		DialogWindow.OpenDialog(LanguageManager.GetContentByKey("UI/HintWindow/SeeAD", 3, ADManager.Instance.GetSeeTime(ADTagEnum.RouletteAddPhy.ToString()), ADManager.Instance.GetMaxTime(ADTagEnum.RouletteAddPhy.ToString())), () =>
+		DialogWindow.OpenDialog(LanguageManager.GetContentByKey("UI/HintWindow/SeeAD", c_maxMiaoMiaoPhy, ADManager.Instance.GetSeeTime(ADTagEnum.RouletteAddPhy.ToString()), ADManager.Instance.GetMaxTime(ADTagEnum.RouletteAddPhy.ToString())), () =>
 		{
 			SDKManager.Log("AD_MiaoMiaoPhyStart", new Dictionary<string, string>());
 			// Cleared first so only this handler runs for this ad, and cleared again after the
