@@ -193,8 +193,8 @@ public class RouletteWindow : UIWindowBase
 				{
 					isFinish = false;
 				}
-				var dictionary = ReportController.BuildADEventData("AD_MiaoMiaoPhyEnd", ReportController.ADState.Play, isFinish, SDKManager.GetNowADSDKName());
-				SDKManager.Log("AD_MiaoMiaoPhyEnd", dictionary);
+				var eventData = ReportController.BuildADEventData("AD_MiaoMiaoPhyEnd", ReportController.ADState.Play, isFinish, SDKManager.GetNowADSDKName());
+				SDKManager.Log("AD_MiaoMiaoPhyEnd", eventData);
 				PlayerInfoManager.Instance.ChangeIsPlayAdTag(false);
 				this.UpdateADShow();
 				SDKManager.ADCallBack = null;
