@@ -265,15 +265,15 @@ public class RouletteWindow : UIWindowBase
 		// list index.
 		if (GetScrollRect("Scroll View").verticalNormalizedPosition <= 0.1f)
 		{
-			int num = rouletteLineItems.Count;
+			int count = rouletteLineItems.Count;
 			for (int i = 0; i < 7; i++)
 			{
-				rouletteLineItems[num - i - 1].GetComponent<RectTransform>().SetSiblingIndex(0);
+				rouletteLineItems[count - i - 1].GetComponent<RectTransform>().SetSiblingIndex(0);
 			}
 
 			for (int i = 0; i < 7; i++)
 			{
-				RouletteLineItem item = rouletteLineItems[num - 1];
+				RouletteLineItem item = rouletteLineItems[count - 1];
 				rouletteLineItems.Remove(item);
 				rouletteLineItems.Insert(0, item);
 			}
