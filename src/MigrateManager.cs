@@ -404,7 +404,7 @@ public class MigrateManager
         PlayerInfoManager.Instance.ChangeRareMetals(-PlayerInfoManager.Instance.PlayerInfo.rareMetals);
 
         GetAward(migrateInfo);
-        AchievementManager.CheckAchievement((long) TimeManager.Instance.GetNowTime(), TableEnum.Migrate,
+        AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.Migrate,
             new string[] { migrateInfo.name });
         // A migration uses up the current offers, so a new set is rolled straight away without
         // waiting for the daily refresh.
@@ -482,7 +482,7 @@ public class MigrateManager
         GetAward(migrateInfo);
 
         LocalRecordController.SendPlayerState();
-        AchievementManager.CheckAchievement((long) TimeManager.Instance.GetNowTime(), TableEnum.SpaceMigration,
+        AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.SpaceMigration,
             new string[] { migrateInfo.name });
         RandomSpaceList();
         WriteMigrateInfo();
