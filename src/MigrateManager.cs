@@ -556,8 +556,8 @@ public class MigrateManager
         string upperCaseWord = LanguageManager.GetContentByKey("UI/MigrateWindow/NameRandomString");
         if (!string.IsNullOrEmpty(upperCaseWord))
         {
-            int num = UnityEngine.Random.Range(0, upperCaseWord.Length);
-            return upperCaseWord.Substring(num, 1);
+            int letterIndex = UnityEngine.Random.Range(0, upperCaseWord.Length);
+            return upperCaseWord.Substring(letterIndex, 1);
         }
 
         return "";
