@@ -572,8 +572,7 @@ public class MigrateManager
             curWeight += allMigrateEffect[i].m_Weight;
             if (curWeight > effectWeight)
             {
-                string key = allMigrateEffect[i].m_key;
-                return key;
+                return allMigrateEffect[i].m_key;
             }
         }
 
