@@ -371,10 +371,10 @@ public class MigrateWindow : UIWindowBase
     void InitExploreItem()
     {
         ClearExploreItems();
-        bool d = false;
+        bool lockedShown = false;
         for (int i = 0; i < allGalaxyDatas.Count; i++)
         {
-            if (d)
+            if (lockedShown)
                 break;
 
             ExploreItem item = CreateItem("ExploreItem", "Content_Explore") as ExploreItem;
@@ -384,7 +384,7 @@ public class MigrateWindow : UIWindowBase
             // The player sees every unlocked galaxy plus one locked preview.
             if (!item.galaxyInfo.IsUnlock())
             {
-                d = true;
+                lockedShown = true;
             }
         }
         // c_ItemNum follows the number of items actually built, not allGalaxyDatas.Count. The
