@@ -709,8 +709,7 @@ public class MigrateWindow : UIWindowBase
         // runs every frame, any position set elsewhere is pulled back to nowGlaxyIndex.
         if (!isMoveExplore)
         {
-            var x = GetScrollViewToPos(nowGlaxyIndex);
-            scroll_Explore.horizontalNormalizedPosition = Mathf.Lerp(scroll_Explore.horizontalNormalizedPosition, x, Time.deltaTime * c_adsorbSpeed);
+            scroll_Explore.horizontalNormalizedPosition = Mathf.Lerp(scroll_Explore.horizontalNormalizedPosition, GetScrollViewToPos(nowGlaxyIndex), Time.deltaTime * c_adsorbSpeed);
         }
     }
 }
