@@ -184,10 +184,8 @@ public class GalaxyInfo
         {
             BigNumber residueNum;
             BigNumber targetAdd = BigNumberExtend.RandomRange(new BigNumber(Data.m_Minimum[index]), new BigNumber(Data.m_Maximum[index]))* PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed;
-            // diffMax holds the scaled minimum and diffMin the scaled maximum; the names are
-            // swapped relative to their values.
-            BigNumber diffMax = new BigNumber(Data.m_Minimum[index])* PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed;
-            BigNumber diffMin = new BigNumber(Data.m_Maximum[index])* PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed;
+            BigNumber minTotal = new BigNumber(Data.m_Minimum[index])* PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed;
+            BigNumber maxTotal = new BigNumber(Data.m_Maximum[index])* PlayerInfoManager.Instance.PlayerInfo.popuAddSpeed;
             BigNumber totalNum = new BigNumber(GetRewardNumByType(exploreRewardData.rewardType));
             BigNumber chaju = targetAdd;
 
@@ -199,9 +197,9 @@ public class GalaxyInfo
                         // A loss that would push the total below the minimum is replaced by the
                         // amount that returns it to the minimum; if that amount is positive the
                         // event becomes Income.
-                        if (chaju + totalNum < diffMax)
+                        if (chaju + totalNum < minTotal)
                         {
-                            residueNum = diffMax - totalNum;
+                            residueNum = minTotal - totalNum;
                             exploreRewardData.number = BigNumberExtend.ToScientificString(residueNum);
                             if (residueNum >0)
                             {
@@ -219,7 +217,7 @@ public class GalaxyInfo
                         // A gain that would exceed the maximum is turned into a loss of targetAdd,
                         // capped at the current total so the total never drops below zero, and the
                         // event becomes Damage.
-                        if (chaju + totalNum > diffMin)//如果超过了探索目的地最大收益
+                        if (chaju + totalNum > maxTotal)//如果超过了探索目的地最大收益
                         {
                             if (chaju <= totalNum)
                             {
@@ -257,8 +255,8 @@ public class GalaxyInfo
             // Random.Range with ints excludes the upper bound, so it is given max + 1; for min 2
             // and max 5 it yields 2 to 5.
             int targetAdd = Random.Range(int.Parse(Data.m_Minimum[index]), max + 1);
-            int diffMax = int.Parse(Data.m_Minimum[index]);
-            int diffMin = int.Parse(Data.m_Maximum[index]);
+            int minTotal = int.Parse(Data.m_Minimum[index]);
+            int maxTotal = int.Parse(Data.m_Maximum[index]);
             int totalNum = int.Parse(GetRewardNumByType(exploreRewardData.rewardType));
             int chaju = targetAdd;
             switch (exploreEventType)
@@ -268,10 +266,10 @@ public class GalaxyInfo
                         chaju = -targetAdd;
                         // Example: min 10, total 12, draw 5 gives -5 + 12 = 7 < 10, so the number
                         // is 10 - 12 = -2 and the event stays Damage.
-                        if (chaju + totalNum < diffMax)
+                        if (chaju + totalNum < minTotal)
                         {
-                            int residueNum = diffMax - totalNum;
-                            exploreRewardData.number = (diffMax - totalNum).ToString();
+                            int residueNum = minTotal - totalNum;
+                            exploreRewardData.number = (minTotal - totalNum).ToString();
                             if (residueNum > 0)
                             {
                                 exploreEventType = ExploreEventType.Income;
@@ -287,7 +285,7 @@ public class GalaxyInfo
                     {
                         // Example: max 20, total 18, draw 4 gives 22 > 20, so the number becomes
                         // -4 and the event turns into Damage.
-                        if (chaju + totalNum > diffMin)//如果超过了探索目的地最大收益
+                        if (chaju + totalNum > maxTotal)//如果超过了探索目的地最大收益
                         {
 
                             if (chaju <= totalNum)
