@@ -350,13 +350,13 @@ public class GalaxyInfo
     {
         // The current total for a type is taken from the end-of-explore reward summary; a type
         // missing from it counts as "0".
-        List<ExploreRewardData> start = ExploreManager.Instance.GetEndReward(this, true);
+        List<ExploreRewardData> endReward = ExploreManager.Instance.GetEndReward(this, true);
 
-        for (int i = 0; i < start.Count; i++)
+        for (int i = 0; i < endReward.Count; i++)
         {
-            if (start[i].rewardType == rewardType)
+            if (endReward[i].rewardType == rewardType)
             {
-                return start[i].number;
+                return endReward[i].number;
             }
         }
         return "0";
