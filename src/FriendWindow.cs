@@ -619,13 +619,13 @@ public class FriendWindow : UIWindowBase
 
         List<NotificationData> haveGetDatas = new List<NotificationData>();
         List<NotificationData> nHaveGetDatas = new List<NotificationData>();
-        foreach (var item in Player.allNotificationData)
+        foreach (var day in Player.allNotificationData)
         {
-            foreach (var item2 in item.Value)
+            foreach (var type in day.Value)
             {
-                foreach (var item3 in item2.Value)
+                foreach (var entry in type.Value)
                 {
-                    var data = item3.Value;
+                    var data = entry.Value;
                     // Any state other than None counts as already claimed.
                     if (data.receiveState != NotificationReceiveState.None)
                     {
