@@ -101,25 +101,25 @@ public class MyFriendItem : UIBase
         }
     }
 
-    private void OnIntimacyLevelUp(FriendIntimacyData obj)
+    private void OnIntimacyLevelUp(FriendIntimacyData data)
     {
-        if (obj.userID == friendInfo.userData.ID)
+        if (data.userID == friendInfo.userData.ID)
         {
             UpdateFriendIntimacy();
         }
     }
 
-    private void OnRewardEnd(FriendIntimacyData obj)
+    private void OnRewardEnd(FriendIntimacyData data)
     {
-        if (obj.userID == friendInfo.userData.ID)
+        if (data.userID == friendInfo.userData.ID)
         {
             UpdateFriendIntimacy();
         }
     }
 
-    private void OnDegreeOfIntimacyChange(FriendIntimacyData obj)
+    private void OnDegreeOfIntimacyChange(FriendIntimacyData data)
     {
-        if (obj.userID == friendInfo.userData.ID)
+        if (data.userID == friendInfo.userData.ID)
         {
             UpdateFriendIntimacy();
         }
