@@ -133,12 +133,12 @@ public class SignInWindow : UIWindowBase
             // Clears old handlers so an earlier ad's callback cannot confirm this claim a second
             // time.
             SDKManager.ADCallBack = null;
-            SDKManager.ADCallBack += (OnADInfo o2) =>
+            SDKManager.ADCallBack += (OnADInfo adInfo) =>
             {
                 bool ADIsSuccess = false;
                 // Only a fully watched ad grants the double claim; any other result only gets
                 // reported.
-                if (o2.result == ADResult.Show_Finished)
+                if (adInfo.result == ADResult.Show_Finished)
                 {
                     SetSignInIndex(SignInManager.Instance.todayGameSignInItemData.index);
                     ADIsSuccess = true;
