@@ -209,7 +209,7 @@ public class SignInWindow : UIWindowBase
         }
     }
 
-    private void OnGameSignInDataUpdate(GameSignInData obj)
+    private void OnGameSignInDataUpdate(GameSignInData data)
     {
         countDown = SignInManager.Instance.gameSignInData.leftTimeNextSign;
         UpdateSignInItem();
