@@ -141,10 +141,10 @@ public class RouletteADWindowWindow : UIWindowBase
             // Clearing first leaves this as the only ad handler, since the callback is a multicast
             // delegate.
             SDKManager.ADCallBack = null;
-            SDKManager.ADCallBack += (ADInfo) =>
+            SDKManager.ADCallBack += (adInfo) =>
             {
                 bool isSuccess = false;
-                if (FrameWork.SDKManager.ADResult.Show_Finished == ADInfo.result)
+                if (FrameWork.SDKManager.ADResult.Show_Finished == adInfo.result)
                 {
 
                     isSuccess = true;
