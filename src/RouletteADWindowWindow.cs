@@ -160,11 +160,7 @@ public class RouletteADWindowWindow : UIWindowBase
                 PlayerInfoManager.Instance.ChangeIsPlayAdTag(false);
                 ADManager.Instance.See(ADTagEnum.Roulette.ToString());
                 Debug.Log("AD End " + ADTagEnum.Roulette.ToString());
-                var key = "AD_MiaoMiaoDouble";
-                var status = ReportController.ADState.Success;
-
-                var sdkName = SDKManager.GetNowADSDKName();
-                var dict = ReportController.BuildADEventData(key, status, isSuccess, sdkName);
+                var dict = ReportController.BuildADEventData("AD_MiaoMiaoDouble", ReportController.ADState.Success, isSuccess, SDKManager.GetNowADSDKName());
                 SDKManager.Log("AD_MiaoMiaoDouble", dict);
                 // Unhooks itself so a later ad cannot fire this grant a second time.
                 SDKManager.ADCallBack = null;
