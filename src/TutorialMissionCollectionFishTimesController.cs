@@ -22,11 +22,9 @@ public class TutorialMissionCollectionFishTimesController : TutorialMissionBaseC
     {
         // Format arguments are progress first, then the target; the localized text must use them
         // in that order.
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_Model.GetPlayerProgressAsInt(),
             m_CollectionFishModel.NeedCollectionTimes);
-
-        return ret;
     }
 
     public override void OpenView()

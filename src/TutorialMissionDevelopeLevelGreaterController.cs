@@ -64,12 +64,10 @@ public class TutorialMissionDevelopeLevelGreaterController : TutorialMissionBase
 
     public override string GetDescriptionContent()
     {
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_DevModel.GetName(),
             m_Model.GetPlayerProgressAsInt(),
             m_DevModel.NeedDevLevel);
-
-        return ret;
     }
 
     public override void OpenView()

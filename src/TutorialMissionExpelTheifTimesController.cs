@@ -20,11 +20,9 @@ public class TutorialMissionExpelTheifTimesController : TutorialMissionBaseContr
 
     public override string GetDescriptionContent()
     {
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_Model.GetPlayerProgressAsInt(),
             m_ExpelModel.NeetTimes);
-
-        return ret;
     }
 
     public override void OpenView()

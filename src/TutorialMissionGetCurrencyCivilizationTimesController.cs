@@ -21,11 +21,9 @@ public class TutorialMissionGetCurrencyCivilizationTimesController : TutorialMis
 
     public override string GetDescriptionContent()
     {
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_Model.GetPlayerProgressAsInt(),
             m_ThisModel.NeedTimes);
-
-        return ret;
     }
 
     public override void OpenView()

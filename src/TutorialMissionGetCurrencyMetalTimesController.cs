@@ -23,11 +23,9 @@ public class TutorialMissionGetCurrencyMetalTimesController : TutorialMissionBas
     {
         // Unlike the other types, the target is passed before progress, so this mission's text
         // must take its arguments in that order.
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_ThisModel.NeedTimes,
             m_Model.GetPlayerProgressAsInt());
-
-        return ret;
     }
 
     public override void OpenView()

@@ -46,12 +46,10 @@ public class TutorialMissionEraGreaterController : TutorialMissionBaseController
     public override string GetDescriptionContent()
     {
         string eraName = LanguageManager.GetContentByKey( m_ThisModel.NeedEraConfig.m_Name );
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
                  eraName,
                 m_Model.GetPlayerProgressAsInt(),
                 m_ThisModel.NeedEraIndex);
-
-        return ret;
     }
 
     public override void OpenView()

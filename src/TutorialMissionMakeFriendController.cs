@@ -20,11 +20,9 @@ public class TutorialMissionMakeFriendController : TutorialMissionBaseController
 
     public override string GetDescriptionContent()
     {
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_Model.GetPlayerProgressAsInt(),
             m_ThisModel.NeedAmount);
-
-        return ret;
     }
 
     public override void OpenView()

@@ -28,11 +28,9 @@ public class TutorialMissionSignController : TutorialMissionBaseController
 
     public override string GetDescriptionContent()
     {
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_Model.GetPlayerProgressAsInt(),
             m_ThisModel.NeedTimes);
-
-        return ret;
     }
 
     public override void OpenView()

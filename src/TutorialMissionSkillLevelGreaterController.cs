@@ -56,13 +56,11 @@ public class TutorialMissionSkillLevelGreaterController : TutorialMissionBaseCon
 
     public override string GetDescriptionContent()
     {
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_SkillLevelModel.GetSkillName(),
             m_Model.GetPlayerProgressAsInt(),
             m_SkillLevelModel.NeedLevel
             );
-
-        return ret;
     }
 
     public override void OpenView()
