@@ -99,9 +99,8 @@ public class TutorialMissionSkillLevelGreaterController : TutorialMissionBaseCon
             return;
         }
 
-        string updateLevel = level.ToString();
         // Progress is the absolute level, so a later event with a lower level lowers it.
-        m_Model.SetPlayerProgress(updateLevel);
+        m_Model.SetPlayerProgress(level.ToString());
         CheckMissionProgressComplete();
     }
 }
