@@ -76,16 +76,16 @@ public class TutorialMissionBuildingLevelGreaterController : TutorialMissionBase
 
     private void OnBuildStartEvent(BuildingInfo info)
     {
-        int num = info.Num;
+        int level = info.Num;
         // A build that has started already counts as its next level. For example, Num 2 reports
         // progress 3.
-        SetProgress(info?.Key, num + 1);
+        SetProgress(info?.Key, level + 1);
     }
 
     private void OnBuildCopmleteEvent(BuildingInfo info)
     {
-        int num = info?.Num ?? 0;
+        int level = info?.Num ?? 0;
         // On completion, Num is the finished level itself.
-        SetProgress(info?.Key, num);
+        SetProgress(info?.Key, level);
     }
 }
