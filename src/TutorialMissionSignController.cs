@@ -14,8 +14,8 @@ public class TutorialMissionSignController : TutorialMissionBaseController
 
         // If today's entry is already signed, progress is set to 1 at creation; a null entry
         // leaves progress unchanged.
-        GameSignInItemData idata = SignInManager.Instance.GetTodayItemData();
-        if( idata != null && idata.hasRetroactive )
+        GameSignInItemData todayItem = SignInManager.Instance.GetTodayItemData();
+        if( todayItem != null && todayItem.hasRetroactive )
         {
             m_Model.SetPlayerProgress("1");
         }
