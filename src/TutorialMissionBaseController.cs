@@ -96,7 +96,7 @@ public abstract class TutorialMissionBaseController
             return true;
         }
 
-        if( System.Enum.TryParse(PlayerInfoManager.Instance.PlayerInfo.era, out Era playerData) == false )
+        if( System.Enum.TryParse(PlayerInfoManager.Instance.PlayerInfo.era, out Era playerEra) == false )
         {
             Debug.LogError("无法将玩家数据保存的时代进行解析 era=" + PlayerInfoManager.Instance.PlayerInfo.era);
             return true;
@@ -104,7 +104,7 @@ public abstract class TutorialMissionBaseController
 
         Era configData = m_Model.Config.m_NeedEra;
         // Compares enum values, so Era must be declared in progression order.
-        if( playerData > configData )
+        if( playerEra > configData )
         {
             return false;
         }
