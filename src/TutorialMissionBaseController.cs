@@ -102,9 +102,9 @@ public abstract class TutorialMissionBaseController
             return true;
         }
 
-        Era configData = m_Model.Config.m_NeedEra;
+        Era needEra = m_Model.Config.m_NeedEra;
         // Compares enum values, so Era must be declared in progression order.
-        if( playerEra > configData )
+        if( playerEra > needEra )
         {
             return false;
         }
