@@ -47,11 +47,11 @@ public class AllTutorialMissionController : Singleton<AllTutorialMissionControll
             // This is read after InitMission, which may have skipped ineligible missions, so the
             // logged key is the mission actually reached.
             int key = PlayerInfoManager.Instance.PlayerInfo.tutorialOrder;
-            var stable = new System.Collections.Generic.Dictionary<string, string>
+            var mapArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "key", key.ToString() }
             };
-            FrameWork.SDKManager.SDKManager.Log("Game_TutorialMissionComplete", stable);
+            FrameWork.SDKManager.SDKManager.Log("Game_TutorialMissionComplete", mapArgs);
         }
     }
 
