@@ -255,14 +255,14 @@ public class PlayerInfo
     public float miaoMiaoPupuByMigration;//转移星球对喵喵协作效率的增加系数
 
     //科技
-    public BigNumber population = new BigNumber(600);//当前的小鱼干数量
+    public BigNumber population = new BigNumber(c_startPopulation);//当前的小鱼干数量
     public BigNumber popuAddSpeed = new BigNumber(1);//计入工作标题后的总时间
     public BigNumber popuAddSpeed_NoBuild = new BigNumber(0);//手动增加速度
     public BigNumber miaoMiaoPupu = new BigNumber(15);//一次点击累计增加标题前的增加量  
     public float miaoMiaoPupuByEvent;//由于天气记性的额外增加
     public float miaoMiaoPupuByGreatCat;//动物大厦对协作效率的增加系数
     public float efficiencyByEvent;//由于事件影响的喵喵捉鱼迈乌效率加成系数
-    public BigNumber catDropFish = new BigNumber(100);//一个喵喵掉落的基础鱼干数量
+    public BigNumber catDropFish = new BigNumber(c_baseDropFish);//一个喵喵掉落的基础鱼干数量
     public int workingProject;//当前在工作的工作标题数目
     public float offlineRevenueAdditionByMigration = 1f;//移民时的离线收益增加比
     public float onlineRevenueAdditionByMigration = 1f;//星球转移时的在线收益比
@@ -271,7 +271,7 @@ public class PlayerInfo
     public Dictionary<string, float> flotageBuffAdd = new Dictionary<string, float>();//漂浮物收益由于 拦网Buff天赋之类的 增加比
     public float flotageOutputByEvent;//漂浮物增加的暂时时间，直接累加在总时间上
     public float flotageOutputByGreatPeople;//升级特定建筑帮助的漂浮物增加时间，直接累加在总时间上
-    public BigNumber flotageReward = new BigNumber(10);//漂浮物需要掉落的数量
+    public BigNumber flotageReward = new BigNumber(c_baseFlotageFish);//漂浮物需要掉落的数量
     public float friendOutoutAdd;//好友系统带来的建筑生产速度增加，直接叠加到建筑周期减少上
 
 
@@ -292,14 +292,14 @@ public class PlayerInfo
     public float phyTimer;//体力的计时器
     public float maxWorkerRatio = 1f;//喵喵工作站加速建建筑的最大比例 1 实际的 0.2 表示 20%
     public Dictionary<string, int> weightAdd = new Dictionary<string, int>();//进行百分比添加影响的建筑体重比
-    public int maxRouletteMul = 5;//抽卡机能量轮盘上能达到的最大最大倍率
+    public int maxRouletteMul = c_maxRouletteMul;//抽卡机能量轮盘上能达到的最大最大倍率
     public int rouletteMul = 1;//抽卡机能量轮盘的当前转盘倍率 1起步
     public int rouletteEnergy1;//抽卡机能量轮盘120的数量
     public int rouletteEnergy2;//抽卡机能量轮盘180的数量
-    public float phyStep = 300f;//每个体力回复需要的时间
-    public float phyAdd = 1f;//每次回复的体力数量
-    public float phy = 3f;//当前的体力数量
-    public int maxPhy = 3;//最大体力数量
+    public float phyStep = c_phyStep;//每个体力回复需要的时间
+    public float phyAdd = c_phyAdd;//每次回复的体力数量
+    public float phy = c_phy;//当前的体力数量
+    public int maxPhy = c_phyMax;//最大体力数量
     public int migrantPlanetsNum;//已经移民的星球数量
     public float migrantCost = 1f;//进行星球迁移的体力花费
     public BigNumber migrantSpaceCost = new BigNumber(1);//进行空间穿梭的小鱼干花费
