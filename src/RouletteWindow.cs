@@ -179,10 +179,10 @@ public class RouletteWindow : UIWindowBase
 			// Cleared first so only this handler runs for this ad, and cleared again after the
 			// result arrives.
 			SDKManager.ADCallBack = null;
-			SDKManager.ADCallBack += delegate (OnADInfo o)
+			SDKManager.ADCallBack += delegate (OnADInfo adInfo)
 			{
 				bool isFinish = false;
-				if (o.result == ADResult.Show_Finished)
+				if (adInfo.result == ADResult.Show_Finished)
 				{
 					isFinish = true;
 					ADManager.Instance.See(ADTagEnum.RouletteAddPhy.ToString());
