@@ -915,14 +915,14 @@ public class RouletteWindow : UIWindowBase
 	}
 	public RouletteDataGenerate GetRareResult(int level)
 	{
-		var list = new List<RouletteDataGenerate>();
+		var candidates = new List<RouletteDataGenerate>();
 		int weightSum = 0;
 		for (int i = 0; i < rouletteData.Count; i++)
 		{
 			var data = rouletteData[i];
 			if (data.m_RareLevel == level)
 			{
-				list.Add(data);
+				candidates.Add(data);
 				weightSum += data.m_Weight;
 				if (SkillManager.Instance.miaoMiaoRareEvent > 0 && data.m_Weight < c_rareEvent)
 				{
@@ -932,16 +932,16 @@ public class RouletteWindow : UIWindowBase
 		}
 		var randomResult = RandomService.Range(0, weightSum);
 		weightSum = 0;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < candidates.Count; i++)
 		{
-			weightSum += list[i].m_Weight;
-			if (SkillManager.Instance.miaoMiaoRareEvent > 0 && list[i].m_Weight < c_rareEvent)
+			weightSum += candidates[i].m_Weight;
+			if (SkillManager.Instance.miaoMiaoRareEvent > 0 && candidates[i].m_Weight < c_rareEvent)
 			{
 				weightSum += (int)SkillManager.Instance.miaoMiaoRareEvent;
 			}
 			if (weightSum > randomResult)
 			{
-				return list[i];
+				return candidates[i];
 			}
 		}
 		return null;
