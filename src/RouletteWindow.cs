@@ -1126,10 +1126,10 @@ public class RouletteWindow : UIWindowBase
 
 	public static int GetWeightAdd(string key)
 	{
-		var dic = PlayerInfoManager.Instance.PlayerInfo.weightAdd;
-		if (dic.ContainsKey(key))
+		var weightAdd = PlayerInfoManager.Instance.PlayerInfo.weightAdd;
+		if (weightAdd.ContainsKey(key))
 		{
-			return dic[key];
+			return weightAdd[key];
 		}
 		return 0;
 	}
