@@ -404,7 +404,7 @@ public class MigrateManager
         PlayerInfoManager.Instance.ChangeRareMetals(-PlayerInfoManager.Instance.PlayerInfo.rareMetals);
 
         GetAward(migrateInfo);
-        AchievementManager.CheckAchievement((long) TimeManager.Instance.GetNowTime(), TableEnum.Migrate,
+        AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.Migrate,
             new string[] { migrateInfo.name });
         // A migration uses up the current offers, so a new set is rolled straight away without
         // waiting for the daily refresh.
@@ -482,7 +482,7 @@ public class MigrateManager
         GetAward(migrateInfo);
 
         LocalRecordController.SendPlayerState();
-        AchievementManager.CheckAchievement((long) TimeManager.Instance.GetNowTime(), TableEnum.SpaceMigration,
+        AchievementManager.CheckAchievement(TimeManager.Instance.GetNowTime(), TableEnum.SpaceMigration,
             new string[] { migrateInfo.name });
         RandomSpaceList();
         WriteMigrateInfo();
@@ -556,8 +556,8 @@ public class MigrateManager
         string upperCaseWord = LanguageManager.GetContentByKey("UI/MigrateWindow/NameRandomString");
         if (!string.IsNullOrEmpty(upperCaseWord))
         {
-            int num = UnityEngine.Random.Range(0, upperCaseWord.Length);
-            return upperCaseWord.Substring(num, 1);
+            int letterIndex = UnityEngine.Random.Range(0, upperCaseWord.Length);
+            return upperCaseWord.Substring(letterIndex, 1);
         }
 
         return "";
@@ -572,8 +572,7 @@ public class MigrateManager
             curWeight += allMigrateEffect[i].m_Weight;
             if (curWeight > effectWeight)
             {
-                string key = allMigrateEffect[i].m_key;
-                return key;
+                return allMigrateEffect[i].m_key;
             }
         }
 

@@ -141,10 +141,10 @@ public class RouletteADWindowWindow : UIWindowBase
             // Clearing first leaves this as the only ad handler, since the callback is a multicast
             // delegate.
             SDKManager.ADCallBack = null;
-            SDKManager.ADCallBack += (ADInfo) =>
+            SDKManager.ADCallBack += (adInfo) =>
             {
                 bool isSuccess = false;
-                if (FrameWork.SDKManager.ADResult.Show_Finished == ADInfo.result)
+                if (FrameWork.SDKManager.ADResult.Show_Finished == adInfo.result)
                 {
 
                     isSuccess = true;
@@ -160,11 +160,7 @@ public class RouletteADWindowWindow : UIWindowBase
                 PlayerInfoManager.Instance.ChangeIsPlayAdTag(false);
                 ADManager.Instance.See(ADTagEnum.Roulette.ToString());
                 Debug.Log("AD End " + ADTagEnum.Roulette.ToString());
-                var key = "AD_MiaoMiaoDouble";
-                var status = ReportController.ADState.Success;
-
-                var sdkName = SDKManager.GetNowADSDKName();
-                var dict = ReportController.BuildADEventData(key, status, isSuccess, sdkName);
+                var dict = ReportController.BuildADEventData("AD_MiaoMiaoDouble", ReportController.ADState.Success, isSuccess, SDKManager.GetNowADSDKName());
                 SDKManager.Log("AD_MiaoMiaoDouble", dict);
                 // Unhooks itself so a later ad cannot fire this grant a second time.
                 SDKManager.ADCallBack = null;

@@ -173,16 +173,16 @@ public class RouletteWindow : UIWindowBase
 	}
 	void OnButton_LookAD(InputUIOnClickEvent inputEvent)
 	{
-		DialogWindow.OpenDialog(LanguageManager.GetContentByKey("UI/HintWindow/SeeAD", 3, ADManager.Instance.GetSeeTime(ADTagEnum.RouletteAddPhy.ToString()), ADManager.Instance.GetMaxTime(ADTagEnum.RouletteAddPhy.ToString())), () =>
+		DialogWindow.OpenDialog(LanguageManager.GetContentByKey("UI/HintWindow/SeeAD", c_maxMiaoMiaoPhy, ADManager.Instance.GetSeeTime(ADTagEnum.RouletteAddPhy.ToString()), ADManager.Instance.GetMaxTime(ADTagEnum.RouletteAddPhy.ToString())), () =>
 		{
 			SDKManager.Log("AD_MiaoMiaoPhyStart", new Dictionary<string, string>());
 			// Cleared first so only this handler runs for this ad, and cleared again after the
 			// result arrives.
 			SDKManager.ADCallBack = null;
-			SDKManager.ADCallBack += delegate (OnADInfo o)
+			SDKManager.ADCallBack += delegate (OnADInfo adInfo)
 			{
 				bool isFinish = false;
-				if (o.result == ADResult.Show_Finished)
+				if (adInfo.result == ADResult.Show_Finished)
 				{
 					isFinish = true;
 					ADManager.Instance.See(ADTagEnum.RouletteAddPhy.ToString());
@@ -193,8 +193,8 @@ public class RouletteWindow : UIWindowBase
 				{
 					isFinish = false;
 				}
-				var dictionary = ReportController.BuildADEventData("AD_MiaoMiaoPhyEnd", ReportController.ADState.Play, isFinish, SDKManager.GetNowADSDKName());
-				SDKManager.Log("AD_MiaoMiaoPhyEnd", dictionary);
+				var eventData = ReportController.BuildADEventData("AD_MiaoMiaoPhyEnd", ReportController.ADState.Play, isFinish, SDKManager.GetNowADSDKName());
+				SDKManager.Log("AD_MiaoMiaoPhyEnd", eventData);
 				PlayerInfoManager.Instance.ChangeIsPlayAdTag(false);
 				this.UpdateADShow();
 				SDKManager.ADCallBack = null;
@@ -265,15 +265,15 @@ public class RouletteWindow : UIWindowBase
 		// list index.
 		if (GetScrollRect("Scroll View").verticalNormalizedPosition <= 0.1f)
 		{
-			int num = rouletteLineItems.Count;
+			int count = rouletteLineItems.Count;
 			for (int i = 0; i < 7; i++)
 			{
-				rouletteLineItems[num - i - 1].GetComponent<RectTransform>().SetSiblingIndex(0);
+				rouletteLineItems[count - i - 1].GetComponent<RectTransform>().SetSiblingIndex(0);
 			}
 
 			for (int i = 0; i < 7; i++)
 			{
-				RouletteLineItem item = rouletteLineItems[num - 1];
+				RouletteLineItem item = rouletteLineItems[count - 1];
 				rouletteLineItems.Remove(item);
 				rouletteLineItems.Insert(0, item);
 			}
@@ -631,8 +631,8 @@ public class RouletteWindow : UIWindowBase
 		int energy2 = PlayerInfoManager.Instance.GetRouletteEnergy2();
 		// The low meter is full at 8 and the high meter at 5 pips. For example, 6 low charges show
 		// 75%. The text is capped at 100% but the fill is not.
-		float energy1Percent = PlayerInfoManager.Instance.GetRouletteEnergy1() / 8f;
-		float energy2Percent = energy2 / 5f;
+		float energy1Percent = PlayerInfoManager.Instance.GetRouletteEnergy1() / (float)PlayerInfo.c_rouletteEnergy1Max;
+		float energy2Percent = energy2 / (float)PlayerInfo.c_rouletteEnergy2Max;
 		int energy1ShowNum = (int)(energy1Percent * 100);
 		energy1ShowNum = Math.Min(energy1ShowNum, 100);
 		SetText("Energy1Num", energy1ShowNum + "%");
@@ -915,14 +915,14 @@ public class RouletteWindow : UIWindowBase
 	}
 	public RouletteDataGenerate GetRareResult(int level)
 	{
-		var list = new List<RouletteDataGenerate>();
+		var candidates = new List<RouletteDataGenerate>();
 		int weightSum = 0;
 		for (int i = 0; i < rouletteData.Count; i++)
 		{
 			var data = rouletteData[i];
 			if (data.m_RareLevel == level)
 			{
-				list.Add(data);
+				candidates.Add(data);
 				weightSum += data.m_Weight;
 				if (SkillManager.Instance.miaoMiaoRareEvent > 0 && data.m_Weight < c_rareEvent)
 				{
@@ -932,16 +932,16 @@ public class RouletteWindow : UIWindowBase
 		}
 		var randomResult = RandomService.Range(0, weightSum);
 		weightSum = 0;
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < candidates.Count; i++)
 		{
-			weightSum += list[i].m_Weight;
-			if (SkillManager.Instance.miaoMiaoRareEvent > 0 && list[i].m_Weight < c_rareEvent)
+			weightSum += candidates[i].m_Weight;
+			if (SkillManager.Instance.miaoMiaoRareEvent > 0 && candidates[i].m_Weight < c_rareEvent)
 			{
 				weightSum += (int)SkillManager.Instance.miaoMiaoRareEvent;
 			}
 			if (weightSum > randomResult)
 			{
-				return list[i];
+				return candidates[i];
 			}
 		}
 		return null;
@@ -1004,19 +1004,19 @@ public class RouletteWindow : UIWindowBase
 		}
 		else
 		{
-			int b = 0;
+			int usedCharges = 0;
 			EnergyType spinType = energyType;
 			switch (energyType)
 			{
 				case EnergyType.Low:
 					ChangeEnemyNum(EnergyType.High, 1);
-					b = 8;
+					usedCharges = PlayerInfo.c_rouletteEnergy1Max;
 					break;
 				case EnergyType.High:
-					b = 5;
+					usedCharges = PlayerInfo.c_rouletteEnergy2Max;
 					break;
 			}
-			ChangeEnemyNum(spinType, -b);
+			ChangeEnemyNum(spinType, -usedCharges);
 		}
 		// Shrinks the multiplier to the energy left after the spin, with a minimum of 1, so the
 		// next spin is affordable when possible.
@@ -1035,7 +1035,7 @@ public class RouletteWindow : UIWindowBase
 	public void GetRewardGoods(RouletteDataGenerate data, int curAwardMul = 1)
 	{
 		string effectvalue = "";
-		switch ((RouletteData)data.m_Effect)
+		switch (data.m_Effect)
 		{
 			//钻石
 			case RouletteData.Diamond:
@@ -1051,15 +1051,15 @@ public class RouletteWindow : UIWindowBase
 				break;
 			//稀有金属
 			case RouletteData.RareMetals:
-				int num = data.m_MultiplyingPower * curAwardMul;
-				EffectAddManager.AddEffect(EffectEnum.RareMetals, num.ToString());
-				effectvalue = num.ToString();
+				int rareMetalsNum = data.m_MultiplyingPower * curAwardMul;
+				EffectAddManager.AddEffect(EffectEnum.RareMetals, rareMetalsNum.ToString());
+				effectvalue = rareMetalsNum.ToString();
 				break;
 			//电量
 			case RouletteData.Enargy:
-				int num3 = data.m_MultiplyingPower * curAwardMul;
-				EffectAddManager.AddEffect(EffectEnum.Enargy, num3.ToString());
-				effectvalue = num3.ToString();
+				int energyNum = data.m_MultiplyingPower * curAwardMul;
+				EffectAddManager.AddEffect(EffectEnum.Enargy, energyNum.ToString());
+				effectvalue = energyNum.ToString();
 				break;
 			//头像
 			case RouletteData.HeadPortrait:
@@ -1126,10 +1126,10 @@ public class RouletteWindow : UIWindowBase
 
 	public static int GetWeightAdd(string key)
 	{
-		var dic = PlayerInfoManager.Instance.PlayerInfo.weightAdd;
-		if (dic.ContainsKey(key))
+		var weightAdd = PlayerInfoManager.Instance.PlayerInfo.weightAdd;
+		if (weightAdd.ContainsKey(key))
 		{
-			return dic[key];
+			return weightAdd[key];
 		}
 		return 0;
 	}

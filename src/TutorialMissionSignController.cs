@@ -14,8 +14,8 @@ public class TutorialMissionSignController : TutorialMissionBaseController
 
         // If today's entry is already signed, progress is set to 1 at creation; a null entry
         // leaves progress unchanged.
-        GameSignInItemData idata = SignInManager.Instance.GetTodayItemData();
-        if( idata != null && idata.hasRetroactive )
+        GameSignInItemData todayItem = SignInManager.Instance.GetTodayItemData();
+        if( todayItem != null && todayItem.hasRetroactive )
         {
             m_Model.SetPlayerProgress("1");
         }
@@ -28,11 +28,9 @@ public class TutorialMissionSignController : TutorialMissionBaseController
 
     public override string GetDescriptionContent()
     {
-        string ret = TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
+        return TutorialMissionLanguage.ToLanguageCustom(m_Model.Config.m_Content,
             m_Model.GetPlayerProgressAsInt(),
             m_ThisModel.NeedTimes);
-
-        return ret;
     }
 
     public override void OpenView()
