@@ -441,11 +441,11 @@ public class GuideSyetem : GuideSystemBase
 			{
 				camera.GetComponent<Camera>().depth = int.Parse(content[1]);
 			
-				bool necanClick = m_currentGuideData.GetBool(s_CanClickGuideObject);
+				bool canClick = m_currentGuideData.GetBool(s_CanClickGuideObject);
 				var caster = camera.GetComponent<BaseRaycaster>();
 				if (caster)
 				{
-					caster.enabled = necanClick;
+					caster.enabled = canClick;
 				}
 			}
 		}
