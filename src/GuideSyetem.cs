@@ -670,11 +670,11 @@ public class GuideSyetem : GuideSystemBase
 					return;
 				}
 
-				var startKey = pair.Value.guideID;
-				if (CanStartGuide(startKey))
+				var configKey = pair.Value.guideID;
+				if (CanStartGuide(configKey))
 				{
 					currentRunGuideData = pair.Value;
-					Start(startKey);
+					Start(configKey);
 				}
 			}
 		}
