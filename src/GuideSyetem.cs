@@ -1040,8 +1040,8 @@ public class GuideSyetem : GuideSystemBase
 
         // Random.Range with ints excludes the maximum, so every element can be picked and the
         // index stays in range.
-        int haha = Random.Range(0, SFX_GoblinHaha.Length);
-        string playSFX = SFX_GoblinHaha[haha];
+        int sfxIndex = Random.Range(0, SFX_GoblinHaha.Length);
+        string playSFX = SFX_GoblinHaha[sfxIndex];
         if (ResourcesConfigManager.GetIsExitRes(playSFX))
         {
             AudioPlayManager.PlaySFX2D(playSFX, 1f, 0.15f, 1f, "", false);
