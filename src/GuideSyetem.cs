@@ -254,18 +254,18 @@ public class GuideSyetem : GuideSystemBase
 
         for (int i = UIWindows.Count - 1; i > -1; i--)
         {
-            var uiq = UIWindows[i];
-            if (uiq.GetType() == typeof(TimeLineTriggerWindow))
+            var window = UIWindows[i];
+            if (window.GetType() == typeof(TimeLineTriggerWindow))
             {
                 continue;
             }
 
-            if (uiq.m_UIType == UIType.Void)
+            if (window.m_UIType == UIType.Void)
             {
                 continue;
             }
 
-            ui = uiq;
+            ui = window;
             break;
         }
         return ui;
