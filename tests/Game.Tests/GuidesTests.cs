@@ -41,7 +41,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F1_ANewPlayerMeetsTheFirstGuideAndTapsItToItsEnd()
+    public void ANewPlayerMeetsTheFirstGuideAndTapsItToItsEnd()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -74,7 +74,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F1_AGuidePassedBeforeARestartIsNotShownAgain()
+    public void AGuidePassedBeforeARestartIsNotShownAgain()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(ServerWithPassedGuides("0")))
@@ -87,7 +87,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F1_SkipEndsAllGuidesAndSendsTheRecord()
+    public void SkipEndsAllGuidesAndSendsTheRecord()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(new GameServer()))
@@ -109,7 +109,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F1_ATriggerGuideWaitsUntilItsWindowIsOnTop()
+    public void ATriggerGuideWaitsUntilItsWindowIsOnTop()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(ServerWithPassedGuides(s_firstGuides)))
@@ -130,7 +130,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F1_AnEventGuideLiftsWhatGameplaySendsUntilItIsTapped()
+    public void AnEventGuideLiftsWhatGameplaySendsUntilItIsTapped()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(ServerWithPassedGuides(s_firstGuides)))
@@ -160,7 +160,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F1_AnEventGuideQueuedBehindAnotherStartsWhenItCloses()
+    public void AnEventGuideQueuedBehindAnotherStartsWhenItCloses()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(ServerWithPassedGuides("0")))
@@ -181,7 +181,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F1_AnEventGuideWithAnUnknownKeyOrAMissingObjectDoesNotStopTheGuides()
+    public void AnEventGuideWithAnUnknownKeyOrAMissingObjectDoesNotStopTheGuides()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(ServerWithPassedGuides(s_firstGuides)))
@@ -206,7 +206,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F1_AFriendOpensTheFriendGuideDirectly()
+    public void AFriendOpensTheFriendGuideDirectly()
     {
         if (Sandbox.Isolate()) return;
         GameServer server = ServerWithPassedGuides(s_firstGuides);
@@ -224,7 +224,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F2_TheCatPawPointsAtTheRecruitButtonUntilTappedOrExpired()
+    public void TheCatPawPointsAtTheRecruitButtonUntilTappedOrExpired()
     {
         if (Sandbox.Isolate()) return;
         using (var game = GameHarness.Boot(ServerWithPassedGuides(s_firstGuides)))
@@ -264,7 +264,7 @@ public class GuidesTests
     }
 
     [Fact]
-    public void F3_EasyGuideManagerRunsAGuideOverTheObjectsItsCallerHandsIt()
+    public void EasyGuideManagerRunsAGuideOverTheObjectsItsCallerHandsIt()
     {
         if (Sandbox.Isolate()) return;
         Engine.Init(Path.GetTempPath());
