@@ -254,18 +254,18 @@ public class GuideSyetem : GuideSystemBase
 
         for (int i = UIWindows.Count - 1; i > -1; i--)
         {
-            var uiq = UIWindows[i];
-            if (uiq.GetType() == typeof(TimeLineTriggerWindow))
+            var window = UIWindows[i];
+            if (window.GetType() == typeof(TimeLineTriggerWindow))
             {
                 continue;
             }
 
-            if (uiq.m_UIType == UIType.Void)
+            if (window.m_UIType == UIType.Void)
             {
                 continue;
             }
 
-            ui = uiq;
+            ui = window;
             break;
         }
         return ui;
@@ -441,11 +441,11 @@ public class GuideSyetem : GuideSystemBase
 			{
 				camera.GetComponent<Camera>().depth = int.Parse(content[1]);
 			
-				bool necanClick = m_currentGuideData.GetBool(s_CanClickGuideObject);
+				bool canClick = m_currentGuideData.GetBool(s_CanClickGuideObject);
 				var caster = camera.GetComponent<BaseRaycaster>();
 				if (caster)
 				{
-					caster.enabled = necanClick;
+					caster.enabled = canClick;
 				}
 			}
 		}
@@ -670,11 +670,11 @@ public class GuideSyetem : GuideSystemBase
 					return;
 				}
 
-				var startKey = pair.Value.guideID;
-				if (CanStartGuide(startKey))
+				var configKey = pair.Value.guideID;
+				if (CanStartGuide(configKey))
 				{
 					currentRunGuideData = pair.Value;
-					Start(startKey);
+					Start(configKey);
 				}
 			}
 		}
@@ -1040,8 +1040,8 @@ public class GuideSyetem : GuideSystemBase
 
         // Random.Range with ints excludes the maximum, so every element can be picked and the
         // index stays in range.
-        int haha = Random.Range(0, SFX_GoblinHaha.Length);
-        string playSFX = SFX_GoblinHaha[haha];
+        int sfxIndex = Random.Range(0, SFX_GoblinHaha.Length);
+        string playSFX = SFX_GoblinHaha[sfxIndex];
         if (ResourcesConfigManager.GetIsExitRes(playSFX))
         {
             AudioPlayManager.PlaySFX2D(playSFX, 1f, 0.15f, 1f, "", false);
