@@ -572,7 +572,7 @@ public class PlayerInfoManager
     public int ChangeRouletteEnergy2 (int value)
     {
         PlayerInfo.rouletteEnergy2 += value;
-        PlayerInfo.rouletteEnergy2 = Mathf.Min (PlayerInfo.rouletteEnergy2, 5);
+        PlayerInfo.rouletteEnergy2 = Mathf.Min (PlayerInfo.rouletteEnergy2, PlayerInfo.c_rouletteEnergy2Max);
         return PlayerInfo.rouletteEnergy2;
     }
 
@@ -581,9 +581,9 @@ public class PlayerInfoManager
     /// </summary>
     public bool ChangeRouletteEnergy1To2 ()
     {
-        if (PlayerInfo.rouletteEnergy1 >= 8)
+        if (PlayerInfo.rouletteEnergy1 >= PlayerInfo.c_rouletteEnergy1Max)
         {
-            PlayerInfo.rouletteEnergy1 -= 8;
+            PlayerInfo.rouletteEnergy1 -= PlayerInfo.c_rouletteEnergy1Max;
             ChangeRouletteEnergy2 (1);
             return true;
         }
