@@ -53,7 +53,7 @@ public class TimeManager
         DateTime time = new DateTime(1970, 1, 1, 0, 0, 0, 0);
         // Treats game time as Unix seconds and multiplies by 10^7 to get ticks. The DateTime Kind
         // is unspecified, so the date is UTC-based.
-        return new DateTime(time.Ticks + GetNowTime() * 10000000L);
+        return new DateTime(time.Ticks + GetNowTime() * TimeSpan.TicksPerSecond);
         
     }
 
