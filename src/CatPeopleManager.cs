@@ -613,9 +613,9 @@ public class CatPeopleManager
         SDKManager.Log("CatRequestTimeOut", args);
     }
 
-    public void CompleteRequst(string catKey, EffectEnum effectEnum, string eNum, string param)
+    public void CompleteRequst(string catKey, EffectEnum effectEnum, string rewardNumber, string rewardParameter)
     {
-        EffectAddManager.AddEffect(effectEnum, eNum, param);
+        EffectAddManager.AddEffect(effectEnum, rewardNumber, rewardParameter);
         PlayerInfoManager.Instance.UnlockCatpoeple(catKey, 1);
 
         var giantCatLogicInfo = Player.giantCatLogicInfo;
