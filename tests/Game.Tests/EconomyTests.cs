@@ -229,8 +229,11 @@ public class EconomyTests
             game.Click("OutlineRewardWindow/Root/Btn_Store");
             WaitFor(game, "ShopItem/txt_Name text=\"Fish pack\"");
             BigNumber fish = PlayerInfoManager.Instance.PlayerInfo.population;
+            // 30 minutes at the speed of the moment the server's answer comes in
+            string pack = null;
+            GlobalEvent.AddTypeEvent<BuyProp2Client>((e, args) => pack = PlayerInfoManager.Instance.GetPopuByTime(1800).ToScientificString());
             game.Click("ShopWindow/Content/ShopItem/Btn_Buy");
-            WaitFor(game, "txt_Content text=\"" + PlayerInfoManager.Instance.GetPopuByTime(1800).ToScientificString() + " fish\"");
+            game.WaitUntil(() => pack != null && game.Show().Contains("txt_Content text=\"" + pack + " fish\""));
             Assert.True(PlayerInfoManager.Instance.PlayerInfo.population > fish);
             Assert.Contains("txt_Diamond text=\"0\"", game.Show());
             Assert.Equal(0, game.Server.Accounts["cat"].userData.diamond);
